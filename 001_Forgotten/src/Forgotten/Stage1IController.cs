@@ -1,0 +1,28 @@
+using Forgotten.UI;
+using UI.Word;
+using Word.Gameplay;
+using Chinchillada.Foundation;
+using Scripts.Word.Gameplay;
+using Forgotten.Words;
+using UI.Narrative.Word;
+using UI.Words;
+using UnityEngine;
+
+namespace Forgotten
+{
+    public interface ISelectionRecoverable
+    {
+        void RecoverSelection();
+    }
+    
+    /// <summary>
+    /// Exposes the model and view it was built from; IWordControllerFactory.Create takes that same
+    /// pair.
+    /// </summary>
+    public interface IStage1WordController
+    {
+        WordView View { get; }
+        WordModel Model { get; }
+        void Execute();
+    }
+}

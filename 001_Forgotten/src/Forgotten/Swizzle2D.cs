@@ -1,0 +1,16 @@
+using Forgotten.UI;
+using TMPro;
+using UI.Narrative.Word;
+using UI.Narrative.Word.FirstWord;
+using UnityEngine;
+
+namespace Forgotten
+{
+	/// <summary>
+	/// Each member names a pair taken from the three axes.
+	/// </summary>
+	public enum Swizzle2D
+	{
+		XY, XZ, YZ
+	}
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using Chinchillada.Foundation;
+using Sirenix.OdinInspector;
+using Sirenix.Serialization;
+
+namespace Forgotten.EventSystem
+{
+	public class OrCondition : ConditionBase
+	{
+		[OdinSerialize, FindComponent(SearchStrategy.Local)]
+		private List<ICondition> conditions = new List<ICondition>();
+
+		/// <summary>
+		/// For an empty list this is false.
+		/// </summary>
+		public override bool IsSatisfied() => conditions.Any(condition => condition.IsSatisfied());
+	}
+}

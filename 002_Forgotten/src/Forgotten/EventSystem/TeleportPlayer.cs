@@ -1,0 +1,61 @@
+using System;
+using Chinchillada.Foundation;
+using UnityEngine;
+
+namespace Forgotten.EventSystem
+{
+    /// <summary>
+    /// Moves the player to a destination and can put them back.
+    /// </summary>
+    [Serializable]
+    public class TeleportPlayer : ActionBase
+    {
+        [SerializeField, FindComponent(SearchStrategy.InScene)]
+        private PlayerController player;
+
+        [SerializeField]
+        private Transform destination;
+
+        [SerializeField]
+        private bool avoidRotation = false;
+        
+        private Vector3 oldPosition;
+
+        private Quaternion oldRotation;
+
+        #region IAction
+
+        public override void Execute()
+        {
+            Transform transform = player.transform;
+
+            oldPosition = transform.position;
+            // Combines camera and body rotation so undo can restore where the player was looking.
+            oldRotation = player.playerCamera.transform.rotation * transform.rotation;
+            
+            Teleport(destination.position, destination.rotation);
+        }
+
+        public override void Undo()
+        {
+            Teleport(oldPosition, oldRotation);
+        }
+
+        #endregion // IAction
+
+        /// <summary>
+        /// With avoidRotation the player keeps their facing both on execute and on undo.
+        /// </summary>
+        private void Teleport(Vector3 p, Quaternion r)
+        {
+            if (avoidRotation)
+            {
+                player.MoveTo(p);
+            }
+            else
+            {
+                player.MoveTo(p, r);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Forgotten
+{
+	/// <summary>
+	/// Reverses a change already made.
+	/// </summary>
+	public interface IUndoable
+	{
+		void Undo();
+	}
+}

@@ -1,0 +1,10 @@
+using Sirenix.OdinInspector;
+using UnityEngine;
+
+namespace Forgotten
+{
+    [CreateAssetMenu(menuName = "Scrobs/Item Type")]
+    public class ItemType : SerializedScriptableObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Chinchillada.Foundation;
+using Rewired;
+
+namespace Forgotten
+{
+    public class SharedControllerType : SharedVariable<ControllerType>
+    {
+    }
+}

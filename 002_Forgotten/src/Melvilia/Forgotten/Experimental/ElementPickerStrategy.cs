@@ -1,0 +1,10 @@
+namespace Melvilia.Forgotten.Experimental
+{
+	/// <summary>
+	/// How the next element is chosen from a set.
+	/// </summary>
+	public enum ElementPickerStrategy
+	{
+		Random, RandomNotSame, InOrder
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Chinchillada.Foundation;
+
+namespace Melvilia.Forgotten {
+    public class TaggedObject : ChinchilladaBehaviour {
+        /// <summary>
+        /// Odin serializes this interface-typed collection; it starts empty, meaning no tags.
+        /// </summary>
+        public IEnumerable<ObjectTag> objectTag = new List<ObjectTag>();
+    }
+}
