@@ -1,0 +1,69 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Example
+{
+    /// <summary>
+    /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
+    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, quit.
+    /// </summary>
+    public static class Program
+    {
+        private const float FrameTime = 1f / 60f;
+
+        public static int Main(string[] args)
+        {
+            EngineHost.PersistentDataPath = Environment.GetEnvironmentVariable("FORGOTTEN_DATA")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Melvilia", "Forgotten");
+            SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[scene] {scene.name} loaded at {Time.time:F2} s");
+            Application.quitting += () => Console.WriteLine($"[quit] at {Time.time:F2} s");
+
+            Scenes.Register();
+            EngineHost.LoadScene(0);
+
+            string line;
+            while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 0 || parts[0].StartsWith("#")) continue;
+                var argument = parts.Length > 1 ? parts[1].Trim() : "";
+                switch (parts[0])
+                {
+                    case "wait":
+                        EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture), FrameTime);
+                        break;
+                    case "click":
+                        if (!EngineHost.Click(argument)) Console.WriteLine($"[host] no active button '{argument}'");
+                        EngineHost.Step(FrameTime);
+                        break;
+                    case "key":
+                        KeyCode key;
+                        try
+                        {
+                            key = EngineHost.KeyFromName(argument);
+                        }
+                        catch (ArgumentException e)
+                        {
+                            Console.WriteLine($"[host] {e.Message}");
+                            break;
+                        }
+                        EngineHost.Press(key);
+                        EngineHost.Step(FrameTime);
+                        EngineHost.Release(key);
+                        EngineHost.Step(FrameTime);
+                        break;
+                    case "quit":
+                        Application.Quit();
+                        break;
+                    default:
+                        Console.WriteLine($"[host] unknown command '{parts[0]}'");
+                        break;
+                }
+            }
+            return 0;
+        }
+    }
+}

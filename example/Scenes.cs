@@ -1,0 +1,51 @@
+using Chinchillada.Foundation;
+using Melvilia.Forgotten;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>The scenes of the build, in build order, made in code as the scene files would hold them.</summary>
+    public static class Scenes
+    {
+        public static void Register()
+        {
+            EngineHost.AddScene("Splash", Splash);
+            EngineHost.AddScene("Main Menu", MainMenu);
+            EngineHost.AddScene("Phase 1", Phase1);
+        }
+
+        public static void Splash()
+        {
+            var logo = UIObject("Melvilia Logo").AddComponent<Image>();
+            logo.color = new Color(1, 1, 1, 0);
+            var otherLogos = UIObject("Other Logos").AddComponent<CanvasGroup>();
+            otherLogos.alpha = 0;
+
+            var splash = new GameObject("Splash Screen");
+            var changeScene = splash.AddComponent<ChangeScene>();
+            EngineHost.SetField(changeScene, "scene", "Main Menu");
+            var screen = splash.AddComponent<SplashScreen>();
+            EngineHost.SetField(screen, "melviliaLogo", logo);
+            EngineHost.SetField(screen, "otherLogos", otherLogos);
+            EngineHost.SetField(screen, "changeScene", changeScene);
+        }
+
+        public static void MainMenu()
+        {
+            var quit = UIObject("Quit").AddComponent<Button>();
+            quit.onClick.AddListener(Application.Quit);
+        }
+
+        public static void Phase1()
+        {
+        }
+
+        public static GameObject UIObject(string name, Transform parent = null)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+    }
+}

@@ -1,0 +1,314 @@
+// Stand-in for DOTween's core: tweens, tweeners and sequences, advanced each frame by the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening.Core;
+using DG.Tweening.Plugins.Options;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+    public delegate void TweenCallback<in T>(T value);
+
+    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum UpdateType { Normal, Late, Fixed, Manual }
+
+    public abstract class Tween
+    {
+        public TweenCallback onComplete, onKill, onUpdate, onStart, onPlay, onStepComplete;
+        public object id;
+        public object target;
+        public float timeScale = 1f;
+
+        internal float duration, delay;
+        internal int loops = 1;
+        internal LoopType loopType;
+        internal Ease ease = Ease.OutQuad;
+        internal AnimationCurve easeCurve;
+        internal bool independentUpdate, autoKill = true, speedBased, isFrom, relative;
+        internal bool active = true, playing = true, started, complete;
+        internal Sequence sequence;
+        private float delayElapsed, position;
+        private int completedLoops;
+
+        internal Tween() => TweenManager.Add(this);
+
+        /// <summary>Captures start and end values when the tween first runs (after its delay).</summary>
+        internal virtual void Startup() { }
+
+        /// <summary>Applies the eased progress of the current loop.</summary>
+        internal abstract void ApplyProgress(float eased, int loopIndex);
+
+        internal virtual float FullDuration => loops < 0 ? float.PositiveInfinity : delay + duration * loops;
+
+        internal void Advance(float dt)
+        {
+            if (!active || complete) return;
+            if (!started)
+            {
+                delayElapsed += dt;
+                if (delayElapsed < delay) return;
+                dt = delayElapsed - delay;
+                started = true;
+                Startup();
+                onStart?.Invoke();
+                onPlay?.Invoke();
+                if (!active) return;
+            }
+            position += dt;
+            while (duration > 0f && position >= duration && (loops < 0 || completedLoops < loops - 1))
+            {
+                position -= duration;
+                completedLoops++;
+                onStepComplete?.Invoke();
+            }
+            var finished = loops >= 0 && completedLoops >= loops - 1 && position >= duration;
+            if (finished) position = duration;
+            Apply();
+            onUpdate?.Invoke();
+            if (finished) Finish();
+        }
+
+        private void Apply()
+        {
+            var fraction = duration <= 0f ? 1f : Mathf.Clamp01(position / duration);
+            if (loopType == LoopType.Yoyo && completedLoops % 2 == 1) fraction = 1f - fraction;
+            ApplyProgress(easeCurve != null ? easeCurve.Evaluate(fraction) : EaseFunctions.Evaluate(ease, fraction), completedLoops);
+        }
+
+        private void Finish()
+        {
+            complete = true;
+            if (loops > 1 || loops < 0) onStepComplete?.Invoke();
+            onComplete?.Invoke();
+            if (autoKill && sequence == null) Kill(false);
+        }
+
+        /// <summary>Jumps to the end, applying the final values and calling OnComplete.</summary>
+        internal void GotoEnd()
+        {
+            if (complete || !active || loops < 0) return;
+            if (!started)
+            {
+                started = true;
+                Startup();
+            }
+            completedLoops = Math.Max(loops - 1, 0);
+            position = duration;
+            Apply();
+            Finish();
+        }
+
+        internal void Kill(bool completeFirst)
+        {
+            if (!active) return;
+            if (completeFirst) GotoEnd();
+            if (!active) return;
+            active = false;
+            TweenManager.Remove(this);
+            onKill?.Invoke();
+        }
+
+        internal float ElapsedTime => duration * completedLoops + position;
+    }
+
+    public class Tweener : Tween
+    {
+        internal override void ApplyProgress(float eased, int loopIndex) { }
+    }
+
+    public sealed class Sequence : Tween
+    {
+        private readonly List<(float at, Tween tween)> children = new List<(float, Tween)>();
+        private readonly List<(float at, TweenCallback callback)> callbacks = new List<(float, TweenCallback)>();
+        private float lastAppendAt;
+        private float localTime;
+        private int firedLoop = -1;
+        private int firedCallbacks;
+
+        internal Sequence() => ease = Ease.Linear;
+
+        private void Adopt(Tween tween, float at)
+        {
+            TweenManager.Remove(tween);
+            tween.sequence = this;
+            children.Add((at, tween));
+            duration = Math.Max(duration, at + tween.FullDuration);
+        }
+
+        internal Sequence AppendTween(Tween tween)
+        {
+            lastAppendAt = duration;
+            Adopt(tween, duration);
+            return this;
+        }
+
+        internal Sequence JoinTween(Tween tween)
+        {
+            Adopt(tween, lastAppendAt);
+            return this;
+        }
+
+        internal Sequence InsertTween(float at, Tween tween)
+        {
+            Adopt(tween, at);
+            return this;
+        }
+
+        internal Sequence AddInterval(float interval)
+        {
+            duration += interval;
+            return this;
+        }
+
+        internal Sequence AddCallback(float at, TweenCallback callback)
+        {
+            callbacks.Add((at, callback));
+            return this;
+        }
+
+        internal override void ApplyProgress(float eased, int loopIndex)
+        {
+            var time = eased * duration;
+            if (loopIndex != firedLoop)
+            {
+                firedLoop = loopIndex;
+                firedCallbacks = 0;
+                localTime = 0f;
+            }
+            foreach (var (at, tween) in children)
+                if (time >= at && time >= localTime && tween.active && !tween.complete)
+                    tween.Advance(Math.Min(time, at + tween.FullDuration) - Math.Max(localTime, at));
+            var ordered = callbacks.OrderBy(c => c.at).ToList();
+            while (firedCallbacks < ordered.Count && ordered[firedCallbacks].at <= time)
+                ordered[firedCallbacks++].callback?.Invoke();
+            localTime = time;
+        }
+    }
+
+    internal static class TweenManager
+    {
+        private static readonly List<Tween> tweens = new List<Tween>();
+
+        static TweenManager()
+        {
+            Engine.TweenUpdate += Update;
+            Engine.Resetting += () => tweens.Clear();
+        }
+
+        internal static void Add(Tween tween) => tweens.Add(tween);
+        internal static void Remove(Tween tween) => tweens.Remove(tween);
+        internal static IEnumerable<Tween> Active => tweens.ToArray();
+
+        private static void Update()
+        {
+            foreach (var tween in tweens.ToArray())
+            {
+                if (!tween.active || !tween.playing || tween.sequence != null) continue;
+                if (tween.target is UnityEngine.Object o && !o)
+                {
+                    tween.Kill(false);
+                    continue;
+                }
+                var dt = tween.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime;
+                tween.Advance(dt * tween.timeScale);
+            }
+        }
+    }
+
+    public static class DOTween
+    {
+        public static Sequence Sequence() => new Sequence();
+
+        public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
+            TweenerCore<float, float, FloatOptions>.Make(getter, setter, endValue, duration, Mathf.LerpUnclamped);
+
+        public static TweenerCore<int, int, NoOptions> To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
+            TweenerCore<int, int, NoOptions>.Make(getter, setter, endValue, duration, (a, b, t) => Mathf.RoundToInt(Mathf.LerpUnclamped(a, b, t)));
+
+        public static TweenerCore<Vector2, Vector2, VectorOptions> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
+            TweenerCore<Vector2, Vector2, VectorOptions>.Make(getter, setter, endValue, duration, Vector2.LerpUnclamped);
+
+        public static TweenerCore<Vector3, Vector3, VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
+            TweenerCore<Vector3, Vector3, VectorOptions>.Make(getter, setter, endValue, duration, Vector3.LerpUnclamped);
+
+        public static TweenerCore<Color, Color, ColorOptions> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
+            TweenerCore<Color, Color, ColorOptions>.Make(getter, setter, endValue, duration, Color.LerpUnclamped);
+
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            var matches = TweenManager.Active.Where(t => Equals(t.target, targetOrId) || Equals(t.id, targetOrId)).ToArray();
+            foreach (var tween in matches) tween.Kill(complete);
+            return matches.Length;
+        }
+
+        public static int KillAll(bool complete = false)
+        {
+            var all = TweenManager.Active.ToArray();
+            foreach (var tween in all) tween.Kill(complete);
+            return all.Length;
+        }
+
+        public static int CompleteAll() => TweenManager.Active.Count(t => { t.GotoEnd(); return true; });
+    }
+}
+
+namespace DG.Tweening.Core
+{
+    using DG.Tweening;
+
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T value);
+
+    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
+    {
+        public DOGetter<T1> getter;
+        public DOSetter<T1> setter;
+        public T1 startValue;
+        public T2 endValue;
+        public TPlugOptions plugOptions;
+        internal Func<T1, T2, float, T1> interpolate;
+        internal Func<T1, T2, T2> toEndFrom;
+        internal Func<T1, T2, float> distance;
+        private bool fromApplied;
+
+        internal static TweenerCore<T1, T2, TPlugOptions> Make(DOGetter<T1> getter, DOSetter<T1> setter, T2 endValue, float duration, Func<T1, T2, float, T1> interpolate) =>
+            new TweenerCore<T1, T2, TPlugOptions> { getter = getter, setter = setter, endValue = endValue, duration = duration, interpolate = interpolate };
+
+        /// <summary>From(): the given value becomes the start, applied at once; the current value becomes the end.</summary>
+        internal void MakeFrom(T2 from)
+        {
+            isFrom = true;
+            var current = getter();
+            var start = interpolate(current, from, 1f);
+            endValue = (T2)(object)current;
+            startValue = start;
+            setter(start);
+            fromApplied = true;
+        }
+
+        internal override void Startup()
+        {
+            if (!fromApplied) startValue = getter();
+            if (relative && toEndFrom != null) endValue = toEndFrom(startValue, endValue);
+            if (speedBased && distance != null && duration > 0f) duration = distance(startValue, endValue) / duration;
+        }
+
+        internal override void ApplyProgress(float eased, int loopIndex)
+        {
+            if (target is UnityEngine.Object o && !o) return;
+            setter(interpolate(startValue, endValue, eased));
+        }
+    }
+}
+
+namespace DG.Tweening.Plugins.Options
+{
+    public struct FloatOptions { public bool snapping; }
+    public struct NoOptions { }
+    public struct VectorOptions { public bool snapping; }
+    public struct ColorOptions { public bool alphaOnly; }
+    public struct QuaternionOptions { }
+    public struct StringOptions { }
+}

@@ -1,0 +1,104 @@
+// Stand-in for Unity UI (UnityEngine.UI): Graphic, Image, Selectable and Button, plus UnityEngine.CanvasGroup and Sprite; plain state, clicks come from the host.
+using System;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+        public Rect rect { get; set; }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField]
+        protected Color m_Color = Color.white;
+
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => transform as RectTransform;
+
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) =>
+            color = new Color(color.r, color.g, color.b, alpha);
+
+        public virtual void SetAllDirty() { }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        [SerializeField]
+        private Sprite m_Sprite;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public bool preserveAspect { get; set; }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField]
+        private bool m_Interactable = true;
+
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable || !isActiveAndEnabled) return false;
+            foreach (var group in GetComponentsInParent<CanvasGroup>())
+            {
+                if (!group.interactable) return false;
+                if (group.ignoreParentGroups) break;
+            }
+            return true;
+        }
+
+        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField]
+        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        internal void Press()
+        {
+            if (IsInteractable()) m_OnClick.Invoke();
+        }
+    }
+}

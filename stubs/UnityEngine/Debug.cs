@@ -1,0 +1,80 @@
+// Stand-in for UnityEngine.Debug and Application: logs print to the console; Quit ends the host's run.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, WindowsEditor, OSXEditor, LinuxEditor, Android, IPhonePlayer }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild => true;
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+        public static void LogException(Exception exception) => Write(LogType.Exception, exception);
+        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
+        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+        public static void Break() { }
+
+        private static void Write(LogType type, object message)
+        {
+            var text = message?.ToString() ?? "Null";
+            var prefix = type == LogType.Log ? "" : type + ": ";
+            Console.WriteLine(prefix + text);
+            Application.RaiseLog(text, message is Exception e ? e.StackTrace ?? "" : "", type);
+        }
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+        public static event Action quitting;
+        public static event Action<bool> focusChanged;
+
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+        public static bool isFocused => true;
+        public static bool isBatchMode => false;
+        public static string version => "1.0";
+        public static string productName => "Game";
+        public static string companyName => "Melvilia";
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static string dataPath => Path.Combine(persistentDataPath, "Data");
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "unity-stand-in");
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static bool isQuitting { get; private set; }
+
+        public static void Quit() => Quit(0);
+
+        public static void Quit(int exitCode)
+        {
+            if (isQuitting) return;
+            isQuitting = true;
+            quitting?.Invoke();
+        }
+
+        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
+
+        internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
+
+        internal static void ResetQuit() => isQuitting = false;
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>Each test starts a fresh player with its own save folder and the example's scenes.</summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected const float Frame = 1f / 60f;
+        private readonly string dataPath = Path.Combine(Path.GetTempPath(), "forgotten-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected GameTest()
+        {
+            EngineHost.Reset();
+            EngineHost.PersistentDataPath = dataPath;
+            Example.Scenes.Register();
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        protected static T Find<T>(string name) where T : Component
+        {
+            foreach (var component in UnityEngine.Object.FindObjectsOfType<T>(true))
+                if (component.name == name) return component;
+            throw new InvalidOperationException($"No {typeof(T).Name} named {name}");
+        }
+    }
+}
