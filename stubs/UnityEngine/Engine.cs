@@ -26,6 +26,8 @@ namespace UnityEngine
         internal static AsyncOperation PendingLoad;
 
         /// <summary>Per-frame hooks of other stand-ins (tweens, physics), run at their place in the frame.</summary>
+        internal static event Action FrameBegin;
+        internal static event Action AnimationUpdate;
         internal static event Action TweenUpdate;
         internal static event Action PhysicsUpdate;
         internal static event Action Resetting;
@@ -182,6 +184,7 @@ namespace UnityEngine
         {
             FrameCount++;
             Input.BeginFrame();
+            FrameBegin?.Invoke();
             UnscaledDeltaTime = dt;
             DeltaTime = dt * TimeScale;
             TimeNow += DeltaTime;
@@ -200,6 +203,7 @@ namespace UnityEngine
             foreach (var b in Live()) CallMessage(b, "Update", Array.Empty<object>());
             RunCoroutines(false);
             RunInvokes();
+            AnimationUpdate?.Invoke();
             TweenUpdate?.Invoke();
             foreach (var b in Live()) CallMessage(b, "LateUpdate", Array.Empty<object>());
             RunCoroutines(true);
