@@ -172,7 +172,8 @@ namespace Yarn.Unity
                         values = arguments.Cast<object>().ToArray();
                     else
                     {
-                        errors.Add($"{behaviour.GetType().Name}.{method.Name} does not take {arguments.Length} string parameters for <<{words[0]}>>");
+                        var signature = string.Join(", ", parameters.Select(p => p.ParameterType.Name));
+                        errors.Add($"<<{words[0]}>> with {arguments.Length} arguments does not fit {behaviour.GetType().Name}.{method.Name}({signature}): Yarn commands pass strings only");
                         continue;
                     }
                     method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, values, null);
