@@ -88,6 +88,9 @@ namespace TMPro
 
         public void SetText(string sourceText) => text = sourceText;
 
+        /// <summary>How many characters a rich text lays out (tags left out).</summary>
+        internal static int CountCharacters(string richText) => Tag.Replace(richText, "").Length;
+
         private TMP_TextInfo Layout()
         {
             var chars = new List<TMP_CharacterInfo>();
@@ -116,12 +119,12 @@ namespace TMPro
             };
         }
 
-        /// <summary>What a player sees: characters on the displayed page, within maxVisibleCharacters, not faded out.</summary>
+        /// <summary>What a player sees: characters on the displayed page (none past the last), within maxVisibleCharacters, not faded out.</summary>
         internal string Shown()
         {
             if (!isActiveAndEnabled) return "";
             var textInfo = this.textInfo;
-            var page = Mathf.Clamp(m_pageToDisplay, 1, Math.Max(textInfo.pageCount, 1)) - 1;
+            var page = Math.Max(m_pageToDisplay, 1) - 1;
             var shown = new System.Text.StringBuilder();
             for (var i = 0; i < textInfo.characterCount && i < m_maxVisibleCharacters; i++)
             {
