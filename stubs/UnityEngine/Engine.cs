@@ -510,7 +510,7 @@ namespace UnityEngine
                 var stubType = t.Assembly == typeof(Engine).Assembly;
                 foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!stubType && !IsSerialized(field)) continue;
+                    if (field.IsNotSerialized || (!stubType && !IsSerialized(field))) continue;
                     if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !stubType) continue;
                     field.SetValue(to, CopyValue(field.GetValue(from), map));
                 }
