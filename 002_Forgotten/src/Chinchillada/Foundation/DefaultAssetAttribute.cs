@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+namespace Chinchillada.Foundation
+{
+    /// <summary>
+    /// Names the asset the editor assigns to an empty field. It has no effect at runtime.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class DefaultAssetAttribute : PropertyAttribute
+    {
+        public DefaultAssetAttribute(string assetName)
+        {
+            AssetName = assetName;
+        }
+
+        public string AssetName { get; }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+
+namespace Chinchillada.Foundation.UI
+{
+    /// <summary>Shows content, and hides it again.</summary>
+    public interface IPresenter<in T>
+    {
+        void Present(T content);
+
+        void Hide();
+    }
+
+    /// <summary>Shows several choices and reports the one selected.</summary>
+    public interface IMultipleChoicePresenter<T>
+    {
+        event Action<T> SelectedEvent;
+
+        void Present(IEnumerable<T> options);
+
+        void Hide();
+    }
+
+    /// <summary>Shows a list of items and reports the one selected.</summary>
+    public interface ISelectorView<T>
+    {
+        event Action<T> Selected;
+
+        void Show(List<T> items);
+
+        void Hide();
+    }
+}

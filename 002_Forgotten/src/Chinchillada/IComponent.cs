@@ -1,0 +1,7 @@
+namespace Chinchillada
+{
+    /// <summary>Marks a type that lives as a component on a GameObject.</summary>
+    public interface IComponent
+    {
+    }
+}
