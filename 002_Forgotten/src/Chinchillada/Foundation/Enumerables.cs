@@ -33,7 +33,7 @@ namespace Chinchillada.Foundation
         public static bool IsEmpty<T>(this IEnumerable<T> items) => !items.Any();
 
         /// <summary>The indices 0 to Count - 1.</summary>
-        public static IEnumerable<int> GetIndices<T>(this ICollection<T> collection) => Enumerable.Range(0, collection.Count);
+        public static List<int> GetIndices<T>(this ICollection<T> collection) => Enumerable.Range(0, collection.Count).ToList();
 
         public static bool TryFind<T>(this IEnumerable<T> items, Func<T, bool> predicate, out T found)
         {

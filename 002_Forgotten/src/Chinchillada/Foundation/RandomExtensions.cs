@@ -18,15 +18,18 @@ namespace Chinchillada.Foundation
             }
         }
 
-        /// <summary>The items in a random order, leaving the source as it is.</summary>
-        public static IEnumerable<T> Shuffle<T>(this IEnumerable<T> items)
+        /// <summary>
+        /// Shuffles the list in place and returns it. A sequence is shuffled by LINQ's own
+        /// Enumerable.Shuffle, or by RandomOrder.
+        /// </summary>
+        public static List<T> Shuffle<T>(this List<T> list)
         {
-            var list = items.ToList();
-            list.Shuffle();
+            ((IList<T>)list).Shuffle();
             return list;
         }
 
-        public static IEnumerable<T> RandomOrder<T>(this IEnumerable<T> items) => items.Shuffle();
+        /// <summary>The items in a random order, leaving the source as it is.</summary>
+        public static IEnumerable<T> RandomOrder<T>(this IEnumerable<T> items) => items.ToList().Shuffle();
 
         public static T ChooseRandom<T>(this IEnumerable<T> items)
         {
@@ -36,7 +39,7 @@ namespace Chinchillada.Foundation
         }
 
         /// <summary>Count different items at random (fewer when the sequence is shorter).</summary>
-        public static IEnumerable<T> ChooseRandomDistinct<T>(this IEnumerable<T> items, int count) => items.Shuffle().Take(count);
+        public static IEnumerable<T> ChooseRandomDistinct<T>(this IEnumerable<T> items, int count) => items.RandomOrder().Take(count);
 
         /// <summary>Yields random items, removing each from the list as it is yielded.</summary>
         public static IEnumerable<T> GrabRandomElements<T>(this IList<T> list)
