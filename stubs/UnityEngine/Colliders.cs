@@ -94,11 +94,8 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
-        public float skinWidth { get; set; } = 0.08f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         internal override bool TryGetShape(out Shape shape)
         {
@@ -111,7 +108,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Moves by motion, stopping at and sliding along non-trigger colliders; sets isGrounded, collisionFlags and velocity.</summary>
+        /// <summary>Moves by motion, stopping at and sliding along non-trigger colliders; sets isGrounded and velocity.</summary>
         public CollisionFlags Move(Vector3 motion)
         {
             if (!Live)
@@ -146,7 +143,6 @@ namespace UnityEngine
                 var into = Vector3.Dot(remaining, normal);
                 if (into < 0f) remaining -= normal * into;
             }
-            collisionFlags = flags;
             isGrounded = (flags & CollisionFlags.Below) != 0;
             velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return flags;

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's physics value types: LayerMask (with layer names), QueryTriggerInteraction, Ray, RaycastHit, Bounds.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -64,7 +63,6 @@ namespace UnityEngine
         public Vector3 origin { get => origin_; set => origin_ = value; }
         public Vector3 direction { get => direction_; set => direction_ = value.normalized; }
         public Vector3 GetPoint(float distance) => origin_ + direction_ * distance;
-        public override string ToString() => $"Origin: {origin_}, Dir: {direction_}";
     }
 
     public struct RaycastHit
@@ -76,11 +74,10 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider => collider_;
         public Transform transform => collider_ != null ? collider_.transform : null;
-        public Rigidbody rigidbody => collider_ != null ? collider_.attachedRigidbody : null;
     }
 
     [Serializable]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
         [SerializeField] private Vector3 m_Center;
         [SerializeField] private Vector3 m_Extents;
@@ -112,12 +109,5 @@ namespace UnityEngine
             min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y && min.z <= other.max.z && max.z >= other.min.z;
 
         public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
-
-        public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
-        public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
-        public override bool Equals(object obj) => obj is Bounds b && Equals(b);
-        public override int GetHashCode() => HashCode.Combine(m_Center, m_Extents);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
     }
 }
