@@ -15,8 +15,8 @@ namespace UnityEngine
         public bool enabled { get => enabled_; set => enabled_ = value; }
         public bool isTrigger { get; set; }
 
-        /// <summary>The world-space box around the collider; empty at the object's position when it has no shape or is off.</summary>
-        public Bounds bounds => Live && TryGetShape(out var shape) ? shape.Bounds : new Bounds(transform.position, Vector3.zero);
+        /// <summary>The world-space box around the collider; empty, at the origin, when it has no shape or is off.</summary>
+        public Bounds bounds => Live && TryGetShape(out var shape) ? shape.Bounds : default;
 
         internal Rigidbody attachedRigidbody => go?.GetComponentInParent<Rigidbody>(true);
         internal bool Live => !destroyed && enabled_ && go != null && go.activeInHierarchy;
