@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI): Graphic, Image, Selectable and Button, plus UnityEngine.CanvasGroup and Sprite; plain state, clicks come from the host.
+// Stand-in for Unity UI (UnityEngine.UI): Graphic, Image, Selectable and Button, plus UnityEngine.CanvasGroup and Sprite; plain state, clicks and pointer events come from the host.
 using System;
 using System.Linq;
 using UnityEngine.Events;
@@ -41,6 +41,11 @@ namespace UnityEngine.UI
 
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) =>
             color = new Color(color.r, color.g, color.b, alpha);
+
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) =>
+            color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, color.a);
+
+        public virtual Material material { get; set; }
 
         public virtual void SetAllDirty() { }
     }
@@ -86,7 +91,7 @@ namespace UnityEngine.UI
         public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -100,5 +105,8 @@ namespace UnityEngine.UI
         {
             if (IsInteractable()) m_OnClick.Invoke();
         }
+
+        public virtual void OnPointerClick(PointerEventData eventData) => Press();
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
     }
 }

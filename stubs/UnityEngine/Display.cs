@@ -1,0 +1,93 @@
+// Stand-in for UnityEngine.Screen, Resolution, RefreshRate, FullScreenMode and QualitySettings: a 1920 x 1080 display at 60 Hz whose settings hold what the code sets.
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+
+    public struct RefreshRate
+    {
+        public uint numerator;
+        public uint denominator;
+
+        public double value => denominator == 0 ? 0.0 : (double)numerator / denominator;
+    }
+
+    public struct Resolution
+    {
+        private int m_Width;
+        private int m_Height;
+        private RefreshRate m_RefreshRate;
+
+        internal Resolution(int width, int height, uint hertz)
+        {
+            m_Width = width;
+            m_Height = height;
+            m_RefreshRate = new RefreshRate { numerator = hertz, denominator = 1 };
+        }
+
+        public int width { get => m_Width; set => m_Width = value; }
+        public int height { get => m_Height; set => m_Height = value; }
+        public RefreshRate refreshRateRatio { get => m_RefreshRate; set => m_RefreshRate = value; }
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0} x {1} @ {2}Hz", m_Width, m_Height, m_RefreshRate.value);
+    }
+
+    public static class Screen
+    {
+        private static readonly Resolution desktop = new Resolution(1920, 1080, 60);
+        private static readonly Resolution[] supported =
+        {
+            new Resolution(1280, 720, 60), new Resolution(1600, 900, 60), new Resolution(1920, 1080, 60),
+            new Resolution(2560, 1440, 60), new Resolution(3840, 2160, 60)
+        };
+
+        static Screen() => Engine.Resetting += Reset;
+
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+
+        public static bool fullScreen
+        {
+            get => fullScreenMode != FullScreenMode.Windowed;
+            set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
+        }
+
+        /// <summary>The display's modes, lowest first.</summary>
+        public static Resolution[] resolutions => (Resolution[])supported.Clone();
+
+        /// <summary>In full screen the mode in use; in a window the desktop's.</summary>
+        public static Resolution currentResolution => fullScreen ? new Resolution(width, height, 60) : desktop;
+
+        public static void SetResolution(int width, int height, bool fullscreen) =>
+            SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
+
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreenMode = fullscreenMode;
+        }
+
+        private static void Reset() => SetResolution(desktop.width, desktop.height, FullScreenMode.FullScreenWindow);
+    }
+
+    public static class QualitySettings
+    {
+        private static int level = 3;
+
+        static QualitySettings() => Engine.Resetting += () =>
+        {
+            level = 3;
+            vSyncCount = 1;
+        };
+
+        public static string[] names => new[] { "Low", "Medium", "High", "Very High" };
+        public static int vSyncCount { get; set; } = 1;
+
+        public static int GetQualityLevel() => level;
+        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, names.Length - 1);
+    }
+}
