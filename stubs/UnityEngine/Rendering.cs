@@ -14,6 +14,7 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+        public bool receiveShadows { get; set; } = true;
 
         /// <summary>Whether some enabled camera sees the renderer's box (its position and scale) on its layer.</summary>
         public bool isVisible
@@ -152,10 +153,9 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Texture mainTexture { get => Get<Texture>("_MainTex"); set => properties["_MainTex"] = value; }
 
         public bool HasProperty(string name) => properties.ContainsKey(name);
-        public bool HasProperty(int nameID) => HasProperty(Shader.NameOf(nameID));
 
         public void SetFloat(string name, float value) => properties[name] = value;
         public void SetFloat(int nameID, float value) => SetFloat(Shader.NameOf(nameID), value);
@@ -163,15 +163,9 @@ namespace UnityEngine
         public float GetFloat(int nameID) => GetFloat(Shader.NameOf(nameID));
 
         public void SetColor(string name, Color value) => properties[name] = value;
-        public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID), value);
         public Color GetColor(string name) => Get<Color>(name);
-        public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID));
-
-        public void SetTexture(string name, Texture value) => properties[name] = value;
-        public Texture GetTexture(string name) => Get<Texture>(name);
 
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
 
         private T Get<T>(string name) => properties.TryGetValue(name, out var value) && value is T t ? t : default;
     }
