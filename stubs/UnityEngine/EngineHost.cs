@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     /// <summary>The host's side of the engine stand-in. The game's code never calls it.</summary>
-    public static class EngineHost
+    public static partial class EngineHost
     {
         /// <summary>Forgets every object, scene, timer, tween and input, as a fresh player start.</summary>
         public static void Reset()

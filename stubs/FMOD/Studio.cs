@@ -1,0 +1,146 @@
+// Stand-in for FMOD's Studio API (FMOD, FMOD.Studio): event instances and global parameters that keep their state; no sound.
+using System.Collections.Generic;
+using FMODUnity;
+using UnityEngine;
+
+namespace FMOD
+{
+    public enum RESULT
+    {
+        OK,
+        ERR_EVENT_NOTFOUND = 74,
+        ERR_INVALID_HANDLE = 30,
+    }
+
+    public struct VECTOR
+    {
+        public float x, y, z;
+    }
+
+    public struct ATTRIBUTES_3D
+    {
+        public VECTOR position;
+        public VECTOR velocity;
+        public VECTOR forward;
+        public VECTOR up;
+    }
+}
+
+namespace FMOD.Studio
+{
+    public enum STOP_MODE
+    {
+        ALLOWFADEOUT,
+        IMMEDIATE,
+    }
+
+    public enum PLAYBACK_STATE
+    {
+        PLAYING,
+        SUSTAINING,
+        STOPPED,
+        STARTING,
+        STOPPING,
+    }
+
+    /// <summary>A handle: copies share one instance's state, as FMOD's handles do.</summary>
+    public struct EventInstance
+    {
+        internal sealed class State
+        {
+            public string Path;
+            public PLAYBACK_STATE Playback = PLAYBACK_STATE.STOPPED;
+            public bool Paused, Released;
+            public ATTRIBUTES_3D Attributes;
+            public Transform AttachedTo;
+            public readonly Dictionary<string, float> Parameters = new Dictionary<string, float>();
+        }
+
+        private readonly State state;
+
+        internal EventInstance(string path) => state = new State { Path = path };
+
+        internal string Path => state?.Path;
+        internal Transform AttachedTo { set { if (isValid()) state.AttachedTo = value; } }
+
+        public bool isValid() => state != null && !(state.Released && state.Playback == PLAYBACK_STATE.STOPPED);
+
+        public RESULT start()
+        {
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            state.Playback = PLAYBACK_STATE.PLAYING;
+            RuntimeManager.Started.Add(state.Path);
+            return RESULT.OK;
+        }
+
+        public RESULT stop(STOP_MODE mode)
+        {
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            state.Playback = PLAYBACK_STATE.STOPPED;
+            return RESULT.OK;
+        }
+
+        public RESULT getPlaybackState(out PLAYBACK_STATE playbackState)
+        {
+            playbackState = isValid() ? state.Playback : PLAYBACK_STATE.STOPPED;
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        public RESULT setPaused(bool paused)
+        {
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            state.Paused = paused;
+            return RESULT.OK;
+        }
+
+        public RESULT getPaused(out bool paused)
+        {
+            paused = isValid() && state.Paused;
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        public RESULT setParameterByName(string name, float value, bool ignoreseekspeed = false)
+        {
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            state.Parameters[name] = value;
+            return RESULT.OK;
+        }
+
+        public RESULT getParameterByName(string name, out float value)
+        {
+            value = 0f;
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            return state.Parameters.TryGetValue(name, out value) ? RESULT.OK : RESULT.ERR_EVENT_NOTFOUND;
+        }
+
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
+        {
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            state.Attributes = attributes;
+            return RESULT.OK;
+        }
+
+        /// <summary>A released instance that still plays stays valid until it stops, as in FMOD.</summary>
+        public RESULT release()
+        {
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            state.Released = true;
+            return RESULT.OK;
+        }
+    }
+
+    /// <summary>The Studio system: global parameters.</summary>
+    public struct System
+    {
+        internal static readonly Dictionary<string, float> Parameters = new Dictionary<string, float>();
+
+        public RESULT setParameterByName(string name, float value, bool ignoreseekspeed = false)
+        {
+            Parameters[name] = value;
+            return RESULT.OK;
+        }
+
+        public RESULT getParameterByName(string name, out float value) =>
+            Parameters.TryGetValue(name, out value) ? RESULT.OK : RESULT.ERR_EVENT_NOTFOUND;
+    }
+}
