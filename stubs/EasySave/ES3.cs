@@ -46,7 +46,7 @@ public static class ES3
         if (!(file[key] is JsonObject entry)) return defaultValue;
         var stored = Type.GetType((string)entry["__type"] ?? "");
         var type = stored != null && typeof(T).IsAssignableFrom(stored) ? stored : typeof(T);
-        return (T)entry["value"].Deserialize(type, options);
+        return (T)JsonSerializer.Deserialize(entry["value"], type, options);
     }
 
     public static bool KeyExists(string key, string filePath) => Read(new ES3Settings(filePath, null)).ContainsKey(key);

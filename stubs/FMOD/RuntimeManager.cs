@@ -27,12 +27,9 @@ namespace FMODUnity
         /// <summary>No banks are loaded, so every path names an event.</summary>
         public static EventInstance CreateInstance(string path) => new EventInstance(path);
 
-        /// <summary>The rigidbody (for velocity) is any Component here.</summary>
-        public static void AttachInstanceToGameObject(EventInstance instance, Transform transform, Component rigidBody)
-        {
-            instance.AttachedTo = transform;
+        /// <summary>Places the instance at the transform once (nothing is heard, so it does not follow); the rigidbody is any Component here.</summary>
+        public static void AttachInstanceToGameObject(EventInstance instance, Transform transform, Component rigidBody) =>
             instance.set3DAttributes(RuntimeUtils.To3DAttributes(transform));
-        }
     }
 
     public static class RuntimeUtils

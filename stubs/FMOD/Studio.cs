@@ -1,7 +1,6 @@
 // Stand-in for FMOD's Studio API (FMOD, FMOD.Studio): event instances and global parameters that keep their state; no sound.
 using System.Collections.Generic;
 using FMODUnity;
-using UnityEngine;
 
 namespace FMOD
 {
@@ -52,16 +51,12 @@ namespace FMOD.Studio
             public PLAYBACK_STATE Playback = PLAYBACK_STATE.STOPPED;
             public bool Paused, Released;
             public ATTRIBUTES_3D Attributes;
-            public Transform AttachedTo;
             public readonly Dictionary<string, float> Parameters = new Dictionary<string, float>();
         }
 
         private readonly State state;
 
         internal EventInstance(string path) => state = new State { Path = path };
-
-        internal string Path => state?.Path;
-        internal Transform AttachedTo { set { if (isValid()) state.AttachedTo = value; } }
 
         public bool isValid() => state != null && !(state.Released && state.Playback == PLAYBACK_STATE.STOPPED);
 
