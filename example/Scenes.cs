@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Example
 {
     /// <summary>The scenes of the build, in build order, made in code as the scene files would hold them.</summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         public static void Register()
         {
