@@ -13,6 +13,7 @@ namespace Example
     public static class Program
     {
         private const float FrameTime = 1f / 60f;
+        private const float EndOfInputSeconds = 5f;
 
         public static int Main(string[] args)
         {
@@ -63,6 +64,7 @@ namespace Example
                         break;
                 }
             }
+            EngineHost.Run(EndOfInputSeconds, FrameTime);
             return 0;
         }
     }

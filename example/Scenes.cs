@@ -31,12 +31,6 @@ namespace Example
             EngineHost.SetField(screen, "changeScene", changeScene);
         }
 
-        public static void MainMenu()
-        {
-            var quit = UIObject("Quit").AddComponent<Button>();
-            quit.onClick.AddListener(Application.Quit);
-        }
-
         public static void Phase1()
         {
         }

@@ -219,6 +219,9 @@ namespace DG.Tweening
 
     public static class DOTween
     {
+        /// <summary>Nothing to set up: the frame drives the tweens.</summary>
+        public static void Init() { }
+
         public static Sequence Sequence() => new Sequence();
 
         public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>

@@ -19,7 +19,11 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
+        private readonly EventSystem eventSystem;
+
+        public BaseEventData(EventSystem eventSystem) => this.eventSystem = eventSystem;
+
+        public GameObject selectedObject => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
     }
 
     public class PointerEventData : BaseEventData

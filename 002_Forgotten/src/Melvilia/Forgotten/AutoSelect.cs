@@ -20,7 +20,7 @@ namespace Melvilia.Forgotten
 
 		public void OnPointerExit(PointerEventData eventData)
 		{
-			EventSystem.current.SetSelectedGameObject(null);
+			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
 		}
 	}
 }
