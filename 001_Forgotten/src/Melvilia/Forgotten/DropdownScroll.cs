@@ -66,7 +66,7 @@ namespace Melvilia.Forgotten
         // Deselecting the currently selected item, when the pointer exits this object's boundaries.
         public void OnPointerExit(PointerEventData eventData)
         {
-            EventSystem.current.SetSelectedGameObject(null);
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
         }
     }
 }
