@@ -8,7 +8,7 @@ namespace Example
 {
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
-    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, quit.
+    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, pick DROPDOWN INDEX, slide SLIDER VALUE, quit.
     /// </summary>
     public static class Program
     {
@@ -36,7 +36,7 @@ namespace Example
                         EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture), FrameTime);
                         break;
                     case "click":
-                        if (!EngineHost.Click(argument)) Console.WriteLine($"[host] no active button '{argument}'");
+                        if (!EngineHost.Click(argument) && !EngineHost.PointerClick(argument)) Console.WriteLine($"[host] no active button '{argument}'");
                         EngineHost.Step(FrameTime);
                         break;
                     case "key":
@@ -53,6 +53,15 @@ namespace Example
                         EngineHost.Press(key);
                         EngineHost.Step(FrameTime);
                         EngineHost.Release(key);
+                        EngineHost.Step(FrameTime);
+                        break;
+                    case "pick":
+                    case "slide":
+                        var at = argument.LastIndexOf(' ');
+                        var (widget, value) = at < 0 ? (argument, "") : (argument[..at], argument[(at + 1)..]);
+                        var done = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) &&
+                                   (parts[0] == "pick" ? EngineHost.Pick(widget, (int)number) : EngineHost.Slide(widget, number));
+                        if (!done) Console.WriteLine($"[host] cannot {parts[0]} '{argument}'");
                         EngineHost.Step(FrameTime);
                         break;
                     case "quit":
