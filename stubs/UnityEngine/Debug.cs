@@ -41,6 +41,8 @@ namespace UnityEngine
 
     public static class Application
     {
+        static Application() => Engine.Resetting += () => targetFrameRate = -1;
+
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
