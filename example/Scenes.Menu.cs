@@ -35,6 +35,7 @@ namespace Example
             var canvas = UIObject("Main Menu Canvas").AddComponent<Canvas>().transform;
             UIObject("Start", canvas).AddComponent<Button>().onClick.AddListener(controller.StartGame);
             UIObject("Quit", canvas).AddComponent<Button>().onClick.AddListener(controller.QuitGame);
+            SettingsPanel(canvas, controller);
         }
 
         private static ActionComponent CursorAction(string name, CursorState state)
