@@ -8,7 +8,7 @@ namespace Example
 {
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
-    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, quit.
+    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, console LINE, quit.
     /// </summary>
     public static class Program
     {
@@ -54,6 +54,9 @@ namespace Example
                         EngineHost.Step(FrameTime);
                         EngineHost.Release(key);
                         EngineHost.Step(FrameTime);
+                        break;
+                    case "console":
+                        Console.WriteLine("[console] " + EngineHost.RunConsoleCommand(argument));
                         break;
                     case "quit":
                         Application.Quit();

@@ -39,6 +39,7 @@ namespace Example
 
         public static void Phase1()
         {
+            Phase1Events();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)

@@ -33,7 +33,7 @@ namespace Melvilia.Forgotten
         [SerializeField] private InputPrompts continueInputPrompts;
         [SerializeField] private PrologueDialogueButton leftButton;
         [SerializeField] private PrologueDialogueButton rightButton;
-        [SerializeField] private EventSystem.Actions.ActionDelay dividerFadeInAction;
+        [SerializeField] private global::EventSystem.Actions.ActionDelay dividerFadeInAction;
         [SerializeField] private Transform choiceButtons;
 
         [Header("Actions")]

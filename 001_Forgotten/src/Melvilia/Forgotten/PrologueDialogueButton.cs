@@ -11,7 +11,7 @@ namespace Melvilia.Forgotten
     {
         [SerializeField] private Button button;
         [SerializeField] private TMP_Text buttonText;
-        [SerializeField] private EventSystem.Actions.ActionDelay fadeInAction;
+        [SerializeField] private global::EventSystem.Actions.ActionDelay fadeInAction;
 
         public Button GetButton => button;
         

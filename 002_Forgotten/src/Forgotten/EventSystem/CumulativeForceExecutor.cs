@@ -22,6 +22,9 @@ namespace Forgotten.EventSystem
 
       int IGameEventVisitor<int>.GameEvent(GameEvent gameEvent)
       {
+         if (gameEvent.Executed)
+            return 0;
+
          gameEvent.ForceExecute();
          // One per leaf, so the total counts force-executed GameEvents.
          return 1;
@@ -51,16 +54,18 @@ namespace Forgotten.EventSystem
       {
          var executeCount = 0;
 
-         // Every list visited, at any depth, reads the next path entry as a count of leading
-         // events to run. For example, {2, 1, 3} over two top-level groups runs one event of the
-         // first and three of the second.
-         var eventsToExecuteCount = indexPath.MoveNextIndex();
-         for (var i = 0; i < eventsToExecuteCount; i++)
+         // Along the path, the events before the named one run whole and the named one reads the
+         // next entry; a list off the path, or past its end, runs whole. For example, {3, 1} runs
+         // events 0 to 2, then the first two events of event 3.
+         var path = indexPath;
+         var lastIndex = path is { Finished: false } ? path.MoveNextIndex() : eventList.Count - 1;
+         for (var i = 0; i <= lastIndex; i++)
          {
-            var nestedEvent = eventList[i];
-            executeCount += nestedEvent.Accept(this);
+            indexPath = i == lastIndex ? path : null;
+            executeCount += eventList[i].Accept(this);
          }
 
+         indexPath = path;
          return executeCount;
       }
    }

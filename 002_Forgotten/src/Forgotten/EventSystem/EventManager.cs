@@ -125,9 +125,8 @@ namespace Forgotten.EventSystem
 					disableList.Add(eventComponent);
 				}
 
-				// Stops after the first event that was attempted, not just the first one that
-				// succeeded.
-				if(SingleSuccessPerFrame) break;
+				// Stops after the first event that executed.
+				if(SingleSuccessPerFrame && gameEvent.Executed) break;
 			}
 
 			// Disabling is deferred until after the loop so the events list is not changed while
@@ -204,7 +203,7 @@ namespace Forgotten.EventSystem
 			return component.transform;
 		}
 		
-		[UsedImplicitly, CommandDescription("Executes the next unexecuted event in the event manager.")]
+		[Command, UsedImplicitly, CommandDescription("Executes the next unexecuted event in the event manager.")]
 		public void ExecuteNextEvent()
 		{
 			var executor = new IncrementalForceExecutor(events);
@@ -222,14 +221,14 @@ namespace Forgotten.EventSystem
 			}
 		}
 
-		[UsedImplicitly, CommandDescription("Writes a list of all events in the event manager to this console.")]
+		[Command, UsedImplicitly, CommandDescription("Writes a list of all events in the event manager to this console.")]
 		public void ListEvents()
 		{
 			var lister = new EventLister(events);
 			Debug.Log(lister.BuildList());
 		}
 
-		[UsedImplicitly, CommandDescription("Execute a specific event, specified through the path of indices to that event.")]
+		[Command, UsedImplicitly, CommandDescription("Execute a specific event, specified through the path of indices to that event.")]
 		public void ExecuteEventAt([CommandParameterDescription("The indices of the events leading to the event to " +
 		                                                        "execute. So if we want to execute the second event in " +
 		                                                        "group 3, we write 3.1. To see what indices a given " +
@@ -247,7 +246,7 @@ namespace Forgotten.EventSystem
 			}
 		}
 		
-		[UsedImplicitly, CommandDescription("Execute all events up to and including the event" +
+		[Command, UsedImplicitly, CommandDescription("Execute all events up to and including the event " +
 		                                    "specified through the path of indices.")]
 		public void ExecuteEventsUpTo([CommandParameterDescription("The indices of the events leading to the event to " +
 		                                                           "execute. So if we want to execute the second " +

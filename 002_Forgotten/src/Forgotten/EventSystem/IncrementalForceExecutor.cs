@@ -21,8 +21,7 @@ namespace Forgotten.EventSystem
       public IReadOnlyCollection<IGameEvent> ExecuteNext()
       {
          stackTrace.Clear();
-         var nextEvent = ExecuteNextInList(gameEvents);
-         stackTrace.AddFirst(nextEvent);
+         ExecuteNextInList(gameEvents);
          return stackTrace;
       }
 

@@ -33,6 +33,9 @@ namespace Forgotten.EventSystem
 
       public void Setup()
       {
+         foreach (var condition in Conditions)
+            condition.Setup();
+
          foreach (var gameEvent in Events)
             gameEvent.Setup();
       }

@@ -28,6 +28,7 @@ namespace Forgotten.EventSystem
       }
    }
 
+#if ITEMS
    [System.Serializable]
    public class IsHoldingAnythingCondition : ConditionBase
    {
@@ -114,4 +115,5 @@ namespace Forgotten.EventSystem
          holder.PutDown(spot);
       }
    }
+#endif
 }

@@ -1,0 +1,9 @@
+namespace Forgotten.DataBankSystem
+{
+	/// <summary>
+	/// Any bank operand, whatever its type.
+	/// </summary>
+	public interface IValue
+	{
+	}
+}

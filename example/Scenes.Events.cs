@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using Chinchillada.Foundation;
+using Forgotten;
+using Forgotten.EventSystem;
+using Melvilia.Forgotten.EventSystem;
+using UnityEngine;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        /// <summary>Phase 1's story events: flags named "Phase 1_…" in a FlagBank, read and set by the events of an
+        /// EventManager. "Open the door" also waits for "DoorUnlocked", which nothing in the scene sets.</summary>
+        public static EventManager Phase1Events()
+        {
+            var bank = new GameObject("Flag Bank").AddComponent<FlagBank>();
+            bank.Flags = new List<SharedBool>();
+            SharedBool Flag(string name)
+            {
+                var flag = ScriptableObject.CreateInstance<SharedBool>();
+                flag.name = "Phase 1_" + name;
+                bank.Flags.Add(flag);
+                return flag;
+            }
+            var awake = Flag("Awake");
+            var lightOn = Flag("LightOn");
+            var unlocked = Flag("DoorUnlocked");
+            var doorOpen = Flag("DoorOpen");
+            var left = Flag("LeftTheRoom");
+
+            var manager = new GameObject("Event Manager").AddComponent<EventManager>();
+            manager.VerboseMode = true;
+            var morning = new EventGroup { Name = "Morning" };
+            morning.Events.Add(Event("Turn on the light", SetFlag(lightOn), awake));
+            morning.Events.Add(Event("Open the door", SetFlag(doorOpen), lightOn, unlocked));
+            EngineHost.SetField(manager, "events", new List<IGameEvent>
+            {
+                Event("Wake up", SetFlag(awake)),
+                morning,
+                Event("Leave the room", SetFlag(left), doorOpen),
+            });
+            return manager;
+        }
+
+        public static GameEvent Event(string name, IAction action, params SharedBool[] conditions)
+        {
+            var gameEvent = new GameEvent { Name = name };
+            foreach (var flag in conditions)
+                gameEvent.Conditions.Add(new FlagSetCondition { flag = flag });
+            gameEvent.Actions.Add(action);
+            return gameEvent;
+        }
+
+        public static SetFlag SetFlag(SharedBool flag, bool value = true)
+        {
+            var action = new SetFlag();
+            EngineHost.SetField(action, "flag", flag);
+            EngineHost.SetField(action, "value", value);
+            return action;
+        }
+    }
+}
