@@ -8,7 +8,8 @@ namespace Example
 {
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
-    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, pick DROPDOWN INDEX, slide SLIDER VALUE, quit.
+    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, pick DROPDOWN INDEX, slide SLIDER VALUE,
+    /// console LINE, quit.
     /// </summary>
     public static class Program
     {
@@ -64,6 +65,9 @@ namespace Example
                                    (parts[0] == "pick" ? EngineHost.Pick(widget, (int)number) : EngineHost.Slide(widget, number));
                         if (!done) Console.WriteLine($"[host] cannot {parts[0]} '{argument}'");
                         EngineHost.Step(FrameTime);
+                        break;
+                    case "console":
+                        Console.WriteLine("[console] " + EngineHost.RunConsoleCommand(argument));
                         break;
                     case "quit":
                         Application.Quit();
