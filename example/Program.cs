@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -53,6 +54,12 @@ namespace Example
                         EngineHost.Press(key);
                         EngineHost.Step(FrameTime);
                         EngineHost.Release(key);
+                        EngineHost.Step(FrameTime);
+                        break;
+                    case "pick":
+                        var words = argument.Split(' ');
+                        if (!Enumerable.Range(1, words.Length - 1).Any(n => EngineHost.Pick(string.Join(' ', words[..n]), string.Join(' ', words[n..]))))
+                            Console.WriteLine($"[host] no dropdown option '{argument}'");
                         EngineHost.Step(FrameTime);
                         break;
                     case "quit":

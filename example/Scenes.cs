@@ -35,6 +35,7 @@ namespace Example
         {
             var quit = UIObject("Quit").AddComponent<Button>();
             quit.onClick.AddListener(Application.Quit);
+            LanguageSettings(null);
         }
 
         public static void Phase1()

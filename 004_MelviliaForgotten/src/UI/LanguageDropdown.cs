@@ -14,6 +14,8 @@ namespace Melvilia.Forgotten.UI
         [SerializeField, FindComponent(SearchStrategy.InChildren)]
         private TMP_Dropdown dropDown;
 
+        private readonly List<Locale> optionLocales = new List<Locale>();
+
 
         private void OnEnable() => dropDown.onValueChanged.AddListener(OnSelectionChanged);
         private void OnDisable() => dropDown.onValueChanged.RemoveListener(OnSelectionChanged);
@@ -41,16 +43,14 @@ namespace Melvilia.Forgotten.UI
             List<string> options = new List<string>();
             int currentValue = 0;
 
-            // Option indices map directly onto this list, which OnSelectionChanged and
+            // Option indices map onto optionLocales, which OnSelectionChanged and
             // OnSelectedLocaleChanged rely on.
             var availableLocales = LocalizationSettings.AvailableLocales.Locales;
+            optionLocales.Clear();
 
             for (int i = 0; i < availableLocales.Count; ++i)
             {
                 Locale locale = availableLocales[i];
-                
-                if (LocalizationSettings.SelectedLocale == locale)
-                    currentValue = i;
 
                 // Uses the language's own name when a culture is known, otherwise the locale's
                 // string form.
@@ -58,10 +58,15 @@ namespace Melvilia.Forgotten.UI
                     ? availableLocales[i].Identifier.CultureInfo.NativeName
                     : availableLocales[i].ToString();
             
-                // Duplicate names are skipped, which would shift later options away from their
-                // locale indices.
-                if (!options.Contains(optionText)) 
+                // Duplicate names are skipped, with their locales, so options stay aligned.
+                if (!options.Contains(optionText))
+                {
                     options.Add(optionText);
+                    optionLocales.Add(locale);
+                }
+
+                if (LocalizationSettings.SelectedLocale == locale)
+                    currentValue = options.IndexOf(optionText);
             }
             
             if (options.Count == 0)
@@ -86,7 +91,7 @@ namespace Melvilia.Forgotten.UI
         
         private void OnSelectionChanged(int index)
         {
-            var locale = LocalizationSettings.AvailableLocales.Locales[index];
+            var locale = optionLocales[index];
             
             // The dropdown itself does not need to hear about a change it caused.
             SetLocaleWithoutEvent(locale);
@@ -96,7 +101,7 @@ namespace Melvilia.Forgotten.UI
         protected override void OnSelectedLocaleChanged(Locale locale)
         {
             // IndexOf returns -1 for a locale not in the list.
-            int localeIndex = LocalizationSettings.AvailableLocales.Locales.IndexOf(locale);
+            int localeIndex = optionLocales.IndexOf(locale);
             
             dropDown.SetValueWithoutNotify(localeIndex);
         }

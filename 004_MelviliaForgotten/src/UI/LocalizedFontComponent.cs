@@ -8,9 +8,6 @@ using UnityEngine.Localization;
 
 namespace Melvilia.Forgotten.UI
 {
-    /// <summary>
-    /// UpdateAsset is empty, so the localized font is loaded but never applied to the text element.
-    /// </summary>
     public class LocalizedFontComponent : LocalizedAssetBehaviour<TMP_FontAsset, LocalizedTmpFont>
     {
         [SerializeField, FindComponent]
@@ -19,7 +16,7 @@ namespace Melvilia.Forgotten.UI
         private TMP_FontAsset baseFont;
         
 
-        protected override void UpdateAsset(TMP_FontAsset localizedAsset) {}
+        protected override void UpdateAsset(TMP_FontAsset localizedAsset) => textElement.font = localizedAsset;
 
 
         /// <summary>
