@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -8,7 +9,7 @@ namespace Example
 {
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
-    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, pick DROPDOWN INDEX, slide SLIDER VALUE,
+    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, pick DROPDOWN OPTION, slide SLIDER VALUE,
     /// console LINE, quit.
     /// </summary>
     public static class Program
@@ -58,12 +59,16 @@ namespace Example
                         EngineHost.Step(FrameTime);
                         break;
                     case "pick":
+                        var words = argument.Split(' ');
+                        if (!Enumerable.Range(1, words.Length - 1).Any(n => EngineHost.Pick(string.Join(' ', words[..n]), string.Join(' ', words[n..]))))
+                            Console.WriteLine($"[host] no dropdown option '{argument}'");
+                        EngineHost.Step(FrameTime);
+                        break;
                     case "slide":
                         var at = argument.LastIndexOf(' ');
-                        var (widget, value) = at < 0 ? (argument, "") : (argument[..at], argument[(at + 1)..]);
-                        var done = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) &&
-                                   (parts[0] == "pick" ? EngineHost.Pick(widget, (int)number) : EngineHost.Slide(widget, number));
-                        if (!done) Console.WriteLine($"[host] cannot {parts[0]} '{argument}'");
+                        var done = at > 0 && float.TryParse(argument[(at + 1)..], NumberStyles.Float, CultureInfo.InvariantCulture, out var number) &&
+                                   EngineHost.Slide(argument[..at], number);
+                        if (!done) Console.WriteLine($"[host] cannot slide '{argument}'");
                         EngineHost.Step(FrameTime);
                         break;
                     case "console":

@@ -4,7 +4,6 @@ using Melvilia.Forgotten.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
-using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 
 namespace Example
@@ -16,13 +15,13 @@ namespace Example
         {
             var settings = EngineHost.LoadAsset<PlayerSettingsSo>("Player Settings", ("joystickSensitivityKey", "JoystickSensitivity"),
                 ("mouseSensitivityKey", "MouseSensitivity"), ("mouseDragKey", "MouseDrag"));
-            if (LocalizationSettings.AvailableLocales.Locales.Count == 0) EngineHost.AddLocale("en", "English");
             EngineHost.AddStrings("Settings", "en", new Dictionary<string, string>
             {
                 ["Low"] = "Low", ["Medium"] = "Medium", ["High"] = "High", ["VeryHigh"] = "Very High"
             });
 
             var panel = UIObject("Settings Panel", parent);
+            LanguageSettings(panel.transform);
             var group = panel.AddComponent<CanvasGroup>();
             group.alpha = 0;
             panel.SetActive(false);

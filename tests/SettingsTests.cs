@@ -22,8 +22,8 @@ namespace Tests
             Assert.False(Find<TMP_Dropdown>("FPS").gameObject.activeSelf);     // VSync is on at first
 
             Assert.True(EngineHost.PointerClick("VSync"));
-            Assert.True(EngineHost.Pick("FPS", 2));
-            Assert.True(EngineHost.Pick("Quality", 0));
+            Assert.True(EngineHost.Pick("FPS", "2"));
+            Assert.True(EngineHost.Pick("Quality", "0"));
             Assert.True(EngineHost.Slide("MouseSensitivity", 7.5f));
             Assert.True(EngineHost.PointerClick("InvertY"));
 
@@ -43,7 +43,7 @@ namespace Tests
         {
             OpenSettings();
             EngineHost.PointerClick("VSync");
-            EngineHost.Pick("FPS", 2);
+            EngineHost.Pick("FPS", "2");
             EngineHost.Slide("MouseSensitivity", 7.5f);
 
             var folder = EngineHost.PersistentDataPath;
@@ -63,9 +63,9 @@ namespace Tests
         {
             OpenSettings();
             EngineHost.PointerClick("VSync");
-            EngineHost.Pick("FPS", 1);
+            EngineHost.Pick("FPS", "1");
 
-            EngineHost.Pick("FPS", 3);
+            EngineHost.Pick("FPS", "3");
 
             Assert.Equal(-1, Application.targetFrameRate);
             Assert.Equal(-1, PlayerPrefs.GetInt("FPS"));

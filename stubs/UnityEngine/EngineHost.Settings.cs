@@ -19,15 +19,6 @@ namespace UnityEngine
             return asset;
         }
 
-        /// <summary>Picks the option at that index on the active, interactable dropdown of that name, as choosing it in its list does.</summary>
-        public static bool Pick(string dropdownName, int index)
-        {
-            var dropdown = Object.FindObjectsOfType<TMP_Dropdown>().FirstOrDefault(d => d.name == dropdownName && d.IsInteractable());
-            if (dropdown == null || index < 0 || index >= dropdown.options.Count) return false;
-            dropdown.value = index;
-            return true;
-        }
-
         /// <summary>Moves the active, interactable slider of that name to a value (clamped to its range), as dragging its handle does.</summary>
         public static bool Slide(string sliderName, float value)
         {
