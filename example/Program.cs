@@ -8,7 +8,7 @@ namespace Example
 {
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
-    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY, quit.
+    /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY|ACTION, hold ACTION [VALUE], release ACTION, where, quit.
     /// </summary>
     public static class Program
     {
@@ -39,6 +39,12 @@ namespace Example
                         if (!EngineHost.Click(argument)) Console.WriteLine($"[host] no active button '{argument}'");
                         EngineHost.Step(FrameTime);
                         break;
+                    case "key" when EngineHost.IsRewiredAction(argument):
+                        EngineHost.SetRewiredButton(argument, true);
+                        EngineHost.Step(FrameTime);
+                        EngineHost.SetRewiredButton(argument, false);
+                        EngineHost.Step(FrameTime);
+                        break;
                     case "key":
                         KeyCode key;
                         try
@@ -54,6 +60,18 @@ namespace Example
                         EngineHost.Step(FrameTime);
                         EngineHost.Release(key);
                         EngineHost.Step(FrameTime);
+                        break;
+                    case "hold":
+                        var held = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        EngineHost.SetRewiredAxis(held[0], held.Length > 1 ? float.Parse(held[1], CultureInfo.InvariantCulture) : 1f);
+                        break;
+                    case "release":
+                        EngineHost.SetRewiredAxis(argument, 0f);
+                        break;
+                    case "where":
+                        var player = UnityEngine.Object.FindObjectOfType<Forgotten.PlayerController>();
+                        if (player == null) Console.WriteLine("[host] no player");
+                        else Console.WriteLine($"[player] at {player.transform.position} facing yaw {player.transform.eulerAngles.y:F1} pitch {Mathf.DeltaAngle(0f, player.PlayerLook.transform.eulerAngles.x):F1}");
                         break;
                     case "quit":
                         Application.Quit();

@@ -39,6 +39,7 @@ namespace Example
 
         public static void Phase1()
         {
+            PlayerRig();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)

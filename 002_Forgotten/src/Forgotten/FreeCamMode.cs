@@ -34,7 +34,7 @@ namespace Forgotten
             // Unity's null check also covers a camera already destroyed.
             if (freeCam)
             {
-                Destroy(freeCam);
+                Destroy(freeCam.gameObject);
             }
         }
     }

@@ -135,11 +135,10 @@ namespace Forgotten
             // Normalizing keeps diagonal movement the same speed as straight movement.
             movement = movement.normalized * delta;
 
-            // Gravity accumulates as a velocity but is added to this frame's displacement without
-            // scaling by dt.
+            // Gravity accumulates as a velocity, scaled by dt into this frame's displacement.
             gravityVelocity.y += gravity * dt;
 
-            var finalMovement = movement + gravityVelocity;
+            var finalMovement = movement + gravityVelocity * dt;
             controller.Move(finalMovement);
         }
 

@@ -32,6 +32,7 @@ namespace Forgotten
         /// startup.
         /// </summary>
         private float normalFov;
+        private float normalPickupableFov;
         private bool isZoomedIn = false;
         private bool canZoom = true;
         
@@ -60,6 +61,7 @@ namespace Forgotten
         private void Start()
         {
             normalFov = vCam.m_Lens.FieldOfView;
+            normalPickupableFov = pickupableCam.fieldOfView;
             normalPlayerSpeed = playerController.MovementSpeed;
           
             vignetteVolume = zoomVignetteCanvas.GetComponentInChildren<Volume>();
@@ -153,7 +155,7 @@ namespace Forgotten
 
             pickupableZoomSequence.Append(DOTween.To(() => pickupableCam.fieldOfView,
                     value => pickupableCam.fieldOfView = value,
-                    normalFov,
+                    normalPickupableFov,
                     zoomOutSpeed)
                 .SetEase(zoomEase));
             

@@ -186,7 +186,8 @@ namespace Melvilia.Forgotten.Experimental
 			
 			// clamp our pitch
 			Vector3 forwardFlattened = new Vector3(forward.x, 0, forward.z);
-			var unclampedAngle = Vector3.SignedAngle(forwardFlattened, newForward, right);
+			// Measured at the target's own heading, so this frame's yaw doesn't count as pitch.
+			var unclampedAngle = global::Forgotten.Math.GetAngleX(forwardFlattened, newForward, right);
 			var clampedAngle = Mathf.Clamp(unclampedAngle, -verticalViewAngle, verticalViewAngle);
 			newForward = Quaternion.AngleAxis(clampedAngle, right) * forwardFlattened;
 
@@ -258,10 +259,10 @@ namespace Melvilia.Forgotten.Experimental
 
 			Transform bodyTransform = playerBody.transform;
 			Vector3 forward = bodyTransform.forward;
-			// Only the yaw between look and the body forward is kept, and it is applied to world
-			// forward before being set as local rotation.
+			// Only the yaw from the body forward to look is kept, and it is applied to the body
+			// forward.
 			Vector3 newForward = Quaternion.AngleAxis(
-				global::Forgotten.Math.GetAngleY(look, forward), Vector3.up) * Vector3.forward;
+				global::Forgotten.Math.GetAngleY(forward, look), Vector3.up) * forward;
 
 			// rotate player just via Y axis (yawing)
 			bodyTransform.localRotation = Quaternion.LookRotation(newForward, Vector3.up);
