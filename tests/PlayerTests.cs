@@ -96,6 +96,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAttentionPointTurnsTheViewToItAndRestrictsLooking()
+        {
+            var point = new GameObject("Attention Point");
+            point.SetActive(false);
+            point.transform.position = new Vector3(10f, 1.7f, 0f);
+            point.AddComponent<AttentionPoint>();
+            point.SetActive(true);
+
+            EngineHost.Run(3f);
+
+            Assert.InRange(player.transform.eulerAngles.y, 90f - 25f, 90f);    // within the quit angle
+            Assert.True(player.PlayerLook.Restricted);
+        }
+
+        [Fact]
         public void TeleportFacesTheGivenRotation()
         {
             var destination = new GameObject("Destination").transform;
