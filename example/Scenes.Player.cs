@@ -45,6 +45,7 @@ namespace Example
             EngineHost.SetField(look, "horizontalLookInput", Input("LookHorizontal"));
             EngineHost.SetField(look, "verticalLookInput", Input("LookVertical"));
             Input("Interact");
+            Input("Zoom");
 
             var vCam = new GameObject("CM Player Camera").AddComponent<CinemachineVirtualCamera>();
             vCam.transform.SetParent(head.transform, false);
