@@ -13,8 +13,7 @@ namespace Example
         /// <summary>The main menu's settings panel (closed) with its display and control widgets, and the "Settings" button that opens it.</summary>
         public static GameObject SettingsPanel(Transform parent, MainMenuController menu)
         {
-            var settings = EngineHost.LoadAsset<PlayerSettingsSo>("Player Settings", ("joystickSensitivityKey", "JoystickSensitivity"),
-                ("mouseSensitivityKey", "MouseSensitivity"), ("mouseDragKey", "MouseDrag"));
+            var settings = PlayerSettings;
             EngineHost.AddStrings("Settings", "en", new Dictionary<string, string>
             {
                 ["Low"] = "Low", ["Medium"] = "Medium", ["High"] = "High", ["VeryHigh"] = "Very High"

@@ -10,6 +10,7 @@ namespace Example
     {
         public static void Register()
         {
+            playerSettings = null;
             EngineHost.AddScene("Splash", Splash);
             EngineHost.AddScene("Main Menu", MainMenu);
             EngineHost.AddScene("Phase 1", Phase1);
@@ -34,6 +35,7 @@ namespace Example
         public static void Phase1()
         {
             Phase1Events();
+            PlayerRig();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
