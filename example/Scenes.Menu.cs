@@ -36,6 +36,7 @@ namespace Example
             UIObject("Start", canvas).AddComponent<Button>().onClick.AddListener(controller.StartGame);
             UIObject("Quit", canvas).AddComponent<Button>().onClick.AddListener(controller.QuitGame);
             SettingsPanel(canvas, controller);
+            MenuSaving(canvas, controller);
         }
 
         private static ActionComponent CursorAction(string name, CursorState state)

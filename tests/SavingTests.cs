@@ -1,0 +1,179 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Chinchillada.Foundation;
+using Example;
+using Forgotten;
+using Forgotten.EventSystem;
+using Saving;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class SavingTests : GameTest
+    {
+        /// <summary>A choice actor whose choice the test makes, as the dialogue's command would.</summary>
+        private class Chooser : ChoiceActor
+        {
+            public void Choose(string parameter) => SetChoice(parameter);
+        }
+
+        private string SaveFolder => Path.Combine(EngineHost.PersistentDataPath, "save");
+
+        private void NewRun()
+        {
+            var folder = EngineHost.PersistentDataPath;
+            EngineHost.Reset();
+            EngineHost.PersistentDataPath = folder;
+            Scenes.Register();
+        }
+
+        private static void OpenMenu()
+        {
+            EngineHost.LoadScene("Main Menu");
+            EngineHost.Run(0.5f);
+        }
+
+        private static ES3SaveLoader SaveIn(int scene, string key = "key", object value = null)
+        {
+            EngineHost.LoadScene(scene);
+            var loader = new ES3SaveLoader();
+            loader.Save(key, value ?? "scene " + scene);
+            return loader;
+        }
+
+        [Fact]
+        public void LeavingPhaseOneSavesItAndASecondRunContinuesThere()
+        {
+            OpenMenu();
+            Assert.False(Find<Button>("Continue").interactable);
+            EngineHost.Click("New game");
+            EngineHost.Run(1f);
+            Assert.Equal("Phase 1", SceneManager.GetActiveScene().name);
+            EngineHost.RunConsoleCommand("EventManager.ExecuteEventsUpTo 2");
+            EngineHost.Step(Frame);
+            Assert.True(File.Exists(Path.Combine(SaveFolder, "save_2")));
+
+            NewRun();
+            OpenMenu();
+            Assert.True(EngineHost.Click("Continue"));
+            EngineHost.Step(Frame);
+            Assert.Equal("Phase 1", SceneManager.GetActiveScene().name);
+
+            NewRun();
+            OpenMenu();
+            EngineHost.Click("New game");
+            Assert.False(Directory.Exists(SaveFolder));
+        }
+
+        [Fact]
+        public void ALaterSceneReadsAnEarlierScenesSaveButNeverItsOwn()
+        {
+            var loader = SaveIn(0, "key", "from scene 0");
+            SaveIn(1, "key", "from scene 1");
+            Assert.Equal("from scene 0", loader.Load("key", "none"));
+
+            EngineHost.LoadScene(2);
+            Assert.Equal("from scene 1", loader.Load("key", "none"));
+            Assert.Equal("none", loader.Load("other", "none"));
+        }
+
+        [Fact]
+        public void SaveExistsIgnoresASaveOfSceneZeroAloneWhileAnySaveExistsCountsIt()
+        {
+            var saveLoader = Scenes.SaveLoader();
+            var saveExists = Scenes.With(new SaveExistsCondition(), ("saveLoader", saveLoader));
+            var anySaveExists = Scenes.With(new AnySaveExistsCondition(), ("saveLoader", saveLoader));
+            Assert.False(anySaveExists.IsSatisfied());
+
+            SaveIn(0);
+            Assert.False(saveExists.IsSatisfied());
+            Assert.True(anySaveExists.IsSatisfied());
+
+            SaveIn(1);
+            Assert.True(saveExists.IsSatisfied());
+        }
+
+        [Fact]
+        public void WipeRemovesEveryFile()
+        {
+            SaveIn(0);
+            SaveIn(1);
+            var loader = SaveIn(2);
+
+            Scenes.With(new WipeSaveAction(), ("saveLoader", Scenes.SaveLoader())).Execute();
+
+            Assert.Equal(-1, loader.FindIndexLatestSceneWithSaveFile());
+            Assert.False(Directory.Exists(SaveFolder));
+        }
+
+        [Fact]
+        public void LoadLatestSceneLoadsTheNewestSavedSceneElseTheFirst()
+        {
+            SaveIn(0);
+            var loader = SaveIn(1);
+            EngineHost.LoadScene(2);
+            var load = Scenes.With(new LoadLatestSceneAction(), ("saveLoader", Scenes.SaveLoader()));
+
+            load.Execute();
+            EngineHost.Step(Frame);
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+
+            loader.WipeSave();
+            load.Execute();
+            EngineHost.Step(Frame);
+            Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        }
+
+        [Fact]
+        public void ARememberedChoiceIsReplayedInANewRun()
+        {
+            SharedBool light = null, dark = null;
+            Chooser BuildChooser()
+            {
+                light = ScriptableObject.CreateInstance<SharedBool>();
+                dark = ScriptableObject.CreateInstance<SharedBool>();
+                var choice = Scenes.With(new AutoSaveValue<string>(), ("key", "lamp"), ("saveLoader", Scenes.SaveLoader()));
+                Chooser chooser = null;
+                EngineHost.Build(() => chooser = Scenes.With(new GameObject("Lamp").AddComponent<Chooser>(),
+                    ("loadChoice", true), ("saveChoice", true), ("selectedParameter", choice),
+                    ("actions", new Dictionary<string, IAction> { ["light"] = Scenes.SetFlag(light), ["dark"] = Scenes.SetFlag(dark) })));
+                return chooser;
+            }
+
+            EngineHost.LoadScene(0);
+            BuildChooser().Choose("dark");
+            Assert.True(dark.Value);
+
+            NewRun();
+            EngineHost.LoadScene(1);
+            BuildChooser();
+            Assert.True(dark.Value);
+            Assert.False(light.Value);
+        }
+
+        [Fact]
+        public void PhotosSurviveASaveAndLoad()
+        {
+            EngineHost.LoadScene(0);
+            var photos = Scenes.FamilyPhotos();
+            var grandma = EngineHost.GetField<Dictionary<FamilyMemberDefinition, MemberSaveData>>(photos, "saveDatas").Keys.Single();
+            photos.Collect(grandma.Photos[0]);
+            photos.SelectPhoto(new PhotoSelection(grandma, grandma.Photos[0]));
+            Scenes.With(new SaveAction(), ("saver", Scenes.SaveLoader()), ("savables", new List<ISavable> { photos })).Execute();
+
+            NewRun();
+            EngineHost.LoadScene(1);
+            photos = Scenes.FamilyPhotos();
+            grandma = EngineHost.GetField<Dictionary<FamilyMemberDefinition, MemberSaveData>>(photos, "saveDatas").Keys.Single();
+            Assert.False(photos.IsCollected(grandma.Photos[0]));
+            Scenes.With(new LoadSaveAction(), ("saveLoader", Scenes.SaveLoader()), ("savables", new List<ISavable> { photos })).Execute();
+
+            Assert.True(photos.IsCollected(grandma.Photos[0]));
+            Assert.Equal(0, photos.GetSelectedIndex(grandma));
+        }
+    }
+}
