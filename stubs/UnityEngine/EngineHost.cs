@@ -81,10 +81,13 @@ namespace UnityEngine
         /// <summary>Unity's key names ("space", "escape", "a", "1") or KeyCode names.</summary>
         public static KeyCode KeyFromName(string name) => Input.KeyFromName(name);
 
-        /// <summary>Clicks the active, interactable Button on the GameObject of that name, as the EventSystem would.</summary>
+        /// <summary>Clicks the active, interactable Button on the GameObject of that name, else the one whose label
+        /// (a TMP text below it) shows that text, as the EventSystem would.</summary>
         public static bool Click(string buttonName)
         {
-            var button = Object.FindObjectsOfType<UI.Button>().FirstOrDefault(b => b.name == buttonName && b.IsInteractable());
+            var buttons = Object.FindObjectsOfType<UI.Button>().Where(b => b.IsInteractable()).ToList();
+            var button = buttons.FirstOrDefault(b => b.name == buttonName)
+                         ?? buttons.FirstOrDefault(b => b.GetComponentInChildren<TMPro.TMP_Text>()?.text == buttonName);
             if (button == null) return false;
             button.Press();
             return true;

@@ -80,6 +80,7 @@ namespace Forgotten
         {
             view.CoverWords();
             CurrentState = State.BetweenStages;
+            stage1Completed.Invoke();
         }
         
         public void StartStage2()
@@ -106,6 +107,7 @@ namespace Forgotten
                 // Finished is set only after every word is done and the presenter is hidden.
                 view.OptionPresenter.Hide();
                 CurrentState = State.Finished;
+                stage2Completed.Invoke();
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Chinchillada.Foundation;
 using Chinchillada.Foundation.UI;
 using JetBrains.Annotations;
@@ -47,9 +48,8 @@ namespace Forgotten
         {
             base.FindComponents();
             WordView[] children = GetComponentsInChildren<WordView>();
-            // Adds child views with AddNew, which is not meant to duplicate views already
-            // assigned.
-            wordViews.AddNew(children);
+            // Keeps the views already assigned and adds the child views not among them.
+            wordViews = wordViews.Union(children).ToArray();
         }
     }
 }

@@ -1,10 +1,4 @@
 using Chinchillada.Foundation;
-using UI.Narrative.Word;
-using Word.Gameplay;
-using Words;
-using Forgotten.Words;
-using UI.Narrative.Word.FirstWord;
-using UI.Words;
 
 namespace Forgotten
 {

@@ -1,11 +1,5 @@
 using Forgotten.UI;
-using UI.Word;
-using Word.Gameplay;
 using Chinchillada.Foundation;
-using Scripts.Word.Gameplay;
-using Forgotten.Words;
-using UI.Narrative.Word;
-using UI.Words;
 using UnityEngine;
 
 namespace Forgotten

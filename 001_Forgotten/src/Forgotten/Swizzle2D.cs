@@ -1,7 +1,5 @@
 using Forgotten.UI;
 using TMPro;
-using UI.Narrative.Word;
-using UI.Narrative.Word.FirstWord;
 using UnityEngine;
 
 namespace Forgotten
