@@ -13,7 +13,7 @@ namespace Example
     {
         /// <summary>The save loader asset: per-scene Easy Save files "save/save_N".</summary>
         public static SaveLoaderAsset SaveLoader() =>
-            EngineHost.LoadAsset<SaveLoaderAsset>("Save Loader", ("saveLoader", new ES3SaveLoader()));
+            EngineHost.CreateAsset<SaveLoaderAsset>("Save Loader", ("saveLoader", new ES3SaveLoader()));
 
         /// <summary>"Continue" (interactable when a save exists) loads the latest saved scene; "New game" wipes the
         /// save, then starts as Start does.</summary>
@@ -33,7 +33,7 @@ namespace Example
         {
             var saveLoader = SaveLoader();
             var sceneKey = ScriptableObject.CreateInstance<SaveKey>();
-            var database = EngineHost.LoadAsset<SaveDatabase>("Save Database",
+            var database = EngineHost.CreateAsset<SaveDatabase>("Save Database",
                 ("keyGuids", new Dictionary<SaveKey, string> { [sceneKey] = "latest_scene" }));
             var leave = (GameEvent)EngineHost.GetField<List<IGameEvent>>(Object.FindObjectOfType<EventManager>(), "events")
                 .Find(e => e.Name == "Leave the room");
@@ -44,10 +44,10 @@ namespace Example
         /// <summary>The family's photo progress: Grandma, with one photo to collect.</summary>
         public static FamilyPhotoData FamilyPhotos()
         {
-            var photo = EngineHost.LoadAsset<PhotoDefinition>("Grandma Young");
-            var grandma = EngineHost.LoadAsset<FamilyMemberDefinition>("Grandma",
+            var photo = EngineHost.CreateAsset<PhotoDefinition>("Grandma Young");
+            var grandma = EngineHost.CreateAsset<FamilyMemberDefinition>("Grandma",
                 ("presentingName", "Grandma"), ("photos", new List<PhotoDefinition> { photo }));
-            return EngineHost.LoadAsset<FamilyPhotoData>("Family Photos",
+            return EngineHost.CreateAsset<FamilyPhotoData>("Family Photos",
                 ("saveDatas", new Dictionary<FamilyMemberDefinition, MemberSaveData> { [grandma] = new MemberSaveData("photos_Grandma") }));
         }
 

@@ -37,6 +37,7 @@ namespace Example
             Phase1Events();
             PlayerRig();
             Phase1Saving();
+            Chalkboard();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
