@@ -93,6 +93,9 @@ namespace DG.Tweening
         public static TweenerCore<float, float, FloatOptions> DOFade(this CanvasGroup target, float endValue, float duration) =>
             Make<float, FloatOptions>(target, () => target.alpha, a => target.alpha = a, endValue, duration, Mathf.LerpUnclamped);
 
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration) =>
+            Make<Vector3, VectorOptions>(target, () => target.localScale, s => target.localScale = s, endValue, duration, Vector3.LerpUnclamped);
+
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
 }

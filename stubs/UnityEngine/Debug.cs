@@ -10,7 +10,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
+        static Debug() => Engine.Resetting += () => isDebugBuild = true;
+
+        public static bool isDebugBuild { get; internal set; } = true;
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));

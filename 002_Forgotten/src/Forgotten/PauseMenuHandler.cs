@@ -76,7 +76,7 @@ namespace Forgotten
         [SerializeField] private GameObject pauseMenuBackground;
         [SerializeField] private CanvasGroup pauseMenuBase;
 
-        private float prevTimeScale;
+        private float prevTimeScale = 1f;
         [SerializeField] private InputMode inputMode;
 
         private void AutoSelectButtons(InputMode.Mode mode)
@@ -184,8 +184,8 @@ namespace Forgotten
             playerCursor.ImmediatelyHideCursor();
 
             // Saves the current scale rather than assuming 1, so a pause during slow motion
-            // resumes at that speed.
-            prevTimeScale = Time.timeScale;
+            // resumes at that speed; a second pause keeps the scale the first one saved.
+            if (Time.timeScale > 0f) prevTimeScale = Time.timeScale;
             Time.timeScale = 0f;
             AutoSelectButtons(inputMode.ActiveMode);
             blockedInputs.Push(this);

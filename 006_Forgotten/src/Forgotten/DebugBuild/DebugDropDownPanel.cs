@@ -185,12 +185,14 @@ namespace Forgotten.DebugBuild
                         y => debugPanel.rectTransform.anchorMax = new Vector2(1, y),
                     anchorTarget, panelTransitionSpeedSeconds)
                 .SetEase(ease)
-                .SetUpdate(true);
+                .SetUpdate(true)
+                .SetTarget(debugPanel.rectTransform);
             DOTween.To(() => debugPanel.rectTransform.anchorMin.y, 
                         y => debugPanel.rectTransform.anchorMin = new Vector2(0, y),
                     anchorBottom, panelTransitionSpeedSeconds)
                 .SetEase(ease)
-                .SetUpdate(true);
+                .SetUpdate(true)
+                .SetTarget(debugPanel.rectTransform);
         }
 
         void HandleExecutingEventButton()

@@ -39,7 +39,7 @@ namespace Forgotten.UI
             // The shared asset holds only the system of the last panel that woke up.
             reference.UtilitySystem = this.UtilitySystem;
             
-            StopPerformance();
+            Stop();
         }
         
         #endregion
