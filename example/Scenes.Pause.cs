@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Chinchillada.Foundation;
+using Chinchillada.Foundation.UI;
+using Chinchillada.UI;
+using Forgotten;
+using Forgotten.DebugBuild;
+using Forgotten.UI;
+using Melvilia.Forgotten;
+using Melvilia.Forgotten.Audio;
+using Melvilia.Forgotten.Experimental;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Localization;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        /// <summary>The pause menu over the scene's player: the "Pause" action opens it and blocks the player's
+        /// move and look inputs; "Resume", "Restart", "Main Menu" and the "Volume" slider. In debug builds also the
+        /// debug panel ("ToggleDebugPanel"), the scene's timers and the scene list.</summary>
+        public static PauseMenuHandler PauseMenu()
+        {
+            var player = Object.FindObjectOfType<PlayerController>();
+            var look = player.GetComponentInChildren<PlayerLook>();
+            InputSo Read(Object on, string field) => EngineHost.GetField<InputSo>(on, field);
+            var movement = new[]
+            {
+                Read(player, "horizontalInput"), Read(player, "verticalInput"), Read(player, "sprintInput"),
+                Read(look, "horizontalLookInput"), Read(look, "verticalLookInput"),
+            };
+            var reference = EngineHost.GetField<PlayerReferenceAsset>(movement[0], "playerReference");
+            InputSo Input(string action) => EngineHost.CreateAsset<InputSo>("input_" + action, ("action", action), ("playerReference", reference));
+
+            var audio = new GameObject("Audio Manager").AddComponent<AudioManager>();
+            audio.ambienceRef = "event:/Ambience/Phase 1";
+            EngineHost.AddStrings("Pause", "en", new Dictionary<string, string> { ["last saved"] = "Last saved {0} min ago" });
+
+            var canvas = UIObject("Pause Canvas").AddComponent<Canvas>().transform;
+            var cursor = UIObject("Player Cursor", canvas).AddComponent<CanvasGroup>();
+            var background = UIObject("Pause Background", canvas);
+            background.SetActive(false);
+            var menu = UIObject("Pause Menu", canvas).AddComponent<CanvasGroup>();
+            menu.gameObject.SetActive(false);
+
+            var handler = new GameObject("Pause Menu Handler").AddComponent<PauseMenuHandler>();
+            EngineHost.SetField(handler, "togglePauseMenu", Input("Pause"));
+            EngineHost.SetField(handler, "blockedInputs", movement);
+            EngineHost.SetField(handler, "cursorOnAction", CursorAction("Cursor On", new CursorState(CursorLockMode.None, true)));
+            EngineHost.SetField(handler, "cursorOffAction", CursorAction("Cursor Off", new CursorState()));
+            EngineHost.SetField(handler, "playerCursor", With<PlayerCursorHandler>(cursor, ("canvas", cursor), ("fadeParams", new TweenParams { duration = 0.2f })));
+            EngineHost.SetField(handler, "inspectableCanvas", new GameObject("Inspectable Canvas").AddComponent<InspectableCanvas>());
+            EngineHost.SetField(handler, "inputMode", new GameObject("Input Mode").AddComponent<InputMode>());
+            EngineHost.SetField(handler, "pauseMenuBackground", background);
+            EngineHost.SetField(handler, "pauseMenuBase", menu);
+            handler.onPause = new UnityEvent();
+            handler.onResume = new UnityEvent();
+            handler.onPause.AddListener(() => Console.WriteLine("[pause] paused"));
+            handler.onResume.AddListener(() => Console.WriteLine($"[pause] resumed at time scale {Time.timeScale}"));
+
+            var resume = UIObject("Resume", menu.transform).AddComponent<Button>();
+            resume.onClick.AddListener(handler.PopMenu);
+            With<HoverGrower>(resume, ("settings", new TweenSettings()));
+            UIObject("Restart", menu.transform).AddComponent<Button>().onClick.AddListener(handler.RestartGame);
+            var mainMenu = UIObject("Main Menu", menu.transform).AddComponent<Button>();
+            mainMenu.onClick.AddListener(handler.PopMenu);
+            mainMenu.onClick.AddListener(mainMenu.gameObject.AddComponent<ChangeScene>().LoadScene);
+            UIObject("Volume", menu.transform).AddComponent<Slider>().onValueChanged.AddListener(handler.VolumeSliderCallback);
+            var lastSaved = UIObject("Last Saved", menu.transform).AddComponent<TextMeshProUGUI>();
+            With<LastSaved>(lastSaved, ("lastSavedText", lastSaved), ("localizedLastSaved", new LocalizedString("Pause", "last saved")));
+
+            DebugPanel(canvas, Input, movement);
+            return handler;
+        }
+
+        /// <summary>The debug panel: the event manager's Executing, the time scale, mute, the running timers of the
+        /// scene's "Timers", the scene list ("Scenes") and the notification line.</summary>
+        private static DebugDropDownPanel DebugPanel(Transform canvas, Func<string, InputSo> input, InputSo[] movement)
+        {
+            var timers = new GameObject("Timers").AddComponent<TimersManager>();
+            EngineHost.SetField(timers, "timers", new List<Forgotten.Timer> { new Forgotten.Timer("Alarm", 90f) });
+
+            var panel = UIObject("Debug Panel", canvas);
+            var items = new GameObject[6];
+            var names = new[] { "Executing", "Timescale", "Mute Cross", "Timer 1", "Timer 2", "Notification" };
+            for (var i = 0; i < items.Length; i++) items[i] = UIObject(names[i], panel.transform);
+            var displays = new[] { items[3], items[4] }.Select(d => With<TimerDisplay>(d.transform, ("text", d.AddComponent<TextMeshProUGUI>())));
+            var debug = With<DebugDropDownPanel>(panel.AddComponent<Image>(),
+                ("debugPanel", panel.GetComponent<Image>()), ("panelTransitionSpeedSeconds", 0.3f), ("canvasGroup", panel.AddComponent<CanvasGroup>()),
+                ("enabledComponentColor", Color.green), ("disabledComponentColor", Color.red),
+                ("movementGroup", movement), ("togglePanel", input("ToggleDebugPanel")), ("toggleCursorLock", input("ToggleCursorLock")),
+                ("executingEventsBackground", items[0].AddComponent<Image>()), ("timescaleText", items[1].AddComponent<TextMeshProUGUI>()),
+                ("timeScaleChangeAmount", 0.5f), ("timerDisplays", displays.ToArray()), ("toggleMuteCrossTransform", items[2]));
+            UIObject("Toggle Executing", panel.transform).AddComponent<Button>().onClick.AddListener(debug.ToggleExecuting);
+            UIObject("Timescale Up", panel.transform).AddComponent<Button>().onClick.AddListener(debug.TimescaleUp);
+            UIObject("Timescale Down", panel.transform).AddComponent<Button>().onClick.AddListener(debug.TimescaleDown);
+            UIObject("Mute", panel.transform).AddComponent<Button>().onClick.AddListener(debug.ToggleMuteAudio);
+
+            var scenes = UIObject("Scene Selection", panel.transform);
+            var list = UIObject("Scene List", scenes.transform);
+            var prefab = UIObject("Scene Button", list.transform);
+            prefab.SetActive(false);
+            prefab.AddComponent<Button>();
+            UIObject("Label", prefab.transform).AddComponent<TextMeshProUGUI>();
+            With<MultipleChoicePresenter>(list.transform, ("buttonPrefab", prefab.AddComponent<ButtonController>()), ("container", list.transform));
+            var selection = With<SceneSelectionPanel>(scenes.transform, ("excludedBuildIndices", new List<int> { 0 }));
+            UIObject("Scenes", panel.transform).AddComponent<Button>().onClick.AddListener(selection.Show);
+
+            var tribune = EngineHost.CreateAsset<StringTribuneReference>("Notifications");
+            With<NotificationPanel>(items[5].transform, ("textElement", items[5].AddComponent<TextMeshProUGUI>()), ("reference", tribune));
+            return debug;
+        }
+    }
+}
