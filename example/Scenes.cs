@@ -38,6 +38,7 @@ namespace Example
             PlayerRig();
             Phase1Saving();
             Chalkboard();
+            PauseMenu();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
