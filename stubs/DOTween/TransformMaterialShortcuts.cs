@@ -16,6 +16,9 @@ namespace DG.Tweening
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration) =>
             ShortcutExtensions.Make<Vector3, VectorOptions>(target, () => target.localScale, s => target.localScale = s, Vector3.one * endValue, duration, Vector3.LerpUnclamped);
 
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration) =>
+            ShortcutExtensions.Make<Vector3, VectorOptions>(target, () => target.localScale, s => target.localScale = s, endValue, duration, Vector3.LerpUnclamped);
+
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Material target, float endValue, string property, float duration) =>
             ShortcutExtensions.Make<Color, ColorOptions>(target, () => target.GetColor(property), c => target.SetColor(property, c),
                 WithAlpha(target.GetColor(property), endValue), duration, (a, b, t) => WithAlpha(a, Mathf.LerpUnclamped(a.a, b.a, t)));

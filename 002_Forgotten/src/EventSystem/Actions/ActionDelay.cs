@@ -24,11 +24,14 @@ namespace EventSystem.Actions
 		}
 
 		/// <summary>
-		/// Undo reaches the wrapped action at once, even if its delayed Execute has not run yet.
+		/// Undo cancels a delayed Execute that has not run yet, else undoes the wrapped action.
 		/// </summary>
 		public override void Undo()
 		{
-			action.Undo();
+			if (IsInvoking(nameof(ExecuteAction)))
+				CancelInvoke(nameof(ExecuteAction));
+			else
+				action.Undo();
 		}
 
 		private void ExecuteAction()

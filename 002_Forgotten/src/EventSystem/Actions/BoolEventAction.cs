@@ -24,6 +24,9 @@ namespace EventSystem.Actions
 			bool result = condition.IsSatisfied();
 			@event.Invoke(result);
 		}
+
+		public override void Setup() => condition.Setup();
+		public override void Teardown() => condition.Teardown();
 	}
 	
 	[Serializable]

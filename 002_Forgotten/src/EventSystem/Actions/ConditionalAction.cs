@@ -23,5 +23,17 @@ namespace EventSystem.Actions
 				action.Execute();
 			}
 		}
+
+		public override void Setup()
+		{
+			condition.Setup();
+			action.Setup();
+		}
+
+		public override void Teardown()
+		{
+			condition.Teardown();
+			action.Teardown();
+		}
 	}
 }

@@ -13,6 +13,9 @@ namespace EventSystem.Actions
 		[FindNestedComponents]
 		private List<IAction> actions = new List<IAction>();
 		
+		public override void Setup() => actions.ForEach(action => action.Setup());
+		public override void Teardown() => actions.ForEach(action => action.Teardown());
+
 		public override void Execute()
 		{
 			// A failing action is logged and the rest still run, in list order.

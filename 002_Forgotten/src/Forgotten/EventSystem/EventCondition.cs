@@ -10,6 +10,7 @@ namespace Forgotten.EventSystem
 	public abstract class EventCondition : ConditionBase
 	{
 		private bool hasEventBeenTriggered;
+		private Action subscriber;
 		public override bool IsSatisfied() => hasEventBeenTriggered;
 		protected abstract void Subscribe(Action subscriber);
 		protected abstract void Unsubscribe(Action subscriber);
@@ -17,11 +18,11 @@ namespace Forgotten.EventSystem
 		public override void ResetCondition() => hasEventBeenTriggered = false;
 		
 		/// <summary>
-		/// Subscribe and unsubscribe the same method, so the -= in Teardown matches the += in
+		/// Subscribe and unsubscribe the same delegate, so the -= in Teardown matches the += in
 		/// Setup.
 		/// </summary>
-		public override void Setup() => Subscribe(OnEventTriggered);
-		public override void Teardown() => Unsubscribe(OnEventTriggered);
+		public override void Setup() => Subscribe(subscriber ??= OnEventTriggered);
+		public override void Teardown() => Unsubscribe(subscriber ??= OnEventTriggered);
 
 		private void OnEventTriggered() => hasEventBeenTriggered = true;
 	}

@@ -52,6 +52,7 @@ namespace Forgotten.EventSystem
             }
             else
             {
+                SetupFadeInObjects();
                 FadeIn();
             }
         }

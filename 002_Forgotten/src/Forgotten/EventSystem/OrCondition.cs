@@ -15,5 +15,9 @@ namespace Forgotten.EventSystem
 		/// For an empty list this is false.
 		/// </summary>
 		public override bool IsSatisfied() => conditions.Any(condition => condition.IsSatisfied());
+
+		public override void Setup() => conditions.ForEach(condition => condition.Setup());
+		public override void Teardown() => conditions.ForEach(condition => condition.Teardown());
+		public override void ResetCondition() => conditions.ForEach(condition => condition.ResetCondition());
 	}
 }

@@ -33,6 +33,8 @@ namespace Forgotten.EventSystem
 
         private Quaternion sourceRotation;
 
+        private Sequence sequence;
+
         #region IAction
 
         public override void Execute()
@@ -44,7 +46,7 @@ namespace Forgotten.EventSystem
             if (lerp)
             {
                 // The ease is set on the whole sequence; move and rotation share one duration.
-                var sequence = DOTween.Sequence().SetEase(ease).Append(@object.DOMove(destination.position, time));
+                sequence = DOTween.Sequence().SetEase(ease).Append(@object.DOMove(destination.position, time));
                 // Join makes the rotation play alongside the move rather than after it.
                 if (!avoidRotation) sequence.Join(@object.DORotateQuaternion(destination.rotation, time));
             } else
@@ -57,7 +59,8 @@ namespace Forgotten.EventSystem
         public override void Undo()
         {
             // Undo is instant and always restores rotation, even when avoidRotation was set; a
-            // running tween is not stopped.
+            // running tween is stopped first.
+            sequence.Kill();
             @object.position = sourcePosition;
             @object.rotation = sourceRotation;
         }

@@ -10,6 +10,7 @@ namespace Melvilia.Forgotten
       [SerializeField] private Transform target;
       [SerializeField] private float multiplier;
       [SerializeField] private TweenParams changeSizeParams;
+      private Vector3 originalScale;
 
       public override void Execute() => Act();
       public override void Undo() => Reset();
@@ -17,6 +18,7 @@ namespace Melvilia.Forgotten
       public void Act()
       {
          target.DOKill();
+         originalScale = target.localScale;
          // A float scale sets all three axes absolutely. For example, 2 gives (2, 2, 2).
          target.DOScale(multiplier, changeSizeParams.duration).ApplyParams(changeSizeParams);
       }
@@ -24,8 +26,7 @@ namespace Melvilia.Forgotten
       public void Reset()
       {
          target.DOKill();
-         // Multiplier must be nonzero. For example, 2 tweens to 0.5.
-         target.DOScale(1f / multiplier, changeSizeParams.duration).ApplyParams(changeSizeParams);
+         target.DOScale(originalScale, changeSizeParams.duration).ApplyParams(changeSizeParams);
       }
    }
 }
