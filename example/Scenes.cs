@@ -39,6 +39,7 @@ namespace Example
             Phase1Saving();
             Chalkboard();
             PauseMenu();
+            Phase1Actions();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
