@@ -49,6 +49,7 @@ namespace TMPro
         protected int m_pageToDisplay = 1;
 
         private TMP_TextInfo info;
+        private Material fontMaterialInstance;
 
         public virtual string text
         {
@@ -78,6 +79,8 @@ namespace TMPro
 
         public TMP_FontAsset font { get => m_fontAsset; set => m_fontAsset = value; }
         public float fontSize { get => m_fontSize; set => m_fontSize = value; }
+        /// <summary>This text's own material, made on first use.</summary>
+        public Material fontMaterial { get => fontMaterialInstance ??= new Material((Shader)null); set => fontMaterialInstance = value; }
         public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
         public bool richText { get => m_isRichText; set { m_isRichText = value; info = null; } }
         public int maxVisibleCharacters { get => m_maxVisibleCharacters; set => m_maxVisibleCharacters = value; }

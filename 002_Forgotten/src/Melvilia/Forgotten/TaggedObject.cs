@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Chinchillada.Foundation;
 
 namespace Melvilia.Forgotten {
@@ -7,5 +8,7 @@ namespace Melvilia.Forgotten {
         /// Odin serializes this interface-typed collection; it starts empty, meaning no tags.
         /// </summary>
         public IEnumerable<ObjectTag> objectTag = new List<ObjectTag>();
+
+        public bool Matches(ObjectTag tag) => objectTag.Contains(tag);
     }
 }
