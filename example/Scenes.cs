@@ -34,6 +34,7 @@ namespace Example
         public static void Phase1()
         {
             Phase1Events();
+            Phase1World();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)

@@ -342,9 +342,19 @@ namespace Melvilia.Forgotten
             if (sun != null)
             {
                 sun.transform.rotation = endRotation;
+                sun.GetComponent<Light>().color = endSunColor;
                 // With fadeOutSun the sun is already inactive; its end intensity still comes from
                 // newSun.
                 sun.GetComponent<Light>().intensity = endIntensity;
+            }
+
+            if (turnUpLightsAfter)
+            {
+                for (int i = 0; i < afterLights.Length; i++)
+                {
+                    afterLights[i].SetActive(true);
+                    afterLights[i].GetComponent<Light>().intensity = afterLightsIntensities[i];
+                }
             }
 
             if (endVolume != null)
@@ -385,6 +395,15 @@ namespace Melvilia.Forgotten
                 for (int i = 0; i < reflectionProbes.Length; i++)
                 {
                     reflectionProbes[i].intensity = 0.8f;
+                }
+            }
+
+            if (windows != null)
+            {
+                for (int i = 0; i < windows.Length; i++)
+                {
+                    windows[i].material.SetColor("_Color", windowEmissionColor);
+                    windows[i].material.SetColor("_EmissionColor", windowEmissionColor * windowIntensities[i]);
                 }
             }
 
