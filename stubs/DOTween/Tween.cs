@@ -111,6 +111,14 @@ namespace DG.Tweening
         }
 
         internal float ElapsedTime => duration * completedLoops + position;
+
+        /// <summary>Back to the start of its first loop, keeping its start values (a looping sequence restarting its children).</summary>
+        internal void Rewind()
+        {
+            position = 0f;
+            completedLoops = 0;
+            complete = false;
+        }
     }
 
     public class Tweener : Tween
@@ -176,6 +184,7 @@ namespace DG.Tweening
                 firedLoop = loopIndex;
                 firedCallbacks = 0;
                 localTime = 0f;
+                if (loopIndex > 0) foreach (var (_, tween) in children) tween.Rewind();
             }
             foreach (var (at, tween) in children)
                 if (time >= at && time >= localTime && tween.active && !tween.complete)
