@@ -12,7 +12,7 @@ namespace Example
         private static PersistorTag radioTag;
 
         /// <summary>Phase 1's world: the clock at six in the evening, the evening falling over 5 s (then the courtyard lights come on),
-        /// a plant to water, tagged lamps and a radio that is kept across scene loads.</summary>
+        /// a plant to water, tagged lamps and a radio that its child keeps across scene loads.</summary>
         public static void Phase1World()
         {
             var time = new GameObject("Time Manager").AddComponent<TimeManager>();
@@ -32,9 +32,10 @@ namespace Example
             new GameObject("Tag Manager").AddComponent<TagReferenceManager>();
 
             if (radioTag == null) radioTag = ScriptableObject.CreateInstance<PersistorTag>();
-            var radio = new GameObject("Radio").AddComponent<ObjectPersistor>();
-            EngineHost.SetField(radio, "target", radio.transform);
-            EngineHost.SetField(radio, "persistorTag", radioTag);
+            var radio = new GameObject("Radio");
+            var persistor = Child(radio, "Persistor").AddComponent<ObjectPersistor>();
+            EngineHost.SetField(persistor, "target", radio.transform);
+            EngineHost.SetField(persistor, "persistorTag", radioTag);
         }
 
         public static EventSetTime SetTime(TimeManager manager, int hours, int minutes, int seconds, float transitionTime)

@@ -148,11 +148,11 @@ namespace Tests
         public void PersistedObjectSurvivesASceneLoadAndItsDuplicateDoesNot()
         {
             LoadPhase1();
-            var radio = Find<ObjectPersistor>("Radio");
+            var radio = Find<Transform>("Radio");
 
             LoadPhase1();
-            var radios = Object.FindObjectsOfType<ObjectPersistor>(true);
-            Assert.Equal(new[] { radio }, radios);
+            Assert.Equal(new[] { radio }, Object.FindObjectsOfType<Transform>(true).Where(t => t.name == "Radio"));
+            Assert.Single(Object.FindObjectsOfType<ObjectPersistor>(true));
         }
     }
 }

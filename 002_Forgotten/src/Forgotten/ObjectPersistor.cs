@@ -21,6 +21,8 @@ namespace Forgotten {
 
         [SerializeField]
         private ReplacementStrategy replacementStrategy = ReplacementStrategy.DestroyOld;
+
+        public Transform Target => target;
         
         /// <summary>
         /// If registration is refused, the object is not moved or made persistent.

@@ -22,10 +22,10 @@ namespace Forgotten
                 switch (duplicateStrategy)
                 {
                     case DuplicateStrategy.KeepOld:
-                        replacementStrategy.Execute(persistor.gameObject);
+                        replacementStrategy.Execute(persistor.Target.gameObject);
                         return false;
                     case DuplicateStrategy.ReplaceOld:
-                        replacementStrategy.Execute(Target.gameObject);
+                        replacementStrategy.Execute(Target.Target.gameObject);
                         break;
                     default:
                         throw new ArgumentOutOfRangeException(nameof(duplicateStrategy), duplicateStrategy, null);
