@@ -40,6 +40,7 @@ namespace Example
             Chalkboard();
             PauseMenu();
             Phase1Actions();
+            Phase1World();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
