@@ -36,6 +36,7 @@ namespace Example
         {
             Phase1Events();
             PlayerRig();
+            EyesAndLetter();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)

@@ -56,8 +56,7 @@ namespace Forgotten
                 return;
             }
 
-            // Near the end the left page clamps to count minus 1, so with 5 pages from 3 it shows
-            // 4 and 5 instead of 5 and 6.
+            // Unreached while the pages stay one apart: with 5 pages, 3 goes on to 5 and an empty 6.
             if (leftSide.pageToDisplay >= leftSide.textInfo.pageCount - 1)
             {
                 leftSide.pageToDisplay = leftSide.textInfo.pageCount - 1;

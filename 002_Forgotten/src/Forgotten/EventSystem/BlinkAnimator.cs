@@ -85,8 +85,9 @@ namespace Forgotten.EventSystem
         /// <summary>
         /// Starts with the blink sound stopped.
         /// </summary>
-        private void Awake()
+        protected override void Awake()
         {
+            base.Awake();
             AudioManager._instance.StopBlink();
         }
         
@@ -98,7 +99,7 @@ namespace Forgotten.EventSystem
         {
             Open();
             AudioManager._instance.StopBlink();
-            return new WaitForAnimatorState(animator, openEyesState);
+            return new WaitForAnimatorState(animator, openEyesState, layerIndex);
         }
         
         /// <summary>
@@ -109,7 +110,7 @@ namespace Forgotten.EventSystem
         {
             Close();
             AudioManager._instance.BeginBlink();
-            return new WaitForAnimatorState(animator, closedEyesState);
+            return new WaitForAnimatorState(animator, closedEyesState, layerIndex);
         }
 
         public void Open() { SetOpen(true); }

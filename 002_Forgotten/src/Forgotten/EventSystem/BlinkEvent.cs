@@ -88,7 +88,15 @@ namespace Forgotten.EventSystem
 			SetInputActionsActive(false);
 			
 			yield return blink.CloseRoutine();
-			gameEvent.ExecuteActions();
+			// An action that throws is logged and the blink still ends, so the event can be tried again.
+			try
+			{
+				gameEvent.ExecuteActions();
+			}
+			catch(Exception e)
+			{
+				Debug.LogException(e);
+			}
 			yield return new WaitForSeconds(closedEyesDelay);
 			yield return blink.OpenRoutine();
 			

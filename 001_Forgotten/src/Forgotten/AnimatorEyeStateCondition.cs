@@ -12,7 +12,7 @@ namespace Forgotten
     /// </summary>
     [PublicAPI]
     [Serializable]
-    public class EyeStateCondition: ConditionBase
+    public class AnimatorEyeStateCondition: ConditionBase
     {
         private enum State
         {
