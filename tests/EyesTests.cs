@@ -63,6 +63,22 @@ namespace Tests
             close.Undo();
             EngineHost.Run(2.1f);
             Assert.True(open.IsSatisfied());
+
+            var blink = new BlinkAction();
+            EngineHost.SetField(blink, "handler", eyelids);
+            EngineHost.SetField(blink, "customCloseTime", true);
+            EngineHost.SetField(blink, "customCloseTimeValue", 0.5f);
+            EngineHost.SetField(blink, "customOpenTime", true);
+            EngineHost.SetField(blink, "customOpenTimeValue", 0.5f);
+            blink.Execute();
+            var lowest = float.MaxValue;
+            for (var i = 0; i < 70; i++)
+            {
+                EngineHost.Step(Frame);
+                lowest = Mathf.Min(lowest, eyelids.GetCutoff());
+            }
+            Assert.Equal(-0.4f, lowest, 3);
+            Assert.True(open.IsSatisfied());
         }
 
         [Fact]
