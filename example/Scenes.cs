@@ -41,6 +41,7 @@ namespace Example
             PauseMenu();
             Phase1Actions();
             Phase1World();
+            EyesAndLetter();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
