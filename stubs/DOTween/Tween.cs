@@ -111,11 +111,28 @@ namespace DG.Tweening
         }
 
         internal float ElapsedTime => duration * completedLoops + position;
+
+        internal void Rewind()
+        {
+            position = 0f;
+            completedLoops = 0;
+        }
     }
 
     public class Tweener : Tween
     {
         internal override void ApplyProgress(float eased, int loopIndex) { }
+
+        /// <summary>Sets a new end value (and duration) and rewinds; snapStartValue starts from the current value.</summary>
+        public Tweener ChangeEndValue(object newEndValue, float newDuration = -1, bool snapStartValue = false)
+        {
+            ChangeEnd(newEndValue, snapStartValue);
+            if (newDuration > 0f) duration = newDuration;
+            Rewind();
+            return this;
+        }
+
+        internal virtual void ChangeEnd(object newEndValue, bool snapStartValue) { }
     }
 
     public sealed class Sequence : Tween
@@ -302,6 +319,12 @@ namespace DG.Tweening.Core
         {
             if (target is UnityEngine.Object o && !o) return;
             setter(interpolate(startValue, endValue, eased));
+        }
+
+        internal override void ChangeEnd(object newEndValue, bool snapStartValue)
+        {
+            endValue = (T2)newEndValue;
+            if (snapStartValue) startValue = getter();
         }
     }
 }

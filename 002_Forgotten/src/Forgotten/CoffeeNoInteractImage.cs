@@ -81,7 +81,7 @@ public class CoffeeNoInteractImage : MonoBehaviour
     public void ShowDot()
     {
         // isShowing and isHiding stop a call made every frame from restarting its tween.
-        if (isShowing) {
+        if (isShowing || hideAndDestroying) {
             return;
         }
 
@@ -90,6 +90,7 @@ public class CoffeeNoInteractImage : MonoBehaviour
         
         // Kills running fades and moves before starting new ones, so the two never fight.
         dotImage.DOKill();
+        dotImage.transform.DOKill();
         dotImage.transform.localPosition = new Vector3(0f, -moveAmount);
 
         dotImage.transform.DOLocalMoveY(y: moveAmount, moveDuration, false);
@@ -98,7 +99,7 @@ public class CoffeeNoInteractImage : MonoBehaviour
     
     public void HideDot()
     {
-        if (isHiding) {
+        if (isHiding || hideAndDestroying) {
             return;
         }
         
@@ -106,12 +107,13 @@ public class CoffeeNoInteractImage : MonoBehaviour
         isShowing = false;
         
         dotImage.DOKill();
+        dotImage.transform.DOKill();
         dotImage.DOFade(0, fadeDuration);
     }
     
     private void HideDotWithMovement()
     {
-        if (isHiding) {
+        if (isHiding || hideAndDestroying) {
             return;
         }
 
@@ -119,6 +121,7 @@ public class CoffeeNoInteractImage : MonoBehaviour
         isShowing = false;
         
         dotImage.DOKill();
+        dotImage.transform.DOKill();
         dotImage.transform.localPosition = Vector3.zero;
 
         dotImage.transform.DOLocalMoveY(y: -moveAmount, moveDuration, false);

@@ -133,10 +133,6 @@ namespace Forgotten
         [SerializeField]
         private float onFocusTextScale = 1.1f;
 
-        /// <summary>
-        /// The DOScale target is absolute. Unfocus aims at 1 / onFocusTextScale, so 1.1 gives about
-        /// 0.91 rather than 1.
-        /// </summary>
         private void OnFocus() {
             if (shouldScaleTextOnFocus) {
                 display.transform.DOScale(onFocusTextScale, tweenParams.duration).SetEase(tweenParams.ease).SetSpeedBased(tweenParams.asSpeed);
@@ -152,7 +148,7 @@ namespace Forgotten
 
         private void OnUnfocus() {
             if (shouldScaleTextOnFocus) {
-                display.transform.DOScale(1 / onFocusTextScale, tweenParams.duration).SetEase(tweenParams.ease).SetSpeedBased(tweenParams.asSpeed);
+                display.transform.DOScale(1f, tweenParams.duration).SetEase(tweenParams.ease).SetSpeedBased(tweenParams.asSpeed);
             }
             
             SetCondition(ref state, TextDecorationCondition.OnUnfocus);
@@ -212,6 +208,8 @@ namespace Forgotten
             }
             
             state = Always;
+            distanceHasFired = DecorationFiredState.Neutral;
+            angleHasFired = DecorationFiredState.Neutral;
         }
 
         private void OnDisable() {
@@ -221,7 +219,7 @@ namespace Forgotten
                 interactable.interactEvent.RemoveListener(OnInteract);
             }
 
-            display.DOKill();
+            display.transform.DOKill();
         }
         
         private void Update() {

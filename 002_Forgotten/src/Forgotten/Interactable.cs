@@ -84,11 +84,10 @@ namespace Forgotten
         /// </summary>
         public event System.Action InteractEvent
         {
-            // The subscribed delegate is wrapped as a fresh value.Invoke method group on both add
-            // and remove; removal relies on UnityEvent matching the target and method of that
-            // wrapper rather than its identity.
-            add => interactEvent.AddListener(value.Invoke);
-            remove => interactEvent.RemoveListener(value.Invoke);
+            // The listener is made from the subscriber's own target and method, so a remove with an
+            // equal delegate matches the listener that its add registered.
+            add => interactEvent.AddListener((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), value.Target, value.Method));
+            remove => interactEvent.RemoveListener((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), value.Target, value.Method));
         }
 
         private void Start()

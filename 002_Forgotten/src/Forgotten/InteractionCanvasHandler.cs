@@ -26,16 +26,17 @@ namespace Forgotten
         public void HideText()
         {
             // The object is deactivated only when the fade-out tween completes; a ShowText call
-            // during the fade does not stop that completion.
+            // during the fade kills it first.
             ChangeText(0f, fadeTime, Ease.Linear).onComplete += () => gameObject.SetActive(false);
         }
 
         public TweenerCore<float, float, FloatOptions> ChangeText(float target, float duration, Ease ease)
         {
             var text = interactionText;
+            DOTween.Kill(this);
             return DOTween
                 .To(() => text.alpha, value => text.alpha = value, target, duration)
-                .SetEase(ease);
+                .SetEase(ease).SetTarget(this);
         }
     }
 }

@@ -103,7 +103,7 @@ public class ProximityDotImage : MonoBehaviour
 
     public void ShowDot()
     {
-        if (isShowing) {
+        if (isShowing || hideAndDestroying) {
             return;
         }
 
@@ -120,7 +120,7 @@ public class ProximityDotImage : MonoBehaviour
     
     public void HideDot()
     {
-        if (isHiding) {
+        if (isHiding || hideAndDestroying) {
             return;
         }
         
@@ -133,7 +133,7 @@ public class ProximityDotImage : MonoBehaviour
 
     private void HideDotWithMovement()
     {
-        if (isHiding) {
+        if (isHiding || hideAndDestroying) {
             return;
         }
 

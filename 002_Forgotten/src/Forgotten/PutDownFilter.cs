@@ -1,4 +1,3 @@
-using Forgotten.Core;
 using UnityEngine;
 
 namespace Forgotten

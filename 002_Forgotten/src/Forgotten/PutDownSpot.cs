@@ -2,6 +2,7 @@ using Melvilia.Forgotten;
 using Chinchillada.Foundation;
 using DG.Tweening;
 using Sirenix.Utilities;
+using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -55,6 +55,8 @@ namespace Forgotten.DataBankSystem
         public void Add(int amount) { Value += amount; }
 
         public void Set(int value) { Value = value; }
+
+        public static implicit operator int(BankInteger b) { return b.Value; }
     }
 
     [CreateAssetMenu(menuName = "Scrobs/DataBank/BankBool")]
