@@ -35,7 +35,7 @@ namespace Example
         public static void Phase1()
         {
             Phase1Events();
-            PlayerRig();
+            InteractionRig(PlayerRig());
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
