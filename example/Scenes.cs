@@ -35,7 +35,7 @@ namespace Example
         public static void Phase1()
         {
             Phase1Events();
-            PlayerRig();
+            InteractionRig(PlayerRig());
             Phase1Saving();
             Chalkboard();
             PauseMenu();

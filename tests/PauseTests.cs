@@ -30,7 +30,7 @@ namespace Tests
         private float Walk()
         {
             var start = player.transform.position;
-            EngineHost.SetRewiredAxis("MoveVertical", 1f);
+            EngineHost.SetRewiredAxis("MoveVertical", -1f);    // back, away from what stands ahead
             EngineHost.Run(0.5f);
             EngineHost.SetRewiredAxis("MoveVertical", 0f);
             return Vector3.Distance(start, player.transform.position);

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Transform shortcuts that the game calls: move and rotate (speed-based by distance or angle), scale.
+// Stand-in for DOTween's Transform shortcuts that the game calls: move, local move on Y, rotate and local rotate (speed-based by distance or angle), scale.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
@@ -7,6 +7,8 @@ namespace DG.Tweening
 {
     public static class TransformShortcutExtensions
     {
+        private static Quaternion Turn(Quaternion from, Vector3 toEuler, float t) => Quaternion.SlerpUnclamped(from, Quaternion.Euler(toEuler), t);
+
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration)
         {
             var tween = ShortcutExtensions.Make<Vector3, VectorOptions>(target, () => target.position, p => target.position = p, endValue, duration, Vector3.LerpUnclamped);
@@ -21,8 +23,28 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static TweenerCore<Quaternion, Quaternion, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration) =>
-            target.DORotateQuaternion(Quaternion.Euler(endValue), duration);
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration)
+        {
+            var tween = TweenerCore<Quaternion, Vector3, QuaternionOptions>.Make(() => target.rotation, r => target.rotation = r, endValue, duration, Turn);
+            tween.target = target;
+            tween.distance = (from, toEuler) => Quaternion.Angle(from, Quaternion.Euler(toEuler));
+            return tween;
+        }
+
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration)
+        {
+            var tween = TweenerCore<Quaternion, Vector3, QuaternionOptions>.Make(() => target.localRotation, r => target.localRotation = r, endValue, duration, Turn);
+            tween.target = target;
+            return tween;
+        }
+
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float y, float duration, bool snapping = false)
+        {
+            var tween = ShortcutExtensions.Make<Vector3, VectorOptions>(target, () => target.localPosition, p => target.localPosition = p,
+                Vector3.zero, duration, (a, b, t) => new Vector3(a.x, Mathf.LerpUnclamped(a.y, y, t), a.z));
+            tween.plugOptions.snapping = snapping;
+            return tween;
+        }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(Vector3.one * endValue, duration);

@@ -120,6 +120,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component component)
         {
+            if (building > 0) builtObjects.Add(component.go);
             if (!(component is Behaviour behaviour)) return;
             behaviours.Add(behaviour);
             RefreshBehaviour(behaviour);
