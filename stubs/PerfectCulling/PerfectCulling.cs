@@ -1,4 +1,4 @@
-// Stand-in for Perfect Culling (namespace as the game names it): volume, culling cameras and bake data as plain state.
+// Stand-in for Perfect Culling (namespace as the game names it): volume, culling cameras and bake data as plain state; a volume toggles the renderers under it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,22 +19,24 @@ namespace Pelvarel.PerfectCulling
         private void OnDisable() => AllCameras.Remove(this);
     }
 
+    /// <summary>The volume's renderers are those under it; a queued toggle culls (false: shows) them all when the queue executes.</summary>
     public class PerfectCullingVolume : MonoBehaviour
     {
         public Vector3 volumeSize = new Vector3(10f, 10f, 10f);
 
         private PerfectCullingBakeData bakeData;
-        private bool? queuedRenderersVisible;
-        private bool renderersVisible = true;
+        private bool? queuedCulled;
 
         public void SetBakeData(PerfectCullingBakeData newBakeData) => bakeData = newBakeData;
 
-        public void QueueToggleAllRenderers(bool visible) => queuedRenderersVisible = visible;
+        public void QueueToggleAllRenderers(bool culled) => queuedCulled = culled;
 
         public void ExecuteQueue(bool immediate)
         {
-            renderersVisible = queuedRenderersVisible ?? renderersVisible;
-            queuedRenderersVisible = null;
+            if (queuedCulled is bool culled)
+                foreach (var renderer in GetComponentsInChildren<Renderer>(true))
+                    renderer.enabled = !culled;
+            queuedCulled = null;
         }
     }
 }

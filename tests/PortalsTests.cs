@@ -1,0 +1,67 @@
+using Forgotten;
+using Pelvarel.PerfectCulling;
+using Portals;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class PortalsTests : GameTest
+    {
+        private readonly PlayerController player;
+
+        public PortalsTests()
+        {
+            EngineHost.LoadScene("Phase 1");
+            player = Object.FindObjectOfType<PlayerController>();
+            player.Rotate(Quaternion.Euler(0f, 20f, 0f));
+            EngineHost.Run(0.2f);
+        }
+
+        [Fact]
+        public void WalkingThroughAPortalComesOutOfThePartnerMirrored()
+        {
+            player.MoveTo(new Vector3(0.5f, 1f, 2.9f));
+            EngineHost.Run(0.1f);
+            player.MoveTo(new Vector3(0.5f, 1f, 3.1f));
+            EngineHost.Step(Frame);
+
+            // Portal A (0, 1, 3) facing +z leads to Portal B (-15, 1, -15) facing +x: 0.5 m right and 0.1 m in becomes 0.5 m left and 0.1 m out.
+            Assert.Equal(-15.1f, player.transform.position.x, 2);
+            Assert.Equal(-14.5f, player.transform.position.z, 2);
+            Assert.Equal(290f, player.transform.eulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void ThePortalCameraLooksFromBehindThePartnerAsTheMainCameraLooksAtThePortal()
+        {
+            var head = Camera.main.transform;
+            var portal = Find<Portal>("Portal A");
+            var portalCamera = portal.GetComponentInChildren<Camera>();
+
+            // The head 3 m before Portal A shows as a camera 3 m out of Portal B's back, turned by the partner's quarter turn.
+            var expected = new Vector3(-12f - head.position.z, head.position.y, -15f + head.position.x);
+            Assert.True(Vector3.Distance(expected, portalCamera.transform.position) < 0.01f);
+            Assert.Equal(head.eulerAngles.y + 270f, portalCamera.transform.eulerAngles.y, 1);
+            Assert.True(portalCamera.enabled);
+            Assert.Same(portal.PortalRenderer.material.mainTexture, portalCamera.targetTexture);
+        }
+
+        [Fact]
+        public void LeavingTheCullingVolumeShowsEveryRendererAndComingBackRestoresTheVolume()
+        {
+            var volume = Object.FindObjectOfType<PerfectCullingVolume>();
+            var wall = Find<MeshRenderer>("North Wall");
+            wall.enabled = false;
+
+            player.MoveTo(new Vector3(12f, 1f, 0f));
+            EngineHost.Step(Frame);
+            Assert.False(volume.enabled);
+            Assert.True(wall.enabled);
+
+            player.MoveTo(new Vector3(10f, 1f, 0f));
+            EngineHost.Step(Frame);
+            Assert.True(volume.enabled);
+        }
+    }
+}
