@@ -42,6 +42,7 @@ namespace Example
             Phase1Actions();
             Phase1World();
             EyesAndLetter();
+            Phase1Dialogue();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)

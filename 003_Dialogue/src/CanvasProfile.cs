@@ -8,7 +8,7 @@ using UnityEngine;
 public class CanvasProfile : ICanvasProfile
 {
     [OdinSerialize]
-    private List<IDialogueUIProvider> providers;
+    private List<IDialogueUIProvider> providers = new List<IDialogueUIProvider>();
 
     /// <summary>
     /// Yields nothing rather than null when no providers were serialized, so callers can

@@ -93,7 +93,7 @@ public class OptionSelector : ChinchilladaBehaviour
     private void Select(Button button)
     {
         currentSelection = button;
-        EventSystem.current.SetSelectedGameObject(currentSelection.gameObject);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(currentSelection.gameObject);
         // Consumes the continue input once a button is under the view, so the same press does not
         // also advance the dialogue.
         continueDialogueActions.Consume();
@@ -108,7 +108,7 @@ public class OptionSelector : ChinchilladaBehaviour
         {
             onObjectDeselected.Invoke(currentSelection);
             currentSelection = null;
-            EventSystem.current.SetSelectedGameObject(null);
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
         }
     }
 }

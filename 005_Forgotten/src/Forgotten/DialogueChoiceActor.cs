@@ -54,7 +54,7 @@ namespace Forgotten
 				return parameters.First ();
 
 			var joinedParams = parameters.JoinWithCommas ();
-			throw new ChoiceActorException ("More than 1 parameter for " + commandKey + " command: " + joinedParams);
+			throw new ChoiceActorException (parameters.Count + " parameters instead of 1 for " + commandKey + " command: " + joinedParams);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Chinchillada.Foundation;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -24,7 +25,7 @@ namespace Forgotten
         {
             // The type word picks the parser; a known type with an unparsable value falls through
             // to the error log.
-            if (type == "float" && float.TryParse(value, out var f))
+            if (type == "float" && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var f))
             {
                 animator.SetFloat(parameter, f);
             }

@@ -41,10 +41,9 @@ namespace Forgotten
         public void PlayDitherClip(string clipName, string durationName, string curvesName)
         {
             Debug.LogWarning("playiong dither clip from yarn");
-            // Both warnings are logged on every call, whether or not the clip exists.
-            clipRunner.CrossFade(clipName, durationName, curvesName);
-            Debug.LogWarning($"Tried to play ditherClip: {clipName}, but couldn't find it on this DitherClipRunner.",
-                clipRunner.gameObject);
+            if (!clipRunner.CrossFade(clipName, durationName, curvesName))
+                Debug.LogWarning($"Tried to play ditherClip: {clipName}, but couldn't find it on this DitherClipRunner.",
+                    clipRunner.gameObject);
         }
         #endregion
     }

@@ -70,8 +70,8 @@ namespace UI.Yarn
         protected override System.Collections.IEnumerator WaitInput()
         {
             waitingForInput = true;
-            // Stays suspended until another script sets hasInput, or clears waitingForInput to
-            // skip the wait.
+            // Stays suspended until the dialogue panel's Continue sets hasInput, or another script
+            // clears waitingForInput to skip the wait.
             while (waitingForInput && !hasInput)
                 yield return null;
 

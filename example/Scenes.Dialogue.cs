@@ -1,0 +1,108 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Dialogue;
+using Febucci.UI;
+using Forgotten;
+using Forgotten.EventSystem;
+using TMPro;
+using UI.Yarn;
+using UnityEngine;
+using UnityEngine.UI;
+using Yarn.Unity;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        public const string TalkScript = @"title: Start
+---
+Is someone there?
+Ah, it's you. Will you stay a while?
+-> Stay
+    <<log Narrator ""You pull up a chair."">>
+    Good. The kettle is on.
+-> Go
+    Another time, then.
+===";
+
+        /// <summary>Phase 1's talk: T starts it; each line prints as `[dialogue] …` as it types out, "Continue" goes
+        /// on, an option is clicked by its text (`[dialogue] chose …`); once it is done, the room is quiet.</summary>
+        public static void Phase1Dialogue()
+        {
+            var talk = DialogueRig(EngineHost.YarnProgram("Talk", TalkScript));
+            new GameObject("Narrator").AddComponent<Animator>().gameObject.AddComponent<AnimatorYarnCommands>();
+            KeyEvent(new GameObject("Talk"), "Talk", KeyCode.T, talk);
+            var done = new IsDialogueDoneCondition();
+            EngineHost.SetField(done, "dialogueInstance", EngineHost.GetField<DialogueInstance>(talk, "dialogue"));
+            var quiet = new GameEvent { Name = "After the talk" };
+            quiet.Conditions.Add(done);
+            quiet.Actions.Add(Log("The room is quiet again."));
+            EngineHost.SetField(new GameObject("After the talk").AddComponent<GameEventUpdater>(), "gameEvent", quiet);
+        }
+
+        /// <summary>A DialogueRunner whose UI is the dispatch over "Main Panel" (the default) and "Side Panel" (canvas
+        /// "1"), one "Continue" button for both, and the action that starts the program's "Start" node.</summary>
+        public static StartDialogueAction DialogueRig(YarnProgram program)
+        {
+            var root = new GameObject("Dialogue Runner");
+            var runner = root.AddComponent<DialogueRunner>();
+            runner.startAutomatically = false;
+            var wrapper = root.AddComponent<DialogueRunnerWrapper>();
+            root.AddComponent<CanvasYarnCommands>();
+            var canvas = UIObject("Dialogue Canvas", root.transform);
+            canvas.AddComponent<Canvas>();
+            var dispatch = (DialogueUIBase)canvas.AddComponent(Type.GetType("Dialogue.DialogueUIDispatch, Assembly-CSharp"));
+            runner.dialogueUI = dispatch;
+            var main = Panel("Main Panel", canvas.transform);
+            EngineHost.SetField(dispatch, "defaultDialogueUI", main);
+            var side = Panel("Side Panel", canvas.transform);
+            var provider = side.gameObject.AddComponent<DialogueUIProvider>();
+            EngineHost.SetField(provider, "canvasName", "1");
+            var next = UIObject("Continue", canvas.transform).AddComponent<Button>();
+            next.onClick.AddListener(main.Continue);
+            next.onClick.AddListener(side.Continue);
+
+            var instance = new GameObject("Dialogue").AddComponent<DialogueInstance>();
+            instance.transform.SetParent(root.transform);
+            EngineHost.SetField(instance, "dialogueScript", program);
+            var start = new StartDialogueAction();
+            EngineHost.SetField(start, "dialogue", instance);
+            EngineHost.SetField(start, "canvasProfile", Profile(provider));
+            EngineHost.SetField(start, "dialogueRunner", wrapper);
+            return start;
+        }
+
+        private static DialoguePanel Panel(string name, Transform parent)
+        {
+            var panel = UIObject(name, parent);
+            var line = UIObject(name + " Line", panel.transform).AddComponent<TextMeshProUGUI>();
+            line.gameObject.AddComponent<TextAnimator>();
+            var typewriter = line.gameObject.AddComponent<ForgottenTextAnimatorPlayer>();
+            typewriter.onTypewriterStart.AddListener(() => Console.WriteLine("[dialogue] " + line.text));
+            var options = new Button[2];
+            for (var i = 0; i < options.Length; i++)
+            {
+                options[i] = UIObject($"{name} Option {i + 1}", panel.transform).AddComponent<Button>();
+                var label = UIObject("Label", options[i].transform).AddComponent<TextMeshProUGUI>();
+                options[i].onClick.AddListener(() => Console.WriteLine("[dialogue] chose " + label.text));
+            }
+            var ui = panel.AddComponent<DialoguePanel>();
+            EngineHost.SetField(ui, "lineText", line);
+            EngineHost.SetField(ui, "typewriter", typewriter);
+            EngineHost.SetField(ui, "optionButtons", options);
+            return ui;
+        }
+
+        /// <summary>The profile's providers: a list of an internal interface, as the scene file's data holds it.</summary>
+        private static CanvasProfile Profile(params DialogueUIProvider[] providers)
+        {
+            var type = typeof(List<>).MakeGenericType(typeof(DialogueUIProvider).GetInterface("IDialogueUIProvider"));
+            var list = (IList)Activator.CreateInstance(type);
+            foreach (var provider in providers) list.Add(provider);
+            var profile = new CanvasProfile();
+            EngineHost.SetField(profile, "providers", list);
+            return profile;
+        }
+    }
+}
