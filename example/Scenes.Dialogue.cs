@@ -42,7 +42,7 @@ Ah, it's you. Will you stay a while?
         }
 
         /// <summary>A DialogueRunner whose UI is the dispatch over "Main Panel" (the default) and "Side Panel" (canvas
-        /// "1"), one "Continue" button for both, and the action that starts the program's "Start" node.</summary>
+        /// "1"), each with its "Continue" button, shown while a line waits, and the action that starts the program's "Start" node.</summary>
         public static StartDialogueAction DialogueRig(YarnProgram program)
         {
             var root = new GameObject("Dialogue Runner");
@@ -59,9 +59,6 @@ Ah, it's you. Will you stay a while?
             var side = Panel("Side Panel", canvas.transform);
             var provider = side.gameObject.AddComponent<DialogueUIProvider>();
             EngineHost.SetField(provider, "canvasName", "1");
-            var next = UIObject("Continue", canvas.transform).AddComponent<Button>();
-            next.onClick.AddListener(main.Continue);
-            next.onClick.AddListener(side.Continue);
 
             var instance = new GameObject("Dialogue").AddComponent<DialogueInstance>();
             instance.transform.SetParent(root.transform);
@@ -80,6 +77,7 @@ Ah, it's you. Will you stay a while?
             line.gameObject.AddComponent<TextAnimator>();
             var typewriter = line.gameObject.AddComponent<ForgottenTextAnimatorPlayer>();
             typewriter.onTypewriterStart.AddListener(() => Console.WriteLine("[dialogue] " + line.text));
+            var next = UIObject("Continue", panel.transform).AddComponent<Button>();
             var options = new Button[2];
             for (var i = 0; i < options.Length; i++)
             {
@@ -90,6 +88,7 @@ Ah, it's you. Will you stay a while?
             var ui = panel.AddComponent<DialoguePanel>();
             EngineHost.SetField(ui, "lineText", line);
             EngineHost.SetField(ui, "typewriter", typewriter);
+            EngineHost.SetField(ui, "continueButton", next);
             EngineHost.SetField(ui, "optionButtons", options);
             return ui;
         }

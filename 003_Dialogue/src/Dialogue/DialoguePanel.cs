@@ -8,8 +8,8 @@ using Yarn.Unity;
 namespace Dialogue
 {
     /// <summary>
-    /// One text panel: shows each line on its text, typed out when it has a typewriter, and the
-    /// choices on its option buttons; Continue ends the line shown.
+    /// One text panel: shows each line on its text, typed out when it has a typewriter, with its
+    /// continue button, and the choices on its option buttons.
     /// </summary>
     public class DialoguePanel : DialogueUIBase
     {
@@ -18,6 +18,9 @@ namespace Dialogue
 
         [SerializeField]
         private ForgottenTextAnimatorPlayer typewriter;
+
+        [SerializeField]
+        private Button continueButton;
 
         [SerializeField]
         private Button[] optionButtons = new Button[0];
@@ -32,6 +35,7 @@ namespace Dialogue
         {
             base.Awake();
 
+            continueButton.onClick.AddListener(Continue);
             for (var i = 0; i < optionButtons.Length; i++)
             {
                 var index = i;
@@ -42,7 +46,7 @@ namespace Dialogue
         }
 
         /// <summary>
-        /// Wired to the continue input: a typewriter waiting for input goes on, else the line ends.
+        /// The continue button's input: a typewriter waiting for input goes on, else the line ends.
         /// </summary>
         public void Continue()
         {
@@ -54,6 +58,7 @@ namespace Dialogue
 
             var complete = onLineComplete;
             onLineComplete = null;
+            continueButton.gameObject.SetActive(false);
             complete?.Invoke();
         }
 
@@ -61,6 +66,7 @@ namespace Dialogue
             Action onLineComplete)
         {
             this.onLineComplete = onLineComplete;
+            continueButton.gameObject.SetActive(true);
             Show(localisationProvider.GetLocalisedTextForLine(line));
             return Yarn.Dialogue.HandlerExecutionType.PauseExecution;
         }
@@ -95,6 +101,7 @@ namespace Dialogue
         {
             onLineComplete = null;
             onOptionSelected = null;
+            continueButton.gameObject.SetActive(false);
             Show(string.Empty);
             HideOptions();
         }
