@@ -7,7 +7,9 @@ using Example;
 using Forgotten;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Playables;
+using UnityEngine.UI;
 using Xunit;
 using Yarn.Unity;
 using Yarn.Unity.Example;
@@ -175,6 +177,31 @@ namespace Tests
             Assert.Equal(0.25f, material.GetFloat("_Dither"));
             Assert.Single(logs, log => log.Contains("couldn't find it"));
             Assert.Contains("Missing", logs.Find(log => log.Contains("couldn't find it")));
+        }
+
+        [Fact]
+        public void LookingAtAnOptionButtonSelectsItAndSubmittingChoosesIt()
+        {
+            var selected = new List<Button>();
+            Rig("Where to?\n-> Left\n    Went left\n-> Right\n    Went right", () =>
+            {
+                new GameObject("Event System").AddComponent<UnityEngine.EventSystems.EventSystem>();
+                var right = Find<Button>("Main Panel Option 2");
+                right.transform.position = new Vector3(0f, 0f, 5f);
+                right.gameObject.AddComponent<BoxCollider>();
+                var onSelected = new UnityEvent<Button>();
+                onSelected.AddListener(selected.Add);
+                With(new GameObject("Camera", typeof(Camera)).AddComponent<OptionSelector>(), ("sphereCastRadius", 0.1f),
+                    ("options", new[] { Find<Button>("Main Panel Option 1"), right }), ("continueDialogueActions", new InputSo[0]),
+                    ("onObjectSelected", onSelected), ("onObjectDeselected", new UnityEvent<Button>()));
+            }).Execute();
+            EngineHost.Step(Frame);
+            Assert.Empty(selected);
+
+            Continue();
+            Assert.Equal("Main Panel Option 2", selected[^1].name);
+            Assert.True(EngineHost.Submit());
+            Assert.Equal("Went right", Main);
         }
 
         [Fact]
