@@ -43,6 +43,7 @@ namespace Example
             Phase1World();
             EyesAndLetter();
             Phase1Portals();
+            Phase1Dialogue();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
