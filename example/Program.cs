@@ -10,7 +10,7 @@ namespace Example
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
     /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY|ACTION, pick DROPDOWN OPTION,
-    /// slide SLIDER VALUE, console LINE, hold ACTION [VALUE], release ACTION, where, quit.
+    /// slide SLIDER VALUE, drag OBJECT TARGET, console LINE, hold ACTION [VALUE], release ACTION, where, quit.
     /// </summary>
     public static class Program
     {
@@ -75,6 +75,13 @@ namespace Example
                         var done = at > 0 && float.TryParse(argument[(at + 1)..], NumberStyles.Float, CultureInfo.InvariantCulture, out var number) &&
                                    EngineHost.Slide(argument[..at], number);
                         if (!done) Console.WriteLine($"[host] cannot slide '{argument}'");
+                        EngineHost.Step(FrameTime);
+                        break;
+                    case "drag":
+                        var names = argument.Split(' ');
+                        if (!Enumerable.Range(1, names.Length - 1).Any(n => GameObject.Find(string.Join(' ', names[..n])) != null &&
+                                EngineHost.DragOnto(string.Join(' ', names[..n]), string.Join(' ', names[n..]))))
+                            Console.WriteLine($"[host] cannot drag '{argument}'");
                         EngineHost.Step(FrameTime);
                         break;
                     case "console":

@@ -45,15 +45,14 @@ namespace Forgotten
         }
 
         /// <summary>
-        /// Interior points use t = i / pointCount, so with 4 points t is 0.25 and 0.5 and the gap
-        /// before "to" is wider.
+        /// Interior points use t = i / (pointCount - 1), so with 4 points t is 1/3 and 2/3.
         /// </summary>
         private IEnumerable<Vector3> CreatePoints(Vector3 from, Vector3 to)
         {
             yield return from;
             for (int i = 1; i < pointCount - 1; i++)
             {
-                var t = i / (float)pointCount;
+                var t = i / (float)(pointCount - 1);
                 yield return Vector3.Lerp(from, to, t);
             }
             yield return to;

@@ -50,6 +50,7 @@ namespace Forgotten.UI
         public void Setup(PhotoSelection selection)
         {
             familyMemberDefinition = selection.Member;
+            isValid = true;
             
             // Unity null checks: a missing text or image is left as it was.
             if (nameFader.Text)
@@ -65,7 +66,7 @@ namespace Forgotten.UI
 
         public void OnInvalid()
         {
-            // Does nothing unless marked valid, so repeated calls hide and fade only once.
+            // Does nothing unless set up since the last call, so repeated calls hide and fade only once.
             if (!isValid) return;
             
             isValid = false;

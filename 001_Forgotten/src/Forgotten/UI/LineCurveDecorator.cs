@@ -32,9 +32,9 @@ namespace Forgotten.UI
             {
                 var position = positions[i];
 
-                // Samples i/n, so with 5 points the curve is read at 0, 0.2, 0.4, 0.6 and 0.8. A
+                // Samples i/(n-1), so with 5 points the curve is read at 0, 0.25, 0.5, 0.75 and 1. A
                 // curve value of 0 means the start and 1 means the end.
-                var distance = (float) i / positions.Length;
+                var distance = (float) i / (positions.Length - 1);
                 var positionOnCurve = curve.Evaluate(distance);
 
                 if (lerpX)

@@ -50,6 +50,7 @@ namespace Forgotten.UI
 
         private void OnLineErased(DrawLineOverTime line)
         {
+            line.Erased -= OnLineErased;
             linePool.Return(line.gameObject);
         }
     }

@@ -152,11 +152,11 @@ namespace Melvilia.Forgotten
 			
 			bool isPasted = false;
 			
-			// Tries active branches in order and stops at the first one that accepts; hidden
-			// branches never take photos.
+			// Tries the active branches of this relative in order and stops at the first one that
+			// accepts; hidden branches never take photos.
 			foreach (var familyMemberBranch in familyMemberBranches)
 			{
-				if(!familyMemberBranch.gameObject.activeSelf)
+				if(!familyMemberBranch.gameObject.activeSelf || !familyMemberBranch.FamilyMemberDefinitions.Contains(familyMember.FamilyMemberDefinition))
 					continue;
 				
 				isPasted = familyMemberBranch.TryPastePhoto(familyMember);

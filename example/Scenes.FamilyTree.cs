@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Forgotten;
+using Melvilia.Forgotten;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        /// <summary>The family tree board (a screen overlay): Grandma's two photos and Grandpa's one were collected
+        /// before, the Aunt's none, so her branch stays hidden. "Family Tree" lays out the uncut photos; clicking one
+        /// cuts it out; dragging it onto its relative's spot pastes it; "Finish Tree" shows once every visible branch
+        /// holds a photo and records the choices.</summary>
+        public static FamilyTree FamilyTreeBoard()
+        {
+            PhotoDefinition Photo(string name) => EngineHost.CreateAsset<PhotoDefinition>(name);
+            FamilyMemberDefinition Member(string name, params PhotoDefinition[] photos) =>
+                EngineHost.CreateAsset<FamilyMemberDefinition>(name, ("presentingName", name), ("photos", photos.ToList()));
+            var grandma = Member("Grandma", Photo("Grandma Young"), Photo("Grandma Old"));
+            var grandpa = Member("Grandpa", Photo("Grandpa Young"));
+            var aunt = Member("Aunt", Photo("Aunt Young"));
+            var photoData = EngineHost.CreateAsset<FamilyPhotoData>("Family Tree Photos", ("saveDatas",
+                new[] { grandma, grandpa, aunt }.ToDictionary(m => m, m => new MemberSaveData("photos_" + m.name))));
+            foreach (var photo in grandma.Photos.Concat(grandpa.Photos)) photoData.Collect(photo);
+
+            var canvas = UIObject("Family Tree Canvas").AddComponent<Canvas>();
+            var tree = UIObject("Family Tree", canvas.transform).AddComponent<FamilyTree>();
+            var content = (RectTransform)UIObject("Tree Content", tree.transform).transform;
+            var finish = UIObject("Finish Tree", tree.transform).AddComponent<Button>();
+            finish.onClick.AddListener(tree.FinishTree);
+            var finished = new UnityEvent();
+            finished.AddListener(() => tree.EditingFamilyTree(false));
+            finished.AddListener(() => Console.WriteLine("[familytree] finished: " + string.Join(", ",
+                new[] { grandma, grandpa }.Select(m => $"{m.name} photo {photoData.GetSelectedIndex(m)}"))));
+            var open = UIObject("Family Tree Board", canvas.transform).AddComponent<Button>();
+            open.onClick.AddListener(tree.SetupTreeToWork);
+            open.onClick.AddListener(() => tree.EditingFamilyTree(true));
+            open.onClick.AddListener(() => open.gameObject.SetActive(false));
+            var cursor = new GameObject("Simulated Mouse Cursor");
+            cursor.SetActive(false);
+            cursor.AddComponent<SimulatedMouseCursor>();
+
+            var prefabs = new GameObject("Family Photo Prefabs");
+            prefabs.SetActive(false);
+            FamilyMemberComplete Uncut(FamilyMemberDefinition member, int index, float x)
+            {
+                var uncut = UIObject(member.Photos[index].name + " Photo", prefabs.transform);
+                uncut.transform.localPosition = new Vector3(x, 200f);
+                var remains = UIObject("Remains", uncut.transform).AddComponent<CanvasGroup>();
+                var cutout = UIObject(member.Photos[index].name, uncut.transform);
+                var label = UIObject("Label", cutout.transform);
+                label.SetActive(false);
+                var photo = With<FamilyMember>(cutout.transform, ("familyMemberDefinition", member), ("photoIndex", index),
+                    ("label", label), ("canvasGroup", cutout.AddComponent<CanvasGroup>()));
+                return With<FamilyMemberComplete>(uncut.transform, ("familyMember", photo), ("remains", remains));
+            }
+            FamilyMemberItem Item(FamilyMemberDefinition member, params FamilyMemberComplete[] uncut) =>
+                With(new FamilyMemberItem(), ("familyMemberDefinition", member), ("familyMemberCompletes", uncut.ToList()));
+
+            EngineHost.SetField(tree, "familyMemberItems", new List<FamilyMemberItem>
+            {
+                Item(grandma, Uncut(grandma, 0, 200f), Uncut(grandma, 1, 400f)),
+                Item(grandpa, Uncut(grandpa, 0, 600f)),
+                Item(aunt, Uncut(aunt, 0, 800f)),
+            });
+            FamilyTreeBranch(tree.transform, grandma, new Vector3(800f, 800f));
+            FamilyTreeBranch(tree.transform, grandpa, new Vector3(1200f, 800f));
+            FamilyTreeBranch(tree.transform, aunt, new Vector3(1000f, 600f));
+            EngineHost.SetField(tree, "photoData", photoData);
+            EngineHost.SetField(tree, "content", content);
+            EngineHost.SetField(tree, "canvas", canvas);
+            EngineHost.SetField(tree, "finishButton", finish.gameObject);
+            EngineHost.SetField(tree, "finished", finished);
+            return tree;
+        }
+
+        /// <summary>A relative's branch: its drop area (highlighted under the pointer) with the spot shown while
+        /// their photo is dragged, its mask and sketched name, and paste and fail sounds.</summary>
+        private static void FamilyTreeBranch(Transform tree, FamilyMemberDefinition member, Vector3 position)
+        {
+            var name = member.name;
+            var branch = UIObject(name + " Branch", tree);
+            branch.transform.position = position;
+            GameObject Child(string part, Transform parent, bool active = true)
+            {
+                var child = UIObject(name + " " + part, parent);
+                child.SetActive(active);
+                return child;
+            }
+            var area = Child("Drop Area", branch.transform);
+            var dropArea = With<FamilyMemberDropArea>(area.transform, ("highlight", Child("Area Highlight", area.transform, false)));
+            var spots = Child("Spots", area.transform, false);
+            var spot = Child("Spot", spots.transform);
+            With<FamilyMemberSpot>(spot.transform, ("highlight", Child("Spot Highlight", spot.transform, false)));
+            AudioSourceComponent Sound(string part, string eventRef)
+            {
+                var sound = Child(part, branch.transform).AddComponent<AudioSourceComponent>();
+                sound.eventRef = eventRef;
+                return sound;
+            }
+            With<FamilyMemberBranch>(branch.transform, ("familyMemberDefinitions", new List<FamilyMemberDefinition> { member }),
+                ("pasteTransform", branch.transform), ("dropSpots", spots), ("dropArea", dropArea),
+                ("mask", Child("Mask", branch.transform, false)), ("sketchName", Child("Sketch", branch.transform)),
+                ("audPasteSuccess", Sound("Paste Sound", "event:/UI/Paste Photo")), ("audPasteFail", Sound("Fail Sound", "event:/UI/Paste Fail")));
+        }
+    }
+}
