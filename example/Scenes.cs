@@ -45,6 +45,7 @@ namespace Example
             Phase1Portals();
             Phase1Dialogue();
             Phase1Mail();
+            FamilyTreeBoard();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
