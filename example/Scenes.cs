@@ -14,6 +14,7 @@ namespace Example
             EngineHost.AddScene("Splash", Splash);
             EngineHost.AddScene("Main Menu", MainMenu);
             EngineHost.AddScene("Phase 1", Phase1);
+            EngineHost.AddScene("Prologue", Prologue);
         }
 
         public static void Splash()

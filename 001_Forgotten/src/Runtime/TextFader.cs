@@ -36,14 +36,12 @@ namespace Runtime
             string result = string.Empty;
             // Splitting "a#b#c" gives chunks a, b, c; only b stays.
             string[] parts = text.Split(stayGuard, StringSplitOptions.None);
-            // A leading guard makes the first chunk stay; after it, stay alternates per non-empty
-            // part.
-            bool stay = text.StartsWith(stayGuard.ToString());
+            // Parts alternate fade, stay, fade, ...: each part between a pair of guards stays.
+            bool stay = false;
 
             foreach (string part in parts)
             {
-                // Empty parts from adjacent guards are dropped without toggling stay, so "##"
-                // doesn't flip the pattern.
+                // Empty parts add no chunk but still toggle stay, so "##" keeps the pattern.
                 if (!string.IsNullOrEmpty(part))
                 {
                     int start = result.Length;
@@ -51,8 +49,8 @@ namespace Runtime
                     result += part;
                     int end = result.Length;
                     chunks.Add(new Chunk { startIndex = start, endindex = end, stay = stay });
-                    stay = !stay;
                 }
+                stay = !stay;
             }
 
             return result;

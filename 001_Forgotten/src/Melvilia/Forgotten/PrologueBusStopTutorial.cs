@@ -47,10 +47,13 @@ namespace Melvilia.Forgotten
         private bool isInteractPromptShown = false;
 
         /// <summary>
-        /// One timer serves both prompts. It resets when the look prompt shows and when the
-        /// interact prompt fades out.
+        /// Idle time toward the look prompt; it resets when the look prompt shows.
         /// </summary>
         private float currentShowPromptTimeValue = 0f;
+        /// <summary>
+        /// Time since the interact prompt was requested; it resets when the interact prompt fades out.
+        /// </summary>
+        private float currentInteractPromptTimeValue = 0f;
         
 
         private void Start()
@@ -120,6 +123,12 @@ namespace Melvilia.Forgotten
         private IEnumerator DoFadeOutLookPrompt()
         {
             yield return new WaitForSeconds(fadeOutDelay);
+            // The prompts share the canvas group: while the interact prompt shows, only the look prompt goes.
+            if (isInteractPromptShown)
+            {
+                lookPrompt.SetActive(false);
+                yield break;
+            }
             canvasGroup.DOFade(0, fadeOutDuration).OnComplete(() =>
             {
                 lookPrompt.SetActive(false);
@@ -129,7 +138,7 @@ namespace Melvilia.Forgotten
         private void FadeInInteractPrompt()
         {
             // The timer is not reset here; only FadeOutInteractPrompt resets it.
-            if (currentShowPromptTimeValue > waitUntilInteractPrompt)
+            if (currentInteractPromptTimeValue > waitUntilInteractPrompt)
             {
                 showInteractPrompt = false;
                 
@@ -137,7 +146,7 @@ namespace Melvilia.Forgotten
                 canvasGroup.DOFade(1, fadeInDuration);
                 isInteractPromptShown = true;
             }
-            else currentShowPromptTimeValue += Time.deltaTime;
+            else currentInteractPromptTimeValue += Time.deltaTime;
         }
         
         public void ShowInteractPrompt() => showInteractPrompt = true;
@@ -154,7 +163,7 @@ namespace Melvilia.Forgotten
                 interactPrompt.SetActive(false);
             });
             
-            currentShowPromptTimeValue = 0;
+            currentInteractPromptTimeValue = 0;
             isInteractPromptShown = false;
         }
     }

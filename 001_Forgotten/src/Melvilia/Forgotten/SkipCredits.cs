@@ -39,8 +39,7 @@ namespace Melvilia.Forgotten
 		{
             HandleInput();
 			
-			// The timer and fast-forward only run while the prompt is shown; the first press shows
-			// it, so that press does not speed up until the next frame.
+			// The timer and fast-forward only run while the prompt is shown.
 			if(!isButtonPromptShown)
 				return;
 				

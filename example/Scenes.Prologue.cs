@@ -1,0 +1,176 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using EventSystem.Actions;
+using Febucci.UI;
+using Forgotten;
+using Forgotten.DataBankSystem;
+using Forgotten.EventSystem;
+using Melvilia.Forgotten;
+using TMPro;
+using UI.Yarn;
+using UnityEngine;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        public const string PrologueTable = "Prologue";
+
+        /// <summary>Key → (line, fade text: the `#…#` words stay).</summary>
+        private static readonly Dictionary<string, (string line, string fade)> PrologueLines = new Dictionary<string, (string, string)>
+        {
+            ["late"] = ("The last bus is late again.", "The last #bus# is #late# again."),
+            ["wait"] = ("Will you wait for it?", "Will you #wait# for it?"),
+            ["bench"] = ("You sit down on the bench.", "You sit down on the #bench#."),
+            ["collar"] = ("You pull up your collar.", "You pull up your #collar#."),
+            ["lights"] = ("Headlights, at last.", "#Headlights#, at last."),
+        };
+
+        /// <summary>The bus stop: the look prompt after 4 s without looking; a second in, the prologue talk starts.
+        /// Each line prints as `[prologue] …`; "Continue" (or the ContinueDialogue action) goes on, "Wait" / "Walk"
+        /// choose; at the end introDone is set and "The bus pulls away." is logged.</summary>
+        public static void Prologue()
+        {
+            var reference = EngineHost.CreateAsset<PlayerReferenceAsset>("ref_PlayerInput");
+            EngineHost.SetField(new GameObject("Player Input").AddComponent<PlayerInputInitializer>(), "player", reference);
+            var inputMode = new GameObject("Input Mode").AddComponent<InputMode>();
+
+            var prompts = UIObject("Tutorial Prompts").AddComponent<CanvasGroup>();
+            prompts.alpha = 0;
+            var tutorial = prompts.gameObject.AddComponent<PrologueBusStopTutorial>();
+            Wired(tutorial, ("playerReference", reference), ("inputMode", inputMode), ("canvasGroup", prompts),
+                ("lookPrompt", Hidden("Look Prompt", prompts.transform)), ("interactPrompt", Hidden("Interact Prompt", prompts.transform)));
+
+            var dialogue = PrologueDialogue(reference, inputMode);
+            var start = new UnityEventAction();
+            start.ExecuteEvent.AddListener(dialogue.StartDialogue);
+            var host = new GameObject("Prologue Start");
+            var delay = host.AddComponent<ActionDelay>();
+            EngineHost.SetField(delay, "action", start);
+            EngineHost.SetField(host.AddComponent<GameEventUpdater>(), "gameEvent", Event("Start the prologue", delay));
+        }
+
+        public static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
+        {
+            if (LocalizationSettings.AvailableLocales.Locales.Count == 0) AddLanguages();
+            var entries = new Dictionary<string, string> { ["choice wait"] = "Wait", ["choice walk"] = "Walk" };
+            foreach (var (key, (line, fade)) in PrologueLines)
+            {
+                entries[key] = line;
+                entries[key + " fade"] = fade;
+            }
+            foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
+                EngineHost.AddStrings(PrologueTable, locale.Identifier.Code, entries);
+
+            var canvas = UIObject("Prologue Canvas").AddComponent<CanvasGroup>();
+            var lines = UIObject("Dialogue Lines", canvas.transform);
+            LinePrefab();
+
+            var root = new GameObject("Prologue Dialogue");
+            var dialogue = root.AddComponent<PrologueDialogue>();
+            dialogue.StartCoroutine(PrintLines(lines.transform));
+            var next = UIObject("Continue", canvas.transform).AddComponent<Button>();
+            next.onClick.AddListener(dialogue.ContinueDialogue);
+            var nextPrompt = UIObject("Continue Prompt", canvas.transform).AddComponent<CanvasGroup>();
+            var choices = UIObject("Choice Buttons", canvas.transform);
+            var intro = ScriptableObject.CreateInstance<BankBool>();
+            intro.name = "introDone";
+            EngineHost.SetField(new GameObject("After the prologue").AddComponent<GameEventUpdater>(), "gameEvent",
+                Event("Intro done", Log("The bus pulls away."), intro));
+
+            var music = root.AddComponent<MusicSequencer>();
+            EngineHost.SetField(music, "musicRef", "event:/Music/Prologue");
+            Wired(dialogue, ("playerReference", reference), ("inputMode", inputMode), ("dialogueLines", lines),
+                ("dialogueTexts", new List<PrologueDialogueText> { PrologueText("late", forwardMusic: true, rain: true), PrologueText("wait", Choice()), PrologueText("lights", forwardMusic: true, bus: true) }),
+                ("choiceButtonPositions", new List<Transform> { UIObject("Choice Anchor", canvas.transform).transform }),
+                ("continueButton", next), ("continueInputPrompts", Wired(nextPrompt.gameObject.AddComponent<InputPrompts>(), ("canvasGroup", nextPrompt))),
+                ("leftButton", ChoiceButton("Left Choice", choices.transform)), ("rightButton", ChoiceButton("Right Choice", choices.transform)),
+                ("dividerFadeInAction", Delay(choices)), ("choiceButtons", choices.transform), ("canvasGroup", canvas), ("introDone", intro), ("waitUntilNewTextDuration", 2.5f),
+                ("musicSequence", music), ("audWind", Sound(root, "Wind")), ("audRain", Sound(root, "Rain")),
+                ("audBusArrive", Sound(root, "BusArrive")), ("audBusLeave", Sound(root, "BusLeave")));
+            return dialogue;
+        }
+
+        /// <summary>The line prefab, kept inactive.</summary>
+        private static void LinePrefab()
+        {
+            var prefabs = new GameObject("Prologue Prefabs");
+            prefabs.SetActive(false);
+            var text = UIObject("Prologue Line", prefabs.transform).AddComponent<TextMeshProUGUI>();
+            var typewriter = text.gameObject.AddComponent<ForgottenTextAnimatorPlayer>();
+            var line = Wired(text.gameObject.AddComponent<PrologueDialogueLine>(), ("text", text), ("textAnimator", text.GetComponent<TextAnimator>()),
+                ("textAnimatorPlayer", typewriter), ("rectTransform", text.transform));
+            line.OnLineCompletedEvent = new UnityEngine.Events.UnityEvent();
+            foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
+                EngineHost.AddAsset(PrologueTable, "line prefab", locale.Identifier.Code, text.gameObject);
+        }
+
+        /// <summary>The host's print: each line once it has typed out.</summary>
+        private static IEnumerator PrintLines(Transform lines)
+        {
+            Transform printed = null;
+            while (true)
+            {
+                var last = lines.childCount > 0 ? lines.GetChild(lines.childCount - 1) : null;
+                if (last != null && last != printed && last.GetComponent<ForgottenTextAnimatorPlayer>().doneAnimating)
+                    Console.WriteLine("[prologue] " + (printed = last).GetComponent<TMP_Text>().text);
+                yield return null;
+            }
+        }
+
+        private static PrologueDialogueText PrologueText(string key, PrologueDialogueChoice choice = null, bool forwardMusic = false, bool rain = false, bool bus = false)
+        {
+            var prefab = new LocalizedGameObject();
+            prefab.SetReference(PrologueTable, "line prefab");
+            return EngineHost.CreateAsset<PrologueDialogueText>(key, ("dialogueTextPrefab", prefab),
+                ("dialogueTextLocalized", new LocalizedString(PrologueTable, key)), ("dialogueFadeTextLocalized", new LocalizedString(PrologueTable, key + " fade")),
+                ("dialogueChoice", choice), ("forwardMusic", forwardMusic), ("playRainSound", rain), ("playBusArriveSound", bus));
+        }
+
+        private static PrologueDialogueChoice Choice() => EngineHost.CreateAsset<PrologueDialogueChoice>("Wait or walk",
+            ("leftChoiceLocalized", new LocalizedString(PrologueTable, "choice wait")), ("rightChoiceLocalized", new LocalizedString(PrologueTable, "choice walk")),
+            ("leftText", PrologueText("bench")), ("rightText", PrologueText("collar")), ("clearCanvasAfter", true));
+
+        private static PrologueDialogueButton ChoiceButton(string name, Transform parent)
+        {
+            var button = UIObject(name, parent).AddComponent<Button>();
+            var label = UIObject("Label", button.transform).AddComponent<TextMeshProUGUI>();
+            button.onClick.AddListener(() => Console.WriteLine("[prologue] chose " + label.text));
+            return Wired(button.gameObject.AddComponent<PrologueDialogueButton>(), ("button", button), ("buttonText", label), ("fadeInAction", Delay(button.gameObject)));
+        }
+
+        /// <summary>A fade-in with nothing to show in the host: an ActionDelay of an empty UnityEventAction.</summary>
+        private static ActionDelay Delay(GameObject host)
+        {
+            var delay = host.AddComponent<ActionDelay>();
+            EngineHost.SetField(delay, "action", new UnityEventAction());
+            EngineHost.SetField(delay, "delay", 0f);
+            return delay;
+        }
+
+        private static AudioSourceComponent Sound(GameObject host, string name)
+        {
+            var source = new GameObject("aud" + name).AddComponent<AudioSourceComponent>();
+            source.transform.SetParent(host.transform, false);
+            source.eventRef = "event:/Prologue/" + name;
+            return source;
+        }
+
+        private static GameObject Hidden(string name, Transform parent)
+        {
+            var go = UIObject(name, parent);
+            go.SetActive(false);
+            return go;
+        }
+
+        private static T Wired<T>(T target, params (string field, object value)[] fields) where T : Component
+        {
+            foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
+            return target;
+        }
+    }
+}
