@@ -54,7 +54,7 @@ namespace Example
             EngineHost.SetField(host.AddComponent<GameEventUpdater>(), "gameEvent", Event("Start the prologue", delay));
         }
 
-        public static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
+        private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
         {
             if (LocalizationSettings.AvailableLocales.Locales.Count == 0) AddLanguages();
             var entries = new Dictionary<string, string> { ["choice wait"] = "Wait", ["choice walk"] = "Walk" };
@@ -85,11 +85,13 @@ namespace Example
             var music = root.AddComponent<MusicSequencer>();
             EngineHost.SetField(music, "musicRef", "event:/Music/Prologue");
             Wired(dialogue, ("playerReference", reference), ("inputMode", inputMode), ("dialogueLines", lines),
-                ("dialogueTexts", new List<PrologueDialogueText> { PrologueText("late", forwardMusic: true, rain: true), PrologueText("wait", Choice()), PrologueText("lights", forwardMusic: true, bus: true) }),
+                ("dialogueTexts", new List<PrologueDialogueText>
+                    { PrologueText("late", forwardMusic: true, rain: true), PrologueText("wait", Choice()), PrologueText("lights", forwardMusic: true, bus: true) }),
                 ("choiceButtonPositions", new List<Transform> { UIObject("Choice Anchor", canvas.transform).transform }),
                 ("continueButton", next), ("continueInputPrompts", Wired(nextPrompt.gameObject.AddComponent<InputPrompts>(), ("canvasGroup", nextPrompt))),
                 ("leftButton", ChoiceButton("Left Choice", choices.transform)), ("rightButton", ChoiceButton("Right Choice", choices.transform)),
-                ("dividerFadeInAction", Delay(choices)), ("choiceButtons", choices.transform), ("canvasGroup", canvas), ("introDone", intro), ("waitUntilNewTextDuration", 2.5f),
+                ("dividerFadeInAction", Delay(choices)), ("choiceButtons", choices.transform), ("canvasGroup", canvas), ("introDone", intro),
+                ("waitUntilNewTextDuration", 2.5f),
                 ("musicSequence", music), ("audWind", Sound(root, "Wind")), ("audRain", Sound(root, "Rain")),
                 ("audBusArrive", Sound(root, "BusArrive")), ("audBusLeave", Sound(root, "BusLeave")));
             return dialogue;
