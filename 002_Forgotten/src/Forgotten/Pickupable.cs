@@ -136,12 +136,11 @@ namespace Forgotten
             if (freezeRotation)
             {
                 onlyRotateY = false;
-                // Changes only a local copy of the angles and never writes them back to the
-                // transform.
                 var euler = t.localEulerAngles;
                 euler.x = heldRotation;
                 euler.y = heldRotation;
                 euler.z = heldRotation;
+                t.localEulerAngles = euler;
             }
         }
         

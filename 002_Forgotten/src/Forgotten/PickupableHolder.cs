@@ -94,7 +94,7 @@ namespace Forgotten
 
         #endregion
 
-        private static readonly TypeFilter<IInteractable, PutDownInteractable> LocationFilter = 
-            new TypeFilter<IInteractable, PutDownInteractable>();
+        private static readonly TypeFilter<IInteractable, IPutDownInteractable> LocationFilter = 
+            new TypeFilter<IInteractable, IPutDownInteractable>();
     }
 }

@@ -46,7 +46,7 @@ namespace Forgotten {
 		/// timeOverride replaces placementTime when given; onStart suppresses onPutDownComplete, so
 		/// setup placement raises only onPutDown.
 		/// </summary>
-		public Sequence PutDown(Pickupable pickupable, float yRotation, float? timeOverride = null, bool onStart = false) {
+		public Sequence PutDown(Pickupable pickupable, float yRotation = 0f, float? timeOverride = null, bool onStart = false) {
 			float duration = timeOverride ?? placementTime;
 
 			// Content is assigned before the tween starts, so IsOccupied is already true during

@@ -28,7 +28,6 @@ namespace Forgotten.EventSystem
       }
    }
 
-#if ITEMS
    [System.Serializable]
    public class IsHoldingAnythingCondition : ConditionBase
    {
@@ -115,5 +114,4 @@ namespace Forgotten.EventSystem
          holder.PutDown(spot);
       }
    }
-#endif
 }

@@ -56,20 +56,21 @@ namespace Melvilia.Forgotten
             isCollecting = false;
             foundAmount = 0;
 
-            StartCoroutine(DoClear());
+            StartCoroutine(DoClear(collectUIs));
+            collectUIs = new List<CollectUI>();
         }
 
-        private IEnumerator DoClear()
+        private IEnumerator DoClear(List<CollectUI> clearing)
         {
             // Waits one fade so slots finish hiding before they are destroyed; this needs at least
             // one slot.
-            yield return new WaitForSeconds(collectUIs[0].FadeDuration);
-            foreach (var collectUI in collectUIs)
+            yield return new WaitForSeconds(clearing[0].FadeDuration);
+            foreach (var collectUI in clearing)
             {
                 Destroy(collectUI.gameObject);
             }
 
-            collectUIs.Clear();
+            clearing.Clear();
         }
 
         public void ShowCollectionUI()
