@@ -54,7 +54,7 @@ namespace Example
             EngineHost.SetField(handler, "cursorOnAction", CursorAction("Cursor On", new CursorState(CursorLockMode.None, true)));
             EngineHost.SetField(handler, "cursorOffAction", CursorAction("Cursor Off", new CursorState()));
             EngineHost.SetField(handler, "playerCursor", With<PlayerCursorHandler>(cursor, ("canvas", cursor), ("fadeParams", new TweenParams { duration = 0.2f })));
-            EngineHost.SetField(handler, "inspectableCanvas", new GameObject("Inspectable Canvas").AddComponent<InspectableCanvas>());
+            EngineHost.SetField(handler, "inspectableCanvas", InspectionCanvas());
             EngineHost.SetField(handler, "inputMode", new GameObject("Input Mode").AddComponent<InputMode>());
             EngineHost.SetField(handler, "pauseMenuBackground", background);
             EngineHost.SetField(handler, "pauseMenuBase", menu);

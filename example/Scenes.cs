@@ -44,6 +44,7 @@ namespace Example
             EyesAndLetter();
             Phase1Portals();
             Phase1Dialogue();
+            Phase1Items();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
