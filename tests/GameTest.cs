@@ -26,6 +26,15 @@ namespace Tests
             if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
+        /// <summary>Presses a Rewired action for one frame and releases it for one.</summary>
+        protected static void Press(string action)
+        {
+            EngineHost.SetRewiredButton(action, true);
+            EngineHost.Step(Frame);
+            EngineHost.SetRewiredButton(action, false);
+            EngineHost.Step(Frame);
+        }
+
         protected static T Find<T>(string name) where T : Component
         {
             foreach (var component in UnityEngine.Object.FindObjectsOfType<T>(true))

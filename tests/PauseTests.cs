@@ -19,14 +19,6 @@ namespace Tests
             EngineHost.Run(0.2f);
         }
 
-        private static void Press(string action)
-        {
-            EngineHost.SetRewiredButton(action, true);
-            EngineHost.Step(Frame);
-            EngineHost.SetRewiredButton(action, false);
-            EngineHost.Step(Frame);
-        }
-
         private float Walk()
         {
             var start = player.transform.position;
