@@ -47,6 +47,7 @@ namespace Example
             Phase1Dialogue();
             Phase1Mail();
             FamilyTreeBoard();
+            Phase1Items();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
