@@ -154,5 +154,31 @@ namespace Tests
             Assert.Equal(new[] { radio }, Object.FindObjectsOfType<Transform>(true).Where(t => t.name == "Radio"));
             Assert.Single(Object.FindObjectsOfType<ObjectPersistor>(true));
         }
+
+        [Fact]
+        public void PlantsBecomeInteractableOnlyWhileTheCanHoldsWater()
+        {
+            LoadPhase1();
+            var plants = new[] { Scenes.Interactable("Fern Pot", new Vector3(8f, 1f, 8f), "Water"), Scenes.Interactable("Cactus Pot", new Vector3(9f, 1f, 8f), "Water") };
+            foreach (var plant in plants) plant.enabled = false;
+            var empty = EngineHost.CreateAsset<Forgotten.DataBankSystem.BankBool>("Watering Can Empty");
+            empty.Value = true;
+            var toggle = new GameObject("Plant Toggle").AddComponent<ToggleInteractionPlants>();
+            EngineHost.SetField(toggle, "wateringcanEmpty", empty);
+            EngineHost.SetField(toggle, "firstDay", true);
+            toggle.plants = plants.Select(p => p.gameObject).ToArray();
+            EngineHost.Step(Frame);
+
+            toggle.MakePlantsInteractable();
+            Assert.All(plants, p => Assert.False(p.enabled));
+
+            empty.Value = false;
+            toggle.MakePlantsInteractable();
+            Assert.All(plants, p => Assert.True(p.enabled));
+
+            empty.Value = true;
+            toggle.MakePlantsUninteractable();
+            Assert.All(plants, p => Assert.False(p.enabled));
+        }
     }
 }
