@@ -42,7 +42,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public double Due;
-            public float Repeat;
         }
 
         // ---- registry -------------------------------------------------------------------------
@@ -345,8 +344,8 @@ namespace UnityEngine
 
         // ---- Invoke ---------------------------------------------------------------------------
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = TimeNow + time, Repeat = repeat });
+        internal static void Invoke(MonoBehaviour owner, string method, float time) =>
+            invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = TimeNow + time });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
@@ -364,8 +363,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (entry.Due > TimeNow + 1e-6 || !invokes.Contains(entry)) continue;
-                if (entry.Repeat > 0f) entry.Due += entry.Repeat;
-                else invokes.Remove(entry);
+                invokes.Remove(entry);
                 CallMessage(entry.Owner, entry.Method, Array.Empty<object>());
             }
         }
@@ -491,7 +489,7 @@ namespace UnityEngine
                 if (component is Transform || component.destroyed) continue;
                 var clone = (Component)Activator.CreateInstance(component.GetType(), true);
                 clone.go = copy;
-                if (component is Behaviour b) ((Behaviour)clone).SetEnabledSilently(b.enabled);
+                if (component is Behaviour b) ((Behaviour)clone).enabled_ = b.enabled;
                 copy.components.Add(clone);
                 ComponentAdded(clone);
                 map[component] = clone;
@@ -626,14 +624,6 @@ namespace UnityEngine
             FixedDeltaTime = 0.02f;
             FrameCount = 0;
             Resetting?.Invoke();
-        }
-    }
-
-    internal static class BehaviourExtensions
-    {
-        internal static void SetEnabledSilently(this Behaviour behaviour, bool value)
-        {
-            typeof(Behaviour).GetField("enabled_", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(behaviour, value);
         }
     }
 }

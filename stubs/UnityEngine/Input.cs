@@ -191,9 +191,6 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition => mouse;
-        public static Vector2 mouseScrollDelta => Scroll;
-        public static bool mousePresent => true;
-        public static bool anyKey => heldThisFrame.Count > 0;
         public static bool anyKeyDown { get { foreach (var k in heldThisFrame) if (!heldLastFrame.Contains(k)) return true; return false; } }
 
         public static bool GetKey(KeyCode key) => heldThisFrame.Contains(key);

@@ -46,12 +46,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             Values.Clear();

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; }
         public string name => buildIndex >= 0 && buildIndex < Engine.Scenes.Count ? Engine.Scenes[buildIndex].name : null;
         public string path => name == null ? null : $"Assets/Scenes/{name}.unity";
-        public bool isLoaded => buildIndex >= 0 && buildIndex == Engine.ActiveScene;
         public bool IsValid() => name != null;
         public static bool operator ==(Scene a, Scene b) => a.buildIndex == b.buildIndex;
         public static bool operator !=(Scene a, Scene b) => a.buildIndex != b.buildIndex;
@@ -25,11 +24,8 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static int sceneCountInBuildSettings => Engine.Scenes.Count;
-        public static int sceneCount => Engine.ActiveScene >= 0 ? 1 : 0;
 
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
-        public static Scene GetSceneByBuildIndex(int index) => new Scene(index);
-        public static Scene GetSceneByName(string name) => new Scene(IndexOf(name));
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestLoad(sceneBuildIndex);
         public static void LoadScene(string sceneName) => Engine.RequestLoad(IndexOf(sceneName));
         public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
@@ -54,6 +50,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneUtility
     {
         public static string GetScenePathByBuildIndex(int buildIndex) => new Scene(buildIndex).path ?? "";
-        public static int GetBuildIndexByScenePath(string scenePath) => SceneManager.IndexOf(scenePath);
     }
 }
