@@ -42,7 +42,7 @@ namespace Example
             var prompts = UIObject("Tutorial Prompts").AddComponent<CanvasGroup>();
             prompts.alpha = 0;
             var tutorial = prompts.gameObject.AddComponent<PrologueBusStopTutorial>();
-            Wired(tutorial, ("playerReference", reference), ("inputMode", inputMode), ("canvasGroup", prompts),
+            With(tutorial, ("playerReference", reference), ("inputMode", inputMode), ("canvasGroup", prompts),
                 ("lookPrompt", Hidden("Look Prompt", prompts.transform)), ("interactPrompt", Hidden("Interact Prompt", prompts.transform)));
 
             var dialogue = PrologueDialogue(reference, inputMode);
@@ -84,11 +84,11 @@ namespace Example
 
             var music = root.AddComponent<MusicSequencer>();
             EngineHost.SetField(music, "musicRef", "event:/Music/Prologue");
-            Wired(dialogue, ("playerReference", reference), ("inputMode", inputMode), ("dialogueLines", lines),
+            With(dialogue, ("playerReference", reference), ("inputMode", inputMode), ("dialogueLines", lines),
                 ("dialogueTexts", new List<PrologueDialogueText>
                     { PrologueText("late", forwardMusic: true, rain: true), PrologueText("wait", Choice()), PrologueText("lights", forwardMusic: true, bus: true) }),
                 ("choiceButtonPositions", new List<Transform> { UIObject("Choice Anchor", canvas.transform).transform }),
-                ("continueButton", next), ("continueInputPrompts", Wired(nextPrompt.gameObject.AddComponent<InputPrompts>(), ("canvasGroup", nextPrompt))),
+                ("continueButton", next), ("continueInputPrompts", With(nextPrompt.gameObject.AddComponent<InputPrompts>(), ("canvasGroup", nextPrompt))),
                 ("leftButton", ChoiceButton("Left Choice", choices.transform)), ("rightButton", ChoiceButton("Right Choice", choices.transform)),
                 ("dividerFadeInAction", Delay(choices)), ("choiceButtons", choices.transform), ("canvasGroup", canvas), ("introDone", intro),
                 ("waitUntilNewTextDuration", 2.5f),
@@ -104,7 +104,7 @@ namespace Example
             prefabs.SetActive(false);
             var text = UIObject("Prologue Line", prefabs.transform).AddComponent<TextMeshProUGUI>();
             var typewriter = text.gameObject.AddComponent<ForgottenTextAnimatorPlayer>();
-            var line = Wired(text.gameObject.AddComponent<PrologueDialogueLine>(), ("text", text), ("textAnimator", text.GetComponent<TextAnimator>()),
+            var line = With(text.gameObject.AddComponent<PrologueDialogueLine>(), ("text", text), ("textAnimator", text.GetComponent<TextAnimator>()),
                 ("textAnimatorPlayer", typewriter), ("rectTransform", text.transform));
             line.OnLineCompletedEvent = new UnityEngine.Events.UnityEvent();
             foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
@@ -142,7 +142,7 @@ namespace Example
             var button = UIObject(name, parent).AddComponent<Button>();
             var label = UIObject("Label", button.transform).AddComponent<TextMeshProUGUI>();
             button.onClick.AddListener(() => Console.WriteLine("[prologue] chose " + label.text));
-            return Wired(button.gameObject.AddComponent<PrologueDialogueButton>(), ("button", button), ("buttonText", label), ("fadeInAction", Delay(button.gameObject)));
+            return With(button.gameObject.AddComponent<PrologueDialogueButton>(), ("button", button), ("buttonText", label), ("fadeInAction", Delay(button.gameObject)));
         }
 
         /// <summary>A fade-in with nothing to show in the host: an ActionDelay of an empty UnityEventAction.</summary>
@@ -167,12 +167,6 @@ namespace Example
             var go = UIObject(name, parent);
             go.SetActive(false);
             return go;
-        }
-
-        private static T Wired<T>(T target, params (string field, object value)[] fields) where T : Component
-        {
-            foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
-            return target;
         }
     }
 }
