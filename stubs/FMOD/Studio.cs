@@ -88,12 +88,6 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT getPaused(out bool paused)
-        {
-            paused = isValid() && state.Paused;
-            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
-        }
-
         public RESULT setParameterByName(string name, float value, bool ignoreseekspeed = false)
         {
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;

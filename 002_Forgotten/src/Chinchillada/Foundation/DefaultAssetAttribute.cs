@@ -11,9 +11,6 @@ namespace Chinchillada.Foundation
     {
         public DefaultAssetAttribute(string assetName)
         {
-            AssetName = assetName;
         }
-
-        public string AssetName { get; }
     }
 }
