@@ -14,23 +14,21 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween => t;
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.relative = isRelative; return t; }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
 
-        public static TweenerCore<T1, T1, TOptions> From<T1, TOptions>(this TweenerCore<T1, T1, TOptions> t) where TOptions : struct
+        /// <summary>Starts the colour tween from the given alpha (set at once when asked), keeping the current RGB.</summary>
+        public static TweenerCore<Color, Color, ColorOptions> From(this TweenerCore<Color, Color, ColorOptions> t, float fromAlphaValue,
+            bool setImmediately = true, bool isRelative = false)
         {
-            t.MakeFrom(t.endValue);
+            var getter = t.getter;
+            var current = getter();
+            var alpha = isRelative ? current.a + fromAlphaValue : fromAlphaValue;
+            t.getter = () => ShortcutExtensions.WithAlpha(getter(), alpha);
+            if (setImmediately) t.setter(ShortcutExtensions.WithAlpha(current, alpha));
             return t;
         }
 
@@ -39,36 +37,22 @@ namespace DG.Tweening
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s.InsertTween(atPosition, t);
         public static Sequence AppendInterval(this Sequence s, float interval) => s.AddInterval(interval);
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s.AddCallback(s.duration, callback);
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) => s.AddCallback(atPosition, callback);
     }
 
     public static class TweenExtensions
     {
         public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
         public static void Complete(this Tween t) => t?.GotoEnd();
-        public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
-        public static void TogglePause(this Tween t) => t.playing = !t.playing;
         public static bool IsActive(this Tween t) => t != null && t.active;
-        public static bool IsPlaying(this Tween t) => t.active && t.playing && !t.complete;
-        public static bool IsComplete(this Tween t) => t.complete;
         public static float Duration(this Tween t, bool includeLoops = true) => includeLoops ? t.duration * t.loops : t.duration;
         public static float Elapsed(this Tween t, bool includeLoops = true) => t.ElapsedTime;
         public static YieldInstruction WaitForCompletion(this Tween t) => new WaitForTween(t);
-        public static CustomYieldInstruction WaitForKill(this Tween t) => new WaitForTweenKill(t);
 
         private sealed class WaitForTween : YieldInstruction, IEngineWait
         {
             private readonly Tween tween;
             internal WaitForTween(Tween t) => tween = t;
             public bool Ready => !tween.active || tween.complete;
-        }
-
-        private sealed class WaitForTweenKill : CustomYieldInstruction
-        {
-            private readonly Tween tween;
-            internal WaitForTweenKill(Tween t) => tween = t;
-            public override bool keepWaiting => tween.active;
         }
     }
 
@@ -82,10 +66,14 @@ namespace DG.Tweening
             return tween;
         }
 
-        private static Color WithAlpha(Color c, float a) => new Color(c.r, c.g, c.b, a);
+        internal static Color WithAlpha(Color c, float a) => new Color(c.r, c.g, c.b, a);
+
+        /// <summary>A colour tween of the alpha alone, keeping the RGB it reads each step.</summary>
+        internal static TweenerCore<Color, Color, ColorOptions> Fade(object target, DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration) =>
+            Make<Color, ColorOptions>(target, getter, setter, WithAlpha(getter(), endValue), duration, (a, b, t) => WithAlpha(a, Mathf.LerpUnclamped(a.a, b.a, t)));
 
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Graphic target, float endValue, float duration) =>
-            Make<Color, ColorOptions>(target, () => target.color, c => target.color = c, WithAlpha(target.color, endValue), duration, (a, b, t) => WithAlpha(a, Mathf.LerpUnclamped(a.a, b.a, t)));
+            Fade(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static TweenerCore<Color, Color, ColorOptions> DOColor(this Graphic target, Color endValue, float duration) =>
             Make<Color, ColorOptions>(target, () => target.color, c => target.color = c, endValue, duration, Color.LerpUnclamped);

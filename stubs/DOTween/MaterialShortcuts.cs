@@ -8,14 +8,11 @@ namespace DG.Tweening
     public static class MaterialShortcuts
     {
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Material target, float endValue, string property, float duration) =>
-            ShortcutExtensions.Make<Color, ColorOptions>(target, () => target.GetColor(property), c => target.SetColor(property, c),
-                WithAlpha(target.GetColor(property), endValue), duration, (a, b, t) => WithAlpha(a, Mathf.LerpUnclamped(a.a, b.a, t)));
+            ShortcutExtensions.Fade(target, () => target.GetColor(property), c => target.SetColor(property, c), endValue, duration);
 
         public static TweenerCore<float, float, FloatOptions> DOFloat(this Material target, float endValue, int propertyID, float duration) =>
             ShortcutExtensions.Make<float, FloatOptions>(target, () => target.GetFloat(propertyID), v => target.SetFloat(propertyID, v), endValue, duration, Mathf.LerpUnclamped);
 
         public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
-
-        private static Color WithAlpha(Color c, float a) => new Color(c.r, c.g, c.b, a);
     }
 }

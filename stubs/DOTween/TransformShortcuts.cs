@@ -9,19 +9,11 @@ namespace DG.Tweening
     {
         private static Quaternion Turn(Quaternion from, Vector3 toEuler, float t) => Quaternion.SlerpUnclamped(from, Quaternion.Euler(toEuler), t);
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration)
-        {
-            var tween = ShortcutExtensions.Make<Vector3, VectorOptions>(target, () => target.position, p => target.position = p, endValue, duration, Vector3.LerpUnclamped);
-            tween.distance = Vector3.Distance;
-            return tween;
-        }
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration) =>
+            ShortcutExtensions.Make<Vector3, VectorOptions>(target, () => target.position, p => target.position = p, endValue, duration, Vector3.LerpUnclamped);
 
-        public static TweenerCore<Quaternion, Quaternion, QuaternionOptions> DORotateQuaternion(this Transform target, Quaternion endValue, float duration)
-        {
-            var tween = ShortcutExtensions.Make<Quaternion, QuaternionOptions>(target, () => target.rotation, r => target.rotation = r, endValue, duration, Quaternion.SlerpUnclamped);
-            tween.distance = Quaternion.Angle;
-            return tween;
-        }
+        public static TweenerCore<Quaternion, Quaternion, QuaternionOptions> DORotateQuaternion(this Transform target, Quaternion endValue, float duration) =>
+            ShortcutExtensions.Make<Quaternion, QuaternionOptions>(target, () => target.rotation, r => target.rotation = r, endValue, duration, Quaternion.SlerpUnclamped);
 
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration)
         {
@@ -43,6 +35,7 @@ namespace DG.Tweening
             var tween = ShortcutExtensions.Make<Vector3, VectorOptions>(target, () => target.localPosition, p => target.localPosition = p,
                 Vector3.zero, duration, (a, b, t) => new Vector3(a.x, Mathf.LerpUnclamped(a.y, y, t), a.z));
             tween.plugOptions.snapping = snapping;
+            tween.distance = (from, _) => Mathf.Abs(y - from.y);
             return tween;
         }
 

@@ -12,12 +12,10 @@ namespace DG.Tweening
     public delegate void TweenCallback<in T>(T value);
 
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
 
     public abstract class Tween
     {
-        public TweenCallback onComplete, onKill, onUpdate, onStart, onPlay, onStepComplete;
-        public object id;
+        public TweenCallback onComplete, onKill, onUpdate;
         public object target;
         public float timeScale = 1f;
 
@@ -26,8 +24,8 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve easeCurve;
-        internal bool independentUpdate, autoKill = true, speedBased, isFrom, relative;
-        internal bool active = true, playing = true, started, complete;
+        internal bool independentUpdate, speedBased;
+        internal bool active = true, started, complete;
         internal Sequence sequence;
         private float delayElapsed, position;
         private int completedLoops;
@@ -52,16 +50,12 @@ namespace DG.Tweening
                 dt = delayElapsed - delay;
                 started = true;
                 Startup();
-                onStart?.Invoke();
-                onPlay?.Invoke();
-                if (!active) return;
             }
             position += dt;
             while (duration > 0f && position >= duration && (loops < 0 || completedLoops < loops - 1))
             {
                 position -= duration;
                 completedLoops++;
-                onStepComplete?.Invoke();
             }
             var finished = loops >= 0 && completedLoops >= loops - 1 && position >= duration;
             if (finished) position = duration;
@@ -80,9 +74,8 @@ namespace DG.Tweening
         private void Finish()
         {
             complete = true;
-            if (loops > 1 || loops < 0) onStepComplete?.Invoke();
             onComplete?.Invoke();
-            if (autoKill && sequence == null) Kill(false);
+            if (sequence == null) Kill(false);
         }
 
         /// <summary>Jumps to the end, applying the final values and calling OnComplete.</summary>
@@ -183,7 +176,8 @@ namespace DG.Tweening
 
         internal Sequence AddCallback(float at, TweenCallback callback)
         {
-            callbacks.Add((at, callback));
+            var index = callbacks.FindLastIndex(c => c.at <= at) + 1;
+            callbacks.Insert(index, (at, callback));
             return this;
         }
 
@@ -200,9 +194,8 @@ namespace DG.Tweening
             foreach (var (at, tween) in children)
                 if (time >= at && time >= localTime && tween.active && !tween.complete)
                     tween.Advance(Math.Min(time, at + tween.FullDuration) - Math.Max(localTime, at));
-            var ordered = callbacks.OrderBy(c => c.at).ToList();
-            while (firedCallbacks < ordered.Count && ordered[firedCallbacks].at <= time)
-                ordered[firedCallbacks++].callback?.Invoke();
+            while (firedCallbacks < callbacks.Count && callbacks[firedCallbacks].at <= time)
+                callbacks[firedCallbacks++].callback?.Invoke();
             localTime = time;
         }
     }
@@ -225,7 +218,7 @@ namespace DG.Tweening
         {
             foreach (var tween in tweens.ToArray())
             {
-                if (!tween.active || !tween.playing || tween.sequence != null) continue;
+                if (!tween.active || tween.sequence != null) continue;
                 if (tween.target is UnityEngine.Object o && !o)
                 {
                     tween.Kill(false);
@@ -247,12 +240,6 @@ namespace DG.Tweening
         public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
             TweenerCore<float, float, FloatOptions>.Make(getter, setter, endValue, duration, Mathf.LerpUnclamped);
 
-        public static TweenerCore<int, int, NoOptions> To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
-            TweenerCore<int, int, NoOptions>.Make(getter, setter, endValue, duration, (a, b, t) => Mathf.RoundToInt(Mathf.LerpUnclamped(a, b, t)));
-
-        public static TweenerCore<Vector2, Vector2, VectorOptions> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
-            TweenerCore<Vector2, Vector2, VectorOptions>.Make(getter, setter, endValue, duration, Vector2.LerpUnclamped);
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
             TweenerCore<Vector3, Vector3, VectorOptions>.Make(getter, setter, endValue, duration, Vector3.LerpUnclamped);
 
@@ -261,7 +248,7 @@ namespace DG.Tweening
 
         public static int Kill(object targetOrId, bool complete = false)
         {
-            var matches = TweenManager.Active.Where(t => Equals(t.target, targetOrId) || Equals(t.id, targetOrId)).ToArray();
+            var matches = TweenManager.Active.Where(t => Equals(t.target, targetOrId)).ToArray();
             foreach (var tween in matches) tween.Kill(complete);
             return matches.Length;
         }
@@ -272,8 +259,6 @@ namespace DG.Tweening
             foreach (var tween in all) tween.Kill(complete);
             return all.Length;
         }
-
-        public static int CompleteAll() => TweenManager.Active.Count(t => { t.GotoEnd(); return true; });
     }
 }
 
@@ -292,29 +277,27 @@ namespace DG.Tweening.Core
         public T2 endValue;
         public TPlugOptions plugOptions;
         internal Func<T1, T2, float, T1> interpolate;
-        internal Func<T1, T2, T2> toEndFrom;
-        internal Func<T1, T2, float> distance;
-        private bool fromApplied;
+        internal Func<T1, T2, float> distance = DefaultDistance();
 
         internal static TweenerCore<T1, T2, TPlugOptions> Make(DOGetter<T1> getter, DOSetter<T1> setter, T2 endValue, float duration, Func<T1, T2, float, T1> interpolate) =>
             new TweenerCore<T1, T2, TPlugOptions> { getter = getter, setter = setter, endValue = endValue, duration = duration, interpolate = interpolate };
 
-        /// <summary>From(): the given value becomes the start, applied at once; the current value becomes the end.</summary>
-        internal void MakeFrom(T2 from)
+        /// <summary>How far a speed-based tween of this value type goes: float and Vector3 by distance, Color by its largest channel change, Quaternion by angle.</summary>
+        private static Func<T1, T2, float> DefaultDistance()
         {
-            isFrom = true;
-            var current = getter();
-            var start = interpolate(current, from, 1f);
-            endValue = (T2)(object)current;
-            startValue = start;
-            setter(start);
-            fromApplied = true;
+            if (typeof(T1) != typeof(T2)) return null;
+            if (typeof(T1) == typeof(float)) return (Func<T1, T2, float>)(object)new Func<float, float, float>((a, b) => Mathf.Abs(b - a));
+            if (typeof(T1) == typeof(Vector3)) return (Func<T1, T2, float>)(object)new Func<Vector3, Vector3, float>(Vector3.Distance);
+            if (typeof(T1) == typeof(Quaternion)) return (Func<T1, T2, float>)(object)new Func<Quaternion, Quaternion, float>(Quaternion.Angle);
+            if (typeof(T1) == typeof(Color))
+                return (Func<T1, T2, float>)(object)new Func<Color, Color, float>((a, b) =>
+                    Mathf.Max(Mathf.Max(Mathf.Abs(b.r - a.r), Mathf.Abs(b.g - a.g)), Mathf.Max(Mathf.Abs(b.b - a.b), Mathf.Abs(b.a - a.a))));
+            return null;
         }
 
         internal override void Startup()
         {
-            if (!fromApplied) startValue = getter();
-            if (relative && toEndFrom != null) endValue = toEndFrom(startValue, endValue);
+            startValue = getter();
             if (speedBased && distance != null && duration > 0f) duration = distance(startValue, endValue) / duration;
         }
 
@@ -335,9 +318,7 @@ namespace DG.Tweening.Core
 namespace DG.Tweening.Plugins.Options
 {
     public struct FloatOptions { public bool snapping; }
-    public struct NoOptions { }
     public struct VectorOptions { public bool snapping; }
-    public struct ColorOptions { public bool alphaOnly; }
+    public struct ColorOptions { }
     public struct QuaternionOptions { }
-    public struct StringOptions { }
 }
