@@ -61,7 +61,7 @@ namespace UnityEngine
                 if (!includeInactive && !go.activeInHierarchy) continue;
                 if (go is T t) yield return t;
                 foreach (var c in go.components.ToArray())
-                    if (!c.destroyed && c is T tc && (includeInactive || !(c is Behaviour b) || b.enabled))
+                    if (!c.destroyed && c is T tc)
                         yield return tc;
             }
         }

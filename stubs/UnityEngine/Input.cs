@@ -169,6 +169,7 @@ namespace UnityEngine
         private static HashSet<KeyCode> heldThisFrame = new HashSet<KeyCode>();
         private static Vector3 mouse, mouseLastFrame, mouseDelta;
         internal static Vector2 Scroll;
+        private static Vector2 scrollThisFrame;
 
         internal static void Press(KeyCode key) => held.Add(key);
         internal static void Release(KeyCode key) => held.Remove(key);
@@ -180,6 +181,8 @@ namespace UnityEngine
             heldThisFrame = new HashSet<KeyCode>(held);
             mouseDelta = mouse - mouseLastFrame;
             mouseLastFrame = mouse;
+            scrollThisFrame = Scroll;
+            Scroll = Vector2.zero;
         }
 
         internal static void Reset()
@@ -188,6 +191,7 @@ namespace UnityEngine
             heldLastFrame.Clear();
             heldThisFrame.Clear();
             mouse = mouseLastFrame = mouseDelta = Vector3.zero;
+            Scroll = scrollThisFrame = Vector2.zero;
         }
 
         public static Vector3 mousePosition => mouse;
@@ -213,7 +217,7 @@ namespace UnityEngine
                 case "Vertical": return Pair(KeyCode.W, KeyCode.UpArrow) - Pair(KeyCode.S, KeyCode.DownArrow);
                 case "Mouse X": return mouseDelta.x;
                 case "Mouse Y": return mouseDelta.y;
-                case "Mouse ScrollWheel": return Scroll.y;
+                case "Mouse ScrollWheel": return scrollThisFrame.y;
                 default: return 0f;
             }
         }
