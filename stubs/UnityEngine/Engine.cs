@@ -300,7 +300,6 @@ namespace UnityEngine
             {
                 case null: return true;
                 case WaitForSeconds _: return TimeNow >= c.ResumeAt - 1e-6;
-                case CustomYieldInstruction custom: return !custom.keepWaiting;
                 case Coroutine other: return other.Done;
                 case AsyncOperation operation: return operation.isDone;
                 case IEngineWait wait: return wait.Ready;
@@ -446,7 +445,7 @@ namespace UnityEngine
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             if (!(original is GameObject) && !(original is Component))
             {
-                var asset = (Object)CopyObject(original, map, true);
+                var asset = (Object)CopyObject(original, map);
                 asset.name = original.name + "(Clone)";
                 return asset;
             }
@@ -458,7 +457,7 @@ namespace UnityEngine
                 copy.name = source.name + "(Clone)";
                 foreach (var pair in map.ToArray())
                     if (pair.Key is Component from && !(from is Transform))
-                        CopyFields(from, pair.Value, map, true);
+                        CopyFields(from, pair.Value, map);
                 if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
                 if (position.HasValue) copy.transform.position = position.Value;
                 if (rotation.HasValue) copy.transform.rotation = rotation.Value;
@@ -502,7 +501,7 @@ namespace UnityEngine
         private static readonly Type[] engineBaseTypes =
             { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform), typeof(ScriptableObject) };
 
-        private static void CopyFields(object from, object to, Dictionary<object, object> map, bool unityObject)
+        private static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             for (var t = from.GetType(); t != null && t != typeof(object) && !engineBaseTypes.Contains(t); t = t.BaseType)
             {
@@ -552,10 +551,10 @@ namespace UnityEngine
                 return copy;
             }
             if (type.Namespace != null && type.Namespace.StartsWith("System")) return value;
-            return CopyObject(value, map, false);
+            return CopyObject(value, map);
         }
 
-        private static object CopyObject(object value, Dictionary<object, object> map, bool unityObject)
+        private static object CopyObject(object value, Dictionary<object, object> map)
         {
             var type = value.GetType();
             object copy;
@@ -568,7 +567,7 @@ namespace UnityEngine
                 copy = RuntimeHelpers.GetUninitializedObject(type);
             }
             map[value] = copy;
-            CopyFields(value, copy, map, unityObject);
+            CopyFields(value, copy, map);
             return copy;
         }
 
