@@ -31,12 +31,11 @@ namespace UnityEngine.UI
             if (notify) onValueChanged.Invoke(value);
         }
 
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsInteractable()) isOn = !isOn;
-        }
+        public virtual void OnPointerClick(PointerEventData eventData) => Flip();
 
-        public virtual void OnSubmit(BaseEventData eventData)
+        public virtual void OnSubmit(BaseEventData eventData) => Flip();
+
+        private void Flip()
         {
             if (IsInteractable()) isOn = !isOn;
         }

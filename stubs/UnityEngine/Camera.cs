@@ -11,7 +11,7 @@ namespace UnityEngine
 
         static Camera() => Engine.FrameBegin += RenderLastFrame;
 
-        public static Camera main => Engine.FindObjects<Camera>(false).FirstOrDefault(c => c.CompareTag("MainCamera"));
+        public static Camera main => Engine.FindObjects<Camera>(false).FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
         /// <summary>The camera being rendered; null outside rendering.</summary>
         public static Camera current { get; private set; }

@@ -11,7 +11,7 @@ namespace UnityEngine
         /// <summary>Moves the active, interactable slider of that name to a value (clamped to its range), as dragging its handle does.</summary>
         public static bool Slide(string sliderName, float value)
         {
-            var slider = Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.name == sliderName && s.IsInteractable());
+            var slider = FindInteractable<Slider>(sliderName);
             if (slider == null) return false;
             slider.value = value;
             return true;

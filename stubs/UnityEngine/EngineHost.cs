@@ -85,13 +85,16 @@ namespace UnityEngine
         /// (a TMP text below it) shows that text, as the EventSystem would.</summary>
         public static bool Click(string buttonName)
         {
-            var buttons = Object.FindObjectsOfType<UI.Button>().Where(b => b.IsInteractable()).ToList();
-            var button = buttons.FirstOrDefault(b => b.name == buttonName)
-                         ?? buttons.FirstOrDefault(b => b.GetComponentInChildren<TMPro.TMP_Text>()?.text == buttonName);
+            var button = FindInteractable<UI.Button>(buttonName)
+                         ?? Object.FindObjectsOfType<UI.Button>().FirstOrDefault(b => b.IsInteractable() && b.GetComponentInChildren<TMPro.TMP_Text>()?.text == buttonName);
             if (button == null) return false;
             button.Press();
             return true;
         }
+
+        /// <summary>The active, interactable selectable on the GameObject of that name.</summary>
+        private static T FindInteractable<T>(string name) where T : UI.Selectable =>
+            Object.FindObjectsOfType<T>().FirstOrDefault(s => s.name == name && s.IsInteractable());
 
         public static bool QuitRequested => Application.isQuitting;
     }

@@ -132,7 +132,7 @@ namespace UnityEngine.Playables
         {
             foreach (var director in Engine.FindObjects<PlayableDirector>(false))
             {
-                if (director.state != PlayState.Playing || director.root == null) continue;
+                if (!director.enabled || director.state != PlayState.Playing || director.root == null) continue;
                 director.time += Time.deltaTime * director.root.Speed;
                 if (director.time >= director.duration) director.Stop();
             }
