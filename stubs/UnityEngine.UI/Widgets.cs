@@ -22,7 +22,6 @@ namespace UnityEngine.UI
 
         public bool isOn { get => m_IsOn; set => Set(value, true); }
 
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
 
         private void Set(bool value, bool notify)
         {

@@ -81,7 +81,6 @@ namespace UnityEngine
             return worldToCameraMatrix.inverse.MultiplyPoint3x4(view);
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewport(position));
 
         /// <summary>A ray from the near plane through the point.</summary>
         public Ray ViewportPointToRay(Vector3 position)

@@ -62,7 +62,6 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 
         internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
 

@@ -41,7 +41,6 @@ namespace UnityEngine
         }
 
         public Matrix4x4 inverse => Inverse(this);
-        public Matrix4x4 transpose => Transpose(this);
 
         internal Vector4 GetRow(int i) => new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]);
 

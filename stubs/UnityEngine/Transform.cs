@@ -28,11 +28,10 @@ namespace UnityEngine
         public Transform parent { get => parent_; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform root => parent_ == null ? this : parent_.root;
-        public bool hasChanged { get; set; }
 
-        public Vector3 localPosition { get => localPosition_; set { localPosition_ = value; hasChanged = true; } }
-        public Quaternion localRotation { get => localRotation_; set { localRotation_ = value.normalized; hasChanged = true; } }
-        public Vector3 localScale { get => localScale_; set { localScale_ = value; hasChanged = true; } }
+        public Vector3 localPosition { get => localPosition_; set => localPosition_ = value; }
+        public Quaternion localRotation { get => localRotation_; set => localRotation_ = value.normalized; }
+        public Vector3 localScale { get => localScale_; set => localScale_ = value; }
         public Vector3 localEulerAngles { get => localRotation_.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 position
@@ -75,10 +74,6 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Translate(Vector3 translation, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
