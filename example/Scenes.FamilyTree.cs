@@ -54,9 +54,9 @@ namespace Example
                 var cutout = UIObject(member.Photos[index].name, uncut.transform);
                 var label = UIObject("Label", cutout.transform);
                 label.SetActive(false);
-                var photo = With<FamilyMember>(cutout.transform, ("familyMemberDefinition", member), ("photoIndex", index),
+                var photo = Add<FamilyMember>(cutout.transform, ("familyMemberDefinition", member), ("photoIndex", index),
                     ("label", label), ("canvasGroup", cutout.AddComponent<CanvasGroup>()));
-                return With<FamilyMemberComplete>(uncut.transform, ("familyMember", photo), ("remains", remains));
+                return Add<FamilyMemberComplete>(uncut.transform, ("familyMember", photo), ("remains", remains));
             }
             FamilyMemberItem Item(FamilyMemberDefinition member, params FamilyMemberComplete[] uncut) =>
                 With(new FamilyMemberItem(), ("familyMemberDefinition", member), ("familyMemberCompletes", uncut.ToList()));
@@ -92,17 +92,17 @@ namespace Example
                 return child;
             }
             var area = Child("Drop Area", branch.transform);
-            var dropArea = With<FamilyMemberDropArea>(area.transform, ("highlight", Child("Area Highlight", area.transform, false)));
+            var dropArea = Add<FamilyMemberDropArea>(area.transform, ("highlight", Child("Area Highlight", area.transform, false)));
             var spots = Child("Spots", area.transform, false);
             var spot = Child("Spot", spots.transform);
-            With<FamilyMemberSpot>(spot.transform, ("highlight", Child("Spot Highlight", spot.transform, false)));
+            Add<FamilyMemberSpot>(spot.transform, ("highlight", Child("Spot Highlight", spot.transform, false)));
             AudioSourceComponent Sound(string part, string eventRef)
             {
                 var sound = Child(part, branch.transform).AddComponent<AudioSourceComponent>();
                 sound.eventRef = eventRef;
                 return sound;
             }
-            With<FamilyMemberBranch>(branch.transform, ("familyMemberDefinitions", new List<FamilyMemberDefinition> { member }),
+            Add<FamilyMemberBranch>(branch.transform, ("familyMemberDefinitions", new List<FamilyMemberDefinition> { member }),
                 ("pasteTransform", branch.transform), ("dropSpots", spots), ("dropArea", dropArea),
                 ("mask", Child("Mask", branch.transform, false)), ("sketchName", Child("Sketch", branch.transform)),
                 ("audPasteSuccess", Sound("Paste Sound", "event:/UI/Paste Photo")), ("audPasteFail", Sound("Fail Sound", "event:/UI/Paste Fail")));

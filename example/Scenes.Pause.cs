@@ -53,7 +53,7 @@ namespace Example
             EngineHost.SetField(handler, "blockedInputs", movement);
             EngineHost.SetField(handler, "cursorOnAction", CursorAction("Cursor On", new CursorState(CursorLockMode.None, true)));
             EngineHost.SetField(handler, "cursorOffAction", CursorAction("Cursor Off", new CursorState()));
-            EngineHost.SetField(handler, "playerCursor", With<PlayerCursorHandler>(cursor, ("canvas", cursor), ("fadeParams", new TweenParams { duration = 0.2f })));
+            EngineHost.SetField(handler, "playerCursor", Add<PlayerCursorHandler>(cursor, ("canvas", cursor), ("fadeParams", new TweenParams { duration = 0.2f })));
             EngineHost.SetField(handler, "inspectableCanvas", InspectionCanvas());
             EngineHost.SetField(handler, "inputMode", new GameObject("Input Mode").AddComponent<InputMode>());
             EngineHost.SetField(handler, "pauseMenuBackground", background);
@@ -65,14 +65,14 @@ namespace Example
 
             var resume = UIObject("Resume", menu.transform).AddComponent<Button>();
             resume.onClick.AddListener(handler.PopMenu);
-            With<HoverGrower>(resume, ("settings", new TweenSettings()));
+            Add<HoverGrower>(resume, ("settings", new TweenSettings()));
             UIObject("Restart", menu.transform).AddComponent<Button>().onClick.AddListener(handler.RestartGame);
             var mainMenu = UIObject("Main Menu", menu.transform).AddComponent<Button>();
             mainMenu.onClick.AddListener(handler.PopMenu);
             mainMenu.onClick.AddListener(mainMenu.gameObject.AddComponent<ChangeScene>().LoadScene);
             UIObject("Volume", menu.transform).AddComponent<Slider>().onValueChanged.AddListener(handler.VolumeSliderCallback);
             var lastSaved = UIObject("Last Saved", menu.transform).AddComponent<TextMeshProUGUI>();
-            With<LastSaved>(lastSaved, ("lastSavedText", lastSaved), ("localizedLastSaved", new LocalizedString("Pause", "last saved")));
+            Add<LastSaved>(lastSaved, ("lastSavedText", lastSaved), ("localizedLastSaved", new LocalizedString("Pause", "last saved")));
 
             DebugPanel(canvas, Input, movement);
             return handler;
@@ -89,8 +89,8 @@ namespace Example
             var items = new GameObject[6];
             var names = new[] { "Executing", "Timescale", "Mute Cross", "Timer 1", "Timer 2", "Notification" };
             for (var i = 0; i < items.Length; i++) items[i] = UIObject(names[i], panel.transform);
-            var displays = new[] { items[3], items[4] }.Select(d => With<TimerDisplay>(d.transform, ("text", d.AddComponent<TextMeshProUGUI>())));
-            var debug = With<DebugDropDownPanel>(panel.AddComponent<Image>(),
+            var displays = new[] { items[3], items[4] }.Select(d => Add<TimerDisplay>(d.transform, ("text", d.AddComponent<TextMeshProUGUI>())));
+            var debug = Add<DebugDropDownPanel>(panel.AddComponent<Image>(),
                 ("debugPanel", panel.GetComponent<Image>()), ("panelTransitionSpeedSeconds", 0.3f), ("canvasGroup", panel.AddComponent<CanvasGroup>()),
                 ("enabledComponentColor", Color.green), ("disabledComponentColor", Color.red),
                 ("movementGroup", movement), ("togglePanel", input("ToggleDebugPanel")), ("toggleCursorLock", input("ToggleCursorLock")),
@@ -107,12 +107,12 @@ namespace Example
             prefab.SetActive(false);
             prefab.AddComponent<Button>();
             UIObject("Label", prefab.transform).AddComponent<TextMeshProUGUI>();
-            With<MultipleChoicePresenter>(list.transform, ("buttonPrefab", prefab.AddComponent<ButtonController>()), ("container", list.transform));
-            var selection = With<SceneSelectionPanel>(scenes.transform, ("excludedBuildIndices", new List<int> { 0 }));
+            Add<MultipleChoicePresenter>(list.transform, ("buttonPrefab", prefab.AddComponent<ButtonController>()), ("container", list.transform));
+            var selection = Add<SceneSelectionPanel>(scenes.transform, ("excludedBuildIndices", new List<int> { 0 }));
             UIObject("Scenes", panel.transform).AddComponent<Button>().onClick.AddListener(selection.Show);
 
             var tribune = EngineHost.CreateAsset<StringTribuneReference>("Notifications");
-            With<NotificationPanel>(items[5].transform, ("textElement", items[5].AddComponent<TextMeshProUGUI>()), ("reference", tribune));
+            Add<NotificationPanel>(items[5].transform, ("textElement", items[5].AddComponent<TextMeshProUGUI>()), ("reference", tribune));
             return debug;
         }
     }

@@ -57,11 +57,5 @@ namespace Example
             component.Action = action;
             return component;
         }
-
-        public static T With<T>(T target, params (string field, object value)[] fields)
-        {
-            foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
-            return target;
-        }
     }
 }

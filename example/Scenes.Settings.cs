@@ -31,37 +31,37 @@ namespace Example
             back.gameObject.AddComponent<DeselectOnUnhover>();
 
             var fps = Dropdown("FPS", panel.transform);
-            fps.onValueChanged.AddListener(With<FPSSettings>(fps, ("settings", settings), ("FPSDropdown", fps)).ApplyFPS);
+            fps.onValueChanged.AddListener(Add<FPSSettings>(fps, ("settings", settings), ("FPSDropdown", fps)).ApplyFPS);
             var vsync = UIObject("VSync", panel.transform).AddComponent<Toggle>();
-            vsync.onValueChanged.AddListener(With<VSyncSettings>(vsync, ("settings", settings), ("vsyncToggle", vsync), ("fpsDropdown", fps.gameObject)).ToggleVSync);
+            vsync.onValueChanged.AddListener(Add<VSyncSettings>(vsync, ("settings", settings), ("vsyncToggle", vsync), ("fpsDropdown", fps.gameObject)).ToggleVSync);
             var quality = Dropdown("Quality", panel.transform);
-            quality.onValueChanged.AddListener(With<GraphicsQualitySettings>(quality, ("settings", settings), ("graphicsQualityDropdown", quality),
+            quality.onValueChanged.AddListener(Add<GraphicsQualitySettings>(quality, ("settings", settings), ("graphicsQualityDropdown", quality),
                 ("low", Label("Low")), ("medium", Label("Medium")), ("high", Label("High")), ("veryHigh", Label("VeryHigh"))).ApplyGraphicsQuality);
             var fullScreen = UIObject("FullScreen", panel.transform).AddComponent<Toggle>();
-            fullScreen.onValueChanged.AddListener(With<FullScreenSettings>(fullScreen, ("fullScreenToggle", fullScreen)).ToggleFullScreen);
+            fullScreen.onValueChanged.AddListener(Add<FullScreenSettings>(fullScreen, ("fullScreenToggle", fullScreen)).ToggleFullScreen);
             var resolution = Dropdown("Resolution", panel.transform);
-            resolution.onValueChanged.AddListener(With<ScreenResolutionSettings>(resolution, ("screenResolutionDropdown", resolution)).ApplyAspectRatio);
+            resolution.onValueChanged.AddListener(Add<ScreenResolutionSettings>(resolution, ("screenResolutionDropdown", resolution)).ApplyAspectRatio);
             DropdownList(resolution, Screen.resolutions.Length);
 
             var mouse = View<SliderView, Slider>("MouseSensitivity", panel.transform, "slider");
-            With<MouseSensitivitySettings>(mouse, ("settings", settings), ("mouseSensitivityView", mouse));
+            Add<MouseSensitivitySettings>(mouse, ("settings", settings), ("mouseSensitivityView", mouse));
             var gamepad = View<SliderView, Slider>("GamepadSensitivity", panel.transform, "slider");
-            With<GamepadSensitivitySettings>(gamepad, ("settings", settings), ("gamepadSensitivityView", gamepad));
+            Add<GamepadSensitivitySettings>(gamepad, ("settings", settings), ("gamepadSensitivityView", gamepad));
             var controller = View<SliderView, Slider>("ControllerSensitivity", panel.transform, "slider");
-            With<ControllerSensitivitySettings>(controller, ("settings", settings), ("joyStickSensitivityView", controller));
+            Add<ControllerSensitivitySettings>(controller, ("settings", settings), ("joyStickSensitivityView", controller));
             var invertY = View<ToggleView, Toggle>("InvertY", panel.transform, "toggle");
-            With<InvertYAxisSettings>(invertY, ("settings", settings), ("invertYaxisToggleView", invertY));
+            Add<InvertYAxisSettings>(invertY, ("settings", settings), ("invertYaxisToggleView", invertY));
             var drag = View<ToggleView, Toggle>("MouseDrag", panel.transform, "toggle");
-            With<DragSettings>(drag, ("settings", settings), ("mouseDragView", drag));
+            Add<DragSettings>(drag, ("settings", settings), ("mouseDragView", drag));
 
-            With<MainMenuSettingsInitializer>(UIObject("Settings Initializer", parent).transform, ("settings", settings),
+            Add<MainMenuSettingsInitializer>(UIObject("Settings Initializer", parent).transform, ("settings", settings),
                 ("mouseSensitivity", mouse.GetSlider), ("controllerSensitivity", controller.GetSlider),
                 ("invertYaxis", invertY.GetToggle), ("vsync", vsync));
             return panel;
         }
 
         /// <summary>Adds a component with its serialized fields set, as the scene file holds them.</summary>
-        private static T With<T>(Component on, params (string field, object value)[] fields) where T : MonoBehaviour
+        private static T Add<T>(Component on, params (string field, object value)[] fields) where T : MonoBehaviour
         {
             var component = on.gameObject.AddComponent<T>();
             foreach (var (field, value) in fields) EngineHost.SetField(component, field, value);

@@ -56,5 +56,11 @@ namespace Example
             if (parent != null) go.transform.SetParent(parent, false);
             return go;
         }
+
+        public static T With<T>(T target, params (string field, object value)[] fields)
+        {
+            foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
+            return target;
+        }
     }
 }
