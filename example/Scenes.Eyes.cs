@@ -144,12 +144,8 @@ namespace Example
             UIObject("First Page", book.transform).AddComponent<Button>().onClick.AddListener(turner.FirstPage);
 
             var player = Object.FindObjectOfType<PlayerController>();
-            var reference = EngineHost.GetField<PlayerReferenceAsset>(EngineHost.GetField<InputSo>(player, "verticalInput"), "playerReference");
             var display = book.AddComponent<DocumentDisplay>();
-            EngineHost.SetField(display, "actionsThatClose", new[]
-            {
-                EngineHost.CreateAsset<InputSo>("input_Interact", ("action", "Interact"), ("playerReference", reference)),
-            });
+            EngineHost.SetField(display, "actionsThatClose", new[] { PlayerInput("Interact") });
             EngineHost.SetField(display, "movementInputGroup", MovementInputs(player).ToArray());
             EngineHost.SetField(display, "onOpenDocument", new UnityEvent());
             EngineHost.SetField(display, "onCloseDocument", new UnityEvent());

@@ -47,8 +47,7 @@ namespace Example
             focus.OnFocus = new UnityEvent();
             focus.OnUnfocus = new UnityEvent();
             var interactor = interaction.AddComponent<Interactor>();
-            var reference = EngineHost.GetField<PlayerReferenceAsset>(player.GetComponent<PlayerZoom>(), "playerReference");
-            EngineHost.SetField(interactor, "interactAction", EngineHost.CreateAsset<InputSo>("input_Interact", ("action", "Interact"), ("playerReference", reference)));
+            EngineHost.SetField(interactor, "interactAction", PlayerInput("Interact"));
             EngineHost.SetField(interactor, "logInteractions", true);
             EngineHost.SetField(interactor, "interactFailEvent", new UnityEvent());
 

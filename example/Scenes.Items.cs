@@ -139,9 +139,6 @@ namespace Example
                 ("collectUIPrefab", prefab));
         }
 
-        private static InputSo PlayerInput(string action) => EngineHost.CreateAsset<InputSo>("input_" + action, ("action", action),
-            ("playerReference", EngineHost.GetField<PlayerReferenceAsset>(Object.FindObjectOfType<PlayerZoom>(), "playerReference")));
-
         private static Transform Anchor(string name, Transform parent, Vector3 localPosition)
         {
             var anchor = new GameObject(name).transform;

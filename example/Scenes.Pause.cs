@@ -34,8 +34,6 @@ namespace Example
                 Read(player, "horizontalInput"), Read(player, "verticalInput"), Read(player, "sprintInput"),
                 Read(look, "horizontalLookInput"), Read(look, "verticalLookInput"),
             };
-            var reference = EngineHost.GetField<PlayerReferenceAsset>(movement[0], "playerReference");
-            InputSo Input(string action) => EngineHost.CreateAsset<InputSo>("input_" + action, ("action", action), ("playerReference", reference));
 
             var audio = new GameObject("Audio Manager").AddComponent<AudioManager>();
             audio.ambienceRef = "event:/Ambience/Phase 1";
@@ -49,7 +47,7 @@ namespace Example
             menu.gameObject.SetActive(false);
 
             var handler = new GameObject("Pause Menu Handler").AddComponent<PauseMenuHandler>();
-            EngineHost.SetField(handler, "togglePauseMenu", Input("Pause"));
+            EngineHost.SetField(handler, "togglePauseMenu", PlayerInput("Pause"));
             EngineHost.SetField(handler, "blockedInputs", movement);
             EngineHost.SetField(handler, "cursorOnAction", CursorAction("Cursor On", new CursorState(CursorLockMode.None, true)));
             EngineHost.SetField(handler, "cursorOffAction", CursorAction("Cursor Off", new CursorState()));
@@ -74,13 +72,13 @@ namespace Example
             var lastSaved = UIObject("Last Saved", menu.transform).AddComponent<TextMeshProUGUI>();
             Add<LastSaved>(lastSaved, ("lastSavedText", lastSaved), ("localizedLastSaved", new LocalizedString("Pause", "last saved")));
 
-            DebugPanel(canvas, Input, movement);
+            DebugPanel(canvas, movement);
             return handler;
         }
 
         /// <summary>The debug panel: the event manager's Executing, the time scale, mute, the running timers of the
         /// scene's "Timers", the scene list ("Scenes") and the notification line.</summary>
-        private static DebugDropDownPanel DebugPanel(Transform canvas, Func<string, InputSo> input, InputSo[] movement)
+        private static DebugDropDownPanel DebugPanel(Transform canvas, InputSo[] movement)
         {
             var timers = new GameObject("Timers").AddComponent<TimersManager>();
             EngineHost.SetField(timers, "timers", new List<Forgotten.Timer> { new Forgotten.Timer("Alarm", 90f) });
@@ -93,7 +91,7 @@ namespace Example
             var debug = Add<DebugDropDownPanel>(panel.AddComponent<Image>(),
                 ("debugPanel", panel.GetComponent<Image>()), ("panelTransitionSpeedSeconds", 0.3f), ("canvasGroup", panel.AddComponent<CanvasGroup>()),
                 ("enabledComponentColor", Color.green), ("disabledComponentColor", Color.red),
-                ("movementGroup", movement), ("togglePanel", input("ToggleDebugPanel")), ("toggleCursorLock", input("ToggleCursorLock")),
+                ("movementGroup", movement), ("togglePanel", PlayerInput("ToggleDebugPanel")), ("toggleCursorLock", PlayerInput("ToggleCursorLock")),
                 ("executingEventsBackground", items[0].AddComponent<Image>()), ("timescaleText", items[1].AddComponent<TextMeshProUGUI>()),
                 ("timeScaleChangeAmount", 0.5f), ("timerDisplays", displays.ToArray()), ("toggleMuteCrossTransform", items[2]));
             UIObject("Toggle Executing", panel.transform).AddComponent<Button>().onClick.AddListener(debug.ToggleExecuting);

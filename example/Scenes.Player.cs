@@ -5,6 +5,7 @@ using Melvilia.Forgotten.Experimental;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Rendering;
+using Object = UnityEngine.Object;
 
 namespace Example
 {
@@ -25,7 +26,6 @@ namespace Example
             floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
 
             var reference = EngineHost.CreateAsset<PlayerReferenceAsset>("ref_PlayerInput");
-            InputSo Input(string action) => EngineHost.CreateAsset<InputSo>("input_" + action, ("action", action), ("playerReference", reference));
             var initializer = new GameObject("Player Input").AddComponent<PlayerInputInitializer>();
             EngineHost.SetField(initializer, "player", reference);
             var settings = PlayerSettings;
@@ -34,9 +34,9 @@ namespace Example
             body.transform.position = new Vector3(0f, 1f, 0f);
             body.AddComponent<CharacterController>();
             var player = body.AddComponent<PlayerController>();
-            EngineHost.SetField(player, "horizontalInput", Input("MoveHorizontal"));
-            EngineHost.SetField(player, "verticalInput", Input("MoveVertical"));
-            EngineHost.SetField(player, "sprintInput", Input("Sprint"));
+            EngineHost.SetField(player, "horizontalInput", PlayerInput("MoveHorizontal"));
+            EngineHost.SetField(player, "verticalInput", PlayerInput("MoveVertical"));
+            EngineHost.SetField(player, "sprintInput", PlayerInput("Sprint"));
             EngineHost.SetField(player, "sprintSpeedMultiplier", 2f);
             EngineHost.SetField(player, "groundMovementEvent", new UnityEvent());
 
@@ -47,10 +47,8 @@ namespace Example
             var look = head.AddComponent<PlayerLook>();
             EngineHost.SetField(look, "settings", settings);
             EngineHost.SetField(look, "playerBody", player);
-            EngineHost.SetField(look, "horizontalLookInput", Input("LookHorizontal"));
-            EngineHost.SetField(look, "verticalLookInput", Input("LookVertical"));
-            Input("Interact");
-            Input("Zoom");
+            EngineHost.SetField(look, "horizontalLookInput", PlayerInput("LookHorizontal"));
+            EngineHost.SetField(look, "verticalLookInput", PlayerInput("LookVertical"));
 
             var vCam = new GameObject("CM Player Camera").AddComponent<CinemachineVirtualCamera>();
             vCam.transform.SetParent(head.transform, false);
@@ -68,5 +66,9 @@ namespace Example
             EngineHost.SetField(zoom, "zoomVignetteCanvas", vignette);
             return player;
         }
+
+        /// <summary>An input asset of that action for the scene's player ("ref_PlayerInput").</summary>
+        public static InputSo PlayerInput(string action) => EngineHost.CreateAsset<InputSo>("input_" + action, ("action", action),
+            ("playerReference", EngineHost.GetField<PlayerReferenceAsset>(Object.FindObjectOfType<PlayerInputInitializer>(), "player")));
     }
 }
