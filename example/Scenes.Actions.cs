@@ -34,7 +34,7 @@ namespace Example
             var gameEvent = new GameEvent { Name = name };
             gameEvent.Conditions.Add(condition);
             gameEvent.Actions.AddRange(actions);
-            EngineHost.SetField(host.AddComponent<GameEventUpdater>(), "gameEvent", gameEvent);
+            Updater(host, gameEvent);
             return gameEvent;
         }
 

@@ -38,7 +38,7 @@ Ah, it's you. Will you stay a while?
             var quiet = new GameEvent { Name = "After the talk" };
             quiet.Conditions.Add(done);
             quiet.Actions.Add(Log("The room is quiet again."));
-            EngineHost.SetField(new GameObject("After the talk").AddComponent<GameEventUpdater>(), "gameEvent", quiet);
+            Updater(new GameObject("After the talk"), quiet);
         }
 
         /// <summary>A DialogueRunner whose UI is the dispatch over "Main Panel" (the default) and "Side Panel" (canvas

@@ -51,6 +51,10 @@ namespace Example
             return gameEvent;
         }
 
+        /// <summary>A GameEventUpdater on the host, checking the event each frame.</summary>
+        private static void Updater(GameObject host, IGameEvent gameEvent) =>
+            EngineHost.SetField(host.AddComponent<GameEventUpdater>(), "gameEvent", gameEvent);
+
         public static SetFlag SetFlag(SharedBool flag, bool value = true)
         {
             var action = new SetFlag();

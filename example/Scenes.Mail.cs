@@ -40,7 +40,7 @@ namespace Example
 
             var library = MailAsset("Your library card", "08:05", Sender("City Library"), "Your library card runs out at the end of the month.");
             var sunday = MailAsset("Sunday lunch", "10:30", Sender("Aunt Ida"), "Will you come for lunch on Sunday? I'll make the soup you liked as a child.");
-            EngineHost.SetField(new GameObject("First Mail").AddComponent<GameEventUpdater>(), "gameEvent", Event("First mail", AddMail(mail, library)));
+            Updater(new GameObject("First Mail"), Event("First mail", AddMail(mail, library)));
             KeyEvent(new GameObject("New Mail"), "New mail", KeyCode.M, AddMail(mail, sunday), Log("The computer chimes: new mail."));
             var reading = new IsReadingMailCondition();
             EngineHost.SetField(reading, "controller", mail);
@@ -48,7 +48,7 @@ namespace Example
             var read = new GameEvent { Name = "Read Sunday lunch" };
             read.Conditions.Add(reading);
             read.Actions.Add(Log("You should call Aunt Ida."));
-            EngineHost.SetField(new GameObject("Read Sunday Lunch").AddComponent<GameEventUpdater>(), "gameEvent", read);
+            Updater(new GameObject("Read Sunday Lunch"), read);
         }
 
         /// <summary>The mail screen: an inbox with a "Leave" button and a list of entries, and the open mail's view with "Back".</summary>

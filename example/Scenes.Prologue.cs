@@ -51,7 +51,7 @@ namespace Example
             var host = new GameObject("Prologue Start");
             var delay = host.AddComponent<ActionDelay>();
             EngineHost.SetField(delay, "action", start);
-            EngineHost.SetField(host.AddComponent<GameEventUpdater>(), "gameEvent", Event("Start the prologue", delay));
+            Updater(host, Event("Start the prologue", delay));
         }
 
         private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
@@ -79,8 +79,7 @@ namespace Example
             var choices = UIObject("Choice Buttons", canvas.transform);
             var intro = ScriptableObject.CreateInstance<BankBool>();
             intro.name = "introDone";
-            EngineHost.SetField(new GameObject("After the prologue").AddComponent<GameEventUpdater>(), "gameEvent",
-                Event("Intro done", Log("The bus pulls away."), intro));
+            Updater(new GameObject("After the prologue"), Event("Intro done", Log("The bus pulls away."), intro));
 
             var music = root.AddComponent<MusicSequencer>();
             EngineHost.SetField(music, "musicRef", "event:/Music/Prologue");
