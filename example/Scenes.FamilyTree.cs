@@ -52,8 +52,7 @@ namespace Example
                 uncut.transform.localPosition = new Vector3(x, 200f);
                 var remains = UIObject("Remains", uncut.transform).AddComponent<CanvasGroup>();
                 var cutout = UIObject(member.Photos[index].name, uncut.transform);
-                var label = UIObject("Label", cutout.transform);
-                label.SetActive(false);
+                var label = Hidden("Label", cutout.transform);
                 var photo = Add<FamilyMember>(cutout.transform, ("familyMemberDefinition", member), ("photoIndex", index),
                     ("label", label), ("canvasGroup", cutout.AddComponent<CanvasGroup>()));
                 return Add<FamilyMemberComplete>(uncut.transform, ("familyMember", photo), ("remains", remains));

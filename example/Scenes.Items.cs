@@ -90,12 +90,7 @@ namespace Example
             var look = player.GetComponentInChildren<PlayerLook>();
             var canvas = UIObject("Inspectable Canvas");
             canvas.AddComponent<Canvas>();
-            GameObject Hidden(string name)
-            {
-                var go = UIObject(name, canvas.transform);
-                go.SetActive(false);
-                return go;
-            }
+            GameObject Off(string name) => Hidden(name, canvas.transform);
             TMP_Text Text(string name) => UIObject(name, canvas.transform).AddComponent<TextMeshProUGUI>();
 
             var position = Anchor("Inspectable Position", look.transform, new Vector3(0f, 0f, 0.5f)).gameObject.AddComponent<InspectablePosition>();
@@ -106,20 +101,19 @@ namespace Example
             scroll.verticalScrollbar = UIObject("Scrollbar", scroll.transform).AddComponent<Scrollbar>();
             var remarks = Text("Remarks");
             remarks.gameObject.AddComponent<TextAnimator>();
-            var cursor = UIObject("Simulated Cursor", canvas.transform);
-            cursor.SetActive(false);
+            var cursor = Off("Simulated Cursor");
             var simulated = With(canvas.AddComponent<SimulatedMouseCursor>(), ("horizontalAction", PlayerInput("CursorHorizontal")),
                 ("verticalAction", PlayerInput("CursorVertical")), ("submitAction", PlayerInput("Submit")), ("cursorImage", cursor.GetComponent<RectTransform>()));
             InputSo Read(Object on, string field) => EngineHost.GetField<InputSo>(on, field);
 
             return With(canvas.AddComponent<InspectableCanvas>(), ("proximityDotCanvas", Object.FindObjectOfType<ProximityDotCanvas>()),
-                ("textOverlayGO", Hidden("Text Overlay")), ("blurAnimator", blur), ("interactionFocus", Object.FindObjectOfType<InteractionFocus>()),
+                ("textOverlayGO", Off("Text Overlay")), ("blurAnimator", blur), ("interactionFocus", Object.FindObjectOfType<InteractionFocus>()),
                 ("playerZoom", player.GetComponent<PlayerZoom>()), ("collectManager", Collectibles(canvas.transform)), ("scrollRect", scroll),
                 ("playerCursor", GameObject.FindWithTag("Cursor").GetComponent<PlayerCursorHandler>()),
                 ("toggleCursorOnAction", CursorAction("Inspect Cursor On", new CursorState(CursorLockMode.None, true))),
                 ("toggleCursorOffAction", CursorAction("Inspect Cursor Off", new CursorState())), ("simulatedMouseCursor", simulated),
-                ("backPrompt", Hidden("Back Prompt")), ("rotatePrompt", Hidden("Rotate Prompt")), ("TextOverlayPrompt", Hidden("Overlay Prompt")),
-                ("interactPrompt", Hidden("Interact Prompt")), ("flipPagesPrompt", Hidden("Flip Pages Prompt")),
+                ("backPrompt", Off("Back Prompt")), ("rotatePrompt", Off("Rotate Prompt")), ("TextOverlayPrompt", Off("Overlay Prompt")),
+                ("interactPrompt", Off("Interact Prompt")), ("flipPagesPrompt", Off("Flip Pages Prompt")),
                 ("backPromptText", Text("Back Prompt Text")), ("remarksText", remarks), ("titleText", Text("Title")), ("overlayText", Text("Overlay Text")),
                 ("movementActions", new[] { Read(player, "horizontalInput"), Read(player, "verticalInput"), Read(look, "horizontalLookInput"), Read(look, "verticalLookInput") }),
                 ("exitActions", new[] { PlayerInput("Back") }), ("rotateHorizontalAction", PlayerInput("LookHorizontal")),
@@ -130,8 +124,7 @@ namespace Example
         /// <summary>The collectible counter: its slots (a grey dot, white once found) are made under "Collectibles".</summary>
         private static CollectManager Collectibles(Transform canvas)
         {
-            var prefabs = UIObject("Collectible Prefabs", canvas);
-            prefabs.SetActive(false);
+            var prefabs = Hidden("Collectible Prefabs", canvas);
             var slot = UIObject("Collectible Slot", prefabs.transform);
             var prefab = With(slot.AddComponent<CollectUI>(), ("collectImage", slot.AddComponent<Image>()),
                 ("notFoundSprite", new Sprite { name = "Not Found" }), ("foundSprite", new Sprite { name = "Found" }));

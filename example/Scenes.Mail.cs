@@ -57,14 +57,11 @@ namespace Example
             var canvas = UIObject("Mail UI");
             canvas.AddComponent<Canvas>();
             var controller = canvas.AddComponent<MailController>();
-            var inbox = UIObject("Inbox", canvas.transform);
-            inbox.SetActive(false);
-            var prefabs = UIObject("Mail Prefabs", canvas.transform);
-            prefabs.SetActive(false);
+            var inbox = Hidden("Inbox", canvas.transform);
+            var prefabs = Hidden("Mail Prefabs", canvas.transform);
             var entry = UIObject("Mail Entry", prefabs.transform).AddComponent<Button>();
             UIObject("Label", entry.transform).AddComponent<TextMeshProUGUI>();
-            var view = UIObject("Mail View", canvas.transform);
-            view.SetActive(false);
+            var view = Hidden("Mail View", canvas.transform);
             EngineHost.SetField(controller, "inbox", inbox);
             EngineHost.SetField(controller, "entryParent", UIObject("Mail List", inbox.transform).transform);
             EngineHost.SetField(controller, "entryPrefab", entry);

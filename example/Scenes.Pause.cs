@@ -41,8 +41,7 @@ namespace Example
 
             var canvas = UIObject("Pause Canvas").AddComponent<Canvas>().transform;
             var cursor = UIObject("Player Cursor", canvas).AddComponent<CanvasGroup>();
-            var background = UIObject("Pause Background", canvas);
-            background.SetActive(false);
+            var background = Hidden("Pause Background", canvas);
             var menu = UIObject("Pause Menu", canvas).AddComponent<CanvasGroup>();
             menu.gameObject.SetActive(false);
 
@@ -101,8 +100,7 @@ namespace Example
 
             var scenes = UIObject("Scene Selection", panel.transform);
             var list = UIObject("Scene List", scenes.transform);
-            var prefab = UIObject("Scene Button", list.transform);
-            prefab.SetActive(false);
+            var prefab = Hidden("Scene Button", list.transform);
             prefab.AddComponent<Button>();
             UIObject("Label", prefab.transform).AddComponent<TextMeshProUGUI>();
             Add<MultipleChoicePresenter>(list.transform, ("buttonPrefab", prefab.AddComponent<ButtonController>()), ("container", list.transform));

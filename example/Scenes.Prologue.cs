@@ -160,12 +160,5 @@ namespace Example
             source.eventRef = "event:/Prologue/" + name;
             return source;
         }
-
-        private static GameObject Hidden(string name, Transform parent)
-        {
-            var go = UIObject(name, parent);
-            go.SetActive(false);
-            return go;
-        }
     }
 }

@@ -57,6 +57,13 @@ namespace Example
             return go;
         }
 
+        private static GameObject Hidden(string name, Transform parent)
+        {
+            var go = UIObject(name, parent);
+            go.SetActive(false);
+            return go;
+        }
+
         public static T With<T>(T target, params (string field, object value)[] fields)
         {
             foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
