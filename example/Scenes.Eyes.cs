@@ -28,10 +28,9 @@ namespace Example
         /// dozes off in a blink and wakes up at the bed.</summary>
         public static void EyesAndLetter()
         {
-            if (LocalizationSettings.AvailableLocales.Locales.Count == 0) AddLanguages();
+            AddLanguages();
             foreach (var (code, text) in Letters)
                 EngineHost.AddStrings(DocumentsTable, code, new Dictionary<string, string> { ["letter"] = text });
-            if (Object.FindObjectOfType<AudioManager>() == null) new GameObject("Audio Manager").AddComponent<AudioManager>();
 
             Eyelids();
             var blink = BlinkAnimator();

@@ -54,7 +54,7 @@ namespace Example
 
         private static void Localization()
         {
-            if (LocalizationSettings.AvailableLocales.Locales.Count == 0) AddLanguages();
+            AddLanguages();
             var localization = new GameObject("Localization");
             localization.AddComponent<LanguagePreferenceHook>();
 
@@ -71,6 +71,7 @@ namespace Example
 
         private static void AddLanguages()
         {
+            if (LocalizationSettings.AvailableLocales.Locales.Count > 0) return;
             latinFont = Font("Lato SDF");
             japaneseFont = Font("Noto Sans JP SDF");
             chineseFont = Font("Noto Sans SC SDF");

@@ -14,7 +14,6 @@ namespace Example
         {
             var player = Object.FindObjectOfType<PlayerController>();
             var head = player.transform.Find("Main Camera").gameObject;
-            head.tag = "MainCamera";
             head.AddComponent<PerfectCullingCamera>();
             player.gameObject.AddComponent<PortalablePlayer>();
 

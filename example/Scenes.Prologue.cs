@@ -56,7 +56,7 @@ namespace Example
 
         private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
         {
-            if (LocalizationSettings.AvailableLocales.Locales.Count == 0) AddLanguages();
+            AddLanguages();
             var entries = new Dictionary<string, string> { ["choice wait"] = "Wait", ["choice walk"] = "Walk" };
             foreach (var (key, (line, fade)) in PrologueLines)
             {
