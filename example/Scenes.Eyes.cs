@@ -28,10 +28,9 @@ namespace Example
         /// dozes off in a blink and wakes up at the bed.</summary>
         public static void EyesAndLetter()
         {
-            if (LocalizationSettings.AvailableLocales.Locales.Count == 0) AddLanguages();
+            AddLanguages();
             foreach (var (code, text) in Letters)
                 EngineHost.AddStrings(DocumentsTable, code, new Dictionary<string, string> { ["letter"] = text });
-            if (Object.FindObjectOfType<AudioManager>() == null) new GameObject("Audio Manager").AddComponent<AudioManager>();
 
             Eyelids();
             var blink = BlinkAnimator();
@@ -144,12 +143,8 @@ namespace Example
             UIObject("First Page", book.transform).AddComponent<Button>().onClick.AddListener(turner.FirstPage);
 
             var player = Object.FindObjectOfType<PlayerController>();
-            var reference = EngineHost.GetField<PlayerReferenceAsset>(EngineHost.GetField<InputSo>(player, "verticalInput"), "playerReference");
             var display = book.AddComponent<DocumentDisplay>();
-            EngineHost.SetField(display, "actionsThatClose", new[]
-            {
-                EngineHost.CreateAsset<InputSo>("input_Interact", ("action", "Interact"), ("playerReference", reference)),
-            });
+            EngineHost.SetField(display, "actionsThatClose", new[] { PlayerInput("Interact") });
             EngineHost.SetField(display, "movementInputGroup", MovementInputs(player).ToArray());
             EngineHost.SetField(display, "onOpenDocument", new UnityEvent());
             EngineHost.SetField(display, "onCloseDocument", new UnityEvent());

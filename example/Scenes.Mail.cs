@@ -40,7 +40,7 @@ namespace Example
 
             var library = MailAsset("Your library card", "08:05", Sender("City Library"), "Your library card runs out at the end of the month.");
             var sunday = MailAsset("Sunday lunch", "10:30", Sender("Aunt Ida"), "Will you come for lunch on Sunday? I'll make the soup you liked as a child.");
-            EngineHost.SetField(new GameObject("First Mail").AddComponent<GameEventUpdater>(), "gameEvent", Event("First mail", AddMail(mail, library)));
+            Updater(new GameObject("First Mail"), Event("First mail", AddMail(mail, library)));
             KeyEvent(new GameObject("New Mail"), "New mail", KeyCode.M, AddMail(mail, sunday), Log("The computer chimes: new mail."));
             var reading = new IsReadingMailCondition();
             EngineHost.SetField(reading, "controller", mail);
@@ -48,7 +48,7 @@ namespace Example
             var read = new GameEvent { Name = "Read Sunday lunch" };
             read.Conditions.Add(reading);
             read.Actions.Add(Log("You should call Aunt Ida."));
-            EngineHost.SetField(new GameObject("Read Sunday Lunch").AddComponent<GameEventUpdater>(), "gameEvent", read);
+            Updater(new GameObject("Read Sunday Lunch"), read);
         }
 
         /// <summary>The mail screen: an inbox with a "Leave" button and a list of entries, and the open mail's view with "Back".</summary>
@@ -57,14 +57,11 @@ namespace Example
             var canvas = UIObject("Mail UI");
             canvas.AddComponent<Canvas>();
             var controller = canvas.AddComponent<MailController>();
-            var inbox = UIObject("Inbox", canvas.transform);
-            inbox.SetActive(false);
-            var prefabs = UIObject("Mail Prefabs", canvas.transform);
-            prefabs.SetActive(false);
+            var inbox = Hidden("Inbox", canvas.transform);
+            var prefabs = Hidden("Mail Prefabs", canvas.transform);
             var entry = UIObject("Mail Entry", prefabs.transform).AddComponent<Button>();
             UIObject("Label", entry.transform).AddComponent<TextMeshProUGUI>();
-            var view = UIObject("Mail View", canvas.transform);
-            view.SetActive(false);
+            var view = Hidden("Mail View", canvas.transform);
             EngineHost.SetField(controller, "inbox", inbox);
             EngineHost.SetField(controller, "entryParent", UIObject("Mail List", inbox.transform).transform);
             EngineHost.SetField(controller, "entryPrefab", entry);

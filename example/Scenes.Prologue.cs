@@ -51,12 +51,12 @@ namespace Example
             var host = new GameObject("Prologue Start");
             var delay = host.AddComponent<ActionDelay>();
             EngineHost.SetField(delay, "action", start);
-            EngineHost.SetField(host.AddComponent<GameEventUpdater>(), "gameEvent", Event("Start the prologue", delay));
+            Updater(host, Event("Start the prologue", delay));
         }
 
         private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
         {
-            if (LocalizationSettings.AvailableLocales.Locales.Count == 0) AddLanguages();
+            AddLanguages();
             var entries = new Dictionary<string, string> { ["choice wait"] = "Wait", ["choice walk"] = "Walk" };
             foreach (var (key, (line, fade)) in PrologueLines)
             {
@@ -79,8 +79,7 @@ namespace Example
             var choices = UIObject("Choice Buttons", canvas.transform);
             var intro = ScriptableObject.CreateInstance<BankBool>();
             intro.name = "introDone";
-            EngineHost.SetField(new GameObject("After the prologue").AddComponent<GameEventUpdater>(), "gameEvent",
-                Event("Intro done", Log("The bus pulls away."), intro));
+            Updater(new GameObject("After the prologue"), Event("Intro done", Log("The bus pulls away."), intro));
 
             var music = root.AddComponent<MusicSequencer>();
             EngineHost.SetField(music, "musicRef", "event:/Music/Prologue");
@@ -160,13 +159,6 @@ namespace Example
             source.transform.SetParent(host.transform, false);
             source.eventRef = "event:/Prologue/" + name;
             return source;
-        }
-
-        private static GameObject Hidden(string name, Transform parent)
-        {
-            var go = UIObject(name, parent);
-            go.SetActive(false);
-            return go;
         }
     }
 }

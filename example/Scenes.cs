@@ -56,5 +56,18 @@ namespace Example
             if (parent != null) go.transform.SetParent(parent, false);
             return go;
         }
+
+        private static GameObject Hidden(string name, Transform parent)
+        {
+            var go = UIObject(name, parent);
+            go.SetActive(false);
+            return go;
+        }
+
+        public static T With<T>(T target, params (string field, object value)[] fields)
+        {
+            foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
+            return target;
+        }
     }
 }
