@@ -76,7 +76,6 @@ namespace Yarn
         internal Action<OptionSet> OptionsHandler;
         internal Func<Command, HandlerExecutionType> CommandHandler;
         internal Action<string> NodeStartHandler;
-        internal Action<string> NodeCompleteHandler;
         internal Action DialogueCompleteHandler;
 
         private readonly Dictionary<string, Node> nodes = new Dictionary<string, Node>();
@@ -85,8 +84,6 @@ namespace Yarn
         private List<Statement> offered;
         private State state;
         private bool looping, resumed;
-
-        internal string CurrentNode { get; private set; }
 
         internal void AddNodes(IEnumerable<Node> added)
         {
@@ -104,7 +101,6 @@ namespace Yarn
             frames.Clear();
             links.Clear();
             offered = null;
-            CurrentNode = null;
         }
 
         internal bool SetNode(string nodeName)
@@ -118,7 +114,6 @@ namespace Yarn
             frames.Clear();
             links.Clear();
             offered = null;
-            CurrentNode = nodeName;
             frames.Push(new Frame { Block = nodes[nodeName].Body });
             if (state != State.Running) state = State.Ready;
             NodeStartHandler?.Invoke(nodeName);
@@ -137,7 +132,6 @@ namespace Yarn
             state = State.Ready;
             if (choice.Kind == StatementKind.Link)
             {
-                NodeCompleteHandler?.Invoke(CurrentNode);
                 SetNode(choice.Target);
             }
             else
@@ -192,7 +186,6 @@ namespace Yarn
                     PauseIf(CommandHandler(new Command(statement.Value)));
                     break;
                 case StatementKind.Jump:
-                    NodeCompleteHandler?.Invoke(CurrentNode);
                     if (state == State.Running) SetNode(statement.Value);
                     break;
                 case StatementKind.Stop:
@@ -234,9 +227,7 @@ namespace Yarn
 
         private void End()
         {
-            var node = CurrentNode;
             Stop();
-            NodeCompleteHandler?.Invoke(node);
             DialogueCompleteHandler?.Invoke();
         }
     }

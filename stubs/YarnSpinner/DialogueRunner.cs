@@ -20,22 +20,16 @@ namespace Yarn.Unity
         {
         }
 
-        public YarnProgram[] yarnScripts;
         public string textLanguage;
         public DialogueUIBehaviour dialogueUI;
         public string startNode = "Start";
         public bool startAutomatically = true;
         public StringUnityEvent onNodeStart = new StringUnityEvent();
-        public StringUnityEvent onNodeComplete = new StringUnityEvent();
         public UnityEvent onDialogueComplete = new UnityEvent();
 
         private readonly Dictionary<string, string> strings = new Dictionary<string, string>();
         private readonly Dictionary<string, CommandHandler> commandHandlers = new Dictionary<string, CommandHandler>();
         private Dialogue dialogue;
-
-        public bool IsDialogueRunning { get; private set; }
-
-        public string CurrentNodeName => Dialogue.CurrentNode;
 
         public Dialogue Dialogue => dialogue ??= new Dialogue
         {
@@ -43,14 +37,11 @@ namespace Yarn.Unity
             OptionsHandler = options => dialogueUI.RunOptions(options, this, SelectOption),
             CommandHandler = HandleCommand,
             NodeStartHandler = node => onNodeStart?.Invoke(node),
-            NodeCompleteHandler = node => onNodeComplete?.Invoke(node),
             DialogueCompleteHandler = HandleDialogueComplete,
         };
 
         private void Start()
         {
-            if (yarnScripts != null)
-                foreach (var program in yarnScripts) Add(program);
             if (startAutomatically) StartDialogue(startNode);
         }
 
@@ -72,16 +63,11 @@ namespace Yarn.Unity
             }
             StopAllCoroutines();
             dialogueUI.StopAllCoroutines();
-            IsDialogueRunning = true;
             dialogueUI.DialogueStarted();
             if (Dialogue.SetNode(startNode)) ContinueDialogue();
         }
 
-        public void Stop()
-        {
-            IsDialogueRunning = false;
-            Dialogue.Stop();
-        }
+        public void Stop() => Dialogue.Stop();
 
         public void AddCommandHandler(string commandName, CommandHandler handler)
         {
@@ -112,7 +98,6 @@ namespace Yarn.Unity
 
         private void HandleDialogueComplete()
         {
-            IsDialogueRunning = false;
             dialogueUI.DialogueComplete();
             onDialogueComplete?.Invoke();
         }
