@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public enum AsyncOperationStatus { None, Succeeded, Failed }
-
     internal sealed class DoneOperation
     {
         internal readonly object Result;
@@ -19,7 +17,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsDone => operation != null;
         public bool IsValid() => operation != null;
-        public AsyncOperationStatus Status => operation != null ? AsyncOperationStatus.Succeeded : AsyncOperationStatus.None;
         public object Result => operation?.Result;
 
         /// <summary>A handler added to a finished operation runs at once.</summary>
@@ -41,7 +38,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsDone => operation != null;
         public bool IsValid() => operation != null;
-        public AsyncOperationStatus Status => operation != null ? AsyncOperationStatus.Succeeded : AsyncOperationStatus.None;
         public TObject Result => operation?.Result is TObject result ? result : default;
 
         public event Action<AsyncOperationHandle<TObject>> Completed

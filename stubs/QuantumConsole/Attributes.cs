@@ -7,7 +7,6 @@ namespace QFSW.QC
     public sealed class CommandAttribute : Attribute
     {
         public readonly string Alias;
-        public readonly string Description;
 
         public CommandAttribute()
         {
@@ -16,24 +15,23 @@ namespace QFSW.QC
         public CommandAttribute(string aliasOverride, string description = "")
         {
             Alias = aliasOverride;
-            Description = description;
         }
     }
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class CommandDescriptionAttribute : Attribute
     {
-        public readonly string Description;
-
-        public CommandDescriptionAttribute(string description) => Description = description;
+        public CommandDescriptionAttribute(string description)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Parameter)]
     public sealed class CommandParameterDescriptionAttribute : Attribute
     {
-        public readonly string Description;
-
-        public CommandParameterDescriptionAttribute(string description) => Description = description;
+        public CommandParameterDescriptionAttribute(string description)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]
