@@ -10,7 +10,8 @@ namespace Cinemachine
 
     public abstract class CinemachineVirtualCameraBase : MonoBehaviour
     {
-        public int m_Priority = 10;
+        [SerializeField]
+        private int m_Priority = 10;
 
         public int Priority
         {

@@ -63,7 +63,7 @@ namespace TMPro
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
 
-        public void RefreshShownValue()
+        private void RefreshShownValue()
         {
             if (m_CaptionText != null)
                 m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";

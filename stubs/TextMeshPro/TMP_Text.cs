@@ -42,8 +42,6 @@ namespace TMPro
         [SerializeField]
         protected FontStyles m_fontStyle;
         [SerializeField]
-        protected bool m_isRichText = true;
-        [SerializeField]
         protected int m_maxVisibleCharacters = 99999;
         [SerializeField]
         protected int m_pageToDisplay = 1;
@@ -82,7 +80,6 @@ namespace TMPro
         /// <summary>This text's own material, made on first use.</summary>
         public Material fontMaterial { get => fontMaterialInstance ??= new Material((Shader)null); set => fontMaterialInstance = value; }
         public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
-        public bool richText { get => m_isRichText; set { m_isRichText = value; info = null; } }
         public int maxVisibleCharacters { get => m_maxVisibleCharacters; set => m_maxVisibleCharacters = value; }
         public int pageToDisplay { get => m_pageToDisplay; set => m_pageToDisplay = value; }
 
@@ -104,14 +101,11 @@ namespace TMPro
                 for (var i = from; i < end; i++)
                     chars.Add(new TMP_CharacterInfo { character = m_text[i], index = i, pageNumber = page, color = color });
             }
-            if (m_isRichText)
+            foreach (Match tag in Tag.Matches(m_text))
             {
-                foreach (Match tag in Tag.Matches(m_text))
-                {
-                    Add(tag.Index);
-                    if (string.Equals(tag.Groups[1].Value, "page", StringComparison.OrdinalIgnoreCase) && chars.Count > 0) page++;
-                    from = tag.Index + tag.Length;
-                }
+                Add(tag.Index);
+                if (string.Equals(tag.Groups[1].Value, "page", StringComparison.OrdinalIgnoreCase) && chars.Count > 0) page++;
+                from = tag.Index + tag.Length;
             }
             Add(m_text.Length);
             return new TMP_TextInfo
