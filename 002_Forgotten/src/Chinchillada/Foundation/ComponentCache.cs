@@ -24,8 +24,7 @@ namespace Chinchillada.Foundation
             if (found.TryGetValue(key, out var component) && component != null) return (T)(object)component;
 
             component = strategy.Search(origin).FirstOrDefault(c => c is T);
-            if (component == null) found.Remove(key);
-            else found[key] = component;
+            if (component != null) found[key] = component;
             return component is T match ? match : default;
         }
     }
