@@ -49,13 +49,17 @@ namespace Tests
         [Fact]
         public void RestartReloadsTheSceneUnfrozenWithOrWithoutAPause()
         {
+            var loads = 0;
+            SceneManager.sceneLoaded += (_, _) => loads++;
             Press("Pause");
             Assert.True(EngineHost.Click("Restart"));
             EngineHost.Step(Frame);
+            Assert.Equal(1, loads);
             Assert.Equal(1f, Time.timeScale);
 
             Object.FindObjectOfType<PauseMenuHandler>().RestartGame();
             EngineHost.Step(Frame);
+            Assert.Equal(2, loads);
             Assert.Equal("Phase 1", SceneManager.GetActiveScene().name);
             Assert.Equal(1f, Time.timeScale);
         }
