@@ -190,11 +190,13 @@ namespace Tests
         [Theory]
         [InlineData(true, BooleanComparisonOperator.Equal, true)]
         [InlineData(false, BooleanComparisonOperator.NotEqual, true)]
+        [InlineData(false, BooleanComparisonOperator.Equal, false)]
         public void BooleanComparisonComparesBankAndConstant(bool a, BooleanComparisonOperator op, bool expected)
         {
             var bankA = ScriptableObject.CreateInstance<BankBool>();
             bankA.SetTo(a);
             var result = ScriptableObject.CreateInstance<BankBool>();
+            result.SetTo(!expected);
             new BooleanComparison { @operator = op, a = bankA, b = new ConstantBool { Value = true }, destination = result }.Operate();
             Assert.Equal(expected, (bool)result);
         }
