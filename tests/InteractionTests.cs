@@ -64,6 +64,10 @@ namespace Tests
             focus.MatchFilters.Add(new InteractableTypeFilter<Melvilia.Forgotten.Inspectable>());
             EngineHost.Step(Frame);
             Assert.Null(focus.CurrentFocus);
+
+            focus.MatchFilters.Add(new InteractableTypeFilter<Interactable>());
+            EngineHost.Step(Frame);
+            Assert.Same(lamp, focus.CurrentFocus);
         }
 
         [Fact]
