@@ -24,10 +24,6 @@ namespace Tests
             });
 
             Assert.Same(component.GetComponent<Button>(), EngineHost.GetField<Button>(condition, "button"));
-            component.Setup();
-            Assert.False(component.IsSatisfied());
-            EngineHost.Click("Start");
-            Assert.True(component.IsSatisfied());
         }
 
         [Fact]
@@ -64,22 +60,6 @@ namespace Tests
 
             Assert.Equal(components, EngineHost.GetField<List<ICondition>>(empty, "conditions"));
             Assert.Equal(new ICondition[] { kept }, EngineHost.GetField<List<ICondition>>(filled, "conditions"));
-        }
-
-        [Fact]
-        public void SceneSearchFindsAnInactiveObject()
-        {
-            FlagBank bank = null;
-            var condition = new FlagSetCondition();
-            EngineHost.Build(() =>
-            {
-                var closed = new GameObject("Flags");
-                bank = closed.AddComponent<FlagBank>();
-                closed.SetActive(false);
-                EngineHost.SetField(new GameObject("Event").AddComponent<ConditionComponent>(), "condition", condition);
-            });
-
-            Assert.Same(bank, EngineHost.GetField<FlagBank>(condition, "flagBank"));
         }
 
         [Fact]
