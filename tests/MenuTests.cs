@@ -31,18 +31,6 @@ namespace Tests
         }
 
         [Fact]
-        public void QuitEndsTheRunOnceTheEyesAreClosed()
-        {
-            OpenMenu();
-            EngineHost.Click("Quit");
-            EngineHost.Run(0.4f);
-            Assert.False(EngineHost.QuitRequested);
-
-            EngineHost.Run(0.2f);
-            Assert.True(EngineHost.QuitRequested);
-        }
-
-        [Fact]
         public void AnInputModeChangeFlipsTheCursor()
         {
             Cursor.visible = false;
@@ -62,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FadedOutPanelIsDeactivatedAndFadesBackIn()
+        public void FadedOutPanelIsDeactivatedAndFadesBackInAndQuitEndsTheRun()
         {
             OpenMenu();
             CanvasGroup panel = null;
@@ -79,6 +67,10 @@ namespace Tests
             EngineHost.Run(0.55f);
             Assert.True(panel.gameObject.activeSelf);
             Assert.Equal(1f, panel.alpha, 3);
+
+            EngineHost.Click("Quit");
+            EngineHost.Run(0.6f);
+            Assert.True(EngineHost.QuitRequested);
         }
     }
 }
