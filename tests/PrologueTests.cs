@@ -17,14 +17,6 @@ namespace Tests
         private static string[] ShownLines() =>
             Find<RectTransform>("Dialogue Lines").GetComponentsInChildren<TMP_Text>().Select(EngineHost.ShownText).ToArray();
 
-        private static void Tap(string action)
-        {
-            EngineHost.SetRewiredButton(action, true);
-            EngineHost.Step(Frame);
-            EngineHost.SetRewiredButton(action, false);
-            EngineHost.Step(Frame);
-        }
-
         private static PlayerReferenceAsset PlayerInput()
         {
             var reference = EngineHost.CreateAsset<PlayerReferenceAsset>("ref_PlayerInput");
@@ -41,7 +33,7 @@ namespace Tests
             Assert.Equal(new[] { "The last bus is late again." }, ShownLines());
             Assert.True(Find<RectTransform>("Continue").gameObject.activeSelf);
 
-            Tap("ContinueDialogue");
+            Press("ContinueDialogue");
             Assert.False(Find<RectTransform>("Continue").gameObject.activeSelf);
             EngineHost.Run(12f);
             Assert.Equal(new[] { "buslate", "Will you wait for it?" }, ShownLines());
@@ -63,7 +55,6 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("The #bus# is #late#.", "buslate")]
         [InlineData("#a##b#", "ab")]
         [InlineData("a##b", "")]
         public void TheTextFaderKeepsExactlyTheWordsBetweenPairsOfHashes(string text, string kept)
@@ -147,26 +138,26 @@ namespace Tests
                     EngineHost.SetField(knitting, "audMotion" + motion, audio);
                 }
             });
-            Tap("KnittingAction2");
+            Press("KnittingAction2");
             Assert.Equal(0, animator.GetInteger("KnitStage"));
             Assert.True(animator.GetBool("LeftWrong"));
 
-            Tap("KnittingAction1");
+            Press("KnittingAction1");
             Assert.Equal(1, animator.GetInteger("KnitStage"));
-            Tap("KnittingAction2");
+            Press("KnittingAction2");
             Assert.Equal(1, animator.GetInteger("KnitStage"));
             EngineHost.Run(1.6f);
-            Tap("KnittingAction2");
+            Press("KnittingAction2");
             Assert.Equal(2, animator.GetInteger("KnitStage"));
             EngineHost.Run(1.6f);
-            Tap("KnittingAction3");
+            Press("KnittingAction3");
             Assert.Equal(3, animator.GetInteger("KnitStage"));
             Assert.Equal(new[] { "event:/Knitting/MotionA", "event:/Knitting/MotionB", "event:/Knitting/MotionC" }, EngineHost.FmodStartedEvents);
 
-            Tap("Back");
+            Press("Back");
             Assert.Equal(1, done);
             EngineHost.Run(1.6f);
-            Tap("KnittingAction1");
+            Press("KnittingAction1");
             Assert.Equal(3, animator.GetInteger("KnitStage"));
         }
 

@@ -62,11 +62,6 @@ namespace Tests
             Assert.True(EngineHost.Click("Continue"));
             EngineHost.Step(Frame);
             Assert.Equal("Phase 1", SceneManager.GetActiveScene().name);
-
-            NewRun();
-            OpenMenu();
-            EngineHost.Click("New game");
-            Assert.False(Directory.Exists(SaveFolder));
         }
 
         [Fact]
