@@ -7,17 +7,12 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static Example.Scenes;
 
 namespace Tests
 {
     public class ActionTests : GameTest
     {
-        private static T With<T>(T target, params (string field, object value)[] fields)
-        {
-            foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
-            return target;
-        }
-
         private static T Component<T>(string name, params (string field, object value)[] fields) where T : Component =>
             With(new GameObject(name).AddComponent<T>(), fields);
 
@@ -36,24 +31,17 @@ namespace Tests
         [Fact]
         public void Phase1StretchTurnsTheLampOnHumsAfterASecondAndUndoesWithL()
         {
-            var logs = new List<string>();
-            Application.LogCallback capture = (text, stack, type) => logs.Add(text);
-            Application.logMessageReceived += capture;
             EngineHost.LoadScene("Phase 1");
             var lamp = Find<Transform>("Desk Lamp").gameObject;
 
-            EngineHost.Press(KeyCode.Y);
-            EngineHost.Step(Frame);
-            EngineHost.Release(KeyCode.Y);
+            Press(KeyCode.Y);
             Assert.True(lamp.activeSelf);
-            Assert.Contains("You stretch and switch on the desk lamp.", logs);
-            Assert.DoesNotContain("The desk lamp hums.", logs);
+            Assert.Contains("You stretch and switch on the desk lamp.", Logs);
+            Assert.DoesNotContain("The desk lamp hums.", Logs);
             EngineHost.Run(1.1f);
-            Assert.Contains("The desk lamp hums.", logs);
-            Application.logMessageReceived -= capture;
+            Assert.Contains("The desk lamp hums.", Logs);
 
-            EngineHost.Press(KeyCode.L);
-            EngineHost.Step(Frame);
+            Press(KeyCode.L);
             Assert.False(lamp.activeSelf);
         }
 

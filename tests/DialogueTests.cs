@@ -4,6 +4,7 @@ using System.Globalization;
 using Chinchillada;
 using Dialogue;
 using Example;
+using static Example.Scenes;
 using Forgotten;
 using TMPro;
 using UnityEngine;
@@ -18,10 +19,6 @@ namespace Tests
 {
     public class DialogueTests : GameTest
     {
-        private readonly List<string> logs = new List<string>();
-
-        public DialogueTests() => Application.logMessageReceived += (text, stack, type) => logs.Add(text);
-
         private static string Main => Find<TMP_Text>("Main Panel Line").text;
 
         private static string Side => Find<TMP_Text>("Side Panel Line").text;
@@ -44,12 +41,6 @@ namespace Tests
             EngineHost.Step(Frame);
         }
 
-        private static T With<T>(T target, params (string field, object value)[] fields)
-        {
-            foreach (var (field, value) in fields) EngineHost.SetField(target, field, value);
-            return target;
-        }
-
         [Fact]
         public void Phase1TalkTypesItsLinesInOrderTakesTheChosenBranchAndCompletes()
         {
@@ -57,9 +48,7 @@ namespace Tests
             var line = Find<TMP_Text>("Main Panel Line");
             var done = With(new IsDialogueDoneCondition(), ("dialogueInstance", Find<DialogueInstance>("Dialogue")));
 
-            EngineHost.Press(KeyCode.T);
-            EngineHost.Step(Frame);
-            EngineHost.Release(KeyCode.T);
+            Press(KeyCode.T);
             EngineHost.Run(0.1f);
             Assert.Equal("Is", EngineHost.ShownText(line)[..2]);
             EngineHost.Run(1f);
@@ -72,12 +61,12 @@ namespace Tests
             Continue();
             Assert.True(EngineHost.Click("Stay"));
             EngineHost.Run(3f);
-            Assert.Contains("Yarn (Log): You pull up a chair.", logs);
+            Assert.Contains("Yarn (Log): You pull up a chair.", Logs);
             Assert.Equal("Good. The kettle is on.", EngineHost.ShownText(line));
             Continue();
             Assert.True(done.IsSatisfied());
             Assert.Equal("", line.text);
-            Assert.Contains("The room is quiet again.", logs);
+            Assert.Contains("The room is quiet again.", Logs);
         }
 
         [Fact]
@@ -90,7 +79,7 @@ namespace Tests
             Assert.Equal("Second", Side);
             Continue();
             Assert.Equal("Third", Side);
-            Assert.Contains(logs, log => log.Contains("Could not find dialogue canvas with name: 2"));
+            Assert.Contains(Logs, log => log.Contains("Could not find dialogue canvas with name: 2"));
         }
 
         [Fact]
@@ -102,7 +91,7 @@ namespace Tests
             Continue();
             Assert.Equal("Second", Main);
             Assert.Equal("", Side);
-            Assert.Contains(logs, log => log.Contains("Could not find dialogue canvas with name: 1"));
+            Assert.Contains(Logs, log => log.Contains("Could not find dialogue canvas with name: 1"));
         }
 
         [Fact]
@@ -163,7 +152,7 @@ namespace Tests
             Assert.True(animator.GetBool("Sleeping"));
             EngineHost.Step(Frame);
             Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Purring"));
-            Assert.Contains("Yarn (Log): Miaow", logs);
+            Assert.Contains("Yarn (Log): Miaow", Logs);
             Assert.Equal(intro, Find<PlayableDirector>("Director").playableAsset);
             Assert.Equal(PlayState.Playing, Find<PlayableDirector>("Director").state);
             Assert.Same(open, Find<SpriteRenderer>("Sign").sprite);
@@ -175,8 +164,8 @@ namespace Tests
             Assert.InRange(material.GetFloat("_Dither"), 0.3f, 0.9f);
             EngineHost.Run(1f);
             Assert.Equal(0.25f, material.GetFloat("_Dither"));
-            Assert.Single(logs, log => log.Contains("couldn't find it"));
-            Assert.Contains("Missing", logs.Find(log => log.Contains("couldn't find it")));
+            Assert.Single(Logs, log => log.Contains("couldn't find it"));
+            Assert.Contains("Missing", Logs.Find(log => log.Contains("couldn't find it")));
         }
 
         [Fact]

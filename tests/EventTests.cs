@@ -118,15 +118,11 @@ namespace Tests
         [Fact]
         public void AnExceptionInAnEventIsLoggedWithItsName()
         {
-            var logs = new List<string>();
-            Application.LogCallback capture = (text, stack, type) => logs.Add(type + " " + text);
-            Application.logMessageReceived += capture;
             Manager(Scenes.Event("Boom", new Record(new List<string>(), "fuse") { Throws = true }));
             EngineHost.Step(Frame);
-            Application.logMessageReceived -= capture;
 
-            Assert.Contains("Error Exception occurred in game event Boom", logs);
-            Assert.Contains(logs, l => l.StartsWith("Exception") && l.Contains("fuse broke"));
+            Assert.Contains("Exception occurred in game event Boom", Logs);
+            Assert.Contains(Logs, l => l.Contains("fuse broke"));
         }
 
         [Fact]

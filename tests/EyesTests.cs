@@ -89,9 +89,7 @@ namespace Tests
             EngineHost.Run(1.6f);
             EngineHost.Click("Letter");
             EngineHost.Run(0.1f);
-            EngineHost.SetRewiredButton("Interact", true);
-            EngineHost.Step(Frame);
-            EngineHost.SetRewiredButton("Interact", false);
+            Press("Interact");
 
             EngineHost.SetRewiredAxis("MoveVertical", 1f);
             var start = player.transform.position;
@@ -152,9 +150,7 @@ namespace Tests
             Assert.Equal("Dear you, | the days are long here.", Spread);
             Assert.False(Walks());
 
-            EngineHost.SetRewiredButton("Interact", true);
-            EngineHost.Step(Frame);
-            EngineHost.SetRewiredButton("Interact", false);
+            Press("Interact");
             Assert.False(display.IsDisplaying);
             Assert.False(display.gameObject.activeSelf);
             Assert.True(Walks());

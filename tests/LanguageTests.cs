@@ -31,8 +31,7 @@ namespace Tests
             Assert.Equal("Noto Sans JP SDF", label.font.name);
             Assert.Equal("ja", PlayerPrefs.GetString("Language"));
 
-            EngineHost.Reset();
-            Example.Scenes.Register();
+            NewRun();
             StartMenu();
             Assert.Equal("ja", LocalizationSettings.SelectedLocale.Identifier.Code);
             Assert.Equal("言語", Find<TMP_Text>("Language Label").text);

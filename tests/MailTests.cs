@@ -24,22 +24,6 @@ namespace Tests
             EngineHost.Run(0.2f);
         }
 
-        private static void Tap(string action)
-        {
-            EngineHost.SetRewiredButton(action, true);
-            EngineHost.Step(Frame);
-            EngineHost.SetRewiredButton(action, false);
-            EngineHost.Step(Frame);
-        }
-
-        private static void NewMail()
-        {
-            EngineHost.Press(KeyCode.M);
-            EngineHost.Step(Frame);
-            EngineHost.Release(KeyCode.M);
-            EngineHost.Step(Frame);
-        }
-
         private static string[] Inbox() =>
             Find<Transform>("Inbox").gameObject.activeSelf ? Find<Transform>("Mail List").Cast<Transform>().Select(t => t.name).ToArray() : null;
 
@@ -58,7 +42,7 @@ namespace Tests
         [Fact]
         public void UsingTheComputerSeatsThePlayerGlidesTheCameraToTheScreenAndOpensTheInbox()
         {
-            Tap("Interact");
+            Press("Interact");
             EngineHost.Run(1.1f);
 
             Assert.Equal(new[] { "Your library card" }, Inbox());
@@ -71,8 +55,8 @@ namespace Tests
         [Fact]
         public void ANewMailHeadsTheInboxAndOpeningItCountsAsReadingIt()
         {
-            Tap("Interact");
-            NewMail();
+            Press("Interact");
+            Press(KeyCode.M);
             Assert.Equal(new[] { "Sunday lunch", "Your library card" }, Inbox());
             var reading = EventOf("Read Sunday Lunch");
             Assert.False(reading.Executed);
@@ -93,7 +77,7 @@ namespace Tests
         [Fact]
         public void LeavingGlidesTheCameraBackAndGivesTheControlsBackOnArrival()
         {
-            Tap("Interact");
+            Press("Interact");
             EngineHost.Run(1.1f);
             EngineHost.Click("Leave");
             EngineHost.Step(Frame);
@@ -109,8 +93,8 @@ namespace Tests
         [Fact]
         public void UndoingTheNewMailTakesItOutOfTheInboxAndClosesItIfOpen()
         {
-            Tap("Interact");
-            NewMail();
+            Press("Interact");
+            Press(KeyCode.M);
             EngineHost.Click("Sunday lunch");
             EngineHost.Step(Frame);
 

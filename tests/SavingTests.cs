@@ -23,14 +23,6 @@ namespace Tests
 
         private string SaveFolder => Path.Combine(EngineHost.PersistentDataPath, "save");
 
-        private void NewRun()
-        {
-            var folder = EngineHost.PersistentDataPath;
-            EngineHost.Reset();
-            EngineHost.PersistentDataPath = folder;
-            Scenes.Register();
-        }
-
         private static void OpenMenu()
         {
             EngineHost.LoadScene("Main Menu");

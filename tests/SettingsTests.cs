@@ -46,10 +46,7 @@ namespace Tests
             EngineHost.Pick("FPS", "2");
             EngineHost.Slide("MouseSensitivity", 7.5f);
 
-            var folder = EngineHost.PersistentDataPath;
-            EngineHost.Reset();
-            EngineHost.PersistentDataPath = folder;
-            Example.Scenes.Register();
+            NewRun();
             OpenSettings();
 
             Assert.False(Find<Toggle>("VSync").isOn);
