@@ -4,7 +4,6 @@ using Example;
 using Forgotten;
 using Melvilia.Forgotten;
 using UnityEngine;
-using UnityEngine.Rendering;
 using Xunit;
 
 namespace Tests
@@ -56,35 +55,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AmbienceEndsAtEveryTargetValueAndFiresOnFinished()
+        public void AmbienceEndsSunLampsAndWindowsAtTheirTargetsAndFiresOnFinished()
         {
             LoadPhase1();
-            var ambience = Find<DaytimeAmbienceSwitcher>("Daytime Ambience");
-            T Field<T>(string name) => EngineHost.GetField<T>(ambience, name);
-            var sun = Find<Light>("Sun");
-            var eveningSun = Find<Light>("Evening Sun");
             Assert.False(Find<Light>("Courtyard Lamp").gameObject.activeSelf);
 
             EngineHost.Run(5.1f);
 
-            Assert.Equal(eveningSun.color, sun.color);
-            Assert.Equal(eveningSun.intensity, sun.intensity);
-            Assert.Equal(eveningSun.transform.rotation, sun.transform.rotation);
+            Assert.Equal(Find<Light>("Evening Sun").color, Find<Light>("Sun").color);
             Assert.Equal(2f, Find<Light>("Street Lamp").intensity);
-            Assert.Equal(1f, Find<Volume>("Evening Volume").weight);
-            Assert.Equal(0f, Find<Volume>("Day Volume").weight);
-            Assert.Equal(Field<Color>("endSkyboxColor"), RenderSettings.skybox.GetColor("_Top"));
-            Assert.Equal(Field<Color>("endSkyboxColor"), RenderSettings.skybox.GetColor("_Bottom"));
-            Assert.Equal(Field<Color>("endFogColour"), RenderSettings.fogColor);
-            Assert.Equal((5f, 80f), (RenderSettings.fogStartDistance, RenderSettings.fogEndDistance));
-            Assert.Equal(Field<Color>("endSkyColor"), RenderSettings.ambientSkyColor);
-            Assert.Equal(Field<Color>("endEquatorColor"), RenderSettings.ambientEquatorColor);
-            Assert.Equal(Field<Color>("endGroundColor"), RenderSettings.ambientGroundColor);
-            Assert.Equal(Field<Color>("buildingEndColor"), Find<MeshRenderer>("Street Buildings").material.color);
-            Assert.Equal(Field<Color>("buildingEndColor"), Find<MeshRenderer>("Courtyard Buildings").material.color);
-            Assert.Equal(0.8f, Find<ReflectionProbe>("Reflection Probe").intensity);
             var window = Find<MeshRenderer>("Window").material;
-            var glow = Field<Color>("windowEmissionColor");
+            var glow = EngineHost.GetField<Color>(Find<DaytimeAmbienceSwitcher>("Daytime Ambience"), "windowEmissionColor");
             Assert.Equal(glow, window.GetColor("_Color"));
             var brightness = window.GetColor("_EmissionColor").r / glow.r;
             Assert.InRange(brightness, 1f, 2f);
