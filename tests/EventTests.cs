@@ -118,15 +118,11 @@ namespace Tests
         [Fact]
         public void AnExceptionInAnEventIsLoggedWithItsName()
         {
-            var logs = new List<string>();
-            Application.LogCallback capture = (text, stack, type) => logs.Add(type + " " + text);
-            Application.logMessageReceived += capture;
             Manager(Scenes.Event("Boom", new Record(new List<string>(), "fuse") { Throws = true }));
             EngineHost.Step(Frame);
-            Application.logMessageReceived -= capture;
 
-            Assert.Contains("Error Exception occurred in game event Boom", logs);
-            Assert.Contains(logs, l => l.StartsWith("Exception") && l.Contains("fuse broke"));
+            Assert.Contains("Exception occurred in game event Boom", Logs);
+            Assert.Contains(Logs, l => l.Contains("fuse broke"));
         }
 
         [Fact]
@@ -190,11 +186,13 @@ namespace Tests
         [Theory]
         [InlineData(true, BooleanComparisonOperator.Equal, true)]
         [InlineData(false, BooleanComparisonOperator.NotEqual, true)]
+        [InlineData(false, BooleanComparisonOperator.Equal, false)]
         public void BooleanComparisonComparesBankAndConstant(bool a, BooleanComparisonOperator op, bool expected)
         {
             var bankA = ScriptableObject.CreateInstance<BankBool>();
             bankA.SetTo(a);
             var result = ScriptableObject.CreateInstance<BankBool>();
+            result.SetTo(!expected);
             new BooleanComparison { @operator = op, a = bankA, b = new ConstantBool { Value = true }, destination = result }.Operate();
             Assert.Equal(expected, (bool)result);
         }

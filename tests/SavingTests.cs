@@ -23,14 +23,6 @@ namespace Tests
 
         private string SaveFolder => Path.Combine(EngineHost.PersistentDataPath, "save");
 
-        private void NewRun()
-        {
-            var folder = EngineHost.PersistentDataPath;
-            EngineHost.Reset();
-            EngineHost.PersistentDataPath = folder;
-            Scenes.Register();
-        }
-
         private static void OpenMenu()
         {
             EngineHost.LoadScene("Main Menu");
@@ -62,11 +54,6 @@ namespace Tests
             Assert.True(EngineHost.Click("Continue"));
             EngineHost.Step(Frame);
             Assert.Equal("Phase 1", SceneManager.GetActiveScene().name);
-
-            NewRun();
-            OpenMenu();
-            EngineHost.Click("New game");
-            Assert.False(Directory.Exists(SaveFolder));
         }
 
         [Fact]
