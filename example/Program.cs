@@ -10,7 +10,8 @@ namespace Example
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
     /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY|ACTION, pick DROPDOWN OPTION,
-    /// slide SLIDER VALUE, drag OBJECT TARGET, console LINE, hold ACTION [VALUE], release ACTION, where, quit.
+    /// slide SLIDER VALUE, drag OBJECT TARGET, console LINE, hold ACTION [VALUE], release ACTION, where, show NAME,
+    /// controller Joystick|Keyboard|Mouse, hover NAME, unhover NAME, quit.
     /// </summary>
     public static class Program
     {
@@ -99,6 +100,20 @@ namespace Example
                         if (player == null) Console.WriteLine("[host] no player");
                         else Console.WriteLine($"[player] at {player.transform.position} facing yaw {player.transform.eulerAngles.y:F1} pitch {Mathf.DeltaAngle(0f, player.PlayerLook.transform.eulerAngles.x):F1}");
                         break;
+                    case "show":
+                        Console.WriteLine(Show(argument));
+                        break;
+                    case "controller" when Enum.TryParse<Rewired.ControllerType>(argument, true, out var controller):
+                        EngineHost.SetLastActiveController(controller);
+                        EngineHost.Step(FrameTime);
+                        Console.WriteLine($"[cursor] {(Cursor.visible ? "visible" : "hidden")}, lock {Cursor.lockState}");
+                        break;
+                    case "hover":
+                    case "unhover":
+                        if (!(parts[0] == "hover" ? EngineHost.PointerEnter(argument) : EngineHost.PointerExit(argument)))
+                            Console.WriteLine($"[host] nothing to {parts[0]} on '{argument}'");
+                        EngineHost.Step(FrameTime);
+                        break;
                     case "quit":
                         Application.Quit();
                         break;
@@ -109,6 +124,23 @@ namespace Example
             }
             EngineHost.Run(EndOfInputSeconds, FrameTime);
             return 0;
+        }
+
+        /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha and light.</summary>
+        private static string Show(string name)
+        {
+            var found = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).OrderBy(t => !t.gameObject.activeInHierarchy).FirstOrDefault();
+            if (found == null) return $"[host] no object '{name}'";
+            var go = found.gameObject;
+            var seen = $"[show] {name}: {(go.activeInHierarchy ? "active" : "inactive")}, at {found.position}, scale {found.lossyScale}";
+            if (found.eulerAngles != Vector3.zero) seen += $", rotation {found.eulerAngles}";
+            if (go.GetComponentInChildren<TMPro.TMP_Text>() is TMPro.TMP_Text text) seen += $", text \"{EngineHost.ShownText(text)}\"";
+            if (go.GetComponent<CanvasGroup>() is CanvasGroup group) seen += $", alpha {group.alpha:0.##}";
+            else if (go.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic graphic)
+                seen += graphic.enabled ? $", alpha {graphic.color.a:0.##}" : ", image off";
+            if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) seen += $", {(toggle.isOn ? "checked" : "unchecked")}";
+            if (go.GetComponent<Light>() is Light light) seen += $", light {(light.enabled ? "on" : "off")} {light.intensity:0.##}";
+            return seen;
         }
     }
 }

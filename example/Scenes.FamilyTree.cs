@@ -17,20 +17,14 @@ namespace Example
         /// holds a photo and records the choices.</summary>
         public static FamilyTree FamilyTreeBoard()
         {
-            PhotoDefinition Photo(string name) => EngineHost.CreateAsset<PhotoDefinition>(name);
-            FamilyMemberDefinition Member(string name, params PhotoDefinition[] photos) =>
-                EngineHost.CreateAsset<FamilyMemberDefinition>(name, ("presentingName", name), ("photos", photos.ToList()));
-            var grandma = Member("Grandma", Photo("Grandma Young"), Photo("Grandma Old"));
-            var grandpa = Member("Grandpa", Photo("Grandpa Young"));
-            var aunt = Member("Aunt", Photo("Aunt Young"));
-            var photoData = EngineHost.CreateAsset<FamilyPhotoData>("Family Tree Photos", ("saveDatas",
-                new[] { grandma, grandpa, aunt }.ToDictionary(m => m, m => new MemberSaveData("photos_" + m.name))));
+            var photoData = FamilyPhotos();
+            var (grandma, grandpa, aunt) = FamilyMembers(photoData);
             foreach (var photo in grandma.Photos.Concat(grandpa.Photos)) photoData.Collect(photo);
 
             var canvas = UIObject("Family Tree Canvas").AddComponent<Canvas>();
             var tree = UIObject("Family Tree", canvas.transform).AddComponent<FamilyTree>();
             var content = (RectTransform)UIObject("Tree Content", tree.transform).transform;
-            var finish = UIObject("Finish Tree", tree.transform).AddComponent<Button>();
+            var finish = Hidden("Finish Tree", tree.transform).AddComponent<Button>();
             finish.onClick.AddListener(tree.FinishTree);
             var finished = new UnityEvent();
             finished.AddListener(() => tree.EditingFamilyTree(false));
@@ -75,6 +69,27 @@ namespace Example
             EngineHost.SetField(tree, "finishButton", finish.gameObject);
             EngineHost.SetField(tree, "finished", finished);
             return tree;
+        }
+
+        private static FamilyPhotoData familyPhotos;
+
+        /// <summary>The family's photo progress, one asset a run as the project holds it: Grandma's two photos, Grandpa's one, the Aunt's one.</summary>
+        public static FamilyPhotoData FamilyPhotos()
+        {
+            if (familyPhotos != null) return familyPhotos;
+            PhotoDefinition Photo(string name) => EngineHost.CreateAsset<PhotoDefinition>(name);
+            FamilyMemberDefinition Member(string name, params PhotoDefinition[] photos) =>
+                EngineHost.CreateAsset<FamilyMemberDefinition>(name, ("presentingName", name), ("photos", photos.ToList()));
+            var members = new[] { Member("Grandma", Photo("Grandma Young"), Photo("Grandma Old")), Member("Grandpa", Photo("Grandpa Young")), Member("Aunt", Photo("Aunt Young")) };
+            return familyPhotos = EngineHost.CreateAsset<FamilyPhotoData>("Family Tree Photos", ("saveDatas",
+                members.ToDictionary(m => m, m => new MemberSaveData("photos_" + m.name))));
+        }
+
+        /// <summary>Grandma, Grandpa and the Aunt, as the photo data holds them.</summary>
+        public static (FamilyMemberDefinition, FamilyMemberDefinition, FamilyMemberDefinition) FamilyMembers(FamilyPhotoData photos)
+        {
+            var members = EngineHost.GetField<Dictionary<FamilyMemberDefinition, MemberSaveData>>(photos, "saveDatas").Keys.ToArray();
+            return (members[0], members[1], members[2]);
         }
 
         /// <summary>A relative's branch: its drop area (highlighted under the pointer) with the spot shown while

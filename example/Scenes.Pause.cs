@@ -37,6 +37,8 @@ namespace Example
 
             var audio = new GameObject("Audio Manager").AddComponent<AudioManager>();
             audio.ambienceRef = "event:/Ambience/Phase 1";
+            With(audio, ("startBlinkRef", "event:/UI/Blink Start"), ("stopBlinkRef", "event:/UI/Blink Stop"), ("showDotRef", "event:/UI/Show Dot"),
+                ("hideDotRef", "event:/UI/Hide Dot"), ("diaOptionShowRef", "event:/UI/Option Show"), ("diaOptionSelectRef", "event:/UI/Option Select"));
             EngineHost.AddStrings("Pause", "en", new Dictionary<string, string> { ["last saved"] = "Last saved {0} min ago" });
 
             var canvas = UIObject("Pause Canvas").AddComponent<Canvas>().transform;

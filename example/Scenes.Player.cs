@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Cinemachine;
 using Forgotten;
 using Melvilia.Forgotten;
@@ -11,7 +12,6 @@ namespace Example
 {
     public static partial class Scenes
     {
-        /// <summary>A floor and the player rig: body, camera, look, zoom and the input assets of "ref_PlayerInput".</summary>
         private static PlayerSettingsSo playerSettings;
 
         /// <summary>The one player-settings asset the menu and the game scenes share, loaded on first use in a run.</summary>
@@ -19,6 +19,7 @@ namespace Example
             ("mouseSensitivityKey", "MouseSensitivity"), ("defaultMouseSensitivity", 45f),
             ("joystickSensitivityKey", "JoystickSensitivity"), ("defaultJoystickSensitivity", 45f), ("mouseDragKey", "MouseDrag"));
 
+        /// <summary>A floor and the player rig: body, camera, look, zoom and the input assets of "ref_PlayerInput".</summary>
         public static PlayerController PlayerRig()
         {
             var floor = new GameObject("Floor");
@@ -67,8 +68,16 @@ namespace Example
             return player;
         }
 
-        /// <summary>An input asset of that action for the scene's player ("ref_PlayerInput").</summary>
-        public static InputSo PlayerInput(string action) => EngineHost.CreateAsset<InputSo>("input_" + action, ("action", action),
-            ("playerReference", EngineHost.GetField<PlayerReferenceAsset>(Object.FindObjectOfType<PlayerInputInitializer>(), "player")));
+        /// <summary>The input assets of this run, one per action of each scene build's player reference.</summary>
+        private static readonly Dictionary<(PlayerReferenceAsset, string), InputSo> inputs = new Dictionary<(PlayerReferenceAsset, string), InputSo>();
+
+        /// <summary>The one input asset of that action for the scene's player ("ref_PlayerInput"), shared by every user as the asset file is.</summary>
+        public static InputSo PlayerInput(string action)
+        {
+            var reference = EngineHost.GetField<PlayerReferenceAsset>(Object.FindObjectOfType<PlayerInputInitializer>(), "player");
+            if (!inputs.TryGetValue((reference, action), out var input))
+                inputs[(reference, action)] = input = EngineHost.CreateAsset<InputSo>("input_" + action, ("action", action), ("playerReference", reference));
+            return input;
+        }
     }
 }

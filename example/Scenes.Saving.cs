@@ -41,16 +41,6 @@ namespace Example
             leave.Actions.Add(With(new SaveAction(), ("saver", saveLoader), ("savables", new List<ISavable> { FamilyPhotos() })));
         }
 
-        /// <summary>The family's photo progress: Grandma, with one photo to collect.</summary>
-        public static FamilyPhotoData FamilyPhotos()
-        {
-            var photo = EngineHost.CreateAsset<PhotoDefinition>("Grandma Young");
-            var grandma = EngineHost.CreateAsset<FamilyMemberDefinition>("Grandma",
-                ("presentingName", "Grandma"), ("photos", new List<PhotoDefinition> { photo }));
-            return EngineHost.CreateAsset<FamilyPhotoData>("Family Photos",
-                ("saveDatas", new Dictionary<FamilyMemberDefinition, MemberSaveData> { [grandma] = new MemberSaveData("photos_Grandma") }));
-        }
-
         private static ActionComponent ActionObject(string name, IAction action)
         {
             var component = new GameObject(name).AddComponent<ActionComponent>();

@@ -4,6 +4,7 @@ using Melvilia.Forgotten.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 
 namespace Example
@@ -14,13 +15,13 @@ namespace Example
         public static GameObject SettingsPanel(Transform parent, MainMenuController menu)
         {
             var settings = PlayerSettings;
-            EngineHost.AddStrings("Settings", "en", new Dictionary<string, string>
-            {
-                ["Low"] = "Low", ["Medium"] = "Medium", ["High"] = "High", ["VeryHigh"] = "Very High"
-            });
-
             var panel = UIObject("Settings Panel", parent);
             LanguageSettings(panel.transform);
+            foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
+                EngineHost.AddStrings("Settings", locale.Identifier.Code, new Dictionary<string, string>
+                {
+                    ["Low"] = "Low", ["Medium"] = "Medium", ["High"] = "High", ["VeryHigh"] = "Very High"
+                });
             var group = panel.AddComponent<CanvasGroup>();
             group.alpha = 0;
             panel.SetActive(false);

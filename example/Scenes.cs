@@ -11,6 +11,8 @@ namespace Example
         public static void Register()
         {
             playerSettings = null;
+            inputs.Clear();
+            familyPhotos = null;
             EngineHost.AddScene("Splash", Splash);
             EngineHost.AddScene("Main Menu", MainMenu);
             EngineHost.AddScene("Phase 1", Phase1);

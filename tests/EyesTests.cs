@@ -140,7 +140,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheLetterOpensBlocksMovementAndClosesOnInteract()
+        public void TheLetterOpensBlocksMovementAndClosesOnInteractAlone()
         {
             var display = Find<DocumentDisplay>("Document Display");
             EngineHost.Run(0.2f);
@@ -153,6 +153,7 @@ namespace Tests
             Press("Interact");
             Assert.False(display.IsDisplaying);
             Assert.False(display.gameObject.activeSelf);
+            Assert.False(Find<Light>("Lamp").enabled);
             Assert.True(Walks());
         }
 

@@ -60,7 +60,7 @@ namespace DG.Tweening
             var finished = loops >= 0 && completedLoops >= loops - 1 && position >= duration;
             if (finished) position = duration;
             Apply();
-            onUpdate?.Invoke();
+            if (onUpdate != null) Engine.Guarded(() => onUpdate());
             if (finished) Finish();
         }
 
@@ -74,7 +74,7 @@ namespace DG.Tweening
         private void Finish()
         {
             complete = true;
-            onComplete?.Invoke();
+            if (onComplete != null) Engine.Guarded(() => onComplete());
             if (sequence == null) Kill(false);
         }
 
@@ -100,7 +100,7 @@ namespace DG.Tweening
             if (!active) return;
             active = false;
             TweenManager.Remove(this);
-            onKill?.Invoke();
+            if (onKill != null) Engine.Guarded(() => onKill());
         }
 
         internal float ElapsedTime => duration * completedLoops + position;
@@ -195,7 +195,7 @@ namespace DG.Tweening
                 if (time >= at && time >= localTime && tween.active && !tween.complete)
                     tween.Advance(Math.Min(time, at + tween.FullDuration) - Math.Max(localTime, at));
             while (firedCallbacks < callbacks.Count && callbacks[firedCallbacks].at <= time)
-                callbacks[firedCallbacks++].callback?.Invoke();
+                if (callbacks[firedCallbacks++].callback is TweenCallback callback) Engine.Guarded(() => callback());
             localTime = time;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for FMOD's Studio API (FMOD, FMOD.Studio): event instances and global parameters that keep their state; no sound.
+// Stand-in for FMOD's Studio API (FMOD, FMOD.Studio): event instances and global parameters that keep their state; no sound: each start and pause prints a `[sound]` line.
 using System.Collections.Generic;
 using FMODUnity;
 
@@ -65,6 +65,7 @@ namespace FMOD.Studio
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
             state.Playback = PLAYBACK_STATE.PLAYING;
             RuntimeManager.Started.Add(state.Path);
+            global::System.Console.WriteLine("[sound] " + state.Path);
             return RESULT.OK;
         }
 
@@ -85,6 +86,7 @@ namespace FMOD.Studio
         {
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
             state.Paused = paused;
+            global::System.Console.WriteLine($"[sound] {(paused ? "paused" : "resumed")} {state.Path}");
             return RESULT.OK;
         }
 

@@ -43,7 +43,7 @@ namespace UnityEngine.EventSystems
         {
             if (target == null || !target.activeInHierarchy) return false;
             var handlers = target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
-            foreach (var handler in handlers) send(handler);
+            foreach (var handler in handlers) Engine.Guarded(() => send(handler));
             return handlers.Length > 0;
         }
 

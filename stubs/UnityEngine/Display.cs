@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Screen, Resolution, RefreshRate, FullScreenMode and QualitySettings: a 1920 x 1080 display at 60 Hz whose settings hold what the code sets.
+// Stand-in for UnityEngine.Screen, Resolution, RefreshRate, FullScreenMode and QualitySettings: a 1920 x 1080 display at 60 Hz whose settings hold what the code sets, kept in PlayerPrefs between runs.
 using System.Globalization;
 
 namespace UnityEngine
@@ -42,11 +42,17 @@ namespace UnityEngine
             new Resolution(2560, 1440, 60), new Resolution(3840, 2160, 60)
         };
 
-        static Screen() => Engine.Resetting += Reset;
+        /// <summary>The player keeps the mode in use in its preferences, as Unity's player does, so it comes back in the next run.</summary>
+        private const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height", ModeKey = "Screenmanager Fullscreen mode";
 
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+        public static int width => PlayerPrefs.GetInt(WidthKey, desktop.width);
+        public static int height => PlayerPrefs.GetInt(HeightKey, desktop.height);
+
+        public static FullScreenMode fullScreenMode
+        {
+            get => (FullScreenMode)PlayerPrefs.GetInt(ModeKey, (int)FullScreenMode.FullScreenWindow);
+            set => PlayerPrefs.SetInt(ModeKey, (int)value);
+        }
 
         public static bool fullScreen
         {
@@ -65,29 +71,25 @@ namespace UnityEngine
 
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
-            Screen.width = width;
-            Screen.height = height;
+            PlayerPrefs.SetInt(WidthKey, width);
+            PlayerPrefs.SetInt(HeightKey, height);
             fullScreenMode = fullscreenMode;
         }
-
-        private static void Reset() => SetResolution(desktop.width, desktop.height, FullScreenMode.FullScreenWindow);
     }
 
     public static class QualitySettings
     {
-        private static int level = 3;
+        /// <summary>The player keeps the level in its preferences, as Unity's player does.</summary>
+        private const string LevelKey = "UnityGraphicsQuality";
 
-        static QualitySettings() => Engine.Resetting += () =>
-        {
-            level = 3;
-            vSyncCount = 1;
-        };
+        static QualitySettings() => Engine.Resetting += () => vSyncCount = 1;
 
         public static string[] names => new[] { "Low", "Medium", "High", "Very High" };
         public static int vSyncCount { get; set; } = 1;
 
-        public static int GetQualityLevel() => level;
+        public static int GetQualityLevel() => PlayerPrefs.GetInt(LevelKey, 3);
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, names.Length - 1);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) =>
+            PlayerPrefs.SetInt(LevelKey, Mathf.Clamp(index, 0, names.Length - 1));
     }
 }

@@ -84,6 +84,19 @@ namespace UnityEngine
 
         // ---- messages and activation ----------------------------------------------------------
 
+        /// <summary>Runs a callback of the game's as the player loop and the event system do: an exception is logged and play goes on.</summary>
+        internal static void Guarded(Action callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
         internal static object CallMessage(object target, string name, object[] args)
         {
             var method = FindMethod(target.GetType(), name, args.Length);

@@ -14,7 +14,7 @@ namespace UnityEngine
             if (dropdown == null) return false;
             var index = dropdown.options.FindIndex(o => string.Equals(o.text, option, StringComparison.OrdinalIgnoreCase));
             if (index < 0 && !(int.TryParse(option, out index) && index >= 0 && index < dropdown.options.Count)) return false;
-            dropdown.value = index;
+            Engine.Guarded(() => dropdown.value = index);
             return true;
         }
     }

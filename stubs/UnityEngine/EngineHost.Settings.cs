@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             var slider = FindInteractable<Slider>(sliderName);
             if (slider == null) return false;
-            slider.value = value;
+            Engine.Guarded(() => slider.value = value);
             return true;
         }
     }

@@ -88,7 +88,7 @@ namespace UnityEngine
             var button = FindInteractable<UI.Button>(buttonName)
                          ?? Object.FindObjectsOfType<UI.Button>().FirstOrDefault(b => b.IsInteractable() && b.GetComponentInChildren<TMPro.TMP_Text>()?.text == buttonName);
             if (button == null) return false;
-            button.Press();
+            Engine.Guarded(button.Press);
             return true;
         }
 
