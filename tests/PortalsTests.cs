@@ -18,18 +18,34 @@ namespace Tests
             EngineHost.Run(0.2f);
         }
 
+        /// <summary>Steps the player from 0.1 m before Portal A's plane to 0.1 m past it at that x.</summary>
+        private void CrossPortalAPlaneAt(float x)
+        {
+            player.MoveTo(new Vector3(x, 1f, 11.9f));
+            EngineHost.Run(0.1f);
+            player.MoveTo(new Vector3(x, 1f, 12.1f));
+            EngineHost.Step(Frame);
+        }
+
         [Fact]
         public void WalkingThroughAPortalComesOutOfThePartnerMirrored()
         {
-            player.MoveTo(new Vector3(-5.5f, 1f, 11.9f));
-            EngineHost.Run(0.1f);
-            player.MoveTo(new Vector3(-5.5f, 1f, 12.1f));
-            EngineHost.Step(Frame);
+            CrossPortalAPlaneAt(-5.5f);
 
             // Portal A (0, 1, 3) facing +z leads to Portal B (-15, 1, -15) facing +x: 0.5 m right and 0.1 m in becomes 0.5 m left and 0.1 m out.
             Assert.Equal(-15.1f, player.transform.position.x, 2);
             Assert.Equal(-14.5f, player.transform.position.z, 2);
             Assert.Equal(290f, player.transform.eulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void WalkingBesideAPortalAcrossItsPlaneDoesNotTeleport()
+        {
+            // 4.5 m beside Portal A only the player's 5 m interaction trigger overlaps it.
+            CrossPortalAPlaneAt(-1.5f);
+
+            Assert.Equal(-1.5f, player.transform.position.x, 2);
+            Assert.Equal(12.1f, player.transform.position.z, 2);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace Portals
 
         private void OnTriggerEnter(Collider other)
         {
-            PortalableObject portable = other.GetComponentInParent<PortalableObject>();
+            PortalableObject portable = other.GetComponent<PortalableObject>();
             if (portable)
             {
                 portable.EnterPortal(this);
@@ -31,7 +31,7 @@ namespace Portals
 
         private void OnTriggerExit(Collider other)
         {
-            PortalableObject portable = other.GetComponentInParent<PortalableObject>();
+            PortalableObject portable = other.GetComponent<PortalableObject>();
             if (portable)
             {
                 portable.ExitPortal(this);
