@@ -32,7 +32,7 @@ namespace Tests
         {
             CrossPortalAPlaneAt(-5.5f);
 
-            // Portal A (0, 1, 3) facing +z leads to Portal B (-15, 1, -15) facing +x: 0.5 m right and 0.1 m in becomes 0.5 m left and 0.1 m out.
+            // Portal A (-6, 1, 12) facing +z leads to Portal B (-15, 1, -15) facing +x: 0.5 m right and 0.1 m in becomes 0.5 m left and 0.1 m out.
             Assert.Equal(-15.1f, player.transform.position.x, 2);
             Assert.Equal(-14.5f, player.transform.position.z, 2);
             Assert.Equal(290f, player.transform.eulerAngles.y, 1);
