@@ -91,6 +91,22 @@ namespace Tests
         }
 
         [Fact]
+        public void LeavingAfterAnAngledApproachLeavesThePlayerFacingWhereTheSeatTurnedThem()
+        {
+            // Facing the computer from 2 m west and 1 m north: 63 degrees off the seat's facing.
+            player.MoveTo(new Vector3(4f, 1f, -2f), Quaternion.Euler(0f, 117f, 0f));
+            EngineHost.Run(0.2f);
+            Press("Interact");
+            EngineHost.Run(1.1f);
+            EngineHost.Click("Leave");
+            EngineHost.Run(0.6f);
+            Assert.Equal(180f, player.transform.eulerAngles.y, 1);
+
+            EngineHost.Run(2f);
+            Assert.Equal(180f, player.transform.eulerAngles.y, 1);
+        }
+
+        [Fact]
         public void UndoingTheNewMailTakesItOutOfTheInboxAndClosesItIfOpen()
         {
             Press("Interact");

@@ -46,6 +46,8 @@ namespace Forgotten.MailSystem
             // Pushes this computer's input groups while the mail screen is in use; the matching
             // Pop runs when the camera glide back finishes.
             inputGroupSo.Push(this);
+            // Look is off while seated, so it does not turn the body against the glide.
+            player.PlayerLook.enabled = false;
             Lerp(player.playerCamera.transform, cameraToComputer);
             Lerp(player.transform, playerToComputer);
             // Disabled so the computer cannot be entered again while it is already in use.
@@ -56,7 +58,11 @@ namespace Forgotten.MailSystem
         {
             // Input is popped only once the camera has arrived, so control does not come back in
             // mid-glide.
-            Lerp(player.playerCamera.transform, cameraToPlayer).onComplete += () => inputGroupSo.Pop(this);
+            Lerp(player.playerCamera.transform, cameraToPlayer).onComplete += () =>
+            {
+                inputGroupSo.Pop(this);
+                player.PlayerLook.enabled = true;
+            };
             interactable.enabled = true;
         }
 
