@@ -101,6 +101,27 @@ namespace Tests
         }
 
         [Fact]
+        public void BranchSetsUpItsConditionTakesTheTrueBranchAfterAClickAndTearsItDown()
+        {
+            var clicked = With(new ButtonPressedCondition(), ("button", Component<Button>("Switch")));
+            var lamp = new GameObject("Lamp");
+            var branch = With(new BranchAction(), ("condition", clicked),
+                ("actionOnTrue", With(new SetEnabledAction(), ("target", lamp), ("value", true))),
+                ("actionOnFalse", With(new SetEnabledAction(), ("target", lamp), ("value", false))));
+
+            branch.Setup();
+            EngineHost.Click("Switch");
+            branch.Execute();
+            Assert.True(lamp.activeSelf);
+
+            branch.Teardown();
+            clicked.ResetCondition();
+            EngineHost.Click("Switch");
+            branch.Execute();
+            Assert.False(lamp.activeSelf);
+        }
+
+        [Fact]
         public void EnableActionsSetAndRestoreObjectsAndComponents()
         {
             var door = new GameObject("Door");

@@ -23,5 +23,19 @@ namespace Forgotten
             
             toExecute.Execute();
         }
+
+        public override void Setup()
+        {
+            condition.Setup();
+            actionOnTrue.Setup();
+            actionOnFalse.Setup();
+        }
+
+        public override void Teardown()
+        {
+            condition.Teardown();
+            actionOnTrue.Teardown();
+            actionOnFalse.Teardown();
+        }
     }
 }
