@@ -128,6 +128,22 @@ namespace Tests
         }
 
         [Fact]
+        public void UndoingATeleportFacesWhereThePlayerLookedBefore()
+        {
+            player.Rotate(Quaternion.Euler(0f, 60f, 0f));
+            var teleport = new TeleportPlayer();
+            EngineHost.SetField(teleport, "player", player);
+            EngineHost.SetField(teleport, "destination", new GameObject("Destination").transform);
+
+            teleport.Execute();
+            EngineHost.Step(Frame);
+            teleport.Undo();
+            EngineHost.Step(Frame);
+
+            Assert.Equal(60f, player.transform.eulerAngles.y, 1);
+        }
+
+        [Fact]
         public void SavedPoseIsRestored()
         {
             var pose = ScriptableObject.CreateInstance<PersistentPlayerTransformSo>();

@@ -30,8 +30,8 @@ namespace Forgotten.EventSystem
             Transform transform = player.transform;
 
             oldPosition = transform.position;
-            // Combines camera and body rotation so undo can restore where the player was looking.
-            oldRotation = player.playerCamera.transform.rotation * transform.rotation;
+            // The camera's world rotation already holds the body's yaw, so undo faces where the player looked.
+            oldRotation = player.playerCamera.transform.rotation;
             
             Teleport(destination.position, destination.rotation);
         }
