@@ -50,6 +50,7 @@ namespace Example
             Phase1Mail();
             FamilyTreeBoard();
             Phase1Items();
+            Phase1PlayerParts();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
