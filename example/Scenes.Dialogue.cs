@@ -18,20 +18,32 @@ namespace Example
         public const string TalkScript = @"title: Start
 ---
 Is someone there?
+<<setAnimation Narrator trigger Turn set>>
 Ah, it's you. Will you stay a while?
 -> Stay
+    <<choose stay>>
     <<log Narrator ""You pull up a chair."">>
     Good. The kettle is on.
 -> Go
+    <<choose go>>
+    <<setCanvas 1>>
     Another time, then.
+    <<clearCanvas 1>>
 ===";
 
         /// <summary>Phase 1's talk: T starts it; each line prints as `[dialogue] …` as it types out, "Continue" goes
-        /// on, an option is clicked by its text (`[dialogue] chose …`); once it is done, the room is quiet.</summary>
+        /// on, an option is clicked by its text (`[dialogue] chose …`); once it is done, the room is quiet. The narrator
+        /// turns (an animation event logs it); `<<choose>>` saves "stay" for the Prologue; "go" has no action and is logged;
+        /// "Go"'s line is on the side panel.</summary>
         public static void Phase1Dialogue()
         {
             var talk = DialogueRig(EngineHost.YarnProgram("Talk", TalkScript));
-            new GameObject("Narrator").AddComponent<Animator>().gameObject.AddComponent<AnimatorYarnCommands>();
+            var narrator = new GameObject("Narrator").AddComponent<Animator>();
+            narrator.runtimeAnimatorController = new EngineHost.AnimatorController("Narrator").Trigger("Turn").State("Idle", loop: true)
+                .State("Turning").Transition("Idle", "Turning", "Turn").Event("Turning", 0f, "Log", "The narrator turns to you.");
+            narrator.gameObject.AddComponent<AnimatorYarnCommands>();
+            Add<DialogueChoiceActor>(narrator, ("saveChoice", true), ("selectedParameter", TalkChoice()),
+                ("actions", new Dictionary<string, IAction> { ["stay"] = Log("The kettle starts to sing.") }));
             KeyEvent(new GameObject("Talk"), "Talk", KeyCode.T, talk);
             var done = new IsDialogueDoneCondition();
             EngineHost.SetField(done, "dialogueInstance", EngineHost.GetField<DialogueInstance>(talk, "dialogue"));
@@ -54,9 +66,9 @@ Ah, it's you. Will you stay a while?
             canvas.AddComponent<Canvas>();
             var dispatch = (DialogueUIBase)canvas.AddComponent(Type.GetType("Dialogue.DialogueUIDispatch, Assembly-CSharp"));
             runner.dialogueUI = dispatch;
-            var main = Panel("Main Panel", canvas.transform);
+            var main = Panel("Main Panel", canvas.transform, "dialogue");
             EngineHost.SetField(dispatch, "defaultDialogueUI", main);
-            var side = Panel("Side Panel", canvas.transform);
+            var side = Panel("Side Panel", canvas.transform, "side panel");
             var provider = side.gameObject.AddComponent<DialogueUIProvider>();
             EngineHost.SetField(provider, "canvasName", "1");
 
@@ -70,13 +82,16 @@ Ah, it's you. Will you stay a while?
             return start;
         }
 
-        private static DialoguePanel Panel(string name, Transform parent)
+        /// <summary>The choice the talk saves and the Prologue loads, in the scene's save file.</summary>
+        private static AutoSaveValue<string> TalkChoice() => With(new AutoSaveValue<string>(), ("key", "talk_choice"), ("saveLoader", SaveLoader()));
+
+        private static DialoguePanel Panel(string name, Transform parent, string tag)
         {
             var panel = UIObject(name, parent);
             var line = UIObject(name + " Line", panel.transform).AddComponent<TextMeshProUGUI>();
             line.gameObject.AddComponent<TextAnimator>();
             var typewriter = line.gameObject.AddComponent<ForgottenTextAnimatorPlayer>();
-            typewriter.onTypewriterStart.AddListener(() => Console.WriteLine("[dialogue] " + line.text));
+            typewriter.onTypewriterStart.AddListener(() => Console.WriteLine($"[{tag}] " + line.text));
             var next = UIObject("Continue", panel.transform).AddComponent<Button>();
             var options = new Button[2];
             for (var i = 0; i < options.Length; i++)

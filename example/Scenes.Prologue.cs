@@ -32,7 +32,7 @@ namespace Example
 
         /// <summary>The bus stop: the look prompt after 4 s without looking; a second in, the prologue talk starts.
         /// Each line prints as `[prologue] …`; "Continue" (or the ContinueDialogue action) goes on, "Wait" / "Walk"
-        /// choose; at the end introDone is set and "The bus pulls away." is logged.</summary>
+        /// choose; at the end introDone is set and "The bus pulls away." is logged. A talk choice saved in Phase 1 is remembered.</summary>
         public static void Prologue()
         {
             var reference = EngineHost.CreateAsset<PlayerReferenceAsset>("ref_PlayerInput");
@@ -52,6 +52,8 @@ namespace Example
             var delay = host.AddComponent<ActionDelay>();
             EngineHost.SetField(delay, "action", start);
             Updater(host, Event("Start the prologue", delay));
+            Add<ChoiceActor>(new GameObject("Remembered Choice").transform, ("loadChoice", true), ("selectedParameter", TalkChoice()),
+                ("actions", new Dictionary<string, IAction> { ["stay"] = Log("You think of the kettle: you stayed for tea.") }));
         }
 
         private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
