@@ -14,12 +14,19 @@ namespace Example
         /// <summary>The family tree board (a screen overlay): Grandma's two photos and Grandpa's one were collected
         /// before, the Aunt's none, so her branch stays hidden. "Family Tree" lays out the uncut photos; clicking one
         /// cuts it out; dragging it onto its relative's spot pastes it; "Finish Tree" shows once every visible branch
-        /// holds a photo and records the choices.</summary>
+        /// holds a photo and records the choices. Key 1 chooses Grandma Old; an event logs once Grandma's photo is collected and chosen.</summary>
         public static FamilyTree FamilyTreeBoard()
         {
             var photoData = FamilyPhotos();
             var (grandma, grandpa, aunt) = FamilyMembers(photoData);
             foreach (var photo in grandma.Photos.Concat(grandpa.Photos)) photoData.Collect(photo);
+            var photoEvents = new GameObject("Photo Events");
+            KeyEvent(photoEvents, "Choose Grandma's photo", KeyCode.Alpha1,
+                With(new SelectPhotoAction(), ("photo", grandma.Photos[1]), ("familyMember", grandma), ("photoData", photoData)));
+            var chosen = Event("Grandma's photo chosen", Log("Grandma's photo is chosen."));
+            chosen.Conditions.Add(With(new PhotoCollectedCondition(), ("photo", grandma.Photos[1]), ("photoData", photoData)));
+            chosen.Conditions.Add(With(new PhotoSelectedCondition(), ("familyMember", grandma), ("photoData", photoData)));
+            Updater(photoEvents, chosen);
 
             var canvas = UIObject("Family Tree Canvas").AddComponent<Canvas>();
             var tree = UIObject("Family Tree", canvas.transform).AddComponent<FamilyTree>();
