@@ -1,8 +1,13 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Chinchillada;
+using Chinchillada.UI;
 using Forgotten;
+using Forgotten.UI;
 using Melvilia.Forgotten;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -76,6 +81,75 @@ namespace Example
             EngineHost.SetField(tree, "finishButton", finish.gameObject);
             EngineHost.SetField(tree, "finished", finished);
             return tree;
+        }
+
+        /// <summary>The portrait tree: Grandma's portrait, draggable, above her daughters', each joined to her by a branch
+        /// drawn over 0.8 s by a pooled line of three points curved on x. "Portraits" draws the branches; dragging Grandma
+        /// erases them and fades the names; dropping her draws them again from where she lies. Setup and ParentView have
+        /// no caller in the game's files: the builder makes those calls. Each branch prints as `[portraits] …` once drawn.</summary>
+        public static void PortraitTree()
+        {
+            var prefabs = new GameObject("Portrait Line Prefabs");
+            prefabs.SetActive(false);
+            var line = new GameObject("Portrait Line", typeof(LineRenderer));
+            line.transform.SetParent(prefabs.transform);
+            var lines = EngineHost.CreateAsset<ObjectPoolReference>("Portrait Lines", ("prefab", line));
+            var curve = With(new LineCurveDecorator(), ("lineDrawer", With(new UnityLineDrawer(), ("linePool", lines), ("pointCount", 3))),
+                ("lerpX", true), ("curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 0.8f), new Keyframe(1f, 1f))));
+            var overTime = Add<DrawLineOverTime>(Child(prefabs, "Branch Line").transform, ("settings", new TweenSettings()), ("lineDrawer", curve));
+            var branchLines = EngineHost.CreateAsset<ObjectPoolReference>("Branch Lines", ("prefab", overTime.gameObject));
+
+            var canvas = UIObject("Portrait Canvas");
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<CanvasGroup>();
+            UIObject("Portrait Spot", canvas.transform).transform.position = new Vector3(960f, 300f);
+            var (grandma, _, aunt) = FamilyMembers(FamilyPhotos());
+            var mother = EngineHost.CreateAsset<FamilyMemberDefinition>("Mother", ("presentingName", "Mother"),
+                ("photos", new List<PhotoDefinition> { EngineHost.CreateAsset<PhotoDefinition>("Mother Young") }));
+            FamilyMemberView Portrait(FamilyMemberDefinition member, Vector3 position)
+            {
+                var node = UIObject(member.name + " Portrait", canvas.transform);
+                node.transform.position = position;
+                var text = UIObject(member.name + " Name", node.transform).AddComponent<TextMeshProUGUI>();
+                FadeTextAction Fade(float to) => With(new FadeTextAction(), ("text", text), ("targetValue", to),
+                    ("onFadeComplete", Said($"[portraits] {member.name}'s name faded to {to}")));
+                Add<Branch>(UIObject(member.name + " Portrait Branch", node.transform).transform, ("lineDrawer", With(new PoolBasedLineDrawer(), ("linePool", branchLines))));
+                var view = Add<FamilyMemberView>(node.transform, ("headshot", node.AddComponent<Image>()), ("dragStartEvent", new UnityEvent()), ("dragEndEvent", new UnityEvent()),
+                    ("nameFader", With(new TextFader(), ("isShowing", true), ("fadeIn", Fade(1f)), ("fadeOut", Fade(0f)))));
+                view.Setup(new PhotoSelection(member, member.Photos[0]));
+                return view;
+            }
+            var root = Portrait(grandma, new Vector3(960f, 800f));
+            root.gameObject.AddComponent<Draggable>();
+            var draw = UIObject("Portraits", canvas.transform).AddComponent<Button>().onClick;
+            var redraw = EngineHost.GetField<UnityEvent>(root, "dragEndEvent");
+            var daughters = new[] { Portrait(mother, new Vector3(660f, 500f)), Portrait(aunt, new Vector3(1260f, 500f)) };
+            foreach (var daughter in daughters)
+            {
+                daughter.ParentView = root;
+                var branch = daughter.GetComponentInChildren<Branch>();
+                draw.AddListener(() => branch.Show(daughter));
+                redraw.AddListener(() => branch.Show(daughter));
+            }
+            root.StartCoroutine(PrintBranches(daughters));
+        }
+
+        /// <summary>The host's print: each branch once its line has grown to its end.</summary>
+        private static IEnumerator PrintBranches(FamilyMemberView[] views)
+        {
+            var (lines, printed) = (new (Vector3, Vector3)?[views.Length], new (Vector3, Vector3)?[views.Length]);
+            while (true)
+            {
+                for (var i = 0; i < views.Length; i++)
+                {
+                    var drawer = EngineHost.GetField<ILineDrawer>(views[i].GetComponentInChildren<Branch>(), "lineDrawer");
+                    var line = drawer.IsDrawn ? (drawer.From, drawer.To) : ((Vector3, Vector3)?)null;
+                    if (line != null && line == lines[i] && drawer.From != drawer.To && line != printed[i])
+                        Console.WriteLine($"[portraits] {views[i].name}'s branch drawn from {drawer.From} through {drawer.Line.GetPosition(1)} to {(printed[i] = line).Value.Item2}");
+                    lines[i] = line;
+                }
+                yield return null;
+            }
         }
 
         private static FamilyPhotoData familyPhotos;
