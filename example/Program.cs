@@ -126,7 +126,7 @@ namespace Example
             return 0;
         }
 
-        /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha and light.</summary>
+        /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha, light and timeline.</summary>
         private static string Show(string name)
         {
             var found = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).OrderBy(t => !t.gameObject.activeInHierarchy).FirstOrDefault();
@@ -140,6 +140,7 @@ namespace Example
                 seen += graphic.enabled ? $", alpha {graphic.color.a:0.##}" : ", image off";
             if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) seen += $", {(toggle.isOn ? "checked" : "unchecked")}";
             if (go.GetComponent<Light>() is Light light) seen += $", light {(light.enabled ? "on" : "off")} {light.intensity:0.##}";
+            if (go.GetComponent<UnityEngine.Playables.PlayableDirector>() is var director && director != null) seen += $", timeline at {director.time:0.##} s";
             return seen;
         }
     }

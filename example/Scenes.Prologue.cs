@@ -12,6 +12,7 @@ using UI.Yarn;
 using UnityEngine;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 
 namespace Example
@@ -81,7 +82,9 @@ namespace Example
             var choices = UIObject("Choice Buttons", canvas.transform);
             var intro = ScriptableObject.CreateInstance<BankBool>();
             intro.name = "introDone";
-            Updater(new GameObject("After the prologue"), Event("Intro done", Log("The bus pulls away."), intro));
+            var done = Event("Intro done", Log("The bus pulls away."), intro);
+            done.Actions.Add(Enable(Knitting(reference), true));
+            Updater(new GameObject("After the prologue"), done);
 
             var music = root.AddComponent<MusicSequencer>();
             EngineHost.SetField(music, "musicRef", "event:/Music/Prologue");
@@ -96,6 +99,44 @@ namespace Example
                 ("musicSequence", music), ("audWind", Sound(root, "Wind")), ("audRain", Sound(root, "Rain")),
                 ("audBusArrive", Sound(root, "BusArrive")), ("audBusLeave", Sound(root, "BusLeave")));
             return dialogue;
+        }
+
+        /// <summary>On the bus, knitting (inactive until the talk is done): the KnittingAction1, 2, 3 presses in turn, each
+        /// shown by its hand's prompt ("Left Hand", "Right Hand") and sounding; a wrong press makes the hands fumble (an
+        /// animation event's sound). Back is DoneKnitting: the credits, with the scattering puzzle, start.</summary>
+        private static GameObject Knitting(PlayerReferenceAsset reference)
+        {
+            var root = new GameObject("Knitting");
+            root.SetActive(false);
+            var hands = Child(root, "Hands").AddComponent<Animator>();
+            hands.runtimeAnimatorController = new EngineHost.AnimatorController("Knitting").Int("KnitStage").Trigger("RightWrong").Trigger("LeftWrong")
+                .State("Knit", loop: true).State("Fumble", 0.5f).Transition("Knit", "Fumble", "RightWrong").Transition("Knit", "Fumble", "LeftWrong")
+                .Transition("Fumble", "Knit").Event("Fumble", 0f, "InstantiatePlaySound");
+            hands.gameObject.AddComponent<AudioSourceComponent>().eventRef = "event:/Prologue/Fumble";
+            var prompts = UIObject("Knitting Prompts");
+            CanvasGroup Hand(string name) => With(UIObject(name, prompts.transform).AddComponent<CanvasGroup>(), ("alpha", 0f));
+            var knitting = Add<Knitting>(root.transform, ("playerReference", reference), ("animator", hands), ("leftHand", Hand("Left Hand")),
+                ("rightHand", Hand("Right Hand")), ("audMotionA", Sound(root, "KnitA")), ("audMotionB", Sound(root, "KnitB")), ("audMotionC", Sound(root, "KnitC")));
+            knitting.DoneKnitting = new UnityEngine.Events.UnityEvent();
+            var credits = Credits(reference);
+            knitting.DoneKnitting.AddListener(() => credits.SetActive(true));
+            return root;
+        }
+
+        /// <summary>The credits (inactive until knitting is done): a timeline of a minute that holding Interact plays at 1.5×
+        /// with the "Skip Prompt" shown, a puzzle whose pieces scatter every 2 s, and "Back to Menu", which loads the menu.</summary>
+        private static GameObject Credits(PlayerReferenceAsset reference)
+        {
+            var credits = UIObject("Credits");
+            credits.SetActive(false);
+            var director = With(credits.AddComponent<PlayableDirector>(), ("m_PlayableAsset",
+                EngineHost.CreateAsset<PlayableAsset>("Credits Timeline", ("m_Duration", 60.0))));
+            With(credits.AddComponent<SkipCredits>(), ("playerReference", reference), ("director", director),
+                ("inputPromptsCanvas", With(UIObject("Skip Prompt", credits.transform).AddComponent<CanvasGroup>(), ("alpha", 0f))));
+            UIObject("Back to Menu", credits.transform).AddComponent<Button>().onClick.AddListener(credits.AddComponent<Credits>().TriggerEndCredits);
+            var puzzle = Add<PuzzleScrambler>(Child(credits, "Puzzle").transform, ("scatterFactor", 0.5f), ("pieces", new List<PuzzlePiece>()));
+            for (var i = 0; i < 4; i++) Child(puzzle.gameObject, "Piece " + (i + 1)).transform.localPosition = new Vector3(i % 2, 0f, i / 2);
+            return credits;
         }
 
         /// <summary>The line prefab, kept inactive.</summary>
