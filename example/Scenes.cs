@@ -51,6 +51,7 @@ namespace Example
             FamilyTreeBoard();
             Phase1Items();
             Phase1PlayerParts();
+            PortraitTree();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
