@@ -55,11 +55,12 @@ namespace Forgotten.UI
         void Tween(Vector3 targetScale)
         {
             // Kills the running tween without completing it, so the new tween starts from the
-            // current scale and does not jump.
+            // current scale and does not jump. Unscaled time, as menus hover while paused.
             tweener?.Kill(complete: false);
             tweener = target
                 .DOScale(targetScale, duration)
-                .ApplySettings(settings);
+                .ApplySettings(settings)
+                .SetUpdate(true);
         }
         #endregion
     }
