@@ -82,7 +82,7 @@ namespace Example
         private static DebugDropDownPanel DebugPanel(Transform canvas, InputSo[] movement)
         {
             var timers = new GameObject("Timers").AddComponent<TimersManager>();
-            EngineHost.SetField(timers, "timers", new List<Forgotten.Timer> { new Forgotten.Timer("Alarm", 90f) });
+            EngineHost.SetField(timers, "timers", new List<Forgotten.Timer> { With(new Forgotten.Timer(), ("name", "Alarm"), ("duration", 90f)) });
 
             var panel = UIObject("Debug Panel", canvas);
             var items = new GameObject[6];

@@ -28,12 +28,6 @@ namespace Forgotten
 
         private float current;
 
-        public Timer(string name, float duration)
-        {
-            this.name = name;
-            this.duration = duration;
-        }
-
         public string Name => name;
 
         public float Duration => duration;
