@@ -86,7 +86,10 @@ namespace Example
                         EngineHost.Step(FrameTime);
                         break;
                     case "console":
+                        var quantum = UnityEngine.Object.FindObjectOfType<QFSW.QC.QuantumConsole>();
+                        quantum?.Activate();
                         Console.WriteLine("[console] " + EngineHost.RunConsoleCommand(argument));
+                        quantum?.Deactivate();
                         break;
                     case "hold":
                         var held = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);

@@ -6,10 +6,12 @@ using Chinchillada.Foundation.UI;
 using Chinchillada.UI;
 using Forgotten;
 using Forgotten.DebugBuild;
+using Forgotten.EventSystem;
 using Forgotten.UI;
 using Melvilia.Forgotten;
 using Melvilia.Forgotten.Audio;
 using Melvilia.Forgotten.Experimental;
+using QFSW.QC;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -52,6 +54,7 @@ namespace Example
             EngineHost.SetField(handler, "blockedInputs", movement);
             EngineHost.SetField(handler, "cursorOnAction", CursorAction("Cursor On", new CursorState(CursorLockMode.None, true)));
             EngineHost.SetField(handler, "cursorOffAction", CursorAction("Cursor Off", new CursorState()));
+            new GameObject("Cursor State").AddComponent<CursorStateInitializer>();
             EngineHost.SetField(handler, "playerCursor", Add<PlayerCursorHandler>(cursor, ("canvas", cursor), ("fadeParams", new TweenParams { duration = 0.2f })));
             EngineHost.SetField(handler, "inspectableCanvas", InspectionCanvas());
             EngineHost.SetField(handler, "inputMode", new GameObject("Input Mode").AddComponent<InputMode>());
@@ -78,11 +81,14 @@ namespace Example
         }
 
         /// <summary>The debug panel: the event manager's Executing, the time scale, mute, the running timers of the
-        /// scene's "Timers", the scene list ("Scenes") and the notification line.</summary>
+        /// scene's "Timers" (key 5 starts the "Alarm"), the scene list ("Scenes") and the notification line; the Quantum
+        /// Console, which takes the player's move and look inputs while open.</summary>
         private static DebugDropDownPanel DebugPanel(Transform canvas, InputSo[] movement)
         {
             var timers = new GameObject("Timers").AddComponent<TimersManager>();
             EngineHost.SetField(timers, "timers", new List<Forgotten.Timer> { With(new Forgotten.Timer(), ("name", "Alarm"), ("duration", 90f)) });
+            KeyEvent(timers.gameObject, "Start the alarm", KeyCode.Alpha5, With(new SetTimerStateAction(), ("timersManager", timers),
+                ("name", "Alarm"), ("state", Forgotten.Timer.State.running), ("resetToStart", true)));
 
             var panel = UIObject("Debug Panel", canvas);
             var items = new GameObject[6];
@@ -108,6 +114,13 @@ namespace Example
             Add<MultipleChoicePresenter>(list.transform, ("buttonPrefab", prefab.AddComponent<ButtonController>()), ("container", list.transform));
             var selection = Add<SceneSelectionPanel>(scenes.transform, ("excludedBuildIndices", new List<int> { 0 }));
             UIObject("Scenes", panel.transform).AddComponent<Button>().onClick.AddListener(selection.Show);
+
+            var console = UIObject("Quantum Console", canvas).AddComponent<QuantumConsole>();
+            var open = new GameEvent { Name = "Console open" };
+            open.Actions.AddRange(new IAction[] { With(new DisableInputAction(), ("actions", movement)), Log("The console takes the player's controls.") });
+            var close = new GameEvent { Name = "Console closed" };
+            close.Actions.AddRange(new IAction[] { With(new UndoAction(), ("undoable", open)), Log("The console gives the controls back.") });
+            With(console.gameObject.AddComponent<QuantumConsoleEvents>(), ("console", console), ("activateEvent", open), ("deactivateEvent", close));
 
             var tribune = EngineHost.CreateAsset<StringTribuneReference>("Notifications");
             Add<NotificationPanel>(items[5].transform, ("textElement", items[5].AddComponent<TextMeshProUGUI>()), ("reference", tribune));
