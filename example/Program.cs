@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -129,7 +130,8 @@ namespace Example
             return 0;
         }
 
-        /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha and light.</summary>
+        /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha, light
+        /// and its materials' fades (float values, a colour's alpha below 1).</summary>
         private static string Show(string name)
         {
             var found = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).OrderBy(t => !t.gameObject.activeInHierarchy).FirstOrDefault();
@@ -143,6 +145,13 @@ namespace Example
                 seen += graphic.enabled ? $", alpha {graphic.color.a:0.##}" : ", image off";
             if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) seen += $", {(toggle.isOn ? "checked" : "unchecked")}";
             if (go.GetComponent<Light>() is Light light) seen += $", light {(light.enabled ? "on" : "off")} {light.intensity:0.##}";
+            var materials = go.GetComponent<Renderer>() is Renderer renderer ? renderer.sharedMaterials.ToList() : new List<Material>();
+            if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text own) materials.Add(own.fontMaterial);
+            foreach (var (property, value) in materials.Where(m => m != null).SelectMany(m => EngineHost.GetField<Dictionary<string, object>>(m, "properties")))
+            {
+                if (value is float number) seen += $", {property} {number:0.##}";
+                else if (value is Color color && property == "_Color" && color.a < 1f) seen += $", {property} alpha {color.a:0.##}";
+            }
             return seen;
         }
     }

@@ -3,6 +3,7 @@ using EventSystem.Actions;
 using Forgotten;
 using Forgotten.EventSystem;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Example
 {
@@ -29,13 +30,21 @@ namespace Example
 
         private static GameEvent KeyEvent(GameObject host, string name, KeyCode key, params IAction[] actions)
         {
-            var condition = new KeyDownCondition();
-            EngineHost.SetField(condition, "key", key);
             var gameEvent = new GameEvent { Name = name };
-            gameEvent.Conditions.Add(condition);
+            gameEvent.Conditions.Add(KeyDown(key));
             gameEvent.Actions.AddRange(actions);
             Updater(host, gameEvent);
             return gameEvent;
+        }
+
+        private static KeyDownCondition KeyDown(KeyCode key) => With(new KeyDownCondition(), ("key", key));
+
+        /// <summary>A UnityEventAction whose execute event makes the calls, as a scene's persistent calls would.</summary>
+        private static UnityEventAction Calls(params UnityAction[] calls)
+        {
+            var action = new UnityEventAction();
+            foreach (var call in calls) action.ExecuteEvent.AddListener(call);
+            return action;
         }
 
         private static LogAction Log(string message) => Text(new LogAction(), message);

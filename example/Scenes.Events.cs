@@ -42,6 +42,24 @@ namespace Example
             return manager;
         }
 
+        /// <summary>Phase 1's world events, in an EventManager of their own: key 6 knocks again each time (a repeatable
+        /// event); the "Alarm Bell" child rings once the debug panel's "Alarm" timer has run out.</summary>
+        private static void WorldEvents()
+        {
+            var knocking = new RepeatableGameEvent { Name = "Knocking" };
+            knocking.Conditions.Add(KeyDown(KeyCode.Alpha6));
+            knocking.Events.Add(Event("Knock on the wall", Log("Knock, knock.")));
+            var ring = new GameEvent { Name = "Alarm bell" };
+            ring.Conditions.Add(With(new TimerCondition(), ("timersManager", Object.FindObjectOfType<TimersManager>()), ("name", "Alarm"),
+                ("state", Timer.State.finished)));
+            var manager = new GameObject("World Events").AddComponent<EventManager>();
+            var bell = Child(manager.gameObject, "Alarm Bell").AddComponent<GameEventComponent>();
+            bell.gameEvent = ring;
+            With(bell, ("executeEvent", Said("[events] the alarm bell rings")));
+            manager.VerboseMode = true;
+            EngineHost.SetField(manager, "events", new List<IGameEvent> { knocking, bell });
+        }
+
         public static GameEvent Event(string name, IAction action, params SharedBool[] conditions)
         {
             var gameEvent = new GameEvent { Name = name };

@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using EventSystem.Actions;
 using Forgotten;
 using Melvilia.Forgotten;
+using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Rendering;
+using UnityEngine.UI;
 using EventSetTime = Forgotten.EventSystem.SetTimeAction;
 
 namespace Example
@@ -12,7 +16,8 @@ namespace Example
         private static PersistorTag radioTag;
 
         /// <summary>Phase 1's world: the clock at six in the evening, the evening falling over 5 s (then the courtyard lights come on),
-        /// a plant to water, tagged lamps and a radio that its child keeps across scene loads.</summary>
+        /// keys Z (morning) and X (evening) setting the time and its light, a plant to water, tagged lamps (C switches them off but
+        /// the radio), a radio that its child keeps across scene loads, a layer fade, the small scene scripts and the world's events.</summary>
         public static void Phase1World()
         {
             var time = new GameObject("Time Manager").AddComponent<TimeManager>();
@@ -22,20 +27,28 @@ namespace Example
             foreach (var hand in new[] { "hourHand", "minuteHand", "secondHand" })
                 EngineHost.SetField(clock, hand, Child(clock.gameObject, hand).transform);
 
-            Evening();
-            Plant();
+            var evening = Evening();
+            KeyEvent(time.gameObject, "Morning", KeyCode.Z, SetTime(time, 8, 0, 0, 3f), Calls(Morning(evening).ChangeTimeOfDay));
+            KeyEvent(time.gameObject, "Evening", KeyCode.X, SetTime(time, 21, 0, 0, 3f), Calls(evening.ChangeTimeOfDay));
 
             var kitchen = Tag("Kitchen");
+            var music = Tag("Music");
             Tagged("Kitchen Lamp", kitchen);
-            Tagged("Kitchen Radio", kitchen, Tag("Music"));
+            Tagged("Kitchen Radio", kitchen, music);
             Tagged("Bedroom Lamp", Tag("Bedroom"));
-            new GameObject("Tag Manager").AddComponent<TagReferenceManager>();
+            var tags = new GameObject("Tag Manager").AddComponent<TagReferenceManager>();
+            KeyEvent(tags.gameObject, "Lights out", KeyCode.C, With(new SetTagActiveAction(), ("tagReferenceManager", tags),
+                ("tagSelector", new TagSelector { ExcludeTags = new[] { music } }), ("setToActive", false)));
 
             if (radioTag == null) radioTag = ScriptableObject.CreateInstance<PersistorTag>();
             var radio = new GameObject("Radio");
             var persistor = Child(radio, "Persistor").AddComponent<ObjectPersistor>();
             EngineHost.SetField(persistor, "target", radio.transform);
             EngineHost.SetField(persistor, "persistorTag", radioTag);
+
+            LayerFade();
+            SceneScripts(Plant());
+            WorldEvents();
         }
 
         public static EventSetTime SetTime(TimeManager manager, int hours, int minutes, int seconds, float transitionTime)
@@ -49,7 +62,7 @@ namespace Example
             return action;
         }
 
-        private static void Evening()
+        private static DaytimeAmbienceSwitcher Evening()
         {
             var skybox = new Material(Shader.Find("Skybox/Gradient"));
             skybox.SetColor("_Top", new Color(0.4f, 0.6f, 1f));
@@ -103,14 +116,35 @@ namespace Example
             Set("windowEmissionIntensityMin", 1f);
             Set("windowEmissionIntensityMax", 2f);
             Set("startColor", Color.gray);
-            var onFinished = new UnityEngine.Events.UnityEvent();
+            var onFinished = Said("[world] the evening has fallen");
             onFinished.AddListener(courtyard.TurnOnLights);
             Set("OnFinished", onFinished);
+            return ambience;
         }
 
-        private static void Plant()
+        /// <summary>The morning, run on Z: over 3 s the sun turns back to day, the street lamp dims and goes off, the
+        /// evening volume gives way to the day's; at its end the courtyard lights go off.</summary>
+        private static DaytimeAmbienceSwitcher Morning(DaytimeAmbienceSwitcher evening)
         {
-            var plant = new GameObject("Plant");
+            T Of<T>(string field) => EngineHost.GetField<T>(evening, field);
+            var sun = Lamp("Morning Sun", 1.2f, new Color(1f, 0.95f, 0.9f));
+            sun.transform.rotation = Quaternion.Euler(50, 30, 0);
+            sun.gameObject.SetActive(false);
+            var onFinished = Said("[world] the morning has come");
+            onFinished.AddListener(Object.FindObjectOfType<LightContainer>().TurnOffLights);
+            return With(new GameObject("Morning Ambience").AddComponent<DaytimeAmbienceSwitcher>(), ("startVolume", Of<Volume>("endVolume")),
+                ("endVolume", Of<Volume>("startVolume")), ("transitionDuration", 3f), ("sun", Of<GameObject>("sun")), ("newSun", sun.transform),
+                ("turnDownAdditionalLights", true), ("additionalLights", new[] { Of<GameObject[]>("afterLights")[0].GetComponent<Light>() }),
+                ("afterLights", new GameObject[0]), ("animationCurve", Of<AnimationCurve>("animationCurve")), ("lightSwitchGroups", new LightSwitchGroup[0]),
+                ("changeEnvironmentLighting", true), ("endSkyboxColor", new Color(0.6f, 0.8f, 1f)), ("endFogColour", new Color(0.7f, 0.8f, 0.9f)),
+                ("OnFinished", onFinished));
+        }
+
+        /// <summary>The plant at (10, 1.7, 0), to the right: facing it, Interact waters it (the can tilts, water pours,
+        /// the soil darkens); its fern's leaves can wiggle.</summary>
+        private static LeafWiggler Plant()
+        {
+            var plant = Item<Interactable>("Plant", Vector3.zero, "Water the plant", null).gameObject;
             var handler = plant.AddComponent<PlantHandler>();
             var pots = Child(plant, "Pots");
             var pot = Renderer<MeshRenderer>("Clay Pot", Color.red);
@@ -118,7 +152,8 @@ namespace Example
             pot.materials = new[] { pot.sharedMaterial, new Material(Shader.Find("Soil")) };
             Child(pots, "Stone Pot").SetActive(false);
             var plants = Child(plant, "Plants");
-            Child(plants, "Fern");
+            var fern = Renderer<MeshRenderer>("Fern", Color.green);
+            fern.transform.SetParent(plants.transform);
             Child(plants, "Cactus").SetActive(false);
             var can = new GameObject("Watering Can");
             can.AddComponent<Animator>().runtimeAnimatorController = new EngineHost.AnimatorController("Can")
@@ -129,7 +164,84 @@ namespace Example
             EngineHost.SetField(handler, "wateringCan", can);
             EngineHost.SetField(handler, "wetSoilIndex", 1);
             EngineHost.SetField(handler, "soilLerpDuration", 1f);
-            plant.AddComponent<PlantWaterFeedback>().activePlant = handler;
+            var feedback = plant.AddComponent<PlantWaterFeedback>();
+            feedback.activePlant = handler;
+            plant.GetComponent<Interactable>().interactEvent.AddListener(feedback.WaterPlant);
+            plant.transform.position = new Vector3(10f, 1.7f, 0f);
+            return With(plant.AddComponent<LeafWiggler>(), ("plant", plants), ("lerpDuration", 0.1f), ("meshes", new[] { fern }));
+        }
+
+        /// <summary>On key 4 the old chair at (12, 0.5, 6) fades into a new one: each drawn by its layer camera into a texture
+        /// that a raw image fades out or in over 2 s (the fade canvas is up only meanwhile).</summary>
+        private static void LayerFade()
+        {
+            var canvas = Hidden("Fade Canvas", null).transform;
+            canvas.gameObject.AddComponent<Canvas>();
+            RawImage Image(string name)
+            {
+                var image = UIObject(name, canvas).AddComponent<RawImage>();
+                image.enabled = false;
+                return image;
+            }
+            object LayerCamera(string name, int layer)
+            {
+                var camera = new GameObject(name).AddComponent<Camera>();
+                camera.targetTexture = new RenderTexture(256, 256, 16, RenderTextureFormat.Default);
+                var type = typeof(RendererFadeController).GetNestedType("LayerCamera", System.Reflection.BindingFlags.NonPublic);
+                return With(System.Activator.CreateInstance(type), ("camera", camera), ("layer", layer));
+            }
+            var oldChair = Renderer<MeshRenderer>("Old Chair", Color.gray).gameObject;
+            var newChair = Renderer<MeshRenderer>("New Chair", Color.white).gameObject;
+            oldChair.transform.position = newChair.transform.position = new Vector3(12f, 0.5f, 6f);
+            newChair.SetActive(false);
+            var fade = With(new GameObject("Room Fade").AddComponent<RenderFadeOver>(), ("fadeOutObjects", new List<GameObject> { oldChair }),
+                ("fadeInObjects", new List<GameObject> { newChair }), ("tweenParams", new TweenParams { duration = 2f }));
+            var controller = With(new GameObject("Renderer Fade").AddComponent<RendererFadeController>(),
+                ("fadeOutCamera", LayerCamera("Fade Out Camera", 20)), ("fadeInCamera", LayerCamera("Fade In Camera", 21)),
+                ("fadeOutImage", Image("Fade Out Image")), ("fadeInImage", Image("Fade In Image")), ("enableDuringFade", new List<GameObject> { canvas.gameObject }));
+            KeyEvent(fade.gameObject, "Rearrange the room", KeyCode.Alpha4, Calls(() => controller.StartFading(fade)));
+        }
+
+        /// <summary>Small scene scripts above the zone to the right: a shuttle going to and fro between two anchors, a tracker
+        /// following it and a passenger it drops 1 to 2 s in, a watcher turning to the player's view, a quote fading in;
+        /// key 7 sends a gust (the fern's leaves wiggle, a leaf drifts down, the second of three postcards shows), key 8
+        /// shows a ghost for 0.8 s that leaves an afterimage.</summary>
+        private static void SceneScripts(LeafWiggler fern)
+        {
+            Transform At(string name, float x, float y, float z) => Anchor(name, null, new Vector3(x, y, z));
+            var shuttle = At("Shuttle", 10f, 3f, 4f);
+            With(shuttle.gameObject.AddComponent<MoveBetweenRepeatedly>(), ("a", At("Shuttle A", 9f, 3f, 4f)), ("b", At("Shuttle B", 12f, 3f, 4f)), ("speed", 2f));
+            With(new GameObject("Tracker").AddComponent<PositionTracker>(), ("Target", shuttle));
+            var passenger = Anchor("Passenger", shuttle, Vector3.up);
+            var drop = passenger.gameObject.AddComponent<InvokeWithRandomDelay>();
+            (drop.min, drop.max, drop.@event) = (1f, 2f, new UnityEvent());
+            drop.@event.AddListener(passenger.gameObject.AddComponent<Deparent>().DeparentGameObject);
+            With(At("Watcher", 11f, 2f, 8f).gameObject.AddComponent<LookAtTarget>(), ("turnSpeed", 2f));
+
+            var quote = UIObject("Quote").AddComponent<TextMeshProUGUI>();
+            quote.text = "Home is where the light is.";
+            var fadeIn = quote.gameObject.AddComponent<AnimateTextMeshPro>();
+            (fadeIn.tmp, fadeIn.lerpDuration, fadeIn.startLerping) = (quote, 3f, true);
+
+            var leaf = At("Falling Leaf", 11f, 3f, 2f).gameObject.AddComponent<LerpToTransform>();
+            (leaf.@object, leaf.target, leaf.onComplete) = (leaf.transform, At("Leaf Spot", 11f, 0f, 3f), Said("[world] the leaf settles"));
+            var shown = At("Postcards", 13f, 1.5f, 8f).gameObject.AddComponent<EnableOneOf>();
+            var postcards = new List<GameObject>();
+            for (var i = 1; i <= 3; i++) postcards.Add(Hidden("Postcard " + i, shown.transform));
+            With(shown, ("targets", postcards), ("index", EngineHost.CreateAsset<Forgotten.DataBankSystem.BankInteger>("Postcard Index", ("value", 1))));
+            KeyEvent(fern.gameObject, "Gust", KeyCode.Alpha7, Calls(fern.WiggleLeaves, leaf.Act, shown.Enable));
+
+            var ghost = Renderer<MeshRenderer>("Ghost", Color.white);
+            ghost.transform.position = new Vector3(12f, 1f, 8f);
+            var animator = ghost.gameObject.AddComponent<Animator>();
+            animator.runtimeAnimatorController = new EngineHost.AnimatorController("Ghost").State("Appear", 0.1f).State("Float", loop: true)
+                .Transition("Appear", "Float", duration: 0.1f);
+            var afterimages = ghost.gameObject.AddComponent<AfterimageGenerator>();
+            (afterimages.animator, afterimages.visibleModel, afterimages.timeToFade) = (animator, ghost.gameObject, 1f);
+            With(afterimages, ("timeBetweenAfterimages", 0.15f), ("afterimageLifetime", 0.3f));
+            ghost.gameObject.SetActive(false);
+            var vanish = With(new GameObject("Ghost Vanish").AddComponent<ActionDelay>(), ("action", Enable(ghost.gameObject, false)), ("delay", 0.8f));
+            KeyEvent(vanish.gameObject, "Ghost", KeyCode.Alpha8, Enable(ghost.gameObject, true), vanish);
         }
 
         private static GameObject Child(GameObject parent, string name)

@@ -10,7 +10,8 @@ namespace UnityEngine
     {
         [SerializeField]
         private Material[] m_Materials = Array.Empty<Material>();
-        private bool[] ownCopies = Array.Empty<bool>();
+        [NonSerialized]
+        private bool[] ownCopies = Array.Empty<bool>();   // not copied by Instantiate: a clone shares the materials until it asks for its own
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
