@@ -10,7 +10,8 @@ namespace Example
 {
     public static partial class Scenes
     {
-        /// <summary>The menu opens the eyes on Start; Start and Quit close them first.</summary>
+        /// <summary>The menu opens the eyes on Start; Start and Quit close them first, Start stopping the menu's music at once.
+        /// Pointing at a menu button selects it.</summary>
         public static void MainMenu()
         {
             var audio = new GameObject("Audio Manager").AddComponent<AudioManager>();
@@ -33,10 +34,20 @@ namespace Example
             EngineHost.SetField(controller, "inputMode", inputMode);
 
             var canvas = UIObject("Main Menu Canvas").AddComponent<Canvas>().transform;
-            UIObject("Start", canvas).AddComponent<Button>().onClick.AddListener(controller.StartGame);
+            new GameObject("Event System").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            var start = UIObject("Start", canvas).AddComponent<Button>();
+            start.onClick.AddListener(menu.AddComponent<DestroyAudioManager>().StopMusic);
+            start.onClick.AddListener(controller.StartGame);
             UIObject("Quit", canvas).AddComponent<Button>().onClick.AddListener(controller.QuitGame);
             SettingsPanel(canvas, controller);
             MenuSaving(canvas, controller);
+            foreach (var button in canvas.GetComponentsInChildren<Button>())
+            {
+                With(button.gameObject.AddComponent<AutoSelect>(), ("selectable", button));
+                var callbacks = button.gameObject.AddComponent<ButtonCallbacks>();
+                (callbacks.onSelected, callbacks.onDeselected) = (Said($"[menu] {button.name} selected"), new UnityEngine.Events.UnityEvent());
+                (callbacks.onEnable, callbacks.onDisable) = (new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent());
+            }
         }
 
         private static ActionComponent CursorAction(string name, CursorState state)

@@ -1,4 +1,4 @@
-// Stand-in for FMOD's Studio API (FMOD, FMOD.Studio): event instances and global parameters that keep their state; no sound: each start and pause prints a `[sound]` line.
+// Stand-in for FMOD's Studio API (FMOD, FMOD.Studio): event instances and global parameters that keep their state; no sound: each start, stop and pause prints a `[sound]` line.
 using System.Collections.Generic;
 using FMODUnity;
 
@@ -72,6 +72,7 @@ namespace FMOD.Studio
         public RESULT stop(STOP_MODE mode)
         {
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            if (state.Playback == PLAYBACK_STATE.PLAYING) global::System.Console.WriteLine("[sound] stopped " + state.Path);
             state.Playback = PLAYBACK_STATE.STOPPED;
             return RESULT.OK;
         }
