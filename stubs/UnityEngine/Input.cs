@@ -158,8 +158,20 @@ namespace UnityEngine
 
     public static class Cursor
     {
+        private static CursorLockMode lockMode;
+
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
+
+        /// <summary>Locking puts the pointer at the centre of the screen, where it stays once unlocked, as in Unity.</summary>
+        public static CursorLockMode lockState
+        {
+            get => lockMode;
+            set
+            {
+                lockMode = value;
+                if (value == CursorLockMode.Locked) Input.Centre();
+            }
+        }
     }
 
     public static class Input
@@ -174,6 +186,7 @@ namespace UnityEngine
         internal static void Press(KeyCode key) => held.Add(key);
         internal static void Release(KeyCode key) => held.Remove(key);
         internal static void MoveMouse(Vector3 position) => mouse = position;
+        internal static void Centre() => mouse = mouseLastFrame = new Vector3(Screen.width / 2f, Screen.height / 2f);
 
         internal static void BeginFrame()
         {
