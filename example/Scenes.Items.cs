@@ -32,16 +32,13 @@ namespace Example
             With(focus.gameObject.AddComponent<PickupableHolder>(), ("holdingLocation", Anchor("Holding Location", head, new Vector3(0.3f, -0.3f, 0.6f))),
                 ("coffeeItemType", coffee));
 
-            var cup = Item<Pickupable>("Cup", new Vector3(-7f, 1.7f, 0f), "Pick up the cup", coffee);
+            var cup = Carried<Pickupable>("Cup", new Vector3(-7f, 1.7f, 0f), "Pick up the cup", coffee);
             var animator = cup.gameObject.AddComponent<Animator>();
             animator.runtimeAnimatorController = new EngineHost.AnimatorController("Coffee").Trigger("CoffeeTilt").Int("CoffeeCounter")
                 .State("Still", 1f, loop: true).State("Tilt", 1.25f).Transition("Still", "Tilt", "CoffeeTilt").Transition("Tilt", "Still", exitTime: 1f);
             var sound = cup.gameObject.AddComponent<AudioSourceComponent>();
             sound.eventRef = "event:/SFX/Drink Coffee";
-            With(cup, ("coffeeTiltAnimator", animator), ("coffeeLevelAnimator", animator), ("drinkSound", sound),
-                ("pickupableCollider", cup.GetComponent<Collider>()), ("canInteractWith", new List<ItemType>()),
-                ("pickupEvent", Said($"[items] picked up {cup.name}")), ("putDownEvent", new UnityEvent()));
-            EngineHost.SetField(EngineHost.GetField<object>(cup, "shadows"), "changeShadowsWhileHolding", false);
+            With(cup, ("coffeeTiltAnimator", animator), ("coffeeLevelAnimator", animator), ("drinkSound", sound));
             Spot("Saucer", new Vector3(-8f, 1.7f, 0f), coffee);
 
             var dots = Object.FindObjectOfType<ProximityDotCanvas>();
@@ -57,29 +54,49 @@ namespace Example
         }
 
         /// <summary>A put-down spot of that item type, with its interactable; logs what is put down on it.</summary>
-        public static PutDownSpot Spot(string name, Vector3 position, ItemType type)
+        public static PutDownSpot Spot(string name, Vector3 position, ItemType type) =>
+            Logged(Item<PutDownInteractable>(name, position, "Put it down", type).gameObject.AddComponent<PutDownSpot>(), name);
+
+        /// <summary>Prints what is put down on the spot, under that name.</summary>
+        private static PutDownSpot Logged(PutDownSpot spot, string name)
         {
-            var spot = Item<PutDownInteractable>(name, position, "Put it down", type).gameObject.AddComponent<PutDownSpot>();
             spot.onPutDown = new UnityEvent();
             spot.onPutDownComplete = new UnityEvent();
             spot.onPutDownComplete.AddListener(() => Console.WriteLine($"[items] {spot.Content.name} put down on {name}"));
             return spot;
         }
 
+        /// <summary>An item T to carry, of that type: its collider, no other items to use it on, its pick-up printed, shadows kept.</summary>
+        public static T Carried<T>(string name, Vector3 position, string prompt, ItemType type) where T : Pickupable
+        {
+            var item = With(Item<T>(name, position, prompt, type), ("canInteractWith", new List<ItemType>()),
+                ("pickupEvent", Said($"[items] picked up {name}")), ("putDownEvent", new UnityEvent()));
+            item.pickupableCollider = item.GetComponent<Collider>();
+            EngineHost.SetField(EngineHost.GetField<object>(item, "shadows"), "changeShadowsWhileHolding", false);
+            return item;
+        }
+
         /// <summary>A small box with a collider, a highlight and the interactable T of that item type and prompt.</summary>
         public static T Item<T>(string name, Vector3 position, string prompt, ItemType type) where T : Interactable
         {
-            var box = new GameObject(name);
-            box.transform.position = position;
-            box.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
-            box.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Lit"));
-            With(box.AddComponent<ColorHighlight>(), ("tweenParams", new TweenParams { duration = 0.2f }), ("ignoredRenderers", new List<Renderer>()));
+            var box = Box(name, position, 0.2f);
             var item = box.AddComponent<T>();
             With(item, ("interactableText", prompt), ("type", type));
             item.interactEvent = new UnityEvent();
             item.onFocusEvent = new UnityEvent();
             item.onUnfocusEvent = new UnityEvent();
             return item;
+        }
+
+        /// <summary>A cube of that size with a collider, a renderer and a colour highlight.</summary>
+        private static GameObject Box(string name, Vector3 position, float size)
+        {
+            var box = new GameObject(name);
+            box.transform.position = position;
+            box.AddComponent<BoxCollider>().size = new Vector3(size, size, size);
+            box.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Lit"));
+            With(box.AddComponent<ColorHighlight>(), ("tweenParams", new TweenParams { duration = 0.2f }), ("ignoredRenderers", new List<Renderer>()));
+            return box;
         }
 
         /// <summary>The inspection screen: prompts, title, remarks, the scrollable overlay text, the blur, the collectible
