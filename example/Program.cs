@@ -138,6 +138,7 @@ namespace Example
             if (go.GetComponent<CanvasGroup>() is CanvasGroup group) seen += $", alpha {group.alpha:0.##}";
             else if (go.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic graphic)
                 seen += graphic.enabled ? $", alpha {graphic.color.a:0.##}" : ", image off";
+            if (go.GetComponent<UnityEngine.UI.Image>() is UnityEngine.UI.Image { sprite: Sprite sprite }) seen += $", sprite {sprite.name}";
             if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) seen += $", {(toggle.isOn ? "checked" : "unchecked")}";
             if (go.GetComponent<Light>() is Light light) seen += $", light {(light.enabled ? "on" : "off")} {light.intensity:0.##}";
             return seen;
