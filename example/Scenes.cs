@@ -50,6 +50,7 @@ namespace Example
             Phase1Mail();
             FamilyTreeBoard();
             Phase1Items();
+            Phase1Objects();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
