@@ -1,16 +1,38 @@
 using System.Collections.Generic;
 using Forgotten;
+using Forgotten.EventSystem;
+using Melvilia.Forgotten;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Localization;
 using static Forgotten.InWorldText.TextDecorationCondition;
+using Object = UnityEngine.Object;
 
 namespace Example
 {
     public static partial class Scenes
     {
-        /// <summary>Phase 1's things behind the start: a note 9 m back whose writing shows close up.</summary>
+        private const string ObjectsTable = "Objects";
+
+        /// <summary>Phase 1's things behind the start: a postcard 6 m back to inspect (a collectible of two) and a note
+        /// 9 m back whose writing shows close up.</summary>
         public static void Phase1Objects()
         {
+            EngineHost.AddStrings(ObjectsTable, "en", new Dictionary<string, string>
+            {
+                ["Postcard title"] = "A postcard from Lisbon", ["Postcard remarks"] = "Grandma's handwriting.", ["exit"] = "Put it back",
+            });
+            var events = new GameObject("Object Events");
+            var collect = Object.FindObjectOfType<CollectManager>();
+            foreach (var item in new[] { Inspected("Postcard", new Vector3(2f, 1.7f, -6f), "Look at the postcard") })
+            {
+                var found = new UnityEventAction();
+                found.ExecuteEvent.AddListener(() => collect.SetupCollectionUI(2));
+                var collected = Event($"Found the {item.name}", found);
+                collected.Conditions.Add(With(new IsInteractedWithCondition(), ("interactable", item)));
+                Updater(events, collected);
+            }
+
             var note = Item<Interactable>("Note", new Vector3(0f, 1.7f, -9f), "Read the note", null);
             var text = Anchor("Note Text", note.transform, new Vector3(0f, 0.2f, 0f)).gameObject.AddComponent<TextMeshPro>();
             text.text = "Back at six. M.";
@@ -19,6 +41,14 @@ namespace Example
                 { condition = when, decorator = With(new ToggleDecorator(), ("makeVisible", show), ("fadeDuration", 0.5f)) };
             With(note.gameObject.AddComponent<InWorldText>(), ("display", text), ("borderDistance", 4f), ("borderWidth", 0.5f),
                 ("lookAtAngle", 20f), ("lookAwayAngle", 40f)).Decorations = new List<InWorldText.TextDecoration> { Fade(OnNear | OnLookedAt, true), Fade(OnFar, false) };
+        }
+
+        /// <summary>An inspectable with its title and remarks from the "Objects" table; Back puts it back in its place.</summary>
+        private static Inspectable Inspected(string name, Vector3 position, string prompt)
+        {
+            LocalizedString Text(string key) => new LocalizedString(ObjectsTable, key);
+            return With(Item<Inspectable>(name, position, prompt, null), ("titleTextLocalized", Text($"{name} title")),
+                ("remarksLocalized", Text($"{name} remarks")), ("exitPromptTextLocalized", Text("exit")), ("objectTextLocalized", Text($"{name} remarks")));
         }
     }
 }
