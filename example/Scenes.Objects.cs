@@ -14,23 +14,36 @@ namespace Example
     {
         private const string ObjectsTable = "Objects";
 
-        /// <summary>Phase 1's things behind the start: a postcard 6 m back to inspect (a collectible of two) and a note
-        /// 9 m back whose writing shows close up.</summary>
+        /// <summary>Phase 1's things behind the start: a postcard and a pill box 6 m back to inspect (the two collectibles)
+        /// and a note 9 m back whose writing shows close up.</summary>
         public static void Phase1Objects()
         {
             EngineHost.AddStrings(ObjectsTable, "en", new Dictionary<string, string>
             {
-                ["Postcard title"] = "A postcard from Lisbon", ["Postcard remarks"] = "Grandma's handwriting.", ["exit"] = "Put it back",
+                ["Postcard title"] = "A postcard from Lisbon", ["Postcard remarks"] = "Grandma's handwriting.",
+                ["Pill Box title"] = "A pill box", ["Pill Box remarks"] = "Three lids, one a day.", ["exit"] = "Put it back",
             });
             var events = new GameObject("Object Events");
             var collect = Object.FindObjectOfType<CollectManager>();
-            foreach (var item in new[] { Inspected("Postcard", new Vector3(2f, 1.7f, -6f), "Look at the postcard") })
+            var box = Inspected("Pill Box", new Vector3(1f, 1.7f, -6f), "Look at the pill box");
+            foreach (var item in new[] { Inspected("Postcard", new Vector3(2f, 1.7f, -6f), "Look at the postcard"), box })
             {
                 var found = new UnityEventAction();
                 found.ExecuteEvent.AddListener(() => collect.SetupCollectionUI(2));
                 var collected = Event($"Found the {item.name}", found);
                 collected.Conditions.Add(With(new IsInteractedWithCondition(), ("interactable", item)));
                 Updater(events, collected);
+            }
+
+            var moves = new[] { PlayerInput("MoveHorizontal") };
+            With(box, ("canRotate", false), ("canInteract", true));
+            With(box.gameObject.AddComponent<PillBoxSimulatedMouse>(), ("movementActions", moves));
+            foreach (var (day, x) in new[] { ("Monday", -0.06f), ("Tuesday", 0f), ("Wednesday", 0.06f) })
+            {
+                var lid = Box($"{day} Lid", box.transform.position + new Vector3(x, 0f, -0.11f), 0.05f);
+                lid.transform.SetParent(box.transform, true);
+                lid.tag = "PillBoxLid";
+                With(lid.AddComponent<MouseClicker>(), ("movementActions", moves), ("mouseUpEvent", Said($"[pillbox] {lid.name} opened")));
             }
 
             var note = Item<Interactable>("Note", new Vector3(0f, 1.7f, -9f), "Read the note", null);
