@@ -15,7 +15,7 @@ namespace Example
         private const string ObjectsTable = "Objects";
 
         /// <summary>Phase 1's things behind the start: a postcard and a pill box 6 m back to inspect (the two collectibles)
-        /// and a note 9 m back whose writing shows close up.</summary>
+        /// and a photo to view, and a note 9 m back whose writing shows close up.</summary>
         public static void Phase1Objects()
         {
             EngineHost.AddStrings(ObjectsTable, "en", new Dictionary<string, string>
@@ -54,6 +54,13 @@ namespace Example
                 { condition = when, decorator = With(new ToggleDecorator(), ("makeVisible", show), ("fadeDuration", 0.5f)) };
             With(note.gameObject.AddComponent<InWorldText>(), ("display", text), ("borderDistance", 4f), ("borderWidth", 0.5f),
                 ("lookAtAngle", 20f), ("lookAwayAngle", 40f)).Decorations = new List<InWorldText.TextDecoration> { Fade(OnNear | OnLookedAt, true), Fade(OnFar, false) };
+
+            var photo = CarriedOn<Viewable>(Logged(Anchor("Photo Frame", null, new Vector3(-1f, 1.7f, -6f)).gameObject.AddComponent<PutDownSpot>(), "Photo Frame"),
+                "Photo", "Look at the photo", null);
+            With(photo, ("onViewFinished", Viewable.ViewingFinishedStrategy.ReturnToPickupSpot));
+            var viewing = Event("Look at the photo", Log("An old photo of the house."));
+            viewing.Conditions.Add(With(new IsViewingPhotoCondition(), ("photoViewer", Object.FindObjectOfType<ViewableViewer>()), ("isViewingThis", photo)));
+            Updater(events, viewing);
         }
 
         /// <summary>An inspectable with its title and remarks from the "Objects" table; Back puts it back in its place.</summary>
@@ -62,6 +69,14 @@ namespace Example
             LocalizedString Text(string key) => new LocalizedString(ObjectsTable, key);
             return With(Item<Inspectable>(name, position, prompt, null), ("titleTextLocalized", Text($"{name} title")),
                 ("remarksLocalized", Text($"{name} remarks")), ("exitPromptTextLocalized", Text("exit")), ("objectTextLocalized", Text($"{name} remarks")));
+        }
+
+        /// <summary>An item to carry, set down on that spot at the start.</summary>
+        private static T CarriedOn<T>(PutDownSpot spot, string name, string prompt, ItemType type) where T : Pickupable
+        {
+            var item = Carried<T>(name, spot.transform.position, prompt, type);
+            item.transform.SetParent(spot.transform, true);
+            return item;
         }
     }
 }
