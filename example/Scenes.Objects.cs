@@ -14,8 +14,9 @@ namespace Example
     {
         private const string ObjectsTable = "Objects";
 
-        /// <summary>Phase 1's things behind the start: a postcard and a pill box 6 m back to inspect (the two collectibles)
-        /// and a photo to view, and a note 9 m back whose writing shows close up.</summary>
+        /// <summary>Phase 1's things behind the start: in a row 6 m back (x 2 to -3) a postcard and a pill box to inspect
+        /// (the two collectibles), a photo to view, a spoon on its rest and a tray holding a knife (both for cutlery only);
+        /// 9 m back a note whose writing shows close up.</summary>
         public static void Phase1Objects()
         {
             EngineHost.AddStrings(ObjectsTable, "en", new Dictionary<string, string>
@@ -61,6 +62,15 @@ namespace Example
             var viewing = Event("Look at the photo", Log("An old photo of the house."));
             viewing.Conditions.Add(With(new IsViewingPhotoCondition(), ("photoViewer", Object.FindObjectOfType<ViewableViewer>()), ("isViewingThis", photo)));
             Updater(events, viewing);
+
+            var cutlery = EngineHost.CreateAsset<ItemType>("Cutlery");
+            CarriedOn<Pickupable>(Spot("Spoon Rest", new Vector3(-2f, 1.7f, -6f), cutlery), "Spoon", "Pick up the spoon", cutlery);
+            var tray = Item<MultiPutDownInteractable>("Tray", new Vector3(-3f, 1.7f, -6f), "Put it on the tray", cutlery);
+            var spots = new List<PutDownSpot>();
+            foreach (var x in new[] { 0.05f, -0.05f })
+                spots.Add(Logged(Anchor("Tray Spot", tray.transform, new Vector3(x, 0.05f, 0f)).gameObject.AddComponent<PutDownSpot>(), "Tray"));
+            With(tray, ("spots", spots));
+            CarriedOn<Pickupable>(spots[0], "Knife", "Pick up the knife", cutlery);
         }
 
         /// <summary>An inspectable with its title and remarks from the "Objects" table; Back puts it back in its place.</summary>
