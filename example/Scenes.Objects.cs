@@ -14,9 +14,9 @@ namespace Example
     {
         private const string ObjectsTable = "Objects";
 
-        /// <summary>Phase 1's things behind the start: in a row 6 m back (x 2 to -3) a postcard and a pill box to inspect
+        /// <summary>Phase 1's things behind the start: in a row 7 m back (x 2 to -3) a postcard and a pill box to inspect
         /// (the two collectibles), a photo to view, a spoon on its rest and a tray holding a knife (both for cutlery only);
-        /// 9 m back a note whose writing shows close up.</summary>
+        /// 10 m back a note whose writing shows close up.</summary>
         public static void Phase1Objects()
         {
             EngineHost.AddStrings(ObjectsTable, "en", new Dictionary<string, string>
@@ -26,8 +26,8 @@ namespace Example
             });
             var events = new GameObject("Object Events");
             var collect = Object.FindObjectOfType<CollectManager>();
-            var box = Inspected("Pill Box", new Vector3(1f, 1.7f, -6f), "Look at the pill box");
-            foreach (var item in new[] { Inspected("Postcard", new Vector3(2f, 1.7f, -6f), "Look at the postcard"), box })
+            var box = Inspected("Pill Box", new Vector3(1f, 1.7f, -7f), "Look at the pill box");
+            foreach (var item in new[] { Inspected("Postcard", new Vector3(2f, 1.7f, -7f), "Look at the postcard"), box })
             {
                 var found = new UnityEventAction();
                 found.ExecuteEvent.AddListener(() => collect.SetupCollectionUI(2));
@@ -47,7 +47,7 @@ namespace Example
                 With(lid.AddComponent<MouseClicker>(), ("movementActions", moves), ("mouseUpEvent", Said($"[pillbox] {lid.name} opened")));
             }
 
-            var note = Item<Interactable>("Note", new Vector3(0f, 1.7f, -9f), "Read the note", null);
+            var note = Item<Interactable>("Note", new Vector3(0f, 1.7f, -10f), "Read the note", null);
             var text = Anchor("Note Text", note.transform, new Vector3(0f, 0.2f, 0f)).gameObject.AddComponent<TextMeshPro>();
             text.text = "Back at six. M.";
             text.alpha = 0f;
@@ -56,7 +56,7 @@ namespace Example
             With(note.gameObject.AddComponent<InWorldText>(), ("display", text), ("borderDistance", 4f), ("borderWidth", 0.5f),
                 ("lookAtAngle", 20f), ("lookAwayAngle", 40f)).Decorations = new List<InWorldText.TextDecoration> { Fade(OnNear | OnLookedAt, true), Fade(OnFar, false) };
 
-            var photo = CarriedOn<Viewable>(Logged(Anchor("Photo Frame", null, new Vector3(-1f, 1.7f, -6f)).gameObject.AddComponent<PutDownSpot>(), "Photo Frame"),
+            var photo = CarriedOn<Viewable>(Logged(Anchor("Photo Frame", null, new Vector3(-1f, 1.7f, -7f)).gameObject.AddComponent<PutDownSpot>(), "Photo Frame"),
                 "Photo", "Look at the photo", null);
             With(photo, ("onViewFinished", Viewable.ViewingFinishedStrategy.ReturnToPickupSpot));
             var viewing = Event("Look at the photo", Log("An old photo of the house."));
@@ -64,8 +64,8 @@ namespace Example
             Updater(events, viewing);
 
             var cutlery = EngineHost.CreateAsset<ItemType>("Cutlery");
-            CarriedOn<Pickupable>(Spot("Spoon Rest", new Vector3(-2f, 1.7f, -6f), cutlery), "Spoon", "Pick up the spoon", cutlery);
-            var tray = Item<MultiPutDownInteractable>("Tray", new Vector3(-3f, 1.7f, -6f), "Put it on the tray", cutlery);
+            CarriedOn<Pickupable>(Spot("Spoon Rest", new Vector3(-2f, 1.7f, -7f), cutlery), "Spoon", "Pick up the spoon", cutlery);
+            var tray = Item<MultiPutDownInteractable>("Tray", new Vector3(-3f, 1.7f, -7f), "Put it on the tray", cutlery);
             var spots = new List<PutDownSpot>();
             foreach (var x in new[] { 0.05f, -0.05f })
                 spots.Add(Logged(Anchor("Tray Spot", tray.transform, new Vector3(x, 0.05f, 0f)).gameObject.AddComponent<PutDownSpot>(), "Tray"));
