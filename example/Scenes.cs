@@ -52,6 +52,7 @@ namespace Example
             Phase1Items();
             Phase1PlayerParts();
             PortraitTree();
+            Phase1Objects();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)
