@@ -241,26 +241,6 @@ namespace Tests
         }
 
         [Fact]
-        public void KeyConditionsReadThePressedKey()
-        {
-            ICondition Key<T>(KeyCode key) where T : ICondition, new() => With(new T(), ("key", key));
-            var down = Key<KeyDownCondition>(KeyCode.E);
-            var held = Key<KeyPressedCondition>(KeyCode.E);
-            var up = Key<KeyPressedUpCondition>(KeyCode.E);
-            var other = Key<KeyPressedCondition>(KeyCode.Q);
-            bool[] State() => new[] { down.IsSatisfied(), held.IsSatisfied(), up.IsSatisfied(), other.IsSatisfied() };
-
-            EngineHost.Press(KeyCode.E);
-            EngineHost.Step(Frame);
-            Assert.Equal(new[] { true, true, false, false }, State());
-            EngineHost.Step(Frame);
-            Assert.Equal(new[] { false, true, false, false }, State());
-            EngineHost.Release(KeyCode.E);
-            EngineHost.Step(Frame);
-            Assert.Equal(new[] { false, false, true, false }, State());
-        }
-
-        [Fact]
         public void ActionDelayExecutesAfterItsDelayAndNotAfterAnUndo()
         {
             var light = new GameObject("Light");

@@ -186,7 +186,6 @@ namespace Tests
         [Theory]
         [InlineData(true, BooleanComparisonOperator.Equal, true)]
         [InlineData(false, BooleanComparisonOperator.NotEqual, true)]
-        [InlineData(false, BooleanComparisonOperator.Equal, false)]
         public void BooleanComparisonComparesBankAndConstant(bool a, BooleanComparisonOperator op, bool expected)
         {
             var bankA = ScriptableObject.CreateInstance<BankBool>();

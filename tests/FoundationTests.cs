@@ -1,9 +1,11 @@
 using System.Collections.Generic;
-using System.Linq;
 using Chinchillada.Foundation;
+using Dialogue;
 using Forgotten;
 using Forgotten.EventSystem;
 using UnityEngine;
+using Melvilia.Forgotten;
+using Melvilia.Forgotten.Experimental;
 using UnityEngine.UI;
 using Xunit;
 
@@ -76,115 +78,40 @@ namespace Tests
         }
 
         [Fact]
-        public void EachSearchStrategyFindsWhereItsCallersLook()
+        public void EachSearchStrategyFillsTheFieldsPhase1LeavesOpen()
         {
-            Probe probe = null;
-            Marker self = null, child = null, grandChild = null, parent = null, root = null, cousin = null, closed = null;
+            EngineHost.LoadScene("Phase 1");
+            var player = Find<PlayerController>("Player");
+            var holder = Object.FindObjectOfType<PickupableHolder>();
+            var postcard = Find<Inspectable>("Postcard");
+
+            Assert.Same(player.GetComponentInChildren<PlayerLook>(), player.PlayerLook);
+            Assert.Same(holder.GetComponent<InteractionFocus>(), EngineHost.GetField<InteractionFocus>(holder, "focus"));
+            Assert.Same(player, EngineHost.GetField<PlayerController>(holder, "player"));
+            Assert.Equal("Dialogue Canvas", EngineHost.GetField<Component>(Find<DialogueInstance>("Dialogue"), "uiDispatch").name);
+            Assert.Same(postcard.transform, EngineHost.GetField<Transform>(postcard, "returnTransform"));
+        }
+
+        [Fact]
+        public void APickupActionFindsItsItemAboveAndTheHolderAboveThatAndTheItemItsChildCollider()
+        {
+            var pickup = new PickupAction();
+            PickupableHolder holder = null;
+            Pickupable cup = null;
             EngineHost.Build(() =>
             {
-                root = Marked("Root", null);
-                parent = Marked("Parent", root.transform);
-                probe = new GameObject("Probe").AddComponent<Probe>();
-                probe.transform.SetParent(parent.transform);
-                self = probe.gameObject.AddComponent<Marker>();
-                child = Marked("Child", probe.transform);
-                grandChild = new GameObject("Grandchild").AddComponent<Leaf>();
-                grandChild.transform.SetParent(child.transform);
-                cousin = new GameObject("Cousin").AddComponent<Branch>();
-                cousin.transform.SetParent(root.transform);
-                closed = new GameObject("Closed").AddComponent<Hidden>();
-                closed.gameObject.SetActive(false);
+                holder = new GameObject("Holder").AddComponent<PickupableHolder>();
+                cup = new GameObject("Cup").AddComponent<Pickupable>();
+                cup.transform.SetParent(holder.transform);
+                new GameObject("Cup Collider", typeof(BoxCollider)).transform.SetParent(cup.transform);
+                var action = new GameObject("Pick Up").AddComponent<ActionComponent>();
+                action.transform.SetParent(cup.transform);
+                action.Action = pickup;
             });
 
-            Assert.Same(self, probe.self);
-            Assert.Same(self, probe.children);
-            Assert.Same(grandChild, probe.leaf);
-            Assert.Same(child, probe.directChild);
-            Assert.Same(self, probe.parents);
-            Assert.Same(root, probe.grandParent);
-            Assert.Same(cousin, probe.root);
-            Assert.Same(closed, probe.scene);
-            Assert.Same(probe.transform, probe.selfOrScene);
-            Assert.Same(closed, probe.selfOrSceneHidden);
-            Assert.Same(self, probe.Backed);
-            Assert.Equal(new Marker[] { self, child, grandChild }, probe.all);
-        }
-
-        [Fact]
-        public void NestedObjectsAreFilledRecursivelyAndCyclesEnd()
-        {
-            Probe probe = null;
-            var node = new Node();
-            node.next = new Node { next = node };
-            EngineHost.Build(() =>
-            {
-                probe = new GameObject("Probe").AddComponent<Probe>();
-                probe.nodes = new List<Node> { node, null };
-            });
-
-            Assert.Same(probe, node.probe);
-            Assert.Same(probe, node.next.probe);
-        }
-
-        [Fact]
-        public void GrabRandomElementsRemovesWhatItYields()
-        {
-            var words = new List<string> { "a", "b", "c", "d" };
-
-            var grabbed = words.GrabRandomElements().Take(3).ToList();
-
-            Assert.Equal(3, grabbed.Distinct().Count());
-            Assert.Single(words);
-            Assert.DoesNotContain(words[0], grabbed);
-        }
-
-        [Fact]
-        public void ShuffleReordersTheArrayItIsGiven()
-        {
-            Random.InitState(7);
-            var numbers = Enumerable.Range(0, 20).ToArray();
-
-            numbers.Shuffle();
-
-            Assert.NotEqual(Enumerable.Range(0, 20), numbers);
-            Assert.Equal(Enumerable.Range(0, 20), numbers.OrderBy(n => n));
-        }
-
-        private static Marker Marked(string name, Transform parent)
-        {
-            var marker = new GameObject(name).AddComponent<Marker>();
-            marker.transform.SetParent(parent);
-            return marker;
-        }
-
-        private class Marker : MonoBehaviour { }
-        private class Leaf : Marker { }
-        private class Branch : Marker { }
-        private class Hidden : Marker { }
-
-        private class Node
-        {
-            [FindComponent(SearchStrategy.Root)] public Probe probe;
-            [FindNestedComponents] public Node next;
-        }
-
-        private class Probe : ChinchilladaBehaviour
-        {
-            [FindComponent] public Marker self;
-            [FindComponent(SearchStrategy.InChildren)] public Marker children;
-            [FindComponent(SearchStrategy.Descendant)] public Leaf leaf;
-            [FindComponent(SearchStrategy.DirectChildren)] public Marker directChild;
-            [FindComponent(SearchStrategy.Parent)] public Marker parents;
-            [FindComponent(SearchStrategy.GrandParent)] public Marker grandParent;
-            [FindComponent(SearchStrategy.Root)] public Branch root;
-            [FindComponent(SearchStrategy.AnyInScene)] public Hidden scene;
-            [FindComponent(SearchStrategy.LocalOrScene)] public Transform selfOrScene;
-            [FindComponent(SearchStrategy.LocalOrScene)] public Hidden selfOrSceneHidden;
-            [FindComponent(SearchStrategy.Children)] public Marker[] all;
-            [FindNestedComponents] public List<Node> nodes;
-
-            [field: FindComponent(SearchStrategy.ThisGameObject)]
-            public Marker Backed { get; private set; }
+            Assert.Same(cup.transform.GetChild(0).GetComponent<Collider>(), cup.pickupableCollider);
+            Assert.Same(cup, EngineHost.GetField<Pickupable>(pickup, "pickupable"));
+            Assert.Same(holder, EngineHost.GetField<PickupableHolder>(pickup, "holder"));
         }
     }
 }

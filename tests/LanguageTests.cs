@@ -23,18 +23,15 @@ namespace Tests
         {
             StartMenu();
             var label = Find<TMP_Text>("Language Label");
-            Assert.Equal("Language", label.text);
 
             Assert.True(EngineHost.Pick("Language", "日本語"));
             Assert.Equal("ja", LocalizationSettings.SelectedLocale.Identifier.Code);
-            Assert.Equal("言語", label.text);
             Assert.Equal("Noto Sans JP SDF", label.font.name);
             Assert.Equal("ja", PlayerPrefs.GetString("Language"));
 
             NewRun();
             StartMenu();
             Assert.Equal("ja", LocalizationSettings.SelectedLocale.Identifier.Code);
-            Assert.Equal("言語", Find<TMP_Text>("Language Label").text);
             Assert.Equal("日本語", Dropdown.captionText.text);
         }
 

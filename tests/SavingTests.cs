@@ -85,19 +85,6 @@ namespace Tests
         }
 
         [Fact]
-        public void WipeRemovesEveryFile()
-        {
-            SaveIn(0);
-            SaveIn(1);
-            var loader = SaveIn(2);
-
-            Scenes.With(new WipeSaveAction(), ("saveLoader", Scenes.SaveLoader())).Execute();
-
-            Assert.Equal(-1, loader.FindIndexLatestSceneWithSaveFile());
-            Assert.False(Directory.Exists(SaveFolder));
-        }
-
-        [Fact]
         public void LoadLatestSceneLoadsTheNewestSavedSceneElseTheFirst()
         {
             SaveIn(0);

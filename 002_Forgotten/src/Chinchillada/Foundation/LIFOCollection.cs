@@ -10,8 +10,6 @@ namespace Chinchillada.Foundation
     {
         private readonly List<T> items = new List<T>();
 
-        public int Count => items.Count;
-
         public void Add(T item) => items.Add(item);
 
         public bool Remove(T item) => items.Remove(item);

@@ -34,7 +34,6 @@ namespace Chinchillada.Foundation
         public static T ChooseRandom<T>(this IEnumerable<T> items)
         {
             var list = items as IList<T> ?? items.ToList();
-            if (list.Count == 0) throw new InvalidOperationException("Cannot choose from an empty sequence.");
             return list[Random.Range(0, list.Count)];
         }
 
