@@ -7,7 +7,7 @@ namespace Chinchillada.Foundation
     /// <summary>A value that reports its changes.</summary>
     public interface IListenable<T>
     {
-        T Value { get; set; }
+        T Value { get; }
 
         event Action<T> ValueChanged;
     }

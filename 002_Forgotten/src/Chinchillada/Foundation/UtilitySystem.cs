@@ -3,19 +3,13 @@ namespace Chinchillada.Foundation
     /// <summary>Carries out the option a utility system chooses.</summary>
     public interface IUtilityExecutor<in T>
     {
-        void ExecuteOption(T option);
-
-        void Stop();
     }
 
-    /// <summary>Chooses among options and hands the choice to its executor.</summary>
+    /// <summary>A utility system, built on the executor that carries out its choices.</summary>
     public class UtilitySystem<T>
     {
         public UtilitySystem(IUtilityExecutor<T> executor)
         {
-            Executor = executor;
         }
-
-        public IUtilityExecutor<T> Executor { get; }
     }
 }

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 
 namespace Chinchillada.Foundation.UI
 {
-    /// <summary>Shows content, and hides it again.</summary>
+    /// <summary>Shows content of type T.</summary>
     public interface IPresenter<in T>
     {
-        void Present(T content);
-
-        void Hide();
     }
 
     /// <summary>Shows several choices and reports the one selected.</summary>
