@@ -8,7 +8,7 @@ namespace Forgotten
     /// reaches Duration.
     /// </summary>
     [Serializable]
-    public class Timer : ITimer
+    public class Timer
     {
         public enum State
         {
@@ -45,10 +45,6 @@ namespace Forgotten
         }
 
         public void Reset() => current = 0;
-
-        public void Stop() => runState = State.stopped;
-
-        public void Start() => runState = State.running;
 
         public void Step(float deltaTime)
         {
