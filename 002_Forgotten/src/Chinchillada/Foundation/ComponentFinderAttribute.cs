@@ -22,13 +22,13 @@ namespace Chinchillada.Foundation
         protected virtual int Order => 0;
 
         /// <summary>
-        /// Applies every finder of type TAttr on the host's fields, searching from the host's
-        /// GameObject (none when the host is not a component).
+        /// Applies every finder on the host's fields, searching from the host's GameObject (none
+        /// when the host is not a component). Every caller passes ComponentFinderAttribute itself.
         /// </summary>
         public static void ApplyAttribute<TAttr>(object host) where TAttr : ComponentFinderAttribute
         {
             var origin = host is Component component ? component.gameObject : null;
-            new FinderContext(typeof(TAttr), origin).Apply(host);
+            new FinderContext(origin).Apply(host);
         }
 
         protected abstract void Apply(object target, FieldInfo field, FinderContext context);
@@ -50,15 +50,13 @@ namespace Chinchillada.Foundation
             return findersByType[type] = found.ToArray();
         }
 
-        /// <summary>One application: where to search from, which finders run, and what was visited.</summary>
+        /// <summary>One application: where to search from, and what was visited.</summary>
         protected sealed class FinderContext
         {
-            private readonly Type finderType;
             private readonly HashSet<object> visited = new HashSet<object>(ReferenceEqualityComparer.Instance);
 
-            public FinderContext(Type finderType, GameObject origin)
+            public FinderContext(GameObject origin)
             {
-                this.finderType = finderType;
                 Origin = origin;
             }
 
@@ -71,8 +69,7 @@ namespace Chinchillada.Foundation
 
                 foreach (var (field, finder) in GetFinders(target.GetType()))
                 {
-                    if (finderType.IsInstanceOfType(finder))
-                        finder.Apply(target, field, this);
+                    finder.Apply(target, field, this);
                 }
             }
         }
