@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Animator: parameters and a state machine (EngineHost.AnimatorController) advanced each frame.
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -14,13 +13,9 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int fullPath, shortName, tag;
-        internal float time, duration;
 
-        public int fullPathHash => fullPath;
         public int shortNameHash => shortName;
         public int tagHash => tag;
-        public float normalizedTime => time;
-        public float length => duration;
 
         /// <summary>True for the state's name, alone or with its layer ("Base Layer.Idle").</summary>
         public bool IsName(string name)
@@ -28,8 +23,6 @@ namespace UnityEngine
             var hash = Animator.StringToHash(name);
             return hash == fullPath || hash == shortName;
         }
-
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == this.tag;
     }
 
     public class Animator : Behaviour
@@ -60,7 +53,6 @@ namespace UnityEngine
         public Animator() => animators.Add(this);
 
         public RuntimeAnimatorController runtimeAnimatorController { get => controller; set => controller = value; }
-        public float speed { get; set; } = 1f;
 
         /// <summary>The CRC-32 of the name's UTF-8 bytes.</summary>
         public static int StringToHash(string name)
@@ -77,19 +69,12 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => Set(StringToHash(name), name, AnimatorControllerParameterType.Bool, value ? 1f : 0f);
         public void SetBool(int id, bool value) => Set(id, null, AnimatorControllerParameterType.Bool, value ? 1f : 0f);
         public bool GetBool(string name) => Get(StringToHash(name), name) != 0f;
-        public bool GetBool(int id) => Get(id, null) != 0f;
         public void SetInteger(string name, int value) => Set(StringToHash(name), name, AnimatorControllerParameterType.Int, value);
-        public void SetInteger(int id, int value) => Set(id, null, AnimatorControllerParameterType.Int, value);
         public int GetInteger(string name) => (int)Get(StringToHash(name), name);
-        public int GetInteger(int id) => (int)Get(id, null);
         public void SetFloat(string name, float value) => Set(StringToHash(name), name, AnimatorControllerParameterType.Float, value);
-        public void SetFloat(int id, float value) => Set(id, null, AnimatorControllerParameterType.Float, value);
         public float GetFloat(string name) => Get(StringToHash(name), name);
-        public float GetFloat(int id) => Get(id, null);
         public void SetTrigger(string name) => Set(StringToHash(name), name, AnimatorControllerParameterType.Trigger, 1f);
-        public void SetTrigger(int id) => Set(id, null, AnimatorControllerParameterType.Trigger, 1f);
         public void ResetTrigger(string name) => Set(StringToHash(name), name, AnimatorControllerParameterType.Trigger, 0f);
-        public void ResetTrigger(int id) => Set(id, null, AnimatorControllerParameterType.Trigger, 0f);
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -101,37 +86,10 @@ namespace UnityEngine
                 fullPath = state.FullPathHash,
                 shortName = state.ShortNameHash,
                 tag = state.TagHash,
-                time = layers[layerIndex].Time,
-                duration = state.Length,
             };
         }
 
         public bool IsInTransition(int layerIndex) => Bound() && layerIndex >= 0 && layerIndex < layers.Length && layers[layerIndex].Next >= 0;
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
-
-        /// <summary>Jumps to a state at once (by its name or layer path hash); without a time it keeps a state already playing.</summary>
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            if (!Bound())
-            {
-                Debug.LogWarning("Animator is not playing an AnimatorController");
-                return;
-            }
-            for (var l = 0; l < layers.Length; l++)
-            {
-                if (layer >= 0 && l != layer) continue;
-                var index = Model.Layers[l].States.FindIndex(s => s.ShortNameHash == stateNameHash || s.FullPathHash == stateNameHash);
-                if (index < 0) continue;
-                ref var run = ref layers[l];
-                if (float.IsNegativeInfinity(normalizedTime) && run.State == index && run.Next < 0) return;
-                run.State = index;
-                run.Next = -1;
-                run.Time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-                return;
-            }
-            Debug.LogWarning($"Animator.GotoState: State could not be found");
-        }
 
         private EngineHost.AnimatorController Model => controller as EngineHost.AnimatorController;
 
@@ -184,7 +142,6 @@ namespace UnityEngine
         private void Animate(float dt)
         {
             if (!isActiveAndEnabled || !Bound()) return;
-            var step = dt * speed;
             for (var l = 0; l < layers.Length; l++)
             {
                 var layer = Model.Layers[l];
@@ -192,9 +149,9 @@ namespace UnityEngine
                 ref var run = ref layers[l];
                 if (run.Next >= 0)
                 {
-                    run.Time = Advance(layer.States[run.State], run.Time, step);
-                    run.NextTime = Advance(layer.States[run.Next], run.NextTime, step);
-                    run.Blend += step;
+                    run.Time = Advance(layer.States[run.State], run.Time, dt);
+                    run.NextTime = Advance(layer.States[run.Next], run.NextTime, dt);
+                    run.Blend += dt;
                     if (run.Blend < run.Duration) continue;
                     run.State = run.Next;
                     run.Time = run.NextTime;
@@ -202,10 +159,9 @@ namespace UnityEngine
                     continue;
                 }
                 var state = layer.States[run.State];
-                run.Time = Advance(state, run.Time, step);
-                foreach (var transition in layer.AnyState.Concat(state.Transitions).ToArray())
+                run.Time = Advance(state, run.Time, dt);
+                foreach (var transition in state.Transitions)
                 {
-                    if (transition.FromAny && transition.To == run.State) continue;
                     if (transition.ExitTime.HasValue && run.Time < transition.ExitTime.Value) continue;
                     if (!System.Array.TrueForAll(transition.Conditions, Holds)) continue;
                     foreach (var condition in transition.Conditions)
@@ -228,22 +184,12 @@ namespace UnityEngine
             }
         }
 
-        private bool Holds(EngineHost.AnimatorController.Condition condition)
-        {
-            var value = values[condition.Parameter];
-            switch (condition.Op)
-            {
-                case "==": return value == condition.Value;
-                case "!=": return value != condition.Value;
-                case ">": return value > condition.Value;
-                default: return value < condition.Value;
-            }
-        }
+        private bool Holds(EngineHost.AnimatorController.Condition condition) => values[condition.Parameter] == condition.Value;
 
         /// <summary>Moves a state's normalized time on and sends the animation events it passes.</summary>
         private float Advance(EngineHost.AnimatorController.StateModel state, float time, float step)
         {
-            var rate = state.Speed * (state.SpeedParameter >= 0 ? values[state.SpeedParameter] : 1f) / state.Length;
+            var rate = (state.SpeedParameter >= 0 ? values[state.SpeedParameter] : 1f) / state.Length;
             var next = time + step * rate;
             foreach (var (at, function, text) in state.Events)
             {

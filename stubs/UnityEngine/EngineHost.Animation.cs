@@ -1,8 +1,6 @@
 // Host-only members for the Animator stand-in: an animator controller built in code, as the editor's state machine window would make it.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,7 +17,7 @@ namespace UnityEngine
         ///     .State("EyesAreOpen", loop: true)
         ///     .Transition("EyesAreClosed", "Opening", "isOpeningEyes")
         ///     .Transition("Opening", "EyesAreOpen")
-        ///     .Transition("*", "EyesAreClosed", "!isOpeningEyes");
+        ///     .Transition("EyesAreOpen", "EyesAreClosed", "!isOpeningEyes");
         /// </code>
         /// </summary>
         public sealed class AnimatorController : RuntimeAnimatorController
@@ -35,14 +33,12 @@ namespace UnityEngine
             internal sealed class Condition
             {
                 public int Parameter;
-                public string Op;
                 public float Value;
             }
 
             internal sealed class TransitionModel
             {
                 public int To;
-                public bool FromAny;
                 public Condition[] Conditions;
                 public float? ExitTime;
                 public float Duration;
@@ -52,7 +48,7 @@ namespace UnityEngine
             {
                 public string Name;
                 public int FullPathHash, ShortNameHash, TagHash;
-                public float Length, Speed;
+                public float Length;
                 public bool Loop;
                 public int SpeedParameter = -1;
                 public readonly List<TransitionModel> Transitions = new List<TransitionModel>();
@@ -63,7 +59,6 @@ namespace UnityEngine
             {
                 public string Name;
                 public readonly List<StateModel> States = new List<StateModel>();
-                public readonly List<TransitionModel> AnyState = new List<TransitionModel>();
             }
 
             internal readonly List<Parameter> Parameters = new List<Parameter>();
@@ -90,7 +85,7 @@ namespace UnityEngine
 
             /// <summary>Adds a state to the current layer; the layer's first state is its default state.
             /// length is in seconds at speed 1; speedParameter names a float parameter that multiplies the speed.</summary>
-            public AnimatorController State(string name, float length = 1f, string tag = null, bool loop = false, float speed = 1f, string speedParameter = null)
+            public AnimatorController State(string name, float length = 1f, string tag = null, bool loop = false, string speedParameter = null)
             {
                 if (length <= 0f) throw new ArgumentException("A state's length must be positive.", nameof(length));
                 var layer = Layers[Layers.Count - 1];
@@ -102,32 +97,25 @@ namespace UnityEngine
                     TagHash = Animator.StringToHash(tag ?? ""),
                     Length = length,
                     Loop = loop,
-                    Speed = speed,
                     SpeedParameter = speedParameter == null ? -1 : ParameterIndex(speedParameter),
                 });
                 return this;
             }
 
-            /// <summary>Adds a transition in the current layer from a state ("*" for any state, which never re-enters the state it
-            /// leads to) to another. when: conditions joined by "&amp;&amp;": "flag", "!flag", "trigger" (consumed when taken),
-            /// "count == 2", "count != 0", "speed > 0.5", "speed &lt; 1". exitTime: the normalized time the state must reach first;
-            /// with no condition it is 1 (the state's end). duration: seconds of blend, during which IsInTransition is true.</summary>
+            /// <summary>Adds a transition in the current layer from a state to another. when: one condition, "flag", "!flag" or
+            /// "trigger" (consumed when taken). exitTime: the normalized time the state must reach first; with no condition it
+            /// is 1 (the state's end). duration: seconds of blend, during which IsInTransition is true.</summary>
             public AnimatorController Transition(string from, string to, string when = null, float? exitTime = null, float duration = 0f)
             {
                 var layer = Layers[Layers.Count - 1];
-                var conditions = string.IsNullOrWhiteSpace(when)
-                    ? Array.Empty<Condition>()
-                    : when.Split(new[] { "&&" }, StringSplitOptions.RemoveEmptyEntries).Select(ParseCondition).ToArray();
-                var transition = new TransitionModel
+                var conditions = string.IsNullOrWhiteSpace(when) ? Array.Empty<Condition>() : new[] { ParseCondition(when.Trim()) };
+                layer.States[StateIndex(layer, from)].Transitions.Add(new TransitionModel
                 {
                     To = StateIndex(layer, to),
-                    FromAny = from == "*",
                     Conditions = conditions,
                     ExitTime = exitTime ?? (conditions.Length == 0 ? 1f : (float?)null),
                     Duration = duration,
-                };
-                if (transition.FromAny) layer.AnyState.Add(transition);
-                else layer.States[StateIndex(layer, from)].Transitions.Add(transition);
+                });
                 return this;
             }
 
@@ -160,19 +148,8 @@ namespace UnityEngine
                 return index;
             }
 
-            private Condition ParseCondition(string text)
-            {
-                var parts = text.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 1)
-                {
-                    var negated = parts[0].StartsWith("!");
-                    return new Condition { Parameter = ParameterIndex(parts[0].TrimStart('!')), Op = "==", Value = negated ? 0f : 1f };
-                }
-                if (parts.Length != 3 || !new[] { "==", "!=", ">", "<" }.Contains(parts[1]))
-                    throw new ArgumentException($"Cannot read the condition '{text}'.");
-                var value = parts[2] == "true" ? 1f : parts[2] == "false" ? 0f : float.Parse(parts[2], CultureInfo.InvariantCulture);
-                return new Condition { Parameter = ParameterIndex(parts[0]), Op = parts[1], Value = value };
-            }
+            private Condition ParseCondition(string text) =>
+                new Condition { Parameter = ParameterIndex(text.TrimStart('!')), Value = text.StartsWith("!") ? 0f : 1f };
         }
     }
 }
