@@ -8,17 +8,14 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; t.easeCurve = null; return t; }
-        public static T SetEase<T>(this T t, AnimationCurve curve) where T : Tween { t.easeCurve = curve; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
 
         /// <summary>Starts the colour tween from the given alpha (set at once when asked), keeping the current RGB.</summary>
         public static TweenerCore<Color, Color, ColorOptions> From(this TweenerCore<Color, Color, ColorOptions> t, float fromAlphaValue,
@@ -34,26 +31,15 @@ namespace DG.Tweening
 
         public static Sequence Append(this Sequence s, Tween t) => s.AppendTween(t);
         public static Sequence Join(this Sequence s, Tween t) => s.JoinTween(t);
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s.InsertTween(atPosition, t);
-        public static Sequence AppendInterval(this Sequence s, float interval) => s.AddInterval(interval);
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s.AddCallback(s.duration, callback);
     }
 
     public static class TweenExtensions
     {
         public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
-        public static void Complete(this Tween t) => t?.GotoEnd();
         public static bool IsActive(this Tween t) => t != null && t.active;
         public static float Duration(this Tween t, bool includeLoops = true) => includeLoops ? t.duration * t.loops : t.duration;
         public static float Elapsed(this Tween t, bool includeLoops = true) => t.ElapsedTime;
-        public static YieldInstruction WaitForCompletion(this Tween t) => new WaitForTween(t);
-
-        private sealed class WaitForTween : YieldInstruction, IEngineWait
-        {
-            private readonly Tween tween;
-            internal WaitForTween(Tween t) => tween = t;
-            public bool Ready => !tween.active || tween.complete;
-        }
     }
 
     public static class ShortcutExtensions

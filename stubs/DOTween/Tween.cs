@@ -9,21 +9,16 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
-
-    public enum LoopType { Restart, Yoyo, Incremental }
 
     public abstract class Tween
     {
-        public TweenCallback onComplete, onKill, onUpdate;
+        public TweenCallback onComplete, onKill;
         public object target;
         public float timeScale = 1f;
 
         internal float duration, delay;
         internal int loops = 1;
-        internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal AnimationCurve easeCurve;
         internal bool independentUpdate, speedBased;
         internal bool active = true, started, complete;
         internal Sequence sequence;
@@ -60,15 +55,13 @@ namespace DG.Tweening
             var finished = loops >= 0 && completedLoops >= loops - 1 && position >= duration;
             if (finished) position = duration;
             Apply();
-            if (onUpdate != null) Engine.Guarded(() => onUpdate());
             if (finished) Finish();
         }
 
         private void Apply()
         {
             var fraction = duration <= 0f ? 1f : Mathf.Clamp01(position / duration);
-            if (loopType == LoopType.Yoyo && completedLoops % 2 == 1) fraction = 1f - fraction;
-            ApplyProgress(easeCurve != null ? easeCurve.Evaluate(fraction) : EaseFunctions.Evaluate(ease, fraction), completedLoops);
+            ApplyProgress(EaseFunctions.Evaluate(ease, fraction), completedLoops);
         }
 
         private void Finish()
@@ -159,18 +152,6 @@ namespace DG.Tweening
         internal Sequence JoinTween(Tween tween)
         {
             Adopt(tween, lastAppendAt);
-            return this;
-        }
-
-        internal Sequence InsertTween(float at, Tween tween)
-        {
-            Adopt(tween, at);
-            return this;
-        }
-
-        internal Sequence AddInterval(float interval)
-        {
-            duration += interval;
             return this;
         }
 
@@ -317,7 +298,7 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening.Plugins.Options
 {
-    public struct FloatOptions { public bool snapping; }
+    public struct FloatOptions { }
     public struct VectorOptions { public bool snapping; }
     public struct ColorOptions { }
     public struct QuaternionOptions { }
