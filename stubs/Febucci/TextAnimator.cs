@@ -12,7 +12,6 @@ using UnityEngine.Events;
 namespace Febucci.UI
 {
     /// <summary>Holds back the characters of the TMP_Text on its GameObject while enabled; the text shows whole when it is disabled.</summary>
-    [DisallowMultipleComponent]
     public class TextAnimator : MonoBehaviour
     {
         private const int AllVisible = 99999;

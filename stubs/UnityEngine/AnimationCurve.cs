@@ -20,10 +20,6 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys) => m_Keys = keys.OrderBy(k => k.time).ToArray();
 
-        public Keyframe[] keys { get => m_Keys.ToArray(); set => m_Keys = value.OrderBy(k => k.time).ToArray(); }
-        public int length => m_Keys.Length;
-        public Keyframe this[int index] => m_Keys[index];
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             var slope = (valueEnd - valueStart) / (timeEnd - timeStart);

@@ -73,14 +73,6 @@ namespace UnityEngine
         }
 
         /// <summary>z is the distance in front of the camera.</summary>
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            var (near, far) = ViewSegment(position);
-            var t = Mathf.Approximately(far.z, near.z) ? 0f : (-position.z - near.z) / (far.z - near.z);
-            var view = near + (far - near) * t;
-            return worldToCameraMatrix.inverse.MultiplyPoint3x4(view);
-        }
-
 
         /// <summary>A ray from the near plane through the point.</summary>
         public Ray ViewportPointToRay(Vector3 position)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's colliders (box, sphere, capsule), CharacterController and Rigidbody, with world shapes for the physics queries.
+// Stand-in for UnityEngine's colliders (box, sphere), CharacterController and Rigidbody, with world shapes for the physics queries.
 using System;
 
 namespace UnityEngine
@@ -57,30 +57,6 @@ namespace UnityEngine
             var scale = t.lossyScale;
             var p = t.TransformPoint(center);
             shape = Shape.Capsule(p, p, radius * Mathf.Max(MaxAbs(scale.x, scale.y), Mathf.Abs(scale.z)));
-            return true;
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        /// <summary>The axis of the capsule in local space: 0 x, 1 y, 2 z.</summary>
-        public int direction { get; set; } = 1;
-
-        internal override bool TryGetShape(out Shape shape)
-        {
-            var t = transform;
-            var scale = t.lossyScale;
-            var axisScale = Mathf.Abs(scale[direction]);
-            var r = radius * MaxAbs(scale[(direction + 1) % 3], scale[(direction + 2) % 3]);
-            var axis = Vector3.zero;
-            axis[direction] = 1f;
-            var half = Mathf.Max(height * axisScale * 0.5f - r, 0f);
-            var c = t.TransformPoint(center);
-            var d = t.rotation * axis * half;
-            shape = Shape.Capsule(c - d, c + d, r);
             return true;
         }
     }

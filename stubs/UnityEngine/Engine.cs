@@ -23,7 +23,7 @@ namespace UnityEngine
 
         internal static readonly List<(string name, Action build)> Scenes = new List<(string, Action)>();
         internal static int ActiveScene = -1;
-        internal static AsyncOperation PendingLoad;
+        internal static int? PendingLoad;
 
         /// <summary>Per-frame hooks of other stand-ins (tweens, physics), run at their place in the frame.</summary>
         internal static event Action FrameBegin;
@@ -32,8 +32,9 @@ namespace UnityEngine
         internal static event Action PhysicsUpdate;
         internal static event Action Resetting;
 
-        internal static double TimeNow, UnscaledTimeNow, FixedTimeNow, LevelLoadTime;
-        internal static float DeltaTime, UnscaledDeltaTime, TimeScale = 1f, FixedDeltaTime = 0.02f;
+        internal static double TimeNow, LevelLoadTime;
+        internal static float DeltaTime, UnscaledDeltaTime, TimeScale = 1f;
+        private const float FixedDeltaTime = 0.02f;
         internal static int FrameCount;
         private static double fixedAccumulator;
 
@@ -111,8 +112,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        internal static bool HasMessage(object target, string name) => FindMethod(target.GetType(), name, 0) != null || FindMethod(target.GetType(), name, 1) != null;
 
         private static MethodInfo FindMethod(Type type, string name, int argCount)
         {
@@ -201,25 +200,22 @@ namespace UnityEngine
             UnscaledDeltaTime = dt;
             DeltaTime = dt * TimeScale;
             TimeNow += DeltaTime;
-            UnscaledTimeNow += dt;
 
             RunStarts();
             fixedAccumulator += DeltaTime;
             while (fixedAccumulator >= FixedDeltaTime - 1e-7)
             {
                 fixedAccumulator -= FixedDeltaTime;
-                FixedTimeNow += FixedDeltaTime;
                 foreach (var b in Live()) CallMessage(b, "FixedUpdate", Array.Empty<object>());
                 PhysicsUpdate?.Invoke();
             }
 
             foreach (var b in Live()) CallMessage(b, "Update", Array.Empty<object>());
-            RunCoroutines(false);
+            RunCoroutines();
             RunInvokes();
             AnimationUpdate?.Invoke();
             TweenUpdate?.Invoke();
             foreach (var b in Live()) CallMessage(b, "LateUpdate", Array.Empty<object>());
-            RunCoroutines(true);
 
             foreach (var (obj, _) in delayedDestroys.Where(d => d.time <= TimeNow).ToArray())
             {
@@ -232,7 +228,7 @@ namespace UnityEngine
                 destroyQueue.RemoveAt(0);
                 DestroyNow(obj);
             }
-            if (PendingLoad != null && PendingLoad.allowSceneActivation) LoadPending();
+            if (PendingLoad != null) LoadPending();
         }
 
         private static IEnumerable<Behaviour> Live() =>
@@ -305,22 +301,19 @@ namespace UnityEngine
             coroutines.Remove(c);
         }
 
-        private static bool Ready(Coroutine c, bool endOfFrame)
+        private static bool Ready(Coroutine c)
         {
-            if (c.Wait is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame || FrameCount <= c.WaitFrame) return false;
+            if (FrameCount <= c.WaitFrame) return false;
             switch (c.Wait)
             {
                 case null: return true;
                 case WaitForSeconds _: return TimeNow >= c.ResumeAt - 1e-6;
                 case Coroutine other: return other.Done;
-                case AsyncOperation operation: return operation.isDone;
-                case IEngineWait wait: return wait.Ready;
                 default: return true;
             }
         }
 
-        private static void RunCoroutines(bool endOfFrame)
+        private static void RunCoroutines()
         {
             foreach (var c in coroutines.ToArray())
             {
@@ -330,7 +323,7 @@ namespace UnityEngine
                     Finish(c);
                     continue;
                 }
-                if (Ready(c, endOfFrame)) Advance(c);
+                if (Ready(c)) Advance(c);
             }
         }
 
@@ -339,10 +332,6 @@ namespace UnityEngine
             if (routine != null && ReferenceEquals(routine.Owner, owner)) Finish(routine);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => ReferenceEquals(c.Owner, owner) && ReferenceEquals(c.Root, routine)).ToArray()) Finish(c);
-        }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
@@ -533,7 +522,7 @@ namespace UnityEngine
             if (field.IsNotSerialized || field.IsInitOnly || field.IsLiteral) return false;
             if (field.IsPublic) return true;
             return field.GetCustomAttributes(true).Any(a =>
-                a is SerializeField || a is SerializeReference || a.GetType().Name == "OdinSerializeAttribute");
+                a is SerializeField || a.GetType().Name == "OdinSerializeAttribute");
         }
 
         private static object CopyValue(object value, Dictionary<object, object> map)
@@ -586,27 +575,21 @@ namespace UnityEngine
 
         // ---- scenes ---------------------------------------------------------------------------
 
-        internal static AsyncOperation RequestLoad(int index)
+        internal static void RequestLoad(int index)
         {
-            if (index < 0 || index >= Scenes.Count)
-            {
-                Debug.LogError($"Scene with build index {index} couldn't be loaded because it is not in the build settings.");
-                return null;
-            }
-            PendingLoad = new AsyncOperation(index);
-            return PendingLoad;
+            if (index >= 0 && index < Scenes.Count) PendingLoad = index;
+            else Debug.LogError($"Scene with build index {index} couldn't be loaded because it is not in the build settings.");
         }
 
         internal static void LoadPending()
         {
-            var operation = PendingLoad;
+            var index = PendingLoad.Value;
             PendingLoad = null;
             foreach (var go in AllGameObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToArray())
                 DestroyNow(go);
-            ActiveScene = operation.SceneIndex;
+            ActiveScene = index;
             LevelLoadTime = TimeNow;
-            Build(Scenes[operation.SceneIndex].build);
-            operation.Complete();
+            Build(Scenes[index].build);
             SceneManager.RaiseLoaded(SceneManager.GetActiveScene());
         }
 
@@ -630,10 +613,9 @@ namespace UnityEngine
             Scenes.Clear();
             ActiveScene = -1;
             PendingLoad = null;
-            TimeNow = UnscaledTimeNow = FixedTimeNow = LevelLoadTime = fixedAccumulator = 0;
+            TimeNow = LevelLoadTime = fixedAccumulator = 0;
             DeltaTime = UnscaledDeltaTime = 0f;
             TimeScale = 1f;
-            FixedDeltaTime = 0.02f;
             FrameCount = 0;
             Resetting?.Invoke();
         }

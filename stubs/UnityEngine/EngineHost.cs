@@ -76,7 +76,6 @@ namespace UnityEngine
         public static void Press(KeyCode key) => Input.Press(key);
         public static void Release(KeyCode key) => Input.Release(key);
         public static void MoveMouse(Vector2 position) => Input.MoveMouse(position);
-        public static void Scroll(Vector2 delta) => Input.Scroll = delta;
 
         /// <summary>Unity's key names ("space", "escape", "a", "1") or KeyCode names.</summary>
         public static KeyCode KeyFromName(string name) => Input.KeyFromName(name);

@@ -180,8 +180,6 @@ namespace UnityEngine
         private static HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode>();
         private static HashSet<KeyCode> heldThisFrame = new HashSet<KeyCode>();
         private static Vector3 mouse, mouseLastFrame, mouseDelta;
-        internal static Vector2 Scroll;
-        private static Vector2 scrollThisFrame;
 
         internal static void Press(KeyCode key) => held.Add(key);
         internal static void Release(KeyCode key) => held.Remove(key);
@@ -194,8 +192,6 @@ namespace UnityEngine
             heldThisFrame = new HashSet<KeyCode>(held);
             mouseDelta = mouse - mouseLastFrame;
             mouseLastFrame = mouse;
-            scrollThisFrame = Scroll;
-            Scroll = Vector2.zero;
         }
 
         internal static void Reset()
@@ -204,7 +200,6 @@ namespace UnityEngine
             heldLastFrame.Clear();
             heldThisFrame.Clear();
             mouse = mouseLastFrame = mouseDelta = Vector3.zero;
-            Scroll = scrollThisFrame = Vector2.zero;
         }
 
         public static Vector3 mousePosition => mouse;
@@ -213,9 +208,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => heldThisFrame.Contains(key);
         public static bool GetKeyDown(KeyCode key) => heldThisFrame.Contains(key) && !heldLastFrame.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !heldThisFrame.Contains(key) && heldLastFrame.Contains(key);
-        public static bool GetKey(string name) => GetKey(KeyFromName(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
@@ -230,29 +222,11 @@ namespace UnityEngine
                 case "Vertical": return Pair(KeyCode.W, KeyCode.UpArrow) - Pair(KeyCode.S, KeyCode.DownArrow);
                 case "Mouse X": return mouseDelta.x;
                 case "Mouse Y": return mouseDelta.y;
-                case "Mouse ScrollWheel": return scrollThisFrame.y;
                 default: return 0f;
             }
         }
 
         private static float Pair(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1f : 0f;
-
-        public static bool GetButton(string buttonName) => GetKey(ButtonKey(buttonName));
-        public static bool GetButtonDown(string buttonName) => GetKeyDown(ButtonKey(buttonName));
-        public static bool GetButtonUp(string buttonName) => GetKeyUp(ButtonKey(buttonName));
-
-        private static KeyCode ButtonKey(string buttonName)
-        {
-            switch (buttonName)
-            {
-                case "Submit": return KeyCode.Return;
-                case "Cancel": return KeyCode.Escape;
-                case "Jump": return KeyCode.Space;
-                case "Fire1": return KeyCode.Mouse0;
-                case "Fire2": return KeyCode.Mouse1;
-                default: return KeyCode.None;
-            }
-        }
 
         /// <summary>Unity's key names: "a", "1", "space", "left shift", "escape", "return", "up"...</summary>
         internal static KeyCode KeyFromName(string name)

@@ -23,19 +23,11 @@ namespace UnityEngine
                 hovered = over;
                 Send(over, "OnMouseEnter");
             }
-            Send(over, "OnMouseOver");
 
-            if (Input.GetMouseButtonDown(0) && over != null)
-            {
-                pressed = over;
-                Send(over, "OnMouseDown");
-            }
-            else if (Input.GetMouseButton(0)) Send(pressed, "OnMouseDrag");
-
+            if (Input.GetMouseButtonDown(0) && over != null) pressed = over;
             if (Input.GetMouseButtonUp(0) && pressed != null)
             {
                 Send(pressed, "OnMouseUp");
-                if (pressed == over) Send(over, "OnMouseUpAsButton");
                 pressed = null;
             }
         }

@@ -35,15 +35,7 @@ namespace UnityEngine
             set => SetSlot(0, value, false);
         }
 
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set
-            {
-                m_Materials = (Material[])(value ?? Array.Empty<Material>()).Clone();
-                ownCopies = new bool[m_Materials.Length];
-            }
-        }
+        public Material[] sharedMaterials => (Material[])m_Materials.Clone();
 
         /// <summary>This renderer's own copy of its first material, made on first use, as Unity does.</summary>
         public Material material

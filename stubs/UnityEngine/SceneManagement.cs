@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; }
         public string name => buildIndex >= 0 && buildIndex < Engine.Scenes.Count ? Engine.Scenes[buildIndex].name : null;
         public string path => name == null ? null : $"Assets/Scenes/{name}.unity";
-        public bool IsValid() => name != null;
         public static bool operator ==(Scene a, Scene b) => a.buildIndex == b.buildIndex;
         public static bool operator !=(Scene a, Scene b) => a.buildIndex != b.buildIndex;
         public override bool Equals(object obj) => obj is Scene s && s == this;
@@ -28,12 +27,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestLoad(sceneBuildIndex);
         public static void LoadScene(string sceneName) => Engine.RequestLoad(IndexOf(sceneName));
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(sceneBuildIndex);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.RequestLoad(sceneBuildIndex);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestLoad(IndexOf(sceneName));
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex);
 
         internal static int IndexOf(string sceneName)
         {
