@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Rect rect { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour
