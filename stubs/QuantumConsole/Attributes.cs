@@ -6,16 +6,6 @@ namespace QFSW.QC
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class CommandAttribute : Attribute
     {
-        public readonly string Alias;
-
-        public CommandAttribute()
-        {
-        }
-
-        public CommandAttribute(string aliasOverride, string description = "")
-        {
-            Alias = aliasOverride;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Method)]

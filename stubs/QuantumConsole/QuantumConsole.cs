@@ -1,7 +1,6 @@
 // Stand-in for Quantum Console (QFSW.QC): the console's open state and events, and running a typed command line.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -16,28 +15,19 @@ namespace QFSW.QC
         public event Action OnActivate;
         public event Action OnDeactivate;
 
-        public bool IsActive { get; private set; }
-
         private void Awake()
         {
             if (Instance == null) Instance = this;
         }
 
-        public void Activate(bool shouldFocus = true)
-        {
-            IsActive = true;
-            OnActivate?.Invoke();
-        }
+        public void Activate(bool shouldFocus = true) => OnActivate?.Invoke();
 
-        public void Deactivate()
-        {
-            IsActive = false;
-            OnDeactivate?.Invoke();
-        }
+        public void Deactivate() => OnDeactivate?.Invoke();
     }
 
-    /// <summary>Finds [Command] methods (named prefix + alias or method name) and runs one from a typed line.
-    /// An instance command runs on the first live object of its type, as the console's default target does.</summary>
+    /// <summary>Finds [Command] methods (named by their class's prefix and their own name) and runs one from a typed line,
+    /// its arguments given as strings. An instance command runs on the first live object of its type, as the console's
+    /// default target does.</summary>
     internal static class CommandRunner
     {
         internal static string Run(string line)
@@ -58,20 +48,12 @@ namespace QFSW.QC
                 if (target == null) return $"Could not find an object of type {method.DeclaringType.Name} to run '{name}' on";
             }
 
-            var parameters = method.GetParameters();
-            var values = new object[args.Length];
-            for (var i = 0; i < args.Length; i++)
-            {
-                if (!TryConvert(args[i], parameters[i].ParameterType, out values[i]))
-                    return $"Cannot parse '{args[i]}' as {parameters[i].ParameterType.Name}";
-            }
-
             var output = new StringBuilder();
             Application.LogCallback capture = (text, stack, type) => output.AppendLine(text);
             Application.logMessageReceived += capture;
             try
             {
-                var result = method.Invoke(target, values);
+                var result = method.Invoke(target, args);
                 if (method.ReturnType != typeof(void) && result != null) output.AppendLine(result.ToString());
             }
             catch (TargetInvocationException e)
@@ -97,34 +79,13 @@ namespace QFSW.QC
                 catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
                 foreach (var type in types)
                 foreach (var method in type.GetMethods(flags))
-                foreach (var command in method.GetCustomAttributes<CommandAttribute>())
-                    yield return (Prefix(type) + (command.Alias ?? method.Name), method);
+                if (method.IsDefined(typeof(CommandAttribute)))
+                    yield return (Prefix(type) + method.Name, method);
             }
         }
 
-        private static string Prefix(Type type)
-        {
-            var prefix = "";
-            for (var t = type; t != null; t = t.DeclaringType)
-                prefix = string.Concat(t.GetCustomAttributes<CommandPrefixAttribute>().Select(p => p.Prefix ?? t.Name)) + prefix;
-            return prefix;
-        }
-
-        private static bool TryConvert(string text, Type type, out object value)
-        {
-            value = null;
-            try
-            {
-                if (type == typeof(string)) value = text;
-                else if (type.IsEnum) value = Enum.Parse(type, text, true);
-                else value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-                return true;
-            }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
-            {
-                return false;
-            }
-        }
+        private static string Prefix(Type type) =>
+            string.Concat(type.GetCustomAttributes<CommandPrefixAttribute>().Select(p => p.Prefix ?? type.Name));
 
         /// <summary>Splits on spaces; "quoted text" is one argument.</summary>
         private static List<string> Tokenize(string line)
