@@ -21,16 +21,14 @@ namespace Yarn
 
         public struct Option
         {
-            public Option(Line line, int id, string destinationNode)
+            public Option(Line line, int id)
             {
                 Line = line;
                 ID = id;
-                DestinationNode = destinationNode;
             }
 
             public Line Line { get; }
             public int ID { get; }
-            public string DestinationNode { get; }
         }
     }
 
@@ -41,14 +39,13 @@ namespace Yarn
         public string Text { get; }
     }
 
-    internal enum StatementKind { Line, Command, Jump, Stop, Options, Option, Link }
+    internal enum StatementKind { Line, Command, Options, Option }
 
     /// <summary>One statement of a node body; an Options group holds Option statements, each with its own Body.</summary>
     internal sealed class Statement
     {
         internal StatementKind Kind;
         internal string Value;
-        internal string Target;
         internal List<Statement> Body = new List<Statement>();
     }
 
@@ -80,7 +77,6 @@ namespace Yarn
 
         private readonly Dictionary<string, Node> nodes = new Dictionary<string, Node>();
         private readonly Stack<Frame> frames = new Stack<Frame>();
-        private readonly List<Statement> links = new List<Statement>();
         private List<Statement> offered;
         private State state;
         private bool looping, resumed;
@@ -99,7 +95,6 @@ namespace Yarn
         {
             state = State.Stopped;
             frames.Clear();
-            links.Clear();
             offered = null;
         }
 
@@ -112,7 +107,6 @@ namespace Yarn
                 return false;
             }
             frames.Clear();
-            links.Clear();
             offered = null;
             frames.Push(new Frame { Block = nodes[nodeName].Body });
             if (state != State.Running) state = State.Ready;
@@ -130,14 +124,7 @@ namespace Yarn
             var choice = offered[id];
             offered = null;
             state = State.Ready;
-            if (choice.Kind == StatementKind.Link)
-            {
-                SetNode(choice.Target);
-            }
-            else
-            {
-                frames.Push(new Frame { Block = choice.Body });
-            }
+            frames.Push(new Frame { Block = choice.Body });
         }
 
         /// <summary>Runs on; called from inside a handler, it only tells the running loop to go on.</summary>
@@ -165,7 +152,7 @@ namespace Yarn
         {
             if (frames.Count == 0)
             {
-                FinishNode();
+                End();
                 return;
             }
             var frame = frames.Peek();
@@ -185,17 +172,8 @@ namespace Yarn
                     resumed = false;
                     PauseIf(CommandHandler(new Command(statement.Value)));
                     break;
-                case StatementKind.Jump:
-                    if (state == State.Running) SetNode(statement.Value);
-                    break;
-                case StatementKind.Stop:
-                    End();
-                    break;
                 case StatementKind.Options:
                     Offer(statement.Body);
-                    break;
-                case StatementKind.Link:
-                    links.Add(statement);
                     break;
             }
         }
@@ -205,23 +183,11 @@ namespace Yarn
             if (state == State.Running && result == HandlerExecutionType.PauseExecution && !resumed) state = State.Paused;
         }
 
-        private void FinishNode()
-        {
-            if (links.Count == 0)
-            {
-                End();
-                return;
-            }
-            var pending = links.ToList();
-            links.Clear();
-            Offer(pending);
-        }
-
         private void Offer(List<Statement> choices)
         {
             offered = choices;
             state = State.WaitingOnOption;
-            var options = choices.Select((choice, index) => new OptionSet.Option(new Line(choice.Value), index, choice.Target));
+            var options = choices.Select((choice, index) => new OptionSet.Option(new Line(choice.Value), index));
             OptionsHandler(new OptionSet(options.ToArray()));
         }
 

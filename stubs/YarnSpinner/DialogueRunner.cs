@@ -52,8 +52,6 @@ namespace Yarn.Unity
             foreach (var entry in scriptToLoad.Strings) strings[entry.Key] = entry.Value;
         }
 
-        public bool NodeExists(string nodeName) => Dialogue.NodeExists(nodeName);
-
         public void StartDialogue(string startNode)
         {
             if (dialogueUI == null)
@@ -66,8 +64,6 @@ namespace Yarn.Unity
             dialogueUI.DialogueStarted();
             if (Dialogue.SetNode(startNode)) ContinueDialogue();
         }
-
-        public void Stop() => Dialogue.Stop();
 
         public void AddCommandHandler(string commandName, CommandHandler handler)
         {
