@@ -19,7 +19,6 @@ namespace FMOD
     public struct ATTRIBUTES_3D
     {
         public VECTOR position;
-        public VECTOR velocity;
         public VECTOR forward;
         public VECTOR up;
     }
@@ -96,13 +95,6 @@ namespace FMOD.Studio
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
             state.Parameters[name] = value;
             return RESULT.OK;
-        }
-
-        public RESULT getParameterByName(string name, out float value)
-        {
-            value = 0f;
-            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
-            return state.Parameters.TryGetValue(name, out value) ? RESULT.OK : RESULT.ERR_EVENT_NOTFOUND;
         }
 
         public RESULT set3DAttributes(ATTRIBUTES_3D attributes)

@@ -3,52 +3,32 @@ using System;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    internal sealed class DoneOperation
-    {
-        internal readonly object Result;
-        internal DoneOperation(object result) => Result = result;
-    }
-
     public struct AsyncOperationHandle
     {
-        internal readonly DoneOperation operation;
+        private readonly bool done;
 
-        internal AsyncOperationHandle(DoneOperation operation) => this.operation = operation;
+        internal AsyncOperationHandle(bool done) => this.done = done;
 
-        public bool IsDone => operation != null;
-        public bool IsValid() => operation != null;
-        public object Result => operation?.Result;
+        public bool IsDone => done;
 
         /// <summary>A handler added to a finished operation runs at once.</summary>
         public event Action<AsyncOperationHandle> Completed
         {
             add
             {
-                if (operation != null) value?.Invoke(this);
+                if (done) value?.Invoke(this);
             }
             remove { }
         }
     }
 
+    /// <summary>A typed handle; the game only turns it into the untyped one.</summary>
     public struct AsyncOperationHandle<TObject>
     {
-        internal readonly DoneOperation operation;
+        private readonly bool done;
 
-        internal AsyncOperationHandle(TObject result) => operation = new DoneOperation(result);
+        internal AsyncOperationHandle(bool done) => this.done = done;
 
-        public bool IsDone => operation != null;
-        public bool IsValid() => operation != null;
-        public TObject Result => operation?.Result is TObject result ? result : default;
-
-        public event Action<AsyncOperationHandle<TObject>> Completed
-        {
-            add
-            {
-                if (operation != null) value?.Invoke(this);
-            }
-            remove { }
-        }
-
-        public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> handle) => new AsyncOperationHandle(handle.operation);
+        public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> handle) => new AsyncOperationHandle(handle.done);
     }
 }

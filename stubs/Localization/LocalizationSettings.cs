@@ -46,7 +46,7 @@ namespace UnityEngine.Localization.Settings
             }
         }
 
-        public static AsyncOperationHandle<Locale> SelectedLocaleAsync => new AsyncOperationHandle<Locale>(SelectedLocale);
+        public static AsyncOperationHandle<Locale> SelectedLocaleAsync => new AsyncOperationHandle<Locale>(true);
 
         internal static object Lookup(string table, string key, out bool found)
         {

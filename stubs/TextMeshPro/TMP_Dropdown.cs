@@ -14,16 +14,10 @@ namespace TMPro
         {
             [SerializeField]
             private string m_Text;
-            [SerializeField]
-            private Sprite m_Image;
 
-            public OptionData() { }
             public OptionData(string text) => m_Text = text;
-            public OptionData(Sprite image) => m_Image = image;
-            public OptionData(string text, Sprite image) : this(text) => m_Image = image;
 
             public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
         }
 
         [Serializable]
@@ -67,12 +61,6 @@ namespace TMPro
         {
             if (m_CaptionText != null)
                 m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
-        }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            m_Options.AddRange(options);
-            RefreshShownValue();
         }
 
         public void AddOptions(List<string> options)

@@ -90,28 +90,11 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float> { }
-
         [SerializeField]
         private float m_Value;
-        [SerializeField]
-        private ScrollEvent m_OnValueChanged = new ScrollEvent();
-
-        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         /// <summary>0 (bottom) to 1 (top), clamped.</summary>
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                var clamped = Mathf.Clamp01(value);
-                if (m_Value == clamped) return;
-                m_Value = clamped;
-                m_OnValueChanged.Invoke(clamped);
-            }
-        }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
     }
 
     public class ScrollRect : UIBehaviour

@@ -119,8 +119,6 @@ namespace UnityEngine.Playables
             Play();
         }
 
-        public void Pause() => state = PlayState.Paused;
-
         public void Stop()
         {
             root = null;
