@@ -24,15 +24,6 @@ namespace UnityEngine
         public static bool Drag(string name, Vector2 position) => SendFirst<IDragHandler>(name, (h, d) => h.OnDrag(d), position);
         public static bool EndDrag(string name, Vector2 position) => SendFirst<IEndDragHandler>(name, (h, d) => h.OnEndDrag(d), position);
 
-        /// <summary>Selects the active GameObject of that name (null: nothing) on the current EventSystem, raising OnDeselect and OnSelect.</summary>
-        public static bool Select(string name)
-        {
-            var target = name == null ? null : GameObject.Find(name);
-            if (EventSystem.current == null || (name != null && target == null)) return false;
-            EventSystem.current.SetSelectedGameObject(target);
-            return true;
-        }
-
         /// <summary>Submits the current selection (a pad's confirm button).</summary>
         public static bool Submit()
         {
