@@ -71,7 +71,6 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public float slopeLimit { get; set; } = 45f;
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
 
         internal override bool TryGetShape(out Shape shape)
         {
@@ -84,7 +83,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Moves by motion, stopping at and sliding along non-trigger colliders; sets isGrounded and velocity.</summary>
+        /// <summary>Moves by motion, stopping at and sliding along non-trigger colliders; sets isGrounded.</summary>
         public CollisionFlags Move(Vector3 motion)
         {
             if (!Live)
@@ -92,7 +91,6 @@ namespace UnityEngine
                 Debug.LogError("CharacterController.Move called on inactive controller");
                 return CollisionFlags.None;
             }
-            var start = transform.position;
             var flags = CollisionFlags.None;
             Depenetrate();
             var remaining = motion;
@@ -120,7 +118,6 @@ namespace UnityEngine
                 if (into < 0f) remaining -= normal * into;
             }
             isGrounded = (flags & CollisionFlags.Below) != 0;
-            velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return flags;
         }
 
