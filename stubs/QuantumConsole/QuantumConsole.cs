@@ -1,4 +1,4 @@
-// Stand-in for Quantum Console (QFSW.QC): the console's open state and events, and running a typed command line.
+// Stand-in for Quantum Console (QFSW.QC): the console's open and close events, and running a typed command line.
 using System;
 using System.Collections.Generic;
 using System.Linq;
