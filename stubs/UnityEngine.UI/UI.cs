@@ -1,6 +1,5 @@
 // Stand-in for Unity UI (UnityEngine.UI): Graphic, Image, Selectable and Button, plus UnityEngine.CanvasGroup and Sprite; plain state, clicks and pointer events come from the host.
 using System;
-using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's coroutine types and yield instructions; the frame in Engine.cs drives them.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.SceneManagement: scenes in build order, each made by a builder the host registers.
-using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
