@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's colliders (box, sphere, capsule), CharacterController and Rigidbody, with world shapes for the physics queries.
+// Stand-in for UnityEngine's colliders (box, sphere), CharacterController and Rigidbody, with world shapes for the physics queries.
 using System;
 
 namespace UnityEngine
@@ -61,30 +61,6 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        /// <summary>The axis of the capsule in local space: 0 x, 1 y, 2 z.</summary>
-        public int direction { get; set; } = 1;
-
-        internal override bool TryGetShape(out Shape shape)
-        {
-            var t = transform;
-            var scale = t.lossyScale;
-            var axisScale = Mathf.Abs(scale[direction]);
-            var r = radius * MaxAbs(scale[(direction + 1) % 3], scale[(direction + 2) % 3]);
-            var axis = Vector3.zero;
-            axis[direction] = 1f;
-            var half = Mathf.Max(height * axisScale * 0.5f - r, 0f);
-            var c = t.TransformPoint(center);
-            var d = t.rotation * axis * half;
-            shape = Shape.Capsule(c - d, c + d, r);
-            return true;
-        }
-    }
-
     /// <summary>An upright capsule moved by Move: it slides along solid colliders and is grounded while it stands on one.</summary>
     public class CharacterController : Collider
     {
@@ -95,7 +71,6 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public float slopeLimit { get; set; } = 45f;
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
 
         internal override bool TryGetShape(out Shape shape)
         {
@@ -108,7 +83,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Moves by motion, stopping at and sliding along non-trigger colliders; sets isGrounded and velocity.</summary>
+        /// <summary>Moves by motion, stopping at and sliding along non-trigger colliders; sets isGrounded.</summary>
         public CollisionFlags Move(Vector3 motion)
         {
             if (!Live)
@@ -116,7 +91,6 @@ namespace UnityEngine
                 Debug.LogError("CharacterController.Move called on inactive controller");
                 return CollisionFlags.None;
             }
-            var start = transform.position;
             var flags = CollisionFlags.None;
             Depenetrate();
             var remaining = motion;
@@ -144,7 +118,6 @@ namespace UnityEngine
                 if (into < 0f) remaining -= normal * into;
             }
             isGrounded = (flags & CollisionFlags.Below) != 0;
-            velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return flags;
         }
 
