@@ -87,6 +87,14 @@ namespace Example
             }
         }
 
+        /// <summary>A string table whose entries read the same in every locale of the project.</summary>
+        private static void AddStringsInEveryLocale(string table, Dictionary<string, string> entries)
+        {
+            AddLanguages();
+            foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
+                EngineHost.AddStrings(table, locale.Identifier.Code, entries);
+        }
+
         private static TMP_FontAsset Font(string name)
         {
             var font = ScriptableObject.CreateInstance<TMP_FontAsset>();

@@ -19,7 +19,7 @@ namespace Example
         /// 10 m back a note whose writing shows close up.</summary>
         public static void Phase1Objects()
         {
-            EngineHost.AddStrings(ObjectsTable, "en", new Dictionary<string, string>
+            AddStringsInEveryLocale(ObjectsTable, new Dictionary<string, string>
             {
                 ["Postcard title"] = "A postcard from Lisbon", ["Postcard remarks"] = "Grandma's handwriting.",
                 ["Pill Box title"] = "A pill box", ["Pill Box remarks"] = "Three lids, one a day.", ["exit"] = "Put it back",

@@ -41,7 +41,7 @@ namespace Example
             audio.ambienceRef = "event:/Ambience/Phase 1";
             With(audio, ("startBlinkRef", "event:/UI/Blink Start"), ("stopBlinkRef", "event:/UI/Blink Stop"), ("showDotRef", "event:/UI/Show Dot"),
                 ("hideDotRef", "event:/UI/Hide Dot"), ("diaOptionShowRef", "event:/UI/Option Show"), ("diaOptionSelectRef", "event:/UI/Option Select"));
-            EngineHost.AddStrings("Pause", "en", new Dictionary<string, string> { ["last saved"] = "Last saved {0} min ago" });
+            AddStringsInEveryLocale("Pause", new Dictionary<string, string> { ["last saved"] = "Last saved {0} min ago" });
 
             var canvas = UIObject("Pause Canvas").AddComponent<Canvas>().transform;
             var cursor = UIObject("Player Cursor", canvas).AddComponent<CanvasGroup>();

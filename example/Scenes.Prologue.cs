@@ -59,15 +59,13 @@ namespace Example
 
         private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
         {
-            AddLanguages();
             var entries = new Dictionary<string, string> { ["choice wait"] = "Wait", ["choice walk"] = "Walk" };
             foreach (var (key, (line, fade)) in PrologueLines)
             {
                 entries[key] = line;
                 entries[key + " fade"] = fade;
             }
-            foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
-                EngineHost.AddStrings(PrologueTable, locale.Identifier.Code, entries);
+            AddStringsInEveryLocale(PrologueTable, entries);
 
             var canvas = UIObject("Prologue Canvas").AddComponent<CanvasGroup>();
             var lines = UIObject("Dialogue Lines", canvas.transform);

@@ -4,7 +4,6 @@ using Melvilia.Forgotten.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
-using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 
 namespace Example
@@ -17,11 +16,10 @@ namespace Example
             var settings = PlayerSettings;
             var panel = UIObject("Settings Panel", parent);
             LanguageSettings(panel.transform);
-            foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
-                EngineHost.AddStrings("Settings", locale.Identifier.Code, new Dictionary<string, string>
-                {
-                    ["Low"] = "Low", ["Medium"] = "Medium", ["High"] = "High", ["VeryHigh"] = "Very High"
-                });
+            AddStringsInEveryLocale("Settings", new Dictionary<string, string>
+            {
+                ["Low"] = "Low", ["Medium"] = "Medium", ["High"] = "High", ["VeryHigh"] = "Very High"
+            });
             var group = panel.AddComponent<CanvasGroup>();
             group.alpha = 0;
             panel.SetActive(false);
