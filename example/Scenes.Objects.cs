@@ -29,9 +29,7 @@ namespace Example
             var box = Inspected("Pill Box", new Vector3(1f, 1.7f, -7f), "Look at the pill box");
             foreach (var item in new[] { Inspected("Postcard", new Vector3(2f, 1.7f, -7f), "Look at the postcard"), box })
             {
-                var found = new UnityEventAction();
-                found.ExecuteEvent.AddListener(() => collect.SetupCollectionUI(2));
-                var collected = Event($"Found the {item.name}", found);
+                var collected = Event($"Found the {item.name}", Calls(() => collect.SetupCollectionUI(2)));
                 collected.Conditions.Add(With(new IsInteractedWithCondition(), ("interactable", item)));
                 Updater(events, collected);
             }

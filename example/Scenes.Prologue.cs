@@ -47,11 +47,9 @@ namespace Example
                 ("lookPrompt", Hidden("Look Prompt", prompts.transform)), ("interactPrompt", Hidden("Interact Prompt", prompts.transform)));
 
             var dialogue = PrologueDialogue(reference, inputMode);
-            var start = new UnityEventAction();
-            start.ExecuteEvent.AddListener(dialogue.StartDialogue);
             var host = new GameObject("Prologue Start");
             var delay = host.AddComponent<ActionDelay>();
-            EngineHost.SetField(delay, "action", start);
+            EngineHost.SetField(delay, "action", Calls(dialogue.StartDialogue));
             Updater(host, Event("Start the prologue", delay));
             Add<ChoiceActor>(new GameObject("Remembered Choice").transform, ("loadChoice", true), ("selectedParameter", TalkChoice()),
                 ("actions", new Dictionary<string, IAction> { ["stay"] = Log("You think of the kettle: you stayed for tea.") }));
@@ -189,7 +187,7 @@ namespace Example
         private static ActionDelay Delay(GameObject host)
         {
             var delay = host.AddComponent<ActionDelay>();
-            EngineHost.SetField(delay, "action", new UnityEventAction());
+            EngineHost.SetField(delay, "action", Calls());
             EngineHost.SetField(delay, "delay", 0f);
             return delay;
         }
