@@ -147,6 +147,7 @@ namespace Example
             if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) seen += $", {(toggle.isOn ? "checked" : "unchecked")}";
             if (go.GetComponent<Light>() is Light light) seen += $", light {(light.enabled ? "on" : "off")} {light.intensity:0.##}";
             if (go.GetComponent<UnityEngine.Playables.PlayableDirector>() is var director && director != null) seen += $", timeline at {director.time:0.##} s";
+            if (go.GetComponent<LineRenderer>() is LineRenderer line) seen += ", points " + string.Join(" ", Enumerable.Range(0, line.positionCount).Select(line.GetPosition));
             var materials = go.GetComponent<Renderer>() is Renderer renderer ? renderer.sharedMaterials.ToList() : new List<Material>();
             if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text own) materials.Add(own.fontMaterial);
             foreach (var (property, value) in materials.Where(m => m != null).SelectMany(m => EngineHost.GetField<Dictionary<string, object>>(m, "properties")))

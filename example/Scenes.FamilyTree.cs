@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Chinchillada;
@@ -83,29 +82,39 @@ namespace Example
             return tree;
         }
 
-        /// <summary>The portrait tree: Grandma's portrait, draggable, above her daughters', each joined to her by a branch
-        /// drawn over 0.8 s by a pooled line of three points curved on x. "Portraits" draws the branches; dragging Grandma
-        /// erases them and fades the names; dropping her draws them again from where she lies. Setup and ParentView have
-        /// no caller in the game's files: the builder makes those calls. Each branch prints as `[portraits] …` once drawn.</summary>
+        /// <summary>The portrait tree: Grandma's portrait, draggable, above her daughters'. "Portraits" starts the choice of each
+        /// one's photo in turn, one button a photo; then each daughter is joined to her by a branch drawn over 0.8 s by a pooled
+        /// line of three points curved on x and thinner away from Grandma. Dragging Grandma erases the branches and fades the
+        /// names; dropping her draws them again from where she lies.</summary>
         public static void PortraitTree()
         {
-            var prefabs = new GameObject("Portrait Line Prefabs");
+            var prefabs = new GameObject("Portrait Prefabs");
             prefabs.SetActive(false);
-            var line = new GameObject("Portrait Line", typeof(LineRenderer));
-            line.transform.SetParent(prefabs.transform);
-            var lines = EngineHost.CreateAsset<ObjectPoolReference>("Portrait Lines", ("prefab", line));
-            var curve = With(new LineCurveDecorator(), ("lineDrawer", With(new UnityLineDrawer(), ("linePool", lines), ("pointCount", 3))),
-                ("lerpX", true), ("curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 0.8f), new Keyframe(1f, 1f))));
-            var overTime = Add<DrawLineOverTime>(Child(prefabs, "Branch Line").transform, ("settings", new TweenSettings()), ("lineDrawer", curve));
-            var branchLines = EngineHost.CreateAsset<ObjectPoolReference>("Branch Lines", ("prefab", overTime.gameObject));
+            var photoButton = UIObject("Photo Button", prefabs.transform);
+            photoButton.AddComponent<Image>();
+            var buttonPrefab = photoButton.AddComponent<Button>();
+            var rootReference = EngineHost.CreateAsset<TransformReference>("Portrait Root");
+            ObjectPoolReference BranchLines(string member)
+            {
+                var line = new GameObject(member + " Branch Line", typeof(LineRenderer));
+                line.transform.SetParent(prefabs.transform);
+                var lines = EngineHost.CreateAsset<ObjectPoolReference>(member + " Lines", ("prefab", line));
+                var curve = With(new LineCurveDecorator(), ("lineDrawer", With(new UnityLineDrawer(), ("linePool", lines), ("pointCount", 3))),
+                    ("lerpX", true), ("curve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 0.8f), new Keyframe(1f, 1f))));
+                var thickness = With(new LineThicknessDecorator(), ("lineDrawer", curve), ("rootReference", rootReference),
+                    ("maxDistanceFromRoot", 600f), ("widthAtMinDistance", 8f), ("widthAtMaxDistance", 2f));
+                var overTime = Add<DrawLineOverTime>(Child(prefabs, member + " Branch Drawer").transform, ("settings", new TweenSettings()), ("lineDrawer", thickness));
+                return EngineHost.CreateAsset<ObjectPoolReference>(member + " Branches", ("prefab", overTime.gameObject));
+            }
 
             var canvas = UIObject("Portrait Canvas");
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<CanvasGroup>();
             UIObject("Portrait Spot", canvas.transform).transform.position = new Vector3(960f, 300f);
-            var (grandma, _, aunt) = FamilyMembers(FamilyPhotos());
-            var mother = EngineHost.CreateAsset<FamilyMemberDefinition>("Mother", ("presentingName", "Mother"),
-                ("photos", new List<PhotoDefinition> { EngineHost.CreateAsset<PhotoDefinition>("Mother Young") }));
+            var photoData = FamilyPhotos();
+            var (grandma, _, aunt) = FamilyMembers(photoData);
+            var mother = EngineHost.GetField<Dictionary<FamilyMemberDefinition, MemberSaveData>>(photoData, "saveDatas").Keys.Single(m => m.name == "Mother");
+            var tree = Add<FamilyTreeView>(canvas.transform, ("photoData", photoData));
             FamilyMemberView Portrait(FamilyMemberDefinition member, Vector3 position)
             {
                 var node = UIObject(member.name + " Portrait", canvas.transform);
@@ -113,55 +122,36 @@ namespace Example
                 var text = UIObject(member.name + " Name", node.transform).AddComponent<TextMeshProUGUI>();
                 FadeTextAction Fade(float to) => With(new FadeTextAction(), ("text", text), ("targetValue", to),
                     ("onFadeComplete", Said($"[portraits] {member.name}'s name faded to {to}")));
-                Add<Branch>(UIObject(member.name + " Portrait Branch", node.transform).transform, ("lineDrawer", With(new PoolBasedLineDrawer(), ("linePool", branchLines))));
-                var view = Add<FamilyMemberView>(node.transform, ("headshot", node.AddComponent<Image>()), ("dragStartEvent", new UnityEvent()), ("dragEndEvent", new UnityEvent()),
-                    ("nameFader", With(new TextFader(), ("isShowing", true), ("fadeIn", Fade(1f)), ("fadeOut", Fade(0f)))));
-                view.Setup(new PhotoSelection(member, member.Photos[0]));
-                return view;
+                Add<Branch>(UIObject(member.name + " Portrait Branch", node.transform).transform, ("lineDrawer", With(new PoolBasedLineDrawer(), ("linePool", BranchLines(member.name)))));
+                var redraw = new UnityEvent();
+                redraw.AddListener(tree.DrawBranches);
+                return Add<FamilyMemberView>(node.transform, ("familyMemberDefinition", member), ("headshot", node.AddComponent<Image>()), ("dragStartEvent", new UnityEvent()),
+                    ("dragEndEvent", redraw), ("nameFader", With(new TextFader(), ("isShowing", true), ("fadeIn", Fade(1f)), ("fadeOut", Fade(0f)))));
             }
             var root = Portrait(grandma, new Vector3(960f, 800f));
             root.gameObject.AddComponent<Draggable>();
-            var draw = UIObject("Portraits", canvas.transform).AddComponent<Button>().onClick;
-            var redraw = EngineHost.GetField<UnityEvent>(root, "dragEndEvent");
-            var daughters = new[] { Portrait(mother, new Vector3(660f, 500f)), Portrait(aunt, new Vector3(1260f, 500f)) };
-            foreach (var daughter in daughters)
-            {
-                daughter.ParentView = root;
-                var branch = daughter.GetComponentInChildren<Branch>();
-                draw.AddListener(() => branch.Show(daughter));
-                redraw.AddListener(() => branch.Show(daughter));
-            }
-            root.StartCoroutine(PrintBranches(daughters));
-        }
-
-        /// <summary>The host's print: each branch once its line has grown to its end.</summary>
-        private static IEnumerator PrintBranches(FamilyMemberView[] views)
-        {
-            var (lines, printed) = (new (Vector3, Vector3)?[views.Length], new (Vector3, Vector3)?[views.Length]);
-            while (true)
-            {
-                for (var i = 0; i < views.Length; i++)
-                {
-                    var drawer = EngineHost.GetField<ILineDrawer>(views[i].GetComponentInChildren<Branch>(), "lineDrawer");
-                    var line = drawer.IsDrawn ? (drawer.From, drawer.To) : ((Vector3, Vector3)?)null;
-                    if (line != null && line == lines[i] && drawer.From != drawer.To && line != printed[i])
-                        Console.WriteLine($"[portraits] {views[i].name}'s branch drawn from {drawer.From} through {drawer.Line.GetPosition(1)} to {(printed[i] = line).Value.Item2}");
-                    lines[i] = line;
-                }
-                yield return null;
-            }
+            rootReference.Reference = root.transform;
+            Portrait(mother, new Vector3(660f, 500f));
+            Portrait(aunt, new Vector3(1260f, 500f));
+            var selector = UIObject("Photo Selector", canvas.transform);
+            Add<PhotoSelectorView>(selector.transform, ("buttonSpawner", With(new PrefabSpawner<Button>(), ("prefab", buttonPrefab), ("parent", selector.transform))));
+            var start = UIObject("Portraits", canvas.transform).AddComponent<Button>();
+            start.onClick.AddListener(tree.Setup);
+            start.onClick.AddListener(() => start.gameObject.SetActive(false));
         }
 
         private static FamilyPhotoData familyPhotos;
 
-        /// <summary>The family's photo progress, one asset a run as the project holds it: Grandma's two photos, Grandpa's one, the Aunt's one.</summary>
+        /// <summary>The family's photo progress, one asset a run as the project holds it: Grandma's two photos, Grandpa's one, the Aunt's
+        /// one and the Mother's one, each with its cutout; the Aunt and the Mother are Grandma's daughters.</summary>
         public static FamilyPhotoData FamilyPhotos()
         {
             if (familyPhotos != null) return familyPhotos;
-            PhotoDefinition Photo(string name) => EngineHost.CreateAsset<PhotoDefinition>(name);
-            FamilyMemberDefinition Member(string name, params PhotoDefinition[] photos) =>
-                EngineHost.CreateAsset<FamilyMemberDefinition>(name, ("presentingName", name), ("photos", photos.ToList()));
-            var members = new[] { Member("Grandma", Photo("Grandma Young"), Photo("Grandma Old")), Member("Grandpa", Photo("Grandpa Young")), Member("Aunt", Photo("Aunt Young")) };
+            PhotoDefinition Photo(string name) => EngineHost.CreateAsset<PhotoDefinition>(name, ("cutout", new Sprite { name = name }));
+            FamilyMemberDefinition Member(string name, FamilyMemberDefinition parent, params PhotoDefinition[] photos) =>
+                EngineHost.CreateAsset<FamilyMemberDefinition>(name, ("presentingName", name), ("parent", parent), ("photos", photos.ToList()));
+            var grandma = Member("Grandma", null, Photo("Grandma Young"), Photo("Grandma Old"));
+            var members = new[] { grandma, Member("Grandpa", null, Photo("Grandpa Young")), Member("Aunt", grandma, Photo("Aunt Young")), Member("Mother", grandma, Photo("Mother Young")) };
             return familyPhotos = EngineHost.CreateAsset<FamilyPhotoData>("Family Tree Photos", ("saveDatas",
                 members.ToDictionary(m => m, m => new MemberSaveData("photos_" + m.name))));
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Chinchillada;
-using Chinchillada.Foundation.UI;
 using Chinchillada.UI;
 using DG.Tweening;
 using Forgotten;
@@ -19,17 +18,6 @@ namespace Tests
 {
     public class FamilyTreeTests : GameTest
     {
-        /// <summary>A photo picker whose pick the test makes.</summary>
-        private class Picker : ISelectorView<PhotoDefinition>
-        {
-            public event System.Action<PhotoDefinition> Selected;
-            public List<PhotoDefinition> Shown;
-
-            public void Show(List<PhotoDefinition> items) => Shown = items;
-            public void Hide() => Shown = null;
-            public void Pick(PhotoDefinition photo) => Selected?.Invoke(photo);
-        }
-
         private static FamilyTree OpenTree()
         {
             EngineHost.LoadScene("Phase 1");
@@ -72,15 +60,6 @@ namespace Tests
             Assert.False(selected.IsSatisfied());
             With(new SelectPhotoAction(), ("photo", aunt.Photos[0]), ("familyMember", aunt), ("photoData", photos)).Execute();
             Assert.True(selected.IsSatisfied());
-
-            var picker = new Picker();
-            var task = new PhotoSelectionTask(photos, grandma, grandma.Photos).Execute(picker);
-            Assert.True(task.MoveNext());
-            Assert.Equal(grandma.Photos, picker.Shown);
-            picker.Pick(grandma.Photos[1]);
-            Assert.False(task.MoveNext());
-            Assert.Null(picker.Shown);
-            Assert.Equal(1, photos.GetSelectedIndex(grandma));
         }
 
         [Fact]
@@ -128,6 +107,33 @@ namespace Tests
             Assert.Equal(0, Photos(tree).GetSelectedIndex(Member(tree, "Grandpa")));
             Assert.Equal(new[] { "Grandma Old", "Grandpa Young" }, Object.FindObjectsOfType<FamilyMember>().Select(p => p.name).OrderBy(n => n));
             Assert.Empty(Object.FindObjectsOfType<FamilyMemberComplete>());
+        }
+
+        [Fact]
+        public void PickingThePortraitsPhotosSetsUpTheViewsAndDrawsEachBranchFromParentToChild()
+        {
+            EngineHost.LoadScene("Phase 1");
+            EngineHost.Step(Frame);
+            EngineHost.Click("Portraits");
+            foreach (var photo in new[] { "Grandma Old", "Mother Young", "Aunt Young" })
+            {
+                EngineHost.Step(Frame);
+                Assert.True(EngineHost.Click(photo));
+            }
+            EngineHost.Run(1f);
+            Assert.False(EngineHost.Click("Aunt Young"));
+
+            var grandma = Find<FamilyMemberView>("Grandma Portrait");
+            Assert.Equal("Grandma Old", grandma.GetComponent<Image>().sprite.name);
+            Assert.Contains("Photo selected: Grandma - Grandma Old", Logs);
+            foreach (var name in new[] { "Mother", "Aunt" })
+            {
+                var view = Find<FamilyMemberView>(name + " Portrait");
+                Assert.Same(grandma, view.ParentView);
+                Assert.Equal(name + " Young", view.GetComponent<Image>().sprite.name);
+                var points = Find<LineRenderer>(name + " Branch Line(Clone)").GetAllPositions();
+                Assert.Equal(new[] { grandma.LinePosition, view.LinePosition }, new[] { points[0], points.Last() });
+            }
         }
 
         /// <summary>A portrait node under the canvas at a position, with its name text and its branch up to its parent:
