@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Example;
 using Forgotten;
@@ -106,37 +105,6 @@ namespace Tests
             EngineHost.Run(0.2f);
             Assert.Equal(1f, animator.GetFloat("speed"));
             Assert.NotEqual(bed, player.transform.position);
-        }
-
-        [Fact]
-        public void ABlinkWhoseActionThrowsOpensTheEyesAndRunsOnTheNextTry()
-        {
-            var tries = 0;
-            var gameEvent = new GameEvent { Name = "Flaky" };
-            gameEvent.Actions.Add(new Throwing(() => tries++ == 0));
-            var blinkEvent = new BlinkEvent();
-            EngineHost.SetField(blinkEvent, "gameEvent", gameEvent);
-            EngineHost.Build(() =>
-            {
-                var manager = new GameObject("Blink Events").AddComponent<EventManager>();
-                EngineHost.SetField(manager, "events", new List<IGameEvent> { blinkEvent });
-            });
-
-            EngineHost.Run(5f);
-            Assert.Equal(2, tries);
-            Assert.True(blinkEvent.Executed);
-            Assert.True(Find<BlinkAnimator>("Blink").IsOpen());
-        }
-
-        private class Throwing : ActionBase
-        {
-            private readonly Func<bool> throws;
-            public Throwing(Func<bool> throws) => this.throws = throws;
-
-            public override void Execute()
-            {
-                if (throws()) throw new InvalidOperationException("broke");
-            }
         }
 
         [Fact]

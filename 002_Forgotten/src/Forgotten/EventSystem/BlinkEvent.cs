@@ -88,15 +88,7 @@ namespace Forgotten.EventSystem
 			SetInputActionsActive(false);
 			
 			yield return blink.CloseRoutine();
-			// An action that throws is logged and the blink still ends, so the event can be tried again.
-			try
-			{
-				gameEvent.ExecuteActions();
-			}
-			catch(Exception e)
-			{
-				Debug.LogException(e);
-			}
+			gameEvent.ExecuteActions();
 			yield return new WaitForSeconds(closedEyesDelay);
 			yield return blink.OpenRoutine();
 			
