@@ -26,9 +26,9 @@ namespace UnityEngine
             m_RefreshRate = new RefreshRate { numerator = hertz, denominator = 1 };
         }
 
-        public int width { get => m_Width; set => m_Width = value; }
-        public int height { get => m_Height; set => m_Height = value; }
-        public RefreshRate refreshRateRatio { get => m_RefreshRate; set => m_RefreshRate = value; }
+        public int width => m_Width;
+        public int height => m_Height;
+        public RefreshRate refreshRateRatio => m_RefreshRate;
 
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0} x {1} @ {2}Hz", m_Width, m_Height, m_RefreshRate.value);
     }
@@ -66,14 +66,11 @@ namespace UnityEngine
         /// <summary>In full screen the mode in use; in a window the desktop's.</summary>
         public static Resolution currentResolution => fullScreen ? new Resolution(width, height, 60) : desktop;
 
-        public static void SetResolution(int width, int height, bool fullscreen) =>
-            SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
-
-        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        public static void SetResolution(int width, int height, bool fullscreen)
         {
             PlayerPrefs.SetInt(WidthKey, width);
             PlayerPrefs.SetInt(HeightKey, height);
-            fullScreenMode = fullscreenMode;
+            fullScreen = fullscreen;
         }
     }
 
@@ -88,8 +85,6 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
 
         public static int GetQualityLevel() => PlayerPrefs.GetInt(LevelKey, 3);
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) =>
-            PlayerPrefs.SetInt(LevelKey, Mathf.Clamp(index, 0, names.Length - 1));
+        public static void SetQualityLevel(int index) => PlayerPrefs.SetInt(LevelKey, Mathf.Clamp(index, 0, names.Length - 1));
     }
 }
