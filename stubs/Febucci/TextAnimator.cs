@@ -115,10 +115,10 @@ namespace Febucci.UI
 
         protected virtual void OnDisable() => StopTyping();
 
-        /// <summary>Waits at a &lt;waitinput&gt; action until any key is pressed.</summary>
+        /// <summary>Waits at a &lt;waitinput&gt; action; the game's player overrides it.</summary>
         protected virtual IEnumerator WaitInput()
         {
-            while (!Input.anyKeyDown) yield return null;
+            yield break;
         }
 
         private void StopTyping()

@@ -14,7 +14,6 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 }
 
@@ -64,10 +63,7 @@ namespace UnityEngine.UI
         {
             if (!m_Interactable || !isActiveAndEnabled) return false;
             foreach (var group in GetComponentsInParent<CanvasGroup>())
-            {
                 if (!group.interactable) return false;
-                if (group.ignoreParentGroups) break;
-            }
             return true;
         }
 

@@ -480,7 +480,6 @@ namespace UnityEngine
             copy.transform.localScale = source.transform.localScale;
             if (source.transform is RectTransform from && copy.transform is RectTransform to)
             {
-                to.sizeDelta = from.sizeDelta;
                 to.anchorMin = from.anchorMin;
                 to.anchorMax = from.anchorMax;
                 to.pivot = from.pivot;

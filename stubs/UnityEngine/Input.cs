@@ -203,7 +203,6 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition => mouse;
-        public static bool anyKeyDown { get { foreach (var k in heldThisFrame) if (!heldLastFrame.Contains(k)) return true; return false; } }
 
         public static bool GetKey(KeyCode key) => heldThisFrame.Contains(key);
         public static bool GetKeyDown(KeyCode key) => heldThisFrame.Contains(key) && !heldLastFrame.Contains(key);

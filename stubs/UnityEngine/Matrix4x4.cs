@@ -80,14 +80,6 @@ namespace UnityEngine
             };
         }
 
-        internal static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar) => new Matrix4x4
-        {
-            m00 = 2f / (right - left), m03 = -(right + left) / (right - left),
-            m11 = 2f / (top - bottom), m13 = -(top + bottom) / (top - bottom),
-            m22 = -2f / (zFar - zNear), m23 = -(zFar + zNear) / (zFar - zNear),
-            m33 = 1f
-        };
-
         public static Matrix4x4 Transpose(Matrix4x4 m)
         {
             var t = new Matrix4x4();
