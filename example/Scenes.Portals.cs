@@ -8,7 +8,7 @@ namespace Example
 {
     public static partial class Scenes
     {
-        /// <summary>Phase 1's portals and culling: a portal ahead and to the left of the player, in view but out of reach of its interaction trigger, leads to its partner in the far corner, facing +x,
+        /// <summary>Phase 1's portals and culling: a portal ahead and to the left of the player leads to its partner in the far corner, facing +x,
         /// outside the culling volume around the room; the player's camera is the main camera and the culling camera.</summary>
         public static void Phase1Portals()
         {

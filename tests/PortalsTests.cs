@@ -55,7 +55,7 @@ namespace Tests
             var portal = Find<Portal>("Portal A");
             var portalCamera = portal.GetComponentInChildren<Camera>();
 
-            // The head before Portal A shows as a camera 3 m out of Portal B's back, turned by the partner's quarter turn.
+            // The head before Portal A shows as a camera as far out of Portal B's back, turned by the partner's quarter turn.
             var expected = new Vector3(-3f - head.position.z, head.position.y, -9f + head.position.x);
             Assert.True(Vector3.Distance(expected, portalCamera.transform.position) < 0.01f);
             Assert.Equal(head.eulerAngles.y + 270f, portalCamera.transform.eulerAngles.y, 1);

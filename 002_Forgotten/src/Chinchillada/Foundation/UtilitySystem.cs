@@ -5,7 +5,7 @@ namespace Chinchillada.Foundation
     {
     }
 
-    /// <summary>A utility system, built on the executor that carries out its choices.</summary>
+    /// <summary>A utility system, made for the executor that would carry out its choices; nothing posts it options, so it keeps nothing.</summary>
     public class UtilitySystem<T>
     {
         public UtilitySystem(IUtilityExecutor<T> executor)
