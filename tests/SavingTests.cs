@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Chinchillada.Foundation;
 using Example;
 using Forgotten;
-using Forgotten.EventSystem;
 using Saving;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,12 +13,6 @@ namespace Tests
 {
     public class SavingTests : GameTest
     {
-        /// <summary>A choice actor whose choice the test makes, as the dialogue's command would.</summary>
-        private class Chooser : ChoiceActor
-        {
-            public void Choose(string parameter) => SetChoice(parameter);
-        }
-
         private string SaveFolder => Path.Combine(EngineHost.PersistentDataPath, "save");
 
         private static void OpenMenu()
@@ -103,30 +95,21 @@ namespace Tests
         }
 
         [Fact]
-        public void ARememberedChoiceIsReplayedInANewRun()
+        public void StayingForTeaInPhaseOneIsRememberedByANewRunsPrologue()
         {
-            SharedBool light = null, dark = null;
-            Chooser BuildChooser()
-            {
-                light = ScriptableObject.CreateInstance<SharedBool>();
-                dark = ScriptableObject.CreateInstance<SharedBool>();
-                var choice = Scenes.With(new AutoSaveValue<string>(), ("key", "lamp"), ("saveLoader", Scenes.SaveLoader()));
-                Chooser chooser = null;
-                EngineHost.Build(() => chooser = Scenes.With(new GameObject("Lamp").AddComponent<Chooser>(),
-                    ("loadChoice", true), ("saveChoice", true), ("selectedParameter", choice),
-                    ("actions", new Dictionary<string, IAction> { ["light"] = Scenes.SetFlag(light), ["dark"] = Scenes.SetFlag(dark) })));
-                return chooser;
-            }
-
-            EngineHost.LoadScene(0);
-            BuildChooser().Choose("dark");
-            Assert.True(dark.Value);
+            EngineHost.LoadScene("Phase 1");
+            Press(KeyCode.T);
+            EngineHost.Run(1.1f);
+            EngineHost.Click("Continue");
+            EngineHost.Run(3f);
+            EngineHost.Click("Continue");
+            Assert.True(EngineHost.Click("Stay"));
+            Assert.Contains("The kettle starts to sing.", Logs);
 
             NewRun();
-            EngineHost.LoadScene(1);
-            BuildChooser();
-            Assert.True(dark.Value);
-            Assert.False(light.Value);
+            EngineHost.LoadScene("Prologue");
+            EngineHost.Step(Frame);
+            Assert.Contains("You think of the kettle: you stayed for tea.", Logs);
         }
 
         [Fact]
