@@ -16,7 +16,7 @@ namespace Example
     public static partial class Scenes
     {
         /// <summary>The family tree board (a screen overlay): Grandma's two photos and Grandpa's one were collected
-        /// before, the Aunt's none, so her branch stays hidden. "Family Tree" lays out the uncut photos; clicking one
+        /// before, the Aunt's none, so her branch stays hidden. "Family Tree Board" lays out the uncut photos; clicking one
         /// cuts it out; dragging it onto its relative's spot pastes it; "Finish Tree" shows once every visible branch
         /// holds a photo and records the choices. Key 1 chooses Grandma Old; an event logs once Grandma's photo is collected and chosen.</summary>
         public static FamilyTree FamilyTreeBoard()
@@ -170,27 +170,27 @@ namespace Example
             var name = member.name;
             var branch = UIObject(name + " Branch", tree);
             branch.transform.position = position;
-            GameObject Child(string part, Transform parent, bool active = true)
+            GameObject Part(string part, Transform parent, bool active = true)
             {
                 var child = UIObject(name + " " + part, parent);
                 child.SetActive(active);
                 return child;
             }
-            var area = Child("Drop Area", branch.transform);
-            var dropArea = Add<FamilyMemberDropArea>(area.transform, ("highlight", Child("Area Highlight", area.transform, false)));
-            var spots = Child("Spots", area.transform, false);
-            var spot = Child("Spot", spots.transform);
-            Add<FamilyMemberSpot>(spot.transform, ("highlight", Child("Spot Highlight", spot.transform, false)));
-            AudioSourceComponent Sound(string part, string eventRef)
+            var area = Part("Drop Area", branch.transform);
+            var dropArea = Add<FamilyMemberDropArea>(area.transform, ("highlight", Part("Area Highlight", area.transform, false)));
+            var spots = Part("Spots", area.transform, false);
+            var spot = Part("Spot", spots.transform);
+            Add<FamilyMemberSpot>(spot.transform, ("highlight", Part("Spot Highlight", spot.transform, false)));
+            AudioSourceComponent PartSound(string part, string eventRef)
             {
-                var sound = Child(part, branch.transform).AddComponent<AudioSourceComponent>();
+                var sound = Part(part, branch.transform).AddComponent<AudioSourceComponent>();
                 sound.eventRef = eventRef;
                 return sound;
             }
             Add<FamilyMemberBranch>(branch.transform, ("familyMemberDefinitions", new List<FamilyMemberDefinition> { member }),
                 ("pasteTransform", branch.transform), ("dropSpots", spots), ("dropArea", dropArea),
-                ("mask", Child("Mask", branch.transform, false)), ("sketchName", Child("Sketch", branch.transform)),
-                ("audPasteSuccess", Sound("Paste Sound", "event:/UI/Paste Photo")), ("audPasteFail", Sound("Fail Sound", "event:/UI/Paste Fail")));
+                ("mask", Part("Mask", branch.transform, false)), ("sketchName", Part("Sketch", branch.transform)),
+                ("audPasteSuccess", PartSound("Paste Sound", "event:/UI/Paste Photo")), ("audPasteFail", PartSound("Fail Sound", "event:/UI/Paste Fail")));
         }
     }
 }
