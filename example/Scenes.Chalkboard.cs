@@ -29,11 +29,7 @@ namespace Example
         /// wrong pick sets a flag; once the board is finished, an event per flag logs the outcome.</summary>
         public static ChalkboardController Chalkboard()
         {
-            var canvas = UIObject("Chalkboard Canvas").AddComponent<Canvas>().transform;
-            var board = UIObject("Chalkboard", canvas);
-            var controller = board.AddComponent<ChalkboardController>();
-            var view = UIObject("Board", board.transform).AddComponent<ChalkboardView>();
-            EngineHost.SetField(view, "wordViews", new WordView[0]);
+            var events = new GameObject("Chalkboard Events");
             SharedBool Flag(string name)
             {
                 var flag = ScriptableObject.CreateInstance<SharedBool>();
@@ -48,20 +44,44 @@ namespace Example
                 calls.AddListener(action.Execute);
                 return calls;
             }
-            for (var i = 1; i <= 3; i++)
+            var controller = Chalkboard("", 3, new WordView.Stage2CorrectWordMissing.Factory(), () => Calls(setRemembered), () => Calls(setForgot));
+            foreach (var (outcome, flag) in new[] { ("You remembered some words.", remembered), ("Some words are gone.", forgot) })
             {
-                var slot = UIObject("Word " + i, view.transform);
+                var finished = Event(outcome, Log(outcome), flag);
+                finished.Conditions.Add(With(new ChalkboardStateCondition(), ("chalkboard", controller)));
+                Updater(events, finished);
+            }
+            return controller;
+        }
+
+        /// <summary>A second, smaller board ("Swap Write", "Swap Cover", "Swap Option 1" to "3") with one slot ("Swap Word 1"),
+        /// whose word is swapped in stage 2 for another word offered, which is then the right pick.</summary>
+        public static ChalkboardController SwapChalkboard() =>
+            Chalkboard("Swap ", 1, new WordView.Stage2CorrectWordIsWrong.Factory(), () => new UnityEvent(), () => new UnityEvent());
+
+        /// <summary>A board of that many slots, its names starting with the prefix, whose stage 2 gives one slot the subversion.</summary>
+        private static ChalkboardController Chalkboard(string prefix, int words, IWordControllerFactory<IStage2WordController> subversion,
+            System.Func<UnityEvent> onSuccess, System.Func<UnityEvent> onFailure)
+        {
+            var canvas = UIObject(prefix + "Chalkboard Canvas").AddComponent<Canvas>().transform;
+            var board = UIObject(prefix + "Chalkboard", canvas);
+            var controller = board.AddComponent<ChalkboardController>();
+            var view = UIObject(prefix + "Board", board.transform).AddComponent<ChalkboardView>();
+            EngineHost.SetField(view, "wordViews", new WordView[0]);
+            for (var i = 1; i <= words; i++)
+            {
+                var slot = UIObject(prefix + "Word " + i, view.transform);
                 slot.AddComponent<Image>();
                 var word = slot.AddComponent<WordView>();
                 UIObject("Text", slot.transform).AddComponent<TextMeshProUGUI>();
-                EngineHost.SetField(word, "onSuccess", Calls(setRemembered));
-                EngineHost.SetField(word, "onFailure", Calls(setForgot));
+                EngineHost.SetField(word, "onSuccess", onSuccess());
+                EngineHost.SetField(word, "onFailure", onFailure());
             }
 
-            var presenter = UIObject("Options", canvas).AddComponent<ButtonsPresenter>();
+            var presenter = UIObject(prefix + "Options", canvas).AddComponent<ButtonsPresenter>();
             for (var i = 1; i <= 3; i++)
             {
-                var button = UIObject("Option " + i, presenter.transform);
+                var button = UIObject(prefix + "Option " + i, presenter.transform);
                 button.AddComponent<Button>();
                 button.AddComponent<ButtonController>();
                 UIObject("Label", button.transform).AddComponent<TextMeshProUGUI>();
@@ -73,7 +93,7 @@ namespace Example
             EngineHost.SetField(stage1, "defaultStrategy", new WordView.NormalStage1Word.Factory());
             var stage2 = new Strategy<IStage2WordController>();
             EngineHost.SetField(stage2, "defaultStrategy", new WordView.NormalStage2.Factory());
-            EngineHost.SetField(stage2, "subversionStrategy", new WordView.Stage2CorrectWordMissing.Factory());
+            EngineHost.SetField(stage2, "subversionStrategy", subversion);
             EngineHost.SetField(controller, "stage1", stage1);
             EngineHost.SetField(controller, "stage2", stage2);
             EngineHost.SetField(controller, "wordGroups", ChalkboardWords.Select(WordGroup).ToList());
@@ -81,17 +101,10 @@ namespace Example
             var stage1Completed = new UnityEvent();
             stage1Completed.AddListener(controller.StartStage2);
             EngineHost.SetField(controller, "stage1Completed", stage1Completed);
-            EngineHost.SetField(controller, "stage2Completed", Said("[chalkboard] stage 2 completed"));
-            var events = new GameObject("Chalkboard Events");
-            foreach (var (outcome, flag) in new[] { ("You remembered some words.", remembered), ("Some words are gone.", forgot) })
-            {
-                var finished = Event(outcome, Log(outcome), flag);
-                finished.Conditions.Add(With(new ChalkboardStateCondition(), ("chalkboard", controller)));
-                Updater(events, finished);
-            }
+            EngineHost.SetField(controller, "stage2Completed", Said($"[chalkboard] {prefix}stage 2 completed"));
 
-            UIObject("Write", canvas).AddComponent<Button>().onClick.AddListener(controller.StartStage1);
-            UIObject("Cover", canvas).AddComponent<Button>().onClick.AddListener(controller.FinishStage1);
+            UIObject(prefix + "Write", canvas).AddComponent<Button>().onClick.AddListener(controller.StartStage1);
+            UIObject(prefix + "Cover", canvas).AddComponent<Button>().onClick.AddListener(controller.FinishStage1);
             return controller;
         }
 

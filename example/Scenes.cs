@@ -41,6 +41,7 @@ namespace Example
             InteractionRig(PlayerRig());
             Phase1Saving();
             Chalkboard();
+            SwapChalkboard();
             PauseMenu();
             Phase1Actions();
             Phase1World();

@@ -106,30 +106,26 @@ namespace Tests
         }
 
         [Fact]
-        public void ASwappedBoardWordMakesTheRememberedWordWrongOnOneSlot()
+        public void TheSwapBoardChalksAnotherOfferedWordOverTheRememberedOneAndJudgesByIt()
         {
-            Open();
-            EngineHost.SetField(EngineHost.GetField<Strategy<IStage2WordController>>(board, "stage2"), "subversionStrategy",
-                new WordView.Stage2CorrectWordIsWrong.Factory());
-            var words = WriteAndCover();
+            EngineHost.LoadScene("Phase 1");
+            EngineHost.Step(Frame);
+            var slot = Find<WordView>("Swap Word 1");
+            EngineHost.GetField<UnityEvent>(slot, "onSuccess").AddListener(() => results.Add("right"));
+            EngineHost.GetField<UnityEvent>(slot, "onFailure").AddListener(() => results.Add("wrong"));
+            EngineHost.Click("Swap Write");
+            var remembered = slot.GetComponentInChildren<TMP_Text>().text;
+            EngineHost.Click("Swap Cover");
+            EngineHost.Step(Frame);
 
-            var swapped = 0;
-            for (var n = 0; n < 3; n++)
-            {
-                var labels = Labels();
-                var slot = Asked(words, labels);
-                Assert.Contains(words[slot], labels);
-                var trick = Text(slot) != words[slot];
-                if (trick)
-                {
-                    swapped++;
-                    Assert.Contains(Text(slot), labels);
-                }
-                EngineHost.Click(words[slot]);
-                EngineHost.Run(0.1f);
-                Assert.Equal(slot + (trick ? " wrong" : " right"), results.Last());
-            }
-            Assert.Equal(1, swapped);
+            var swapped = slot.GetComponentInChildren<TMP_Text>().text;
+            var labels = Enumerable.Range(1, 3).Select(i => Find<ButtonController>("Swap Option " + i).TextElement.text).ToArray();
+            Assert.NotEqual(remembered, swapped);
+            Assert.Contains(remembered, labels);
+            Assert.Contains(swapped, labels);
+            EngineHost.Click("Swap Option " + (System.Array.IndexOf(labels, swapped) + 1));
+            EngineHost.Run(0.1f);
+            Assert.Equal(new[] { "right" }, results);
         }
 
         [Fact]
