@@ -37,13 +37,9 @@ namespace Example
             LetterDisplay();
 
             var letter = UIObject("Letter", UIObject("Letter Canvas").AddComponent<Canvas>().transform);
-            var document = letter.AddComponent<Document>();
-            var so = ScriptableObject.CreateInstance<DocumentSo>();
-            so.textOverlayTextLocalized = new LocalizedString(DocumentsTable, "letter");
-            EngineHost.SetField(document, "document", so);
-            EngineHost.SetField(document, "onOpenDocument", new UnityEvent());
-            EngineHost.SetField(document, "onCloseDocument", new UnityEvent());
+            var document = DocumentOn(letter, "letter");
             letter.AddComponent<Button>().onClick.AddListener(document.Open);
+            ChristoffersBook(document);
 
             var bank = Object.FindObjectOfType<FlagBank>();
             var read = ScriptableObject.CreateInstance<SharedBool>();
@@ -83,6 +79,42 @@ namespace Example
             var manager = new GameObject("Eye Events").AddComponent<EventManager>();
             manager.VerboseMode = true;
             EngineHost.SetField(manager, "events", new List<IGameEvent> { Event("Open the eyes", openEyes), readLetter, blinkEvent });
+        }
+
+        /// <summary>A document of that key in the "Documents" table.</summary>
+        private static Document DocumentOn(GameObject host, string key)
+        {
+            var document = host.AddComponent<Document>();
+            var so = ScriptableObject.CreateInstance<DocumentSo>();
+            so.textOverlayTextLocalized = new LocalizedString(DocumentsTable, key);
+            EngineHost.SetField(document, "document", so);
+            EngineHost.SetField(document, "onOpenDocument", new UnityEvent());
+            EngineHost.SetField(document, "onCloseDocument", new UnityEvent());
+            return document;
+        }
+
+        /// <summary>Christoffer's book 4 m right of the row behind the start, at (-4, 1.7, -7), to inspect: with a pad the
+        /// simulated cursor lights the paper under it (its "… Mark" shows) and Submit opens that paper: the letter (right of
+        /// the middle) or a shopping list (left).</summary>
+        private static void ChristoffersBook(Document letter)
+        {
+            AddStringsInEveryLocale(ObjectsTable, new Dictionary<string, string>
+                { ["Christoffer's Book title"] = "Christoffer's book", ["Christoffer's Book remarks"] = "Papers between the pages." });
+            AddStringsInEveryLocale(DocumentsTable, new Dictionary<string, string> { ["list"] = "Milk, eggs, tulip bulbs." });
+            var book = With(Inspected("Christoffer's Book", new Vector3(-4f, 1.7f, -7f), "Look at the book"), ("canRotate", false), ("canInteract", true));
+            var moves = new[] { PlayerInput("MoveHorizontal") };
+            With(book.gameObject.AddComponent<ChristoffersBookSimulatedMouse>(), ("movementActions", moves));
+            foreach (var (name, x) in new[] { ("Shopping List", -0.06f), ("Letter Paper", 0.06f) })
+            {
+                var paper = Box(name, book.transform.position + new Vector3(x, 0f, -0.11f), 0.05f);
+                paper.transform.SetParent(book.transform, true);
+                paper.tag = "ChristoffersBookLetter";
+                var mark = Anchor(name + " Mark", paper.transform, Vector3.zero).gameObject;
+                var open = new UnityEvent();
+                open.AddListener((name == "Letter Paper" ? letter : DocumentOn(paper, "list")).Open);
+                With(paper.AddComponent<MouseClicker>(), ("movementActions", moves), ("mouseUpEvent", open),
+                    ("highlight", With(paper.AddComponent<ObjectBasedHighlight>(), ("highlightObject", mark))));
+            }
         }
 
         /// <summary>The condition that the eyelids have settled in a state.</summary>

@@ -32,6 +32,29 @@ namespace Tests
         }
 
         [Fact]
+        public void WithAPadSubmitOpensOnlyTheBookPaperUnderTheSimulatedCursor()
+        {
+            EngineHost.Run(0.2f);
+            player.MoveTo(new Vector3(-4f, 1f, -4f), Quaternion.Euler(0f, 180f, 0f));
+            EngineHost.Run(0.2f);
+            Press("Interact");
+            EngineHost.SetLastActiveController(Rewired.ControllerType.Joystick);
+            EngineHost.Run(1f);
+            Press("Submit");                                        // the cursor starts in the middle, on the book between the papers
+            Assert.False(Find<Transform>("Document Display").gameObject.activeSelf);
+
+            EngineHost.SetRewiredAxis("CursorHorizontal", -0.3f);
+            EngineHost.Run(0.5f);
+            EngineHost.SetRewiredAxis("CursorHorizontal", 0f);
+            EngineHost.Step(Frame);
+            Assert.True(Find<Transform>("Shopping List Mark").gameObject.activeSelf);
+            Assert.False(Find<Transform>("Letter Paper Mark").gameObject.activeSelf);
+            Press("Submit");
+            EngineHost.Run(0.5f);
+            Assert.StartsWith("Milk, eggs, tulip bulbs.", Spread);
+        }
+
+        [Fact]
         public void ClosingThenOpeningTheEyesReachesEachStateAndTheConditionsSeeIt()
         {
             var eyelids = Find<EyeLidHandlerComponent>("Eyelids");
