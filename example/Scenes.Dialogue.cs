@@ -1,15 +1,21 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using Chinchillada;
 using Dialogue;
 using Febucci.UI;
 using Forgotten;
 using Forgotten.EventSystem;
 using TMPro;
 using UI.Yarn;
+using Rewired.Integration.UnityUI;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 using Yarn.Unity;
+using Object = UnityEngine.Object;
 
 namespace Example
 {
@@ -19,16 +25,21 @@ namespace Example
 ---
 Is someone there?
 <<setAnimation Narrator trigger Turn set>>
+<<playFade Dusk Dark>>
+<<triggerTimeline Evening>>
 Ah, it's you. Will you stay a while?
 -> Stay
     <<choose stay>>
     <<log Narrator ""You pull up a chair."">>
+    <<playDitherClip Dusk Light Slow """">>
     Good. The kettle is on.
 -> Go
     <<choose go>>
     <<setCanvas 1>>
     Another time, then.
     <<clearCanvas 1>>
+    <<setCanvas 0>>
+    The door closes behind you.
 ===";
 
         /// <summary>Phase 1's talk: T starts it; each line prints as `[dialogue] …` as it types out, "Continue" goes
@@ -45,6 +56,7 @@ Ah, it's you. Will you stay a while?
             Add<DialogueChoiceActor>(narrator, ("saveChoice", true), ("selectedParameter", TalkChoice()),
                 ("actions", new Dictionary<string, IAction> { ["stay"] = Log("The kettle starts to sing.") }));
             KeyEvent(new GameObject("Talk"), "Talk", KeyCode.T, talk);
+            TalkSetting(EngineHost.GetField<DialogueRunnerWrapper>(talk, "dialogueRunner").GetComponent<DialogueRunner>());
             var done = new IsDialogueDoneCondition();
             EngineHost.SetField(done, "dialogueInstance", EngineHost.GetField<DialogueInstance>(talk, "dialogue"));
             var quiet = new GameEvent { Name = "After the talk" };
@@ -53,7 +65,41 @@ Ah, it's you. Will you stay a while?
             Updater(new GameObject("After the talk"), quiet);
         }
 
-        /// <summary>A DialogueRunner whose UI is the dispatch over "Main Panel" (the default) and "Side Panel" (canvas
+        /// <summary>What the talk's commands reach: the "Dusk" screen whose material's _Dither fades (`<<playFade>>`,
+        /// `<<playDitherClip>>`), the "Talk Timeline" director (`<<triggerTimeline Evening>>`); and the options in the room,
+        /// "Stay" 45° to the left and "Go" 45° to the right, selected by looking at them and pressed by ContinueDialogue.</summary>
+        private static void TalkSetting(DialogueRunner runner)
+        {
+            var screen = new GameObject("Dusk");
+            var material = new Material(Shader.Find("Dither")) { name = "Dusk" };
+            material.SetFloat("_Dither", 0f);
+            screen.AddComponent<MeshRenderer>().material = material;
+            With(screen.AddComponent<DitherClipRunner>(), ("material", material),
+                ("clips", new SerializableDictionary<string, float> { ["Dark"] = 1f, ["Light"] = 0f }),
+                ("durations", new SerializableDictionary<string, float> { ["Slow"] = 2f }));
+            screen.AddComponent<DitherYarnCommands>();
+            var playables = EngineHost.CreateAsset<PlayableAssetCollection>("Talk Timelines",
+                ("playableAssetsByKey", new SerializableDictionary<string, PlayableAsset> { ["Evening"] = EngineHost.CreateAsset<PlayableAsset>("Evening", ("m_Duration", 10.0)) }));
+            var director = With(new GameObject("Talk Timeline").AddComponent<PlayableDirector>(), ("m_PlayOnAwake", false));
+            With(runner.gameObject.AddComponent<YarnTimelineCommands>(), ("runner", runner), ("playables", playables), ("director", director));
+
+            var options = new[] { ("Main Panel Option 1", -2f), ("Main Panel Option 2", 2f) }.Select(option =>
+            {
+                var button = GameObject.Find(option.Item1);
+                button.transform.position = new Vector3(option.Item2, 1.7f, 2f);
+                button.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.2f, 0.05f);
+                return button.GetComponent<Button>();
+            }).ToArray();
+            var events = new GameObject("Event System");
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            With(events.AddComponent<RewiredStandaloneInputModule>(), ("m_SubmitButton", "ContinueDialogue"));
+            var camera = Object.FindObjectOfType<PlayerController>().GetComponentInChildren<Camera>();
+            With(camera.gameObject.AddComponent<OptionSelector>(), ("cam", camera), ("options", options), ("sphereCastRadius", 0.1f),
+                ("continueDialogueActions", new[] { PlayerInput("ContinueDialogue") }), ("onObjectSelected", new UnityEvent<Button>()),
+                ("onObjectDeselected", new UnityEvent<Button>()));
+        }
+
+        /// <summary>A DialogueRunner whose UI is the dispatch over "Main Panel" (the default, canvas "0") and "Side Panel" (canvas
         /// "1"), each with its "Continue" button, shown while a line waits, and the action that starts the program's "Start" node.</summary>
         public static StartDialogueAction DialogueRig(YarnProgram program)
         {
@@ -68,6 +114,8 @@ Ah, it's you. Will you stay a while?
             runner.dialogueUI = dispatch;
             var main = Panel("Main Panel", canvas.transform, "dialogue");
             EngineHost.SetField(dispatch, "defaultDialogueUI", main);
+            var mainProvider = main.gameObject.AddComponent<DialogueUIProvider>();
+            EngineHost.SetField(mainProvider, "canvasName", "0");
             var side = Panel("Side Panel", canvas.transform, "side panel");
             var provider = side.gameObject.AddComponent<DialogueUIProvider>();
             EngineHost.SetField(provider, "canvasName", "1");
@@ -77,7 +125,7 @@ Ah, it's you. Will you stay a while?
             EngineHost.SetField(instance, "dialogueScript", program);
             var start = new StartDialogueAction();
             EngineHost.SetField(start, "dialogue", instance);
-            EngineHost.SetField(start, "canvasProfile", Profile(provider));
+            EngineHost.SetField(start, "canvasProfile", Profile(mainProvider, provider));
             EngineHost.SetField(start, "dialogueRunner", wrapper);
             return start;
         }
