@@ -67,7 +67,25 @@ namespace Example
             EngineHost.SetField(dots, "dotImagePrefab", dotImage);
             EngineHost.SetField(dots, "visibilityBlockingLayers", (LayerMask)Physics.DefaultRaycastLayers);
 
-            return Interactable("Lamp", new Vector3(0f, 1.7f, 4f), "Switch the lamp");
+            var lamp = Interactable("Lamp", new Vector3(0f, 1.7f, 4f), "Switch the lamp");
+            var sound = lamp.gameObject.AddComponent<InteractAudio>();
+            sound.eventRef = "event:/SFX/Lamp Switch";
+            lamp.interactEvent.AddListener(sound.PlayAudioEvent);
+            return lamp;
+        }
+
+        /// <summary>A music box 3 m left of the row behind the start, at (3, 1.7, -7), lit four ways at once while focused: its
+        /// colour, its Outline, its label's colour (alpha 0.5) and its "Music Box Glow" object.</summary>
+        public static Interactable MusicBox()
+        {
+            var box = Interactable("Music Box", new Vector3(3f, 1.7f, -7f), "Wind the music box");
+            box.gameObject.AddComponent<global::Outline>();
+            box.gameObject.AddComponent<OutlineHighlight>();
+            var label = UIObject("Music Box Label", box.transform).AddComponent<Image>();
+            With(box.gameObject.AddComponent<UIColorHighlight>(), ("targetGraphic", label), ("highlightColor", new Color(1f, 1f, 1f, 0.5f)));
+            With(box.gameObject.AddComponent<ObjectBasedHighlight>(), ("highlightObject", Anchor("Music Box Glow", box.transform, Vector3.zero).gameObject));
+            var composite = With(box.gameObject.AddComponent<HighlightComposite>(), ("children", new List<IHighlight>()));
+            return With(box, ("highlight", composite));
         }
 
         /// <summary>A box that lights up when looked at, shows its prompt, and switches its light on interact.</summary>

@@ -15,7 +15,7 @@ namespace Example
         private const string ObjectsTable = "Objects";
 
         /// <summary>Phase 1's things behind the start: in a row 7 m back (x 2 to -3) a postcard and a pill box to inspect
-        /// (the two collectibles), a photo to view, a spoon on its rest and a tray holding a knife (both for cutlery only);
+        /// (the two collectibles), a photo to view, a spoon on its rest and a tray holding a knife (both for cutlery only), a music box;
         /// 10 m back a note whose writing shows close up.</summary>
         public static void Phase1Objects()
         {
@@ -69,6 +69,7 @@ namespace Example
                 spots.Add(Logged(Anchor("Tray Spot", tray.transform, new Vector3(x, 0.05f, 0f)).gameObject.AddComponent<PutDownSpot>(), "Tray"));
             With(tray, ("spots", spots));
             CarriedOn<Pickupable>(spots[0], "Knife", "Pick up the knife", cutlery);
+            MusicBox();
         }
 
         /// <summary>An inspectable with its title and remarks from the "Objects" table; Back puts it back in its place.</summary>
