@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using EventSystem.Actions;
 using Forgotten;
+using Forgotten.DataBankSystem;
 using Melvilia.Forgotten;
 using TMPro;
 using UnityEngine;
@@ -141,7 +142,8 @@ namespace Example
         }
 
         /// <summary>The plant at (10, 1.7, 0), to the right: facing it, Interact waters it (the can tilts, water pours,
-        /// the soil darkens); its fern's leaves can wiggle.</summary>
+        /// the soil darkens) while the watering can from its spot at (6, 1.7, 2) is held, unless the can is empty (key V
+        /// sets the flag); its fern's leaves can wiggle.</summary>
         private static LeafWiggler Plant()
         {
             var plant = Item<Interactable>("Plant", Vector3.zero, "Water the plant", null).gameObject;
@@ -155,7 +157,20 @@ namespace Example
             var fern = Renderer<MeshRenderer>("Fern", Color.green);
             fern.transform.SetParent(plants.transform);
             Child(plants, "Cactus").SetActive(false);
-            var can = new GameObject("Watering Can");
+            var plantType = EngineHost.CreateAsset<ItemType>("Plant");
+            var canType = EngineHost.CreateAsset<ItemType>("Watering Can");
+            With(plant.GetComponent<Interactable>(), ("type", plantType)).enabled = false;
+            var holder = CarriedOn<Pickupable>(Spot("Can Spot", new Vector3(6f, 1.7f, 2f), canType), "Watering Can", "Pick up the watering can", canType);
+            var can = holder.gameObject;
+            var empty = ScriptableObject.CreateInstance<BankBool>();
+            empty.name = "Phase 1_WateringCanEmpty";
+            Object.FindObjectOfType<FlagBank>().Flags.Add(empty);
+            var toggle = With(can.AddComponent<ToggleInteractionPlants>(), ("wateringcanEmpty", empty), ("firstDay", true));
+            toggle.plants = new[] { plant };
+            With(holder, ("canInteractWith", new List<ItemType> { plantType }));
+            EngineHost.GetField<UnityEvent>(holder, "pickupEvent").AddListener(toggle.MakePlantsInteractable);
+            EngineHost.GetField<UnityEvent>(holder, "putDownEvent").AddListener(toggle.MakePlantsUninteractable);
+            KeyEvent(can, "Empty the can", KeyCode.V, SetFlag(empty), Log("The watering can is empty."));
             can.AddComponent<Animator>().runtimeAnimatorController = new EngineHost.AnimatorController("Can")
                 .Trigger("Tilt").State("Held", loop: true).State("Pouring", 1f).Transition("Held", "Pouring", "Tilt");
             EngineHost.SetField(handler, "pots", pots);
