@@ -30,21 +30,15 @@ namespace Example
         public static ChalkboardController Chalkboard()
         {
             var events = new GameObject("Chalkboard Events");
-            SharedBool Flag(string name)
+            SharedBool OutcomeFlag(string name)
             {
                 var flag = ScriptableObject.CreateInstance<SharedBool>();
                 flag.name = name;
                 return flag;
             }
-            var (remembered, forgot) = (Flag("Chalkboard_Remembered"), Flag("Chalkboard_Forgot"));
+            var (remembered, forgot) = (OutcomeFlag("Chalkboard_Remembered"), OutcomeFlag("Chalkboard_Forgot"));
             var (setRemembered, setForgot) = (ActionObject("Set Remembered", SetFlag(remembered)), ActionObject("Set Forgot", SetFlag(forgot)));
-            UnityEvent Calls(ActionComponent action)
-            {
-                var calls = new UnityEvent();
-                calls.AddListener(action.Execute);
-                return calls;
-            }
-            var controller = Chalkboard("", 3, new WordView.Stage2CorrectWordMissing.Factory(), () => Calls(setRemembered), () => Calls(setForgot));
+            var controller = Chalkboard("", 3, new WordView.Stage2CorrectWordMissing.Factory(), () => Calls(setRemembered.Execute).ExecuteEvent, () => Calls(setForgot.Execute).ExecuteEvent);
             foreach (var (outcome, flag) in new[] { ("You remembered some words.", remembered), ("Some words are gone.", forgot) })
             {
                 var finished = Event(outcome, Log(outcome), flag);
