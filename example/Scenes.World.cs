@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using EventSystem.Actions;
 using Forgotten;
 using Forgotten.DataBankSystem;
@@ -9,6 +11,7 @@ using UnityEngine.Events;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using EventSetTime = Forgotten.EventSystem.SetTimeAction;
+using Object = UnityEngine.Object;
 
 namespace Example
 {
@@ -202,8 +205,8 @@ namespace Example
             {
                 var camera = new GameObject(name).AddComponent<Camera>();
                 camera.targetTexture = new RenderTexture(256, 256, 16, RenderTextureFormat.Default);
-                var type = typeof(RendererFadeController).GetNestedType("LayerCamera", System.Reflection.BindingFlags.NonPublic);
-                return With(System.Activator.CreateInstance(type), ("camera", camera), ("layer", layer));
+                var type = typeof(RendererFadeController).GetNestedType("LayerCamera", BindingFlags.NonPublic);
+                return With(Activator.CreateInstance(type), ("camera", camera), ("layer", layer));
             }
             var oldChair = Renderer<MeshRenderer>("Old Chair", Color.gray).gameObject;
             var newChair = Renderer<MeshRenderer>("New Chair", Color.white).gameObject;
@@ -228,18 +231,16 @@ namespace Example
             With(shuttle.gameObject.AddComponent<MoveBetweenRepeatedly>(), ("a", At("Shuttle A", 9f, 3f, 4f)), ("b", At("Shuttle B", 12f, 3f, 4f)), ("speed", 2f));
             With(new GameObject("Tracker").AddComponent<PositionTracker>(), ("Target", shuttle));
             var passenger = Anchor("Passenger", shuttle, Vector3.up);
-            var drop = passenger.gameObject.AddComponent<InvokeWithRandomDelay>();
-            (drop.min, drop.max, drop.@event) = (1f, 2f, new UnityEvent());
+            var drop = With(passenger.gameObject.AddComponent<InvokeWithRandomDelay>(), ("min", 1f), ("max", 2f), ("event", new UnityEvent()));
             drop.@event.AddListener(passenger.gameObject.AddComponent<Deparent>().DeparentGameObject);
             With(At("Watcher", 11f, 2f, 8f).gameObject.AddComponent<LookAtTarget>(), ("turnSpeed", 2f));
 
             var quote = UIObject("Quote").AddComponent<TextMeshProUGUI>();
             quote.text = "Home is where the light is.";
-            var fadeIn = quote.gameObject.AddComponent<AnimateTextMeshPro>();
-            (fadeIn.tmp, fadeIn.lerpDuration, fadeIn.startLerping) = (quote, 3f, true);
+            With(quote.gameObject.AddComponent<AnimateTextMeshPro>(), ("tmp", quote), ("lerpDuration", 3f), ("startLerping", true));
 
             var leaf = At("Falling Leaf", 11f, 3f, 2f).gameObject.AddComponent<LerpToTransform>();
-            (leaf.@object, leaf.target, leaf.onComplete) = (leaf.transform, At("Leaf Spot", 11f, 0f, 3f), Said("[world] the leaf settles"));
+            With(leaf, ("object", leaf.transform), ("target", At("Leaf Spot", 11f, 0f, 3f)), ("onComplete", Said("[world] the leaf settles")));
             var shown = At("Postcards", 13f, 1.5f, 8f).gameObject.AddComponent<EnableOneOf>();
             var postcards = new List<GameObject>();
             for (var i = 1; i <= 3; i++) postcards.Add(Hidden("Postcard " + i, shown.transform));
@@ -251,9 +252,8 @@ namespace Example
             var animator = ghost.gameObject.AddComponent<Animator>();
             animator.runtimeAnimatorController = new EngineHost.AnimatorController("Ghost").State("Appear", 0.1f).State("Float", loop: true)
                 .Transition("Appear", "Float", duration: 0.1f);
-            var afterimages = ghost.gameObject.AddComponent<AfterimageGenerator>();
-            (afterimages.animator, afterimages.visibleModel, afterimages.timeToFade) = (animator, ghost.gameObject, 1f);
-            With(afterimages, ("timeBetweenAfterimages", 0.15f), ("afterimageLifetime", 0.3f));
+            With(ghost.gameObject.AddComponent<AfterimageGenerator>(), ("animator", animator), ("visibleModel", ghost.gameObject), ("timeToFade", 1f),
+                ("timeBetweenAfterimages", 0.15f), ("afterimageLifetime", 0.3f));
             ghost.gameObject.SetActive(false);
             var vanish = With(new GameObject("Ghost Vanish").AddComponent<ActionDelay>(), ("action", Enable(ghost.gameObject, false)), ("delay", 0.8f));
             KeyEvent(vanish.gameObject, "Ghost", KeyCode.Alpha8, Enable(ghost.gameObject, true), vanish);
