@@ -1,6 +1,8 @@
+using Chinchillada.UI;
 using DG.Tweening;
 using Forgotten;
 using Forgotten.EventSystem;
+using Forgotten.UI;
 using Melvilia.Forgotten;
 using Melvilia.Forgotten.Audio;
 using UnityEngine;
@@ -11,7 +13,7 @@ namespace Example
     public static partial class Scenes
     {
         /// <summary>The menu opens the eyes on Start; Start and Quit close them first, Start stopping the menu's music at once.
-        /// Pointing at a menu button selects it.</summary>
+        /// Pointing at a menu button selects it and grows it.</summary>
         public static void MainMenu()
         {
             var audio = new GameObject("Audio Manager").AddComponent<AudioManager>();
@@ -44,6 +46,7 @@ namespace Example
             foreach (var button in canvas.GetComponentsInChildren<Button>())
             {
                 With(button.gameObject.AddComponent<AutoSelect>(), ("selectable", button));
+                Add<HoverGrower>(button, ("settings", new TweenSettings()));
                 var callbacks = button.gameObject.AddComponent<ButtonCallbacks>();
                 (callbacks.onSelected, callbacks.onDeselected) = (Said($"[menu] {button.name} selected"), new UnityEngine.Events.UnityEvent());
                 (callbacks.onEnable, callbacks.onDisable) = (new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent());

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Chinchillada.Foundation;
 using Chinchillada.Foundation.UI;
-using Chinchillada.UI;
 using Forgotten;
 using Forgotten.DebugBuild;
 using Forgotten.EventSystem;
@@ -65,9 +64,7 @@ namespace Example
             handler.onPause.AddListener(() => Console.WriteLine("[pause] paused"));
             handler.onResume.AddListener(() => Console.WriteLine($"[pause] resumed at time scale {Time.timeScale}"));
 
-            var resume = UIObject("Resume", menu.transform).AddComponent<Button>();
-            resume.onClick.AddListener(handler.PopMenu);
-            Add<HoverGrower>(resume, ("settings", new TweenSettings()));
+            UIObject("Resume", menu.transform).AddComponent<Button>().onClick.AddListener(handler.PopMenu);
             UIObject("Restart", menu.transform).AddComponent<Button>().onClick.AddListener(handler.RestartGame);
             var mainMenu = UIObject("Main Menu", menu.transform).AddComponent<Button>();
             mainMenu.onClick.AddListener(handler.PopMenu);

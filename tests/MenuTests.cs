@@ -31,6 +31,20 @@ namespace Tests
         }
 
         [Fact]
+        public void HoveringStartGrowsItAndLeavingShrinksIt()
+        {
+            OpenMenu();
+            var start = Find<Transform>("Start");
+            EngineHost.PointerEnter("Start");
+            EngineHost.Run(0.3f);
+            Assert.Equal(1.2f, start.localScale.x, 2);
+
+            EngineHost.PointerExit("Start");
+            EngineHost.Run(0.3f);
+            Assert.Equal(1f, start.localScale.x, 2);
+        }
+
+        [Fact]
         public void AnInputModeChangeFlipsTheCursor()
         {
             Cursor.visible = false;

@@ -47,20 +47,6 @@ namespace Tests
         }
 
         [Fact]
-        public void HoveringResumeWhilePausedGrowsItAndLeavingShrinksIt()
-        {
-            Press("Pause");
-            var resume = Find<Transform>("Resume");
-            EngineHost.PointerEnter("Resume");
-            EngineHost.Run(0.3f);
-            Assert.Equal(1.2f, resume.localScale.x, 2);
-
-            EngineHost.PointerExit("Resume");
-            EngineHost.Run(0.3f);
-            Assert.Equal(1f, resume.localScale.x, 2);
-        }
-
-        [Fact]
         public void RestartReloadsTheSceneUnfrozenWithOrWithoutAPause()
         {
             var loads = 0;

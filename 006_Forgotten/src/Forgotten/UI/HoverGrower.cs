@@ -55,12 +55,11 @@ namespace Forgotten.UI
         void Tween(Vector3 targetScale)
         {
             // Kills the running tween without completing it, so the new tween starts from the
-            // current scale and does not jump. Unscaled time, as menus hover while paused.
+            // current scale and does not jump.
             tweener?.Kill(complete: false);
             tweener = target
                 .DOScale(targetScale, duration)
-                .ApplySettings(settings)
-                .SetUpdate(true);
+                .ApplySettings(settings);
         }
         #endregion
     }
