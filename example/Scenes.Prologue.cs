@@ -46,7 +46,7 @@ namespace Example
             With(tutorial, ("playerReference", reference), ("inputMode", inputMode), ("canvasGroup", prompts),
                 ("lookPrompt", Hidden("Look Prompt", prompts.transform)), ("interactPrompt", Hidden("Interact Prompt", prompts.transform)));
 
-            var dialogue = PrologueDialogue(reference, inputMode);
+            var dialogue = PrologueDialogue(reference, inputMode, tutorial);
             var host = new GameObject("Prologue Start");
             var delay = host.AddComponent<ActionDelay>();
             EngineHost.SetField(delay, "action", Calls(dialogue.StartDialogue));
@@ -55,7 +55,10 @@ namespace Example
                 ("actions", new Dictionary<string, IAction> { ["stay"] = Log("You think of the kettle: you stayed for tea.") }));
         }
 
-        private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode)
+        /// <summary>While the choices show, the input mode focuses the left one (a gamepad) or clears the focus (mouse and
+        /// keyboard), and the pad's simulated cursor follows the last used device; the continue button asks for the
+        /// tutorial's interact prompt while it shows.</summary>
+        private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode, PrologueBusStopTutorial tutorial)
         {
             var entries = new Dictionary<string, string> { ["choice wait"] = "Wait", ["choice walk"] = "Walk" };
             foreach (var (key, (line, fade)) in PrologueLines)
@@ -66,16 +69,31 @@ namespace Example
             AddStringsInEveryLocale(PrologueTable, entries);
 
             var canvas = UIObject("Prologue Canvas").AddComponent<CanvasGroup>();
+            new GameObject("Event System").AddComponent<UnityEngine.EventSystems.EventSystem>();
             var lines = UIObject("Dialogue Lines", canvas.transform);
             LinePrefab();
 
             var root = new GameObject("Prologue Dialogue");
             var dialogue = root.AddComponent<PrologueDialogue>();
             dialogue.StartCoroutine(PrintLines(lines.transform));
-            var next = UIObject("Continue", canvas.transform).AddComponent<Button>();
+            var next = Hidden("Continue", canvas.transform).AddComponent<Button>();
             next.onClick.AddListener(dialogue.ContinueDialogue);
+            var prompting = Callbacks(next.gameObject, new UnityEngine.Events.UnityEvent());
+            prompting.onEnable.AddListener(tutorial.ShowInteractPrompt);
+            prompting.onDisable.AddListener(tutorial.FadeOutInteractPrompt);
             var nextPrompt = UIObject("Continue Prompt", canvas.transform).AddComponent<CanvasGroup>();
             var choices = UIObject("Choice Buttons", canvas.transform);
+            var cursorImage = Hidden("Simulated Cursor", canvas.transform);
+            With(canvas.gameObject.AddComponent<SimulatedMouseCursor>(), ("horizontalAction", PlayerInput("CursorHorizontal")),
+                ("verticalAction", PlayerInput("CursorVertical")), ("submitAction", PlayerInput("Submit")), ("cursorImage", cursorImage.GetComponent<RectTransform>()));
+            var cursorOn = CursorAction("Prologue Cursor On", new CursorState(CursorLockMode.None, true));
+            var cursorOff = CursorAction("Prologue Cursor Off", new CursorState());
+            var simulated = Add<PrologueSimulatedCursor>(canvas.transform, ("movementActions", new[] { PlayerInput("LookHorizontal"), PlayerInput("LookVertical") }),
+                ("toggleCursorOnAction", cursorOn), ("toggleCursorOffAction", cursorOff));
+            var left = ChoiceButton("Left Choice", choices.transform);
+            var right = ChoiceButton("Right Choice", choices.transform);
+            foreach (var button in new[] { left, right })
+                button.GetButton.onClick.AddListener(() => { dialogue.ChoicesShown(false); simulated.HideMouse(); });
             var intro = ScriptableObject.CreateInstance<BankBool>();
             intro.name = "introDone";
             var done = Event("Intro done", Log("The bus pulls away."), intro);
@@ -89,8 +107,9 @@ namespace Example
                     { PrologueText("late", forwardMusic: true, rain: true), PrologueText("wait", Choice()), PrologueText("lights", forwardMusic: true, bus: true) }),
                 ("choiceButtonPositions", new List<Transform> { UIObject("Choice Anchor", canvas.transform).transform }),
                 ("continueButton", next), ("continueInputPrompts", With(nextPrompt.gameObject.AddComponent<InputPrompts>(), ("canvasGroup", nextPrompt))),
-                ("leftButton", ChoiceButton("Left Choice", choices.transform)), ("rightButton", ChoiceButton("Right Choice", choices.transform)),
-                ("dividerFadeInAction", Delay(choices)), ("choiceButtons", choices.transform), ("canvasGroup", canvas), ("introDone", intro),
+                ("leftButton", left), ("rightButton", right), ("hideCursorAction", cursorOff), ("showCursorAction", cursorOn),
+                ("dividerFadeInAction", Delay(choices, () => dialogue.ChoicesShown(true), dialogue.CheckInput, simulated.ShowMouse)),
+                ("choiceButtons", choices.transform), ("canvasGroup", canvas), ("introDone", intro),
                 ("waitUntilNewTextDuration", 2.5f),
                 ("musicSequence", music), ("audWind", Sound(root, "Wind")), ("audRain", Sound(root, "Rain")),
                 ("audBusArrive", Sound(root, "BusArrive")), ("audBusLeave", Sound(root, "BusLeave")));
@@ -180,14 +199,23 @@ namespace Example
             var button = UIObject(name, parent).AddComponent<Button>();
             var label = UIObject("Label", button.transform).AddComponent<TextMeshProUGUI>();
             button.onClick.AddListener(() => Console.WriteLine("[prologue] chose " + label.text));
+            Callbacks(button.gameObject, Said($"[prologue] {name} selected"));
             return With(button.gameObject.AddComponent<PrologueDialogueButton>(), ("button", button), ("buttonText", label), ("fadeInAction", Delay(button.gameObject)));
         }
 
-        /// <summary>A fade-in with nothing to show in the host: an ActionDelay of an empty UnityEventAction.</summary>
-        private static ActionDelay Delay(GameObject host)
+        private static ButtonCallbacks Callbacks(GameObject button, UnityEngine.Events.UnityEvent onSelected)
+        {
+            var callbacks = button.AddComponent<ButtonCallbacks>();
+            (callbacks.onSelected, callbacks.onDeselected) = (onSelected, new UnityEngine.Events.UnityEvent());
+            (callbacks.onEnable, callbacks.onDisable) = (new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent());
+            return callbacks;
+        }
+
+        /// <summary>A fade-in with nothing to show in the host: an ActionDelay of a UnityEventAction making those calls.</summary>
+        private static ActionDelay Delay(GameObject host, params UnityEngine.Events.UnityAction[] calls)
         {
             var delay = host.AddComponent<ActionDelay>();
-            EngineHost.SetField(delay, "action", Calls());
+            EngineHost.SetField(delay, "action", Calls(calls));
             EngineHost.SetField(delay, "delay", 0f);
             return delay;
         }
