@@ -11,8 +11,8 @@ namespace Example
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
     /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY|ACTION, pick DROPDOWN OPTION,
-    /// slide SLIDER VALUE, drag OBJECT TARGET, console LINE, hold ACTION [VALUE], release ACTION, where, show NAME,
-    /// controller Joystick|Keyboard|Mouse, hover NAME, unhover NAME, quit.
+    /// slide SLIDER VALUE, drag OBJECT TARGET, console LINE, hold ACTION [VALUE]|KEY, release ACTION|KEY, mouse X Y, scroll AMOUNT,
+    /// where, show NAME, controller Joystick|Keyboard|Mouse, hover NAME, unhover NAME, quit.
     /// </summary>
     public static class Program
     {
@@ -94,10 +94,21 @@ namespace Example
                         break;
                     case "hold":
                         var held = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        EngineHost.SetRewiredAxis(held[0], held.Length > 1 ? float.Parse(held[1], CultureInfo.InvariantCulture) : 1f);
+                        if (HeldKey(held[0]) is KeyCode heldKey) EngineHost.Press(heldKey);
+                        else EngineHost.SetRewiredAxis(held[0], held.Length > 1 ? float.Parse(held[1], CultureInfo.InvariantCulture) : 1f);
                         break;
                     case "release":
-                        EngineHost.SetRewiredAxis(argument, 0f);
+                        if (HeldKey(argument) is KeyCode releasedKey) EngineHost.Release(releasedKey);
+                        else EngineHost.SetRewiredAxis(argument, 0f);
+                        break;
+                    case "mouse":
+                        var point = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+                        EngineHost.MoveMouse(new Vector2(point[0], point[1]));
+                        EngineHost.Step(FrameTime);
+                        break;
+                    case "scroll":
+                        EngineHost.Scroll(float.Parse(argument, CultureInfo.InvariantCulture));
+                        EngineHost.Step(FrameTime);
                         break;
                     case "where":
                         var player = UnityEngine.Object.FindObjectOfType<Forgotten.PlayerController>();
@@ -128,6 +139,20 @@ namespace Example
             }
             EngineHost.Run(EndOfInputSeconds, FrameTime);
             return 0;
+        }
+
+        /// <summary>The key of that name, unless it names a Rewired action (`Pause`) or no key: `hold` and `release` hold that action.</summary>
+        private static KeyCode? HeldKey(string name)
+        {
+            if (EngineHost.IsRewiredAction(name)) return null;
+            try
+            {
+                return EngineHost.KeyFromName(name);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
         }
 
         /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha, light,

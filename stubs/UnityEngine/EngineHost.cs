@@ -76,6 +76,8 @@ namespace UnityEngine
         public static void Press(KeyCode key) => Input.Press(key);
         public static void Release(KeyCode key) => Input.Release(key);
         public static void MoveMouse(Vector2 position) => Input.MoveMouse(position);
+        /// <summary>Turns the mouse wheel by that amount: "Mouse ScrollWheel" reads it in the next frame only.</summary>
+        public static void Scroll(float amount) => Input.Scroll(amount);
 
         /// <summary>Unity's key names ("space", "escape", "a", "1") or KeyCode names.</summary>
         public static KeyCode KeyFromName(string name) => Input.KeyFromName(name);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input and KeyCode: keys, mouse buttons and mouse position that the host presses and moves.
+// Stand-in for UnityEngine.Input and KeyCode: keys, mouse buttons, mouse position and wheel that the host presses, moves and turns.
 using System;
 using System.Collections.Generic;
 
@@ -180,10 +180,12 @@ namespace UnityEngine
         private static HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode>();
         private static HashSet<KeyCode> heldThisFrame = new HashSet<KeyCode>();
         private static Vector3 mouse, mouseLastFrame, mouseDelta;
+        private static float scroll, scrollThisFrame;
 
         internal static void Press(KeyCode key) => held.Add(key);
         internal static void Release(KeyCode key) => held.Remove(key);
         internal static void MoveMouse(Vector3 position) => mouse = position;
+        internal static void Scroll(float amount) => scroll += amount;
         internal static void Centre() => mouse = mouseLastFrame = new Vector3(Screen.width / 2f, Screen.height / 2f);
 
         internal static void BeginFrame()
@@ -192,6 +194,8 @@ namespace UnityEngine
             heldThisFrame = new HashSet<KeyCode>(held);
             mouseDelta = mouse - mouseLastFrame;
             mouseLastFrame = mouse;
+            scrollThisFrame = scroll;
+            scroll = 0f;
         }
 
         internal static void Reset()
@@ -200,6 +204,7 @@ namespace UnityEngine
             heldLastFrame.Clear();
             heldThisFrame.Clear();
             mouse = mouseLastFrame = mouseDelta = Vector3.zero;
+            scroll = scrollThisFrame = 0f;
         }
 
         public static Vector3 mousePosition => mouse;
@@ -222,6 +227,7 @@ namespace UnityEngine
                 case "Vertical": return Pair(KeyCode.W, KeyCode.UpArrow) - Pair(KeyCode.S, KeyCode.DownArrow);
                 case "Mouse X": return mouseDelta.x;
                 case "Mouse Y": return mouseDelta.y;
+                case "Mouse ScrollWheel": return scrollThisFrame;
                 default: return 0f;
             }
         }
