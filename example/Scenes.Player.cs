@@ -48,6 +48,7 @@ namespace Example
             var look = head.AddComponent<PlayerLook>();
             EngineHost.SetField(look, "settings", settings);
             EngineHost.SetField(look, "playerBody", player);
+            EngineHost.SetField(look, "delayTracking", true);
             EngineHost.SetField(look, "horizontalLookInput", PlayerInput("LookHorizontal"));
             EngineHost.SetField(look, "verticalLookInput", PlayerInput("LookVertical"));
 

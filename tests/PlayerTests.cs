@@ -56,9 +56,28 @@ namespace Tests
             Assert.InRange(fastFrames, slowFrames - 0.1f, slowFrames + 0.1f);
         }
 
+        private PlayerSettingsSo Settings => EngineHost.GetField<PlayerSettingsSo>(player.PlayerLook, "settings");
+
+        [Fact]
+        public void WithMouseDragTheLookEasesTowardItsTargetAndWithoutItFollowsAtOnce()
+        {
+            EngineHost.SetRewiredAxis("LookHorizontal", 1f);
+            EngineHost.Run(0.1f);
+            EngineHost.SetRewiredAxis("LookHorizontal", 0f);
+            Assert.InRange(player.transform.eulerAngles.y, 1f, 2.5f);        // 45°/s for 0.1 s is 4.5°
+            EngineHost.Run(1f);
+            Assert.InRange(player.transform.eulerAngles.y, 3.5f, 4.5f);
+
+            Settings.MouseDrag = false;
+            EngineHost.SetRewiredAxis("LookHorizontal", 1f);
+            EngineHost.Run(0.1f);
+            Assert.Equal(9f, player.transform.eulerAngles.y, 0);
+        }
+
         [Fact]
         public void LookKeepsPitchLevelWhileTurningClampsItAndInvertsAJoysticksY()
         {
+            Settings.MouseDrag = false;
             EngineHost.SetRewiredAxis("LookHorizontal", 1f);
             EngineHost.Run(2f);
             Assert.Equal(90f, player.transform.eulerAngles.y, 0);
@@ -69,7 +88,7 @@ namespace Tests
             EngineHost.Run(3f);
             Assert.Equal(-85f, Pitch, 1);
 
-            EngineHost.GetField<PlayerSettingsSo>(player.PlayerLook, "settings").InvertYAxis = true;
+            Settings.InvertYAxis = true;
             EngineHost.SetLastActiveController(ControllerType.Joystick);
             EngineHost.SetRewiredAxis("LookVertical", 0f);
             EngineHost.SetRewiredAxis("LookVertical", 1f);          // inverted joystick: down
