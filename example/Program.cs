@@ -155,16 +155,25 @@ namespace Example
             }
         }
 
-        /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha, light,
-        /// timeline and its materials' fades (float values, a colour's alpha below 1).</summary>
+        /// <summary>What a player sees of each active GameObject of that name, a line each (else of the first inactive one): where it
+        /// is, its text and font, alpha, light, timeline and its materials' fades (float values, a colour's alpha below 1).</summary>
         private static string Show(string name)
         {
-            var found = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).OrderBy(t => !t.gameObject.activeInHierarchy).FirstOrDefault();
-            if (found == null) return $"[host] no object '{name}'";
+            var named = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).ToList();
+            if (named.Count == 0) return $"[host] no object '{name}'";
+            var active = named.Where(t => t.gameObject.activeInHierarchy).ToList();
+            return string.Join(Environment.NewLine, (active.Count > 0 ? active : named.Take(1)).Select(found => Show(name, found)));
+        }
+
+        private static string Show(string name, Transform found)
+        {
             var go = found.gameObject;
             var seen = $"[show] {name}: {(go.activeInHierarchy ? "active" : "inactive")}, at {found.position}, scale {found.lossyScale}";
             if (found.eulerAngles != Vector3.zero) seen += $", rotation {found.eulerAngles}";
-            if (go.GetComponentInChildren<TMPro.TMP_Text>() is TMPro.TMP_Text text) seen += $", text \"{EngineHost.ShownText(text)}\"";
+            var text = go.GetComponentInChildren<TMPro.TMP_Text>();
+            if (text != null) seen += $", text \"{EngineHost.ShownText(text)}\"";
+            if (text != null && text.font is TMPro.TMP_FontAsset font)
+                seen += $", font {font.name}" + (font.fallbackFontAssetTable.Count > 0 ? $" (fallbacks {string.Join(", ", font.fallbackFontAssetTable.Select(f => f.name))})" : "");
             if (go.GetComponent<CanvasGroup>() is CanvasGroup group) seen += $", alpha {group.alpha:0.##}";
             else if (go.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic graphic)
                 seen += graphic.enabled ? $", alpha {graphic.color.a:0.##}" : ", image off";
@@ -174,6 +183,7 @@ namespace Example
             if (go.GetComponent<UnityEngine.Playables.PlayableDirector>() is var director && director != null) seen += $", timeline at {director.time:0.##} s";
             var materials = go.GetComponent<Renderer>() is Renderer renderer ? renderer.sharedMaterials.ToList() : new List<Material>();
             if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text own) materials.Add(own.fontMaterial);
+            else if (go.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic drawn) materials.Add(drawn.material);
             foreach (var (property, value) in materials.Where(m => m != null).SelectMany(m => EngineHost.GetField<Dictionary<string, object>>(m, "properties")))
             {
                 if (value is float number) seen += $", {property} {number:0.##}";
