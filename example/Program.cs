@@ -11,8 +11,8 @@ namespace Example
     /// <summary>
     /// Starts the game at its splash screen and plays the engine's part: reads one command a line from standard
     /// input and runs frames. Commands: wait SECONDS, click BUTTON, key KEY|ACTION, pick DROPDOWN OPTION,
-    /// slide SLIDER VALUE, drag OBJECT TARGET, console LINE, hold ACTION [VALUE], release ACTION, where, show NAME,
-    /// controller Joystick|Keyboard|Mouse, hover NAME, unhover NAME, quit.
+    /// slide SLIDER VALUE, drag OBJECT TARGET, console LINE, hold ACTION [VALUE]|KEY, release ACTION|KEY, mouse X Y, scroll AMOUNT,
+    /// where, show NAME, controller Joystick|Keyboard|Mouse, hover NAME, unhover NAME, quit.
     /// </summary>
     public static class Program
     {
@@ -94,10 +94,21 @@ namespace Example
                         break;
                     case "hold":
                         var held = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        EngineHost.SetRewiredAxis(held[0], held.Length > 1 ? float.Parse(held[1], CultureInfo.InvariantCulture) : 1f);
+                        if (HeldKey(held[0]) is KeyCode heldKey) EngineHost.Press(heldKey);
+                        else EngineHost.SetRewiredAxis(held[0], held.Length > 1 ? float.Parse(held[1], CultureInfo.InvariantCulture) : 1f);
                         break;
                     case "release":
-                        EngineHost.SetRewiredAxis(argument, 0f);
+                        if (HeldKey(argument) is KeyCode releasedKey) EngineHost.Release(releasedKey);
+                        else EngineHost.SetRewiredAxis(argument, 0f);
+                        break;
+                    case "mouse":
+                        var point = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+                        EngineHost.MoveMouse(new Vector2(point[0], point[1]));
+                        EngineHost.Step(FrameTime);
+                        break;
+                    case "scroll":
+                        EngineHost.Scroll(float.Parse(argument, CultureInfo.InvariantCulture));
+                        EngineHost.Step(FrameTime);
                         break;
                     case "where":
                         var player = UnityEngine.Object.FindObjectOfType<Forgotten.PlayerController>();
@@ -130,16 +141,39 @@ namespace Example
             return 0;
         }
 
-        /// <summary>What a player sees of the GameObject of that name (the active one first): where it is, its text, alpha, light,
-        /// timeline and its materials' fades (float values, a colour's alpha below 1).</summary>
+        /// <summary>The key of that name, unless it names a Rewired action (`Pause`) or no key: `hold` and `release` hold that action.</summary>
+        private static KeyCode? HeldKey(string name)
+        {
+            if (EngineHost.IsRewiredAction(name)) return null;
+            try
+            {
+                return EngineHost.KeyFromName(name);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>What a player sees of each active GameObject of that name, a line each (else of the first inactive one): where it
+        /// is, its text and font, alpha, light, timeline and its materials' fades (float values, a colour's alpha below 1).</summary>
         private static string Show(string name)
         {
-            var found = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).OrderBy(t => !t.gameObject.activeInHierarchy).FirstOrDefault();
-            if (found == null) return $"[host] no object '{name}'";
+            var named = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).ToList();
+            if (named.Count == 0) return $"[host] no object '{name}'";
+            var active = named.Where(t => t.gameObject.activeInHierarchy).ToList();
+            return string.Join(Environment.NewLine, (active.Count > 0 ? active : named.Take(1)).Select(found => Show(name, found)));
+        }
+
+        private static string Show(string name, Transform found)
+        {
             var go = found.gameObject;
             var seen = $"[show] {name}: {(go.activeInHierarchy ? "active" : "inactive")}, at {found.position}, scale {found.lossyScale}";
             if (found.eulerAngles != Vector3.zero) seen += $", rotation {found.eulerAngles}";
-            if (go.GetComponentInChildren<TMPro.TMP_Text>() is TMPro.TMP_Text text) seen += $", text \"{EngineHost.ShownText(text)}\"";
+            var text = go.GetComponentInChildren<TMPro.TMP_Text>();
+            if (text != null) seen += $", text \"{EngineHost.ShownText(text)}\"";
+            if (text != null && text.font is TMPro.TMP_FontAsset font)
+                seen += $", font {font.name}" + (font.fallbackFontAssetTable.Count > 0 ? $" (fallbacks {string.Join(", ", font.fallbackFontAssetTable.Select(f => f.name))})" : "");
             if (go.GetComponent<CanvasGroup>() is CanvasGroup group) seen += $", alpha {group.alpha:0.##}";
             else if (go.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic graphic)
                 seen += graphic.enabled ? $", alpha {graphic.color.a:0.##}" : ", image off";
@@ -150,6 +184,7 @@ namespace Example
             if (go.GetComponent<LineRenderer>() is LineRenderer line) seen += ", points " + string.Join(" ", Enumerable.Range(0, line.positionCount).Select(line.GetPosition));
             var materials = go.GetComponent<Renderer>() is Renderer renderer ? renderer.sharedMaterials.ToList() : new List<Material>();
             if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text own) materials.Add(own.fontMaterial);
+            else if (go.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic drawn) materials.Add(drawn.material);
             foreach (var (property, value) in materials.Where(m => m != null).SelectMany(m => EngineHost.GetField<Dictionary<string, object>>(m, "properties")))
             {
                 if (value is float number) seen += $", {property} {number:0.##}";
