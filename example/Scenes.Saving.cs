@@ -28,17 +28,36 @@ namespace Example
             newGame.onClick.AddListener(controller.StartGame);
         }
 
-        /// <summary>Leaving the room in Phase 1 also saves the scene reached and the family photos.</summary>
+        /// <summary>Leaving the room in Phase 1 also saves the scene reached, the family photos and which of the cup, spoon
+        /// and knife rests on the saucer, the spoon rest or the tray (each carries a saver with its key). An event at the start,
+        /// once the items are on their start spots, loads the items' spots back from an earlier scene's save, as the save loader
+        /// reads; the photos are not loaded here: finding no earlier save, their load would reset the photos collected before.</summary>
         public static void Phase1Saving()
         {
             var saveLoader = SaveLoader();
             var sceneKey = ScriptableObject.CreateInstance<SaveKey>();
-            var database = EngineHost.CreateAsset<SaveDatabase>("Save Database",
-                ("keyGuids", new Dictionary<SaveKey, string> { [sceneKey] = "latest_scene" }));
+            var keys = new Dictionary<SaveKey, string> { [sceneKey] = "latest_scene" };
+            T Keyed<T>(Component on, string name) where T : Component
+            {
+                var key = EngineHost.CreateAsset<SaveKey>(name + " Key");
+                keys[key] = name;
+                return With(on.gameObject.AddComponent<T>(), ("saveKey", key));
+            }
+            foreach (var item in new[] { "Cup", "Spoon", "Knife" })
+                Keyed<PickupableSaver>(GameObject.Find(item).transform, item);
+            foreach (var spot in new[] { "Saucer", "Spoon Rest" })
+                Keyed<PutDownSpotSaver>(GameObject.Find(spot).transform, spot);
+            var traySpots = GameObject.Find("Tray").GetComponentsInChildren<PutDownSpot>();
+            for (var i = 0; i < traySpots.Length; i++)
+                Keyed<PutDownSpotSaver>(traySpots[i], $"Tray Spot {i + 1}");
+            var database = EngineHost.CreateAsset<SaveDatabase>("Save Database", ("keyGuids", keys));
+            var items = With(new GameObject("Item Spots Saver").AddComponent<PickupableSpotSaver>(), ("database", database));
+
             var leave = (GameEvent)EngineHost.GetField<List<IGameEvent>>(Object.FindObjectOfType<EventManager>(), "events")
                 .Find(e => e.Name == "Leave the room");
             leave.Actions.Add(With(new SaveLatestSceneAction(), ("database", database), ("sceneIndexSaveKey", sceneKey), ("saveLoader", saveLoader)));
-            leave.Actions.Add(With(new SaveAction(), ("saver", saveLoader), ("savables", new List<ISavable> { FamilyPhotos() })));
+            leave.Actions.Add(With(new SaveAction(), ("saver", saveLoader), ("savables", new List<ISavable> { FamilyPhotos(), items })));
+            Updater(items.gameObject, Event("Load the save", With(new LoadSaveAction(), ("saveLoader", saveLoader), ("savables", new List<ISavable> { items }))));
         }
 
         private static ActionComponent ActionObject(string name, IAction action)

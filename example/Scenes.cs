@@ -39,7 +39,6 @@ namespace Example
         {
             Phase1Events();
             InteractionRig(PlayerRig());
-            Phase1Saving();
             Chalkboard();
             PauseMenu();
             Phase1Actions();
@@ -53,6 +52,7 @@ namespace Example
             Phase1PlayerParts();
             PortraitTree();
             Phase1Objects();
+            Phase1Saving();
         }
 
         public static GameObject UIObject(string name, Transform parent = null)

@@ -56,6 +56,37 @@ namespace Tests
             Assert.Equal("Phase 1", SceneManager.GetActiveScene().name);
         }
 
+        /// <summary>The save loader reads earlier scenes' saves only: a later scene built as the room is puts the spoon back.</summary>
+        [Fact]
+        public void WhereTheSpoonIsLeftInPhaseOneALaterSceneOfTheRoomPutsItBack()
+        {
+            OpenMenu();
+            EngineHost.Click("New game");
+            EngineHost.Run(1f);
+            var player = Object.FindObjectOfType<PlayerController>();
+            void Face(float x)
+            {
+                player.MoveTo(new Vector3(x, 1f, -4f), Quaternion.Euler(0f, 180f, 0f));
+                EngineHost.Run(0.6f);
+            }
+            Face(-2f);
+            Press("Interact");
+            Assert.True(Find<Pickupable>("Spoon").IsPickedUp);
+            Face(-3f);
+            Press("Interact");
+            EngineHost.Run(0.6f);
+            Assert.True(Find<PutDownSpot>("Spoon Rest").IsFree);
+            EngineHost.RunConsoleCommand("EventManager.ExecuteEventsUpTo 2");
+            EngineHost.Step(Frame);
+
+            NewRun();
+            EngineHost.AddScene("Phase 2", Scenes.Phase1);
+            EngineHost.LoadScene("Phase 2");
+            EngineHost.Run(1f);
+            Assert.Equal("Tray", Find<Pickupable>("Spoon").transform.parent.parent.name);
+            Assert.True(Find<PutDownSpot>("Spoon Rest").IsFree);
+        }
+
         [Fact]
         public void ALaterSceneReadsAnEarlierScenesSaveButNeverItsOwn()
         {
