@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using EventSystem.Actions;
 using Forgotten;
 using Forgotten.EventSystem;
 using Forgotten.Saving;
@@ -15,13 +16,16 @@ namespace Example
         public static SaveLoaderAsset SaveLoader() =>
             EngineHost.CreateAsset<SaveLoaderAsset>("Save Loader", ("saveLoader", new ES3SaveLoader()));
 
-        /// <summary>"Continue" (interactable when a save exists) loads the latest saved scene; "New game" wipes the
+        /// <summary>"Continue" (on awake, made interactable when a save exists) loads the latest saved scene; "New game" wipes the
         /// save, then starts as Start does.</summary>
         public static void MenuSaving(Transform canvas, MainMenuController controller)
         {
             var saveLoader = SaveLoader();
             var continueButton = UIObject("Continue", canvas).AddComponent<Button>();
-            continueButton.interactable = With(new SaveExistsCondition(), ("saveLoader", saveLoader)).IsSatisfied();
+            var saveExists = new BoolEvent();
+            saveExists.AddListener(exists => continueButton.interactable = exists);
+            With(new GameObject("Continue State").AddComponent<ActionOnAwake>(), ("action", With(new BoolEventAction(),
+                ("condition", With(new SaveExistsCondition(), ("saveLoader", saveLoader))), ("event", saveExists))));
             continueButton.onClick.AddListener(ActionObject("Continue Action", With(new LoadLatestSceneAction(), ("saveLoader", saveLoader))).Execute);
             var newGame = UIObject("New game", canvas).AddComponent<Button>();
             newGame.onClick.AddListener(ActionObject("Wipe Save Action", With(new WipeSaveAction(), ("saveLoader", saveLoader))).Execute);
