@@ -33,9 +33,9 @@ namespace Example
         }
 
         /// <summary>Leaving the room in Phase 1 also saves the scene reached, the family photos and which of the cup, spoon
-        /// and knife rests on the saucer, the spoon rest or the tray (each carries a saver with its key). An event at the start,
-        /// once the items are on their start spots, loads the items' spots back from an earlier scene's save, as the save loader
-        /// reads; the photos are not loaded here: finding no earlier save, their load would reset the photos collected before.</summary>
+        /// and knife rests on the saucer, the spoon rest or the tray (each carries a saver with its key). A second in, once the
+        /// items are on their start spots, an ActionOnAwake's delayed action loads their spots from an earlier scene's save, as
+        /// the save loader reads; the photos are not loaded: finding no earlier save, that would reset those collected before.</summary>
         public static void Phase1Saving()
         {
             var saveLoader = SaveLoader();
@@ -61,7 +61,9 @@ namespace Example
                 .Find(e => e.Name == "Leave the room");
             leave.Actions.Add(With(new SaveLatestSceneAction(), ("database", database), ("sceneIndexSaveKey", sceneKey), ("saveLoader", saveLoader)));
             leave.Actions.Add(With(new SaveAction(), ("saver", saveLoader), ("savables", new List<ISavable> { FamilyPhotos(), items })));
-            Updater(items.gameObject, Event("Load the save", With(new LoadSaveAction(), ("saveLoader", saveLoader), ("savables", new List<ISavable> { items }))));
+            var load = With(items.gameObject.AddComponent<ActionDelay>(), ("action", With(new LoadSaveAction(), ("saveLoader", saveLoader),
+                ("savables", new List<ISavable> { items }))));
+            With(items.gameObject.AddComponent<ActionOnAwake>(), ("action", load));
         }
 
         private static ActionComponent ActionObject(string name, IAction action)

@@ -82,7 +82,7 @@ namespace Tests
             NewRun();
             EngineHost.AddScene("Phase 2", Scenes.Phase1);
             EngineHost.LoadScene("Phase 2");
-            EngineHost.Run(1f);
+            EngineHost.Run(2f);
             Assert.Equal("Tray", Find<Pickupable>("Spoon").transform.parent.parent.name);
             Assert.True(Find<PutDownSpot>("Spoon Rest").IsFree);
         }
