@@ -32,11 +32,12 @@ namespace Example
             newGame.onClick.AddListener(controller.StartGame);
         }
 
-        /// <summary>Leaving the room in Phase 1 also saves the scene reached, the family photos and which of the cup, spoon
-        /// and knife rests on the saucer, the spoon rest or the tray (each carries a saver with its key). A second in, once the
-        /// items are on their start spots, an ActionOnAwake's delayed action loads their spots from an earlier scene's save, as
-        /// the save loader reads; the photos are not loaded: finding no earlier save, that would reset those collected before.</summary>
-        public static void Phase1Saving()
+        /// <summary>Leaving the room also saves the scene reached, the family photos and which of the cup, spoon and knife rests
+        /// on the saucer, the spoon rest or the tray (each carries a saver with its key). A second in, once the items are on their
+        /// start spots, an ActionOnAwake's delayed action loads their spots from an earlier scene's save, as the save loader reads
+        /// (Phase 1 has none); on a later day it loads the photos too (in Phase 1, finding no earlier save, that would reset
+        /// those collected before).</summary>
+        public static void Phase1Saving(bool laterDay)
         {
             var saveLoader = SaveLoader();
             var sceneKey = ScriptableObject.CreateInstance<SaveKey>();
@@ -62,7 +63,7 @@ namespace Example
             leave.Actions.Add(With(new SaveLatestSceneAction(), ("database", database), ("sceneIndexSaveKey", sceneKey), ("saveLoader", saveLoader)));
             leave.Actions.Add(With(new SaveAction(), ("saver", saveLoader), ("savables", new List<ISavable> { FamilyPhotos(), items })));
             var load = With(items.gameObject.AddComponent<ActionDelay>(), ("action", With(new LoadSaveAction(), ("saveLoader", saveLoader),
-                ("savables", new List<ISavable> { items }))));
+                ("savables", laterDay ? new List<ISavable> { items, FamilyPhotos() } : new List<ISavable> { items }))));
             With(items.gameObject.AddComponent<ActionOnAwake>(), ("action", load));
         }
 

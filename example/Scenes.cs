@@ -17,6 +17,7 @@ namespace Example
             EngineHost.AddScene("Main Menu", MainMenu);
             EngineHost.AddScene("Phase 1", Phase1);
             EngineHost.AddScene("Prologue", Prologue);
+            EngineHost.AddScene("Phase 2", Phase2);
         }
 
         public static void Splash()
@@ -35,7 +36,12 @@ namespace Example
             EngineHost.SetField(screen, "changeScene", changeScene);
         }
 
-        public static void Phase1()
+        public static void Phase1() => Room(laterDay: false);
+
+        /// <summary>The same room on a later day: its start puts back the items and the family photos Phase 1 saved.</summary>
+        public static void Phase2() => Room(laterDay: true);
+
+        private static void Room(bool laterDay)
         {
             Phase1Events();
             InteractionRig(PlayerRig());
@@ -53,7 +59,7 @@ namespace Example
             Phase1PlayerParts();
             PortraitTree();
             Phase1Objects();
-            Phase1Saving();
+            Phase1Saving(laterDay);
         }
 
         public static GameObject UIObject(string name, Transform parent = null)

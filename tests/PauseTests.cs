@@ -84,7 +84,7 @@ namespace Tests
         {
             Press("ToggleDebugPanel");
             Assert.True(EngineHost.Click("Scenes"));
-            Assert.Equal(new[] { "0: Main Menu", "1: Phase 1", "2: Prologue" },
+            Assert.Equal(new[] { "0: Main Menu", "1: Phase 1", "2: Prologue", "3: Phase 2" },
                 Object.FindObjectsOfType<Chinchillada.Foundation.UI.ButtonController>().Select(b => b.name).OrderBy(n => n));
 
             Assert.True(EngineHost.Click("0: Main Menu"));

@@ -48,7 +48,7 @@ namespace Tests
             Assert.Equal("Phase 1", SceneManager.GetActiveScene().name);
         }
 
-        /// <summary>The save loader reads earlier scenes' saves only: a later scene built as the room is puts the spoon back.</summary>
+        /// <summary>The save loader reads earlier scenes' saves only: Phase 2, the room on a later day, puts the spoon back.</summary>
         [Fact]
         public void WhereTheSpoonIsLeftInPhaseOneALaterSceneOfTheRoomPutsItBack()
         {
@@ -72,7 +72,6 @@ namespace Tests
             EngineHost.Step(Frame);
 
             NewRun();
-            EngineHost.AddScene("Phase 2", Scenes.Phase1);
             EngineHost.LoadScene("Phase 2");
             EngineHost.Run(2f);
             Assert.Equal("Tray", Find<Pickupable>("Spoon").transform.parent.parent.name);
