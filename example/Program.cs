@@ -156,7 +156,7 @@ namespace Example
         }
 
         /// <summary>What a player sees of each active GameObject of that name, a line each (else of the first inactive one): where it
-        /// is, its text and font, alpha, light, timeline and its materials' fades (float values, a colour's alpha below 1).</summary>
+        /// is, its text and font, alpha, outline, light, timeline and its materials' fades (float values, a colour's alpha below 1).</summary>
         private static string Show(string name)
         {
             var named = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == name).ToList();
@@ -179,6 +179,7 @@ namespace Example
                 seen += graphic.enabled ? $", alpha {graphic.color.a:0.##}" : ", image off";
             if (go.GetComponent<UnityEngine.UI.Image>() is UnityEngine.UI.Image { sprite: Sprite sprite }) seen += $", sprite {sprite.name}";
             if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) seen += $", {(toggle.isOn ? "checked" : "unchecked")}";
+            if (go.GetComponent<Outline>() is Outline outline) seen += $", outline {(outline.enabled ? "on" : "off")}";
             if (go.GetComponent<Light>() is Light light) seen += $", light {(light.enabled ? "on" : "off")} {light.intensity:0.##}";
             if (go.GetComponent<UnityEngine.Playables.PlayableDirector>() is var director && director != null) seen += $", timeline at {director.time:0.##} s";
             if (go.GetComponent<LineRenderer>() is LineRenderer line) seen += ", points " + string.Join(" ", Enumerable.Range(0, line.positionCount).Select(line.GetPosition));
