@@ -47,9 +47,7 @@ namespace Example
             {
                 With(button.gameObject.AddComponent<AutoSelect>(), ("selectable", button));
                 Add<HoverGrower>(button, ("settings", new TweenSettings()));
-                var callbacks = button.gameObject.AddComponent<ButtonCallbacks>();
-                (callbacks.onSelected, callbacks.onDeselected) = (Said($"[menu] {button.name} selected"), new UnityEngine.Events.UnityEvent());
-                (callbacks.onEnable, callbacks.onDisable) = (new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent());
+                Callbacks(button.gameObject, Said($"[menu] {button.name} selected"));
             }
         }
 

@@ -10,6 +10,7 @@ using Melvilia.Forgotten;
 using TMPro;
 using UI.Yarn;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Playables;
@@ -78,7 +79,7 @@ namespace Example
             dialogue.StartCoroutine(PrintLines(lines.transform));
             var next = Hidden("Continue", canvas.transform).AddComponent<Button>();
             next.onClick.AddListener(dialogue.ContinueDialogue);
-            var prompting = Callbacks(next.gameObject, new UnityEngine.Events.UnityEvent());
+            var prompting = Callbacks(next.gameObject, new UnityEvent());
             prompting.onEnable.AddListener(tutorial.ShowInteractPrompt);
             prompting.onDisable.AddListener(tutorial.FadeOutInteractPrompt);
             var nextPrompt = UIObject("Continue Prompt", canvas.transform).AddComponent<CanvasGroup>();
@@ -132,7 +133,7 @@ namespace Example
             CanvasGroup Hand(string name) => With(UIObject(name, prompts.transform).AddComponent<CanvasGroup>(), ("alpha", 0f));
             var knitting = Add<Knitting>(root.transform, ("playerReference", reference), ("animator", hands), ("leftHand", Hand("Left Hand")),
                 ("rightHand", Hand("Right Hand")), ("audMotionA", Sound(root, "KnitA")), ("audMotionB", Sound(root, "KnitB")), ("audMotionC", Sound(root, "KnitC")));
-            knitting.DoneKnitting = new UnityEngine.Events.UnityEvent();
+            knitting.DoneKnitting = new UnityEvent();
             var credits = Credits(reference);
             knitting.DoneKnitting.AddListener(() => credits.SetActive(true));
             return root;
@@ -163,7 +164,7 @@ namespace Example
             var typewriter = text.gameObject.AddComponent<ForgottenTextAnimatorPlayer>();
             var line = With(text.gameObject.AddComponent<PrologueDialogueLine>(), ("text", text), ("textAnimator", text.GetComponent<TextAnimator>()),
                 ("textAnimatorPlayer", typewriter), ("rectTransform", text.transform));
-            line.OnLineCompletedEvent = new UnityEngine.Events.UnityEvent();
+            line.OnLineCompletedEvent = new UnityEvent();
             foreach (var locale in LocalizationSettings.AvailableLocales.Locales)
                 EngineHost.AddAsset(PrologueTable, "line prefab", locale.Identifier.Code, text.gameObject);
         }
@@ -203,16 +204,16 @@ namespace Example
             return With(button.gameObject.AddComponent<PrologueDialogueButton>(), ("button", button), ("buttonText", label), ("fadeInAction", Delay(button.gameObject)));
         }
 
-        private static ButtonCallbacks Callbacks(GameObject button, UnityEngine.Events.UnityEvent onSelected)
+        private static ButtonCallbacks Callbacks(GameObject button, UnityEvent onSelected)
         {
             var callbacks = button.AddComponent<ButtonCallbacks>();
-            (callbacks.onSelected, callbacks.onDeselected) = (onSelected, new UnityEngine.Events.UnityEvent());
-            (callbacks.onEnable, callbacks.onDisable) = (new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent());
+            (callbacks.onSelected, callbacks.onDeselected) = (onSelected, new UnityEvent());
+            (callbacks.onEnable, callbacks.onDisable) = (new UnityEvent(), new UnityEvent());
             return callbacks;
         }
 
         /// <summary>A fade-in with nothing to show in the host: an ActionDelay of a UnityEventAction making those calls.</summary>
-        private static ActionDelay Delay(GameObject host, params UnityEngine.Events.UnityAction[] calls)
+        private static ActionDelay Delay(GameObject host, params UnityAction[] calls)
         {
             var delay = host.AddComponent<ActionDelay>();
             EngineHost.SetField(delay, "action", Calls(calls));
