@@ -33,10 +33,9 @@ namespace Example
         }
 
         /// <summary>Leaving the room also saves the scene reached, the family photos and which of the cup, spoon and knife rests
-        /// on the saucer, the spoon rest or the tray (each carries a saver with its key). A second in, once the items are on their
-        /// start spots, an ActionOnAwake's delayed action loads their spots from an earlier scene's save, as the save loader reads
-        /// (Phase 1 has none); on a later day it loads the photos too (in Phase 1, finding no earlier save, that would reset
-        /// those collected before).</summary>
+        /// on the saucer, the spoon rest or the tray (each carries a saver with its key). On a later day, a second in, once the
+        /// items are on their start spots, an ActionOnAwake's delayed action loads their spots and the photos from an earlier
+        /// scene's save, as the save loader reads (Phase 1 finds none: scenes 0 and 1 save nothing).</summary>
         public static void Phase1Saving(bool laterDay)
         {
             var saveLoader = SaveLoader();
@@ -62,8 +61,9 @@ namespace Example
                 .Find(e => e.Name == "Leave the room");
             leave.Actions.Add(With(new SaveLatestSceneAction(), ("database", database), ("sceneIndexSaveKey", sceneKey), ("saveLoader", saveLoader)));
             leave.Actions.Add(With(new SaveAction(), ("saver", saveLoader), ("savables", new List<ISavable> { FamilyPhotos(), items })));
+            if (!laterDay) return;
             var load = With(items.gameObject.AddComponent<ActionDelay>(), ("action", With(new LoadSaveAction(), ("saveLoader", saveLoader),
-                ("savables", laterDay ? new List<ISavable> { items, FamilyPhotos() } : new List<ISavable> { items }))));
+                ("savables", new List<ISavable> { items, FamilyPhotos() }))));
             With(items.gameObject.AddComponent<ActionOnAwake>(), ("action", load));
         }
 

@@ -76,6 +76,18 @@ namespace Tests
             EngineHost.Run(2f);
             Assert.Equal("Tray", Find<Pickupable>("Spoon").transform.parent.parent.name);
             Assert.True(Find<PutDownSpot>("Spoon Rest").IsFree);
+
+            // Left on its rest on another day, the tray's spot is saved empty over the earlier save.
+            NewRun();
+            EngineHost.LoadScene("Phase 1");
+            EngineHost.Run(1f);
+            EngineHost.RunConsoleCommand("EventManager.ExecuteEventsUpTo 2");
+            EngineHost.Step(Frame);
+            NewRun();
+            EngineHost.LoadScene("Phase 2");
+            EngineHost.Run(2f);
+            Assert.Equal("Spoon Rest", Find<Pickupable>("Spoon").transform.parent.name);
+            Assert.DoesNotContain(Logs, log => log.Contains("Exception"));
         }
 
         [Fact]

@@ -24,10 +24,12 @@ namespace Forgotten
 		{
 			foreach (var spot in spots)
 			{
-				// An empty spot, or one holding an unkeyed item, saves nothing.
+				// An empty spot, or one holding an unkeyed item, saves itself as empty, over an earlier save.
 				var pickupable = pickupables.Find (candidate => candidate.Target == spot.Target.Content);
 				if (spot.Target.IsOccupied && pickupable != null)
 					database.Save (saver, spot.Key, pickupable.Key);
+				else
+					database.Save<string> (saver, spot.Key, null);
 			}
 		}
 
@@ -35,7 +37,7 @@ namespace Forgotten
 		{
 			foreach (var spot in spots)
 			{
-				// A spot saved empty keeps what the scene put on it.
+				// A spot saved empty, or never saved, keeps what the scene put on it.
 				if (!database.TryLoad (loader, spot.Key, out var key))
 					continue;
 
