@@ -109,8 +109,8 @@ namespace Tests
             Assert.Empty(Object.FindObjectsOfType<FamilyMemberComplete>());
         }
 
-        [Fact]
-        public void PickingThePortraitsPhotosSetsUpTheViewsAndDrawsEachBranchFromParentToChild()
+        /// <summary>Picks the portraits' photos through Phase 1's tree and lets the branches grow; Grandma's portrait.</summary>
+        private static FamilyMemberView PickPortraits()
         {
             EngineHost.LoadScene("Phase 1");
             EngineHost.Step(Frame);
@@ -121,9 +121,15 @@ namespace Tests
                 Assert.True(EngineHost.Click(photo));
             }
             EngineHost.Run(1f);
+            return Find<FamilyMemberView>("Grandma Portrait");
+        }
+
+        [Fact]
+        public void PickingThePortraitsPhotosSetsUpTheViewsAndDrawsEachBranchFromParentToChild()
+        {
+            var grandma = PickPortraits();
             Assert.False(EngineHost.Click("Aunt Young"));
 
-            var grandma = Find<FamilyMemberView>("Grandma Portrait");
             Assert.Equal("Grandma Old", grandma.GetComponent<Image>().sprite.name);
             Assert.Contains("Photo selected: Grandma - Grandma Old", Logs);
             foreach (var name in new[] { "Mother", "Aunt" })
@@ -235,18 +241,23 @@ namespace Tests
         }
 
         [Fact]
-        public void DraggingANodeHidesItsChildrensBranchesAndFadesTheirNames()
+        public void EveryDragOfGrandmaHidesHerDaughtersBranchesAndFadesTheirNamesAndEveryDropRedrawsThemFromHerNewPlace()
         {
-            var (root, child, _) = PortraitTree();
-            var branch = child.GetComponentInChildren<Branch>();
-            branch.Show(child);
-            EngineHost.Run(1f);
+            var grandma = PickPortraits();
+            var branch = Find<Branch>("Mother Portrait Branch");
+            foreach (var place in new[] { new Vector2(960f, 300f), new Vector2(400f, 700f) })
+            {
+                EngineHost.BeginDrag("Grandma Portrait", place);
+                EngineHost.Run(1.5f);
+                Assert.False(branch.IsShowing);
+                Assert.Equal(0f, Find<TMP_Text>("Mother Name").alpha);
 
-            EngineHost.BeginDrag("Grandma Portrait", new Vector2(50f, 60f));
-            EngineHost.Run(1.5f);
-            Assert.False(branch.IsShowing);
-            Assert.Equal(0f, Find<TMP_Text>("Mother Portrait Name").alpha);
-            Assert.Equal(new Vector3(50f, 60f), root.transform.position);
+                EngineHost.EndDrag("Grandma Portrait", place);
+                EngineHost.Run(1f);
+                Assert.True(branch.IsShowing);
+                Assert.Equal((Vector3)place, grandma.transform.position);
+                Assert.Equal(grandma.LinePosition, EngineHost.GetField<ILineDrawer>(branch, "lineDrawer").Line.GetAllPositions()[0]);
+            }
         }
     }
 }

@@ -18,6 +18,8 @@ namespace Forgotten.UI
         [OdinSerialize, FindComponent(SearchStrategy.InChildren)] private ISelectorView<PhotoDefinition> photoSelector;
         [SerializeField, FindComponent(SearchStrategy.InChildren)] private List<FamilyMemberView> memberViews = new List<FamilyMemberView>();
 
+        private readonly Dictionary<FamilyMemberView, PhotoSelection> picks = new Dictionary<FamilyMemberView, PhotoSelection>();
+
         public void Setup()
         {
             StartCoroutine(SetupRoutine());
@@ -25,9 +27,15 @@ namespace Forgotten.UI
 
         /// <summary>
         /// Shows the branch of every portrait that has a parent, from where both portraits are now.
+        /// Each view is set up again with its pick, so the next drag hides its branch again.
         /// </summary>
         public void DrawBranches()
         {
+            foreach (var pick in picks)
+            {
+                pick.Key.Setup(pick.Value);
+            }
+
             foreach (var view in memberViews.Where(view => view.ParentView != null))
             {
                 view.GetComponentInChildren<Branch>().Show(view);
@@ -40,6 +48,7 @@ namespace Forgotten.UI
             {
                 var task = new PhotoSelectionTask(photoData, view.Definition, view.Definition.Photos);
                 yield return task.Execute(photoSelector);
+                picks[view] = task.Result;
                 view.Setup(task.Result);
             }
 
