@@ -24,8 +24,9 @@ namespace Example
         };
 
         /// <summary>Phase 1's eyes and letter: the eyelids open at the start; the "Letter" button opens the letter as a
-        /// book ("Next Page", "Previous Page", "First Page"; Interact closes it); once it has been read and closed the player
-        /// dozes off in a blink and wakes up at the bed.</summary>
+        /// book ("Next Page", "Previous Page", "First Page"; Interact closes it); its opening and closing set and clear a flag,
+        /// so only the letter counts as read; once it has been read and no document shows, the player dozes off in a blink and
+        /// wakes up at the bed.</summary>
         public static void EyesAndLetter()
         {
             AddLanguages();
@@ -45,6 +46,11 @@ namespace Example
             var read = ScriptableObject.CreateInstance<SharedBool>();
             read.name = "Phase 1_ReadLetter";
             bank.Flags.Add(read);
+            var letterOpen = ScriptableObject.CreateInstance<SharedBool>();
+            letterOpen.name = "Phase 1_LetterOpen";
+            bank.Flags.Add(letterOpen);
+            EngineHost.GetField<UnityEvent>(document, "onOpenDocument").AddListener(ActionObject("Letter Opened", SetFlag(letterOpen)).Execute);
+            EngineHost.GetField<UnityEvent>(document, "onCloseDocument").AddListener(ActionObject("Letter Closed", SetFlag(letterOpen, false)).Execute);
             var reading = letter.AddComponent<DisplayingDocumentCondition>();
             var bed = new GameObject("Bed").transform;
             bed.position = new Vector3(4f, 1f, 6f);
@@ -54,9 +60,8 @@ namespace Example
             EngineHost.SetField(openEyes, "eyeState", EyeState.Open);
             EngineHost.SetField(openEyes, "customTime", true);
             EngineHost.SetField(openEyes, "customTimeValue", 1.5f);
-            var readLetter = Event("Read the letter", SetFlag(read));
+            var readLetter = Event("Read the letter", SetFlag(read), letterOpen);
             readLetter.Conditions.Add(EyesAre(EyeState.Open));
-            readLetter.Conditions.Add(reading);
 
             var teleport = new TeleportPlayer();
             EngineHost.SetField(teleport, "destination", bed);

@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WithAPadSubmitOpensOnlyTheBookPaperUnderTheSimulatedCursor()
+        public void WithAPadSubmitOpensOnlyTheBookPaperUnderTheSimulatedCursorAndTheListDoesNotCountAsTheLetter()
         {
             EngineHost.Run(0.2f);
             player.MoveTo(new Vector3(-4f, 1f, -4f), Quaternion.Euler(0f, 180f, 0f));
@@ -51,6 +51,11 @@ namespace Tests
             Press("Submit");
             EngineHost.Run(0.5f);
             Assert.StartsWith("Milk, eggs, tulip bulbs.", Spread);
+
+            Press("Interact");                                      // the list is not the letter: closing it sends nobody to bed
+            EngineHost.Run(3f);
+            Assert.DoesNotContain("GameEvent Read the letter executed!", Logs);
+            Assert.Equal(-4f, player.transform.position.x, 1);
         }
 
         [Fact]
