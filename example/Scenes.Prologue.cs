@@ -7,6 +7,7 @@ using Forgotten;
 using Forgotten.DataBankSystem;
 using Forgotten.EventSystem;
 using Melvilia.Forgotten;
+using Rewired.Integration.UnityUI;
 using TMPro;
 using UI.Yarn;
 using UnityEngine;
@@ -56,9 +57,9 @@ namespace Example
                 ("actions", new Dictionary<string, IAction> { ["stay"] = Log("You think of the kettle: you stayed for tea.") }));
         }
 
-        /// <summary>While the choices show, the input mode focuses the left one (a gamepad) or clears the focus (mouse and
-        /// keyboard), and the pad's simulated cursor follows the last used device; the continue button asks for the
-        /// tutorial's interact prompt while it shows.</summary>
+        /// <summary>While the choices show, the input mode focuses the left one (a gamepad), which the event system's module
+        /// presses on the pad's Submit, or clears the focus (mouse and keyboard), and the pad's simulated cursor follows the
+        /// last used device; the continue button asks for the tutorial's interact prompt while it shows.</summary>
         private static PrologueDialogue PrologueDialogue(PlayerReferenceAsset reference, InputMode inputMode, PrologueBusStopTutorial tutorial)
         {
             var entries = new Dictionary<string, string> { ["choice wait"] = "Wait", ["choice walk"] = "Walk" };
@@ -70,7 +71,9 @@ namespace Example
             AddStringsInEveryLocale(PrologueTable, entries);
 
             var canvas = UIObject("Prologue Canvas").AddComponent<CanvasGroup>();
-            new GameObject("Event System").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            var events = new GameObject("Event System");
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            With(events.AddComponent<RewiredStandaloneInputModule>(), ("m_SubmitButton", "Submit"));
             var lines = UIObject("Dialogue Lines", canvas.transform);
             LinePrefab();
 

@@ -55,6 +55,29 @@ namespace Tests
         }
 
         [Fact]
+        public void APadsSubmitPressesTheFocusedChoiceAndAfterTheMouseNothing()
+        {
+            EngineHost.LoadScene("Prologue");
+            EngineHost.Run(4f);
+            Press("ContinueDialogue");
+            EngineHost.Run(12f);
+            foreach (var controller in new[] { Rewired.ControllerType.Joystick, Rewired.ControllerType.Mouse })
+            {
+                EngineHost.SetLastActiveController(controller);
+                EngineHost.Step(Frame);
+            }
+            Press("Submit");
+            EngineHost.Run(1f);
+            Assert.Equal(new[] { "buslate", "Will you wait for it?" }, ShownLines());
+
+            EngineHost.SetLastActiveController(Rewired.ControllerType.Joystick);
+            EngineHost.Step(Frame);
+            Press("Submit");
+            EngineHost.Run(6f);
+            Assert.Equal(new[] { "You sit down on the bench." }, ShownLines());
+        }
+
+        [Fact]
         public void TheTextFaderKeepsTheWordsBetweenPairsOfHashes()
         {
             TMP_Text shown = null;
