@@ -182,7 +182,8 @@ namespace Example
             if (go.GetComponent<Outline>() is Outline outline) seen += $", outline {(outline.enabled ? "on" : "off")}";
             if (go.GetComponent<Light>() is Light light) seen += $", light {(light.enabled ? "on" : "off")} {light.intensity:0.##}";
             if (go.GetComponent<UnityEngine.Playables.PlayableDirector>() is var director && director != null) seen += $", timeline at {director.time:0.##} s";
-            if (go.GetComponent<LineRenderer>() is LineRenderer line) seen += ", points " + string.Join(" ", Enumerable.Range(0, line.positionCount).Select(line.GetPosition));
+            if (go.GetComponent<LineRenderer>() is LineRenderer line)
+                seen += ", points " + string.Join(" ", Enumerable.Range(0, line.positionCount).Select(line.GetPosition)) + $", width {line.startWidth:0.##} to {line.endWidth:0.##}";
             var materials = go.GetComponent<Renderer>() is Renderer renderer ? renderer.sharedMaterials.ToList() : new List<Material>();
             if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text own) materials.Add(own.fontMaterial);
             else if (go.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic drawn) materials.Add(drawn.material);

@@ -22,7 +22,7 @@ namespace Example
         public static FamilyTree FamilyTreeBoard()
         {
             var photoData = FamilyPhotos();
-            var (grandma, grandpa, aunt) = FamilyMembers(photoData);
+            var (grandma, grandpa, aunt, _) = FamilyMembers(photoData);
             foreach (var photo in grandma.Photos.Concat(grandpa.Photos)) photoData.Collect(photo);
             var photoEvents = new GameObject("Photo Events");
             KeyEvent(photoEvents, "Choose Grandma's photo", KeyCode.Alpha1,
@@ -112,8 +112,7 @@ namespace Example
             canvas.AddComponent<CanvasGroup>();
             UIObject("Portrait Spot", canvas.transform).transform.position = new Vector3(960f, 300f);
             var photoData = FamilyPhotos();
-            var (grandma, _, aunt) = FamilyMembers(photoData);
-            var mother = EngineHost.GetField<Dictionary<FamilyMemberDefinition, MemberSaveData>>(photoData, "saveDatas").Keys.Single(m => m.name == "Mother");
+            var (grandma, _, aunt, mother) = FamilyMembers(photoData);
             var tree = Add<FamilyTreeView>(canvas.transform, ("photoData", photoData));
             FamilyMemberView Portrait(FamilyMemberDefinition member, Vector3 position)
             {
@@ -156,11 +155,11 @@ namespace Example
                 members.ToDictionary(m => m, m => new MemberSaveData("photos_" + m.name))));
         }
 
-        /// <summary>Grandma, Grandpa and the Aunt, as the photo data holds them.</summary>
-        public static (FamilyMemberDefinition, FamilyMemberDefinition, FamilyMemberDefinition) FamilyMembers(FamilyPhotoData photos)
+        /// <summary>Grandma, Grandpa, the Aunt and the Mother, as the photo data holds them.</summary>
+        public static (FamilyMemberDefinition, FamilyMemberDefinition, FamilyMemberDefinition, FamilyMemberDefinition) FamilyMembers(FamilyPhotoData photos)
         {
             var members = EngineHost.GetField<Dictionary<FamilyMemberDefinition, MemberSaveData>>(photos, "saveDatas").Keys.ToArray();
-            return (members[0], members[1], members[2]);
+            return (members[0], members[1], members[2], members[3]);
         }
 
         /// <summary>A relative's branch: its drop area (highlighted under the pointer) with the spot shown while

@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Chinchillada;
-using Chinchillada.UI;
-using DG.Tweening;
 using Forgotten;
 using Forgotten.UI;
 using Melvilia.Forgotten;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using static Example.Scenes;
@@ -109,7 +106,7 @@ namespace Tests
             Assert.Empty(Object.FindObjectsOfType<FamilyMemberComplete>());
         }
 
-        /// <summary>Picks the portraits' photos through Phase 1's tree and lets the branches grow; Grandma's portrait.</summary>
+        /// <summary>Picks the portraits' photos through Phase 1's tree; Grandma's portrait.</summary>
         private static FamilyMemberView PickPortraits()
         {
             EngineHost.LoadScene("Phase 1");
@@ -120,14 +117,16 @@ namespace Tests
                 EngineHost.Step(Frame);
                 Assert.True(EngineHost.Click(photo));
             }
-            EngineHost.Run(1f);
             return Find<FamilyMemberView>("Grandma Portrait");
         }
 
+        private static ILineDrawer Drawer(string member) => EngineHost.GetField<ILineDrawer>(Find<Branch>(member + " Portrait Branch"), "lineDrawer");
+
         [Fact]
-        public void PickingThePortraitsPhotosSetsUpTheViewsAndDrawsEachBranchFromParentToChild()
+        public void PickingThePortraitsPhotosSetsUpEachViewUnderItsParent()
         {
             var grandma = PickPortraits();
+            EngineHost.Step(Frame);
             Assert.False(EngineHost.Click("Aunt Young"));
 
             Assert.Equal("Grandma Old", grandma.GetComponent<Image>().sprite.name);
@@ -137,113 +136,30 @@ namespace Tests
                 var view = Find<FamilyMemberView>(name + " Portrait");
                 Assert.Same(grandma, view.ParentView);
                 Assert.Equal(name + " Young", view.GetComponent<Image>().sprite.name);
-                var points = Find<LineRenderer>(name + " Branch Line(Clone)").GetAllPositions();
-                Assert.Equal(new[] { grandma.LinePosition, view.LinePosition }, new[] { points[0], points.Last() });
             }
         }
-
-        /// <summary>A portrait node under the canvas at a position, with its name text and its branch up to its parent:
-        /// pooled lines drawn over 0.8 s, three points, curved on x and thinner away from the root.</summary>
-        private static FamilyMemberView Node(string name, Transform canvas, Vector3 position, ObjectPoolReference branchLines)
-        {
-            var node = UIObject(name, canvas);
-            node.transform.position = position;
-            var text = UIObject(name + " Name", node.transform).AddComponent<TextMeshProUGUI>();
-            FadeTextAction Fade(float to) => With(new FadeTextAction(), ("text", text), ("targetValue", to));
-            var branch = UIObject(name + " Branch", node.transform).AddComponent<Branch>();
-            EngineHost.SetField(branch, "lineDrawer", With(new PoolBasedLineDrawer(), ("linePool", branchLines)));
-            var view = node.AddComponent<FamilyMemberView>();
-            EngineHost.SetField(view, "nameFader", With(new TextFader(), ("isShowing", true), ("fadeIn", Fade(1f)), ("fadeOut", Fade(0f))));
-            EngineHost.SetField(view, "dragStartEvent", new UnityEvent());
-            EngineHost.SetField(view, "dragEndEvent", new UnityEvent());
-            return view;
-        }
-
-        private static (FamilyMemberView root, FamilyMemberView child, FamilyMemberView other) PortraitTree()
-        {
-            (FamilyMemberView, FamilyMemberView, FamilyMemberView) nodes = default;
-            EngineHost.Build(() =>
-            {
-                var prefabs = new GameObject("Line Prefabs");
-                prefabs.SetActive(false);
-                var lines = EngineHost.CreateAsset<ObjectPoolReference>("Lines", ("prefab", new GameObject("Line", typeof(LineRenderer))));
-                EngineHost.GetField<GameObject>(lines, "prefab").transform.SetParent(prefabs.transform);
-                var root = new GameObject("Tree Root");
-                var drawer = new UnityLineDrawer();
-                EngineHost.SetField(drawer, "linePool", lines);
-                EngineHost.SetField(drawer, "pointCount", 3);
-                var curve = With(new LineCurveDecorator(), ("lineDrawer", drawer), ("lerpX", true), ("curve", AnimationCurve.Linear(0, 0, 1, 1)));
-                var rootReference = EngineHost.CreateAsset<TransformReference>("Root");
-                rootReference.Reference = root.transform;
-                var thickness = With(new LineThicknessDecorator(), ("lineDrawer", curve), ("rootReference", rootReference),
-                    ("maxDistanceFromRoot", 300f), ("widthAtMinDistance", 4f), ("widthAtMaxDistance", 1f));
-                var overTime = new GameObject("Branch Line", typeof(DrawLineOverTime)).GetComponent<DrawLineOverTime>();
-                overTime.transform.SetParent(prefabs.transform);
-                With(overTime, ("settings", With(new TweenSettings(), ("ease", Ease.Linear))), ("lineDrawer", thickness));
-                var branchLines = EngineHost.CreateAsset<ObjectPoolReference>("Branch Lines", ("prefab", overTime.gameObject));
-
-                var canvas = UIObject("Portrait Canvas");
-                canvas.AddComponent<Canvas>();
-                canvas.AddComponent<CanvasGroup>();
-                var parent = Node("Grandma Portrait", canvas.transform, Vector3.zero, branchLines);
-                parent.gameObject.AddComponent<Image>();
-                parent.gameObject.AddComponent<Draggable>();
-                nodes = (parent, Node("Mother Portrait", canvas.transform, new Vector3(300f, -300f), branchLines),
-                    Node("Uncle Portrait", canvas.transform, new Vector3(-300f, -300f), branchLines));
-            });
-            var grandma = EngineHost.CreateAsset<FamilyMemberDefinition>("Grandma", ("presentingName", "Grandma"));
-            foreach (var node in new[] { nodes.Item2, nodes.Item3 })
-            {
-                node.Setup(new PhotoSelection(grandma, EngineHost.CreateAsset<PhotoDefinition>("Photo")));
-                node.ParentView = nodes.Item1;
-            }
-            EngineHost.Step(Frame);
-            return nodes;
-        }
-
-        private static Vector3[] Points(FamilyMemberView node) =>
-            EngineHost.GetField<ILineDrawer>(node.GetComponentInChildren<Branch>(), "lineDrawer").Line.GetAllPositions();
 
         [Fact]
-        public void ABranchLineGrowsOverItsTimeAndEndsAtItsEndPoint()
+        public void ABranchGrowsOverItsTimeFromParentToChildCurvedOnXAndThinnerAwayFromGrandma()
         {
-            var (root, child, _) = PortraitTree();
-            child.GetComponentInChildren<Branch>().Show(child);
+            var grandma = PickPortraits();
             EngineHost.Run(0.4f);
-            var end = Points(child).Last();
-            Assert.InRange(end.x, 100f, 200f);
+            Assert.InRange(Drawer("Mother").Line.GetAllPositions().Last().x, 670f, 950f);
 
-            EngineHost.Run(0.5f);
-            var points = Points(child);
-            Assert.Equal(root.LinePosition, points[0]);
-            Assert.Equal(child.LinePosition, points[2]);
-            Assert.Equal((root.LinePosition + child.LinePosition) / 2f, points[1]);
-            var line = EngineHost.GetField<ILineDrawer>(child.GetComponentInChildren<Branch>(), "lineDrawer").Line;
-            Assert.Equal(4f, line.startWidth, 2);
-            Assert.Equal(1f, line.endWidth, 2);
-        }
-
-        [Fact]
-        public void APooledLineReturnsOnceSoTwoBranchesGetTwoLines()
-        {
-            var (_, child, other) = PortraitTree();
-            var branch = child.GetComponentInChildren<Branch>();
-            branch.Show(child);
-            branch.Hide();
-            branch.Show(child);
-            branch.Hide();
-
-            branch.Show(child);
-            other.GetComponentInChildren<Branch>().Show(other);
-            EngineHost.Run(1f);
-            Assert.Equal(2, Object.FindObjectsOfType<DrawLineOverTime>().Length);
-            Assert.True(other.GetComponentInChildren<Branch>().IsShowing);
+            EngineHost.Run(0.6f);
+            var line = Drawer("Mother").Line;
+            var points = line.GetAllPositions();
+            Assert.Equal(new[] { grandma.LinePosition, Find<FamilyMemberView>("Mother Portrait").LinePosition }, new[] { points[0], points[2] });
+            Assert.Equal(720f, points[1].x, 1);                     // the curve's 0.8 of the way at the middle
+            Assert.Equal(8f, line.startWidth, 2);
+            Assert.Equal(3.76f, line.endWidth, 2);                  // 424 of the 600 units at which it is 2
         }
 
         [Fact]
         public void EveryDragOfGrandmaHidesHerDaughtersBranchesAndFadesTheirNamesAndEveryDropRedrawsThemFromHerNewPlace()
         {
             var grandma = PickPortraits();
+            EngineHost.Run(1f);
             var branch = Find<Branch>("Mother Portrait Branch");
             foreach (var place in new[] { new Vector2(960f, 300f), new Vector2(400f, 700f) })
             {
@@ -256,8 +172,11 @@ namespace Tests
                 EngineHost.Run(1f);
                 Assert.True(branch.IsShowing);
                 Assert.Equal((Vector3)place, grandma.transform.position);
-                Assert.Equal(grandma.LinePosition, EngineHost.GetField<ILineDrawer>(branch, "lineDrawer").Line.GetAllPositions()[0]);
+                Assert.Equal(grandma.LinePosition, Drawer("Mother").Line.GetAllPositions()[0]);
             }
+            // Each erase returned the line to its pool once: the pool's next line is another.
+            var drawer = Drawer("Mother");
+            Assert.NotSame(drawer.Line, EngineHost.GetField<ObjectPoolReference>(drawer, "linePool").Instantiate<DrawLineOverTime>().Line);
         }
     }
 }

@@ -159,7 +159,7 @@ namespace Tests
         {
             EngineHost.LoadScene(0);
             var photos = Scenes.FamilyPhotos();
-            var (grandma, _, _) = Scenes.FamilyMembers(photos);
+            var (grandma, _, _, _) = Scenes.FamilyMembers(photos);
             photos.Collect(grandma.Photos[0]);
             photos.SelectPhoto(new PhotoSelection(grandma, grandma.Photos[0]));
             Scenes.With(new SaveAction(), ("saver", Scenes.SaveLoader()), ("savables", new List<ISavable> { photos })).Execute();
@@ -167,7 +167,7 @@ namespace Tests
             NewRun();
             EngineHost.LoadScene(1);
             photos = Scenes.FamilyPhotos();
-            (grandma, _, _) = Scenes.FamilyMembers(photos);
+            (grandma, _, _, _) = Scenes.FamilyMembers(photos);
             Assert.False(photos.IsCollected(grandma.Photos[0]));
             Scenes.With(new LoadSaveAction(), ("saveLoader", Scenes.SaveLoader()), ("savables", new List<ISavable> { photos })).Execute();
 
