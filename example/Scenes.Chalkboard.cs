@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Chinchillada.Foundation;
@@ -55,7 +56,7 @@ namespace Example
 
         /// <summary>A board of that many slots, its names starting with the prefix, whose stage 2 gives one slot the subversion.</summary>
         private static ChalkboardController Chalkboard(string prefix, int words, IWordControllerFactory<IStage2WordController> subversion,
-            System.Func<UnityEvent> onSuccess, System.Func<UnityEvent> onFailure)
+            Func<UnityEvent> onSuccess, Func<UnityEvent> onFailure)
         {
             var canvas = UIObject(prefix + "Chalkboard Canvas").AddComponent<Canvas>().transform;
             var board = UIObject(prefix + "Chalkboard", canvas);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using Chinchillada;
 using Dialogue;
 using Febucci.UI;
@@ -83,18 +82,19 @@ Ah, it's you. Will you stay a while?
             var director = With(new GameObject("Talk Timeline").AddComponent<PlayableDirector>(), ("m_PlayOnAwake", false));
             With(runner.gameObject.AddComponent<YarnTimelineCommands>(), ("runner", runner), ("playables", playables), ("director", director));
 
-            var options = new[] { ("Main Panel Option 1", -2f), ("Main Panel Option 2", 2f) }.Select(option =>
+            var options = new List<Button>();
+            foreach (var (name, x) in new[] { ("Main Panel Option 1", -2f), ("Main Panel Option 2", 2f) })
             {
-                var button = GameObject.Find(option.Item1);
-                button.transform.position = new Vector3(option.Item2, 1.7f, 2f);
+                var button = GameObject.Find(name);
+                button.transform.position = new Vector3(x, 1.7f, 2f);
                 button.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.2f, 0.05f);
-                return button.GetComponent<Button>();
-            }).ToArray();
+                options.Add(button.GetComponent<Button>());
+            }
             var events = new GameObject("Event System");
             events.AddComponent<UnityEngine.EventSystems.EventSystem>();
             With(events.AddComponent<RewiredStandaloneInputModule>(), ("m_SubmitButton", "ContinueDialogue"));
             var camera = Object.FindObjectOfType<PlayerController>().GetComponentInChildren<Camera>();
-            With(camera.gameObject.AddComponent<OptionSelector>(), ("cam", camera), ("options", options), ("sphereCastRadius", 0.1f),
+            With(camera.gameObject.AddComponent<OptionSelector>(), ("cam", camera), ("options", options.ToArray()), ("sphereCastRadius", 0.1f),
                 ("continueDialogueActions", new[] { PlayerInput("ContinueDialogue") }), ("onObjectSelected", new UnityEvent<Button>()),
                 ("onObjectDeselected", new UnityEvent<Button>()));
         }

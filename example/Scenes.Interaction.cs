@@ -79,7 +79,7 @@ namespace Example
         public static Interactable MusicBox()
         {
             var box = Interactable("Music Box", new Vector3(3f, 1.7f, -7f), "Wind the music box");
-            box.gameObject.AddComponent<global::Outline>();
+            box.gameObject.AddComponent<Outline>();
             box.gameObject.AddComponent<OutlineHighlight>();
             var label = UIObject("Music Box Label", box.transform).AddComponent<Image>();
             With(box.gameObject.AddComponent<UIColorHighlight>(), ("targetGraphic", label), ("highlightColor", new Color(1f, 1f, 1f, 0.5f)));

@@ -45,7 +45,7 @@ namespace Example
             MenuSaving(canvas, controller);
             foreach (var button in canvas.GetComponentsInChildren<Button>())
             {
-                With(button.gameObject.AddComponent<AutoSelect>(), ("selectable", button));
+                Add<AutoSelect>(button, ("selectable", button));
                 Add<HoverGrower>(button, ("settings", new TweenSettings()));
                 Callbacks(button.gameObject, Said($"[menu] {button.name} selected"));
             }

@@ -14,7 +14,7 @@ namespace Example
     {
         private const string ObjectsTable = "Objects";
 
-        /// <summary>Phase 1's things behind the start: in a row 7 m back (x 2 to -3) a postcard and a pill box to inspect
+        /// <summary>Phase 1's things behind the start: in a row 7 m back (x 3 to -3) a postcard and a pill box to inspect
         /// (the two collectibles), a photo to view, a spoon on its rest and a tray holding a knife (both for cutlery only), a music box;
         /// 10 m back a note whose writing shows close up.</summary>
         public static void Phase1Objects()

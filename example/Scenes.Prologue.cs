@@ -97,7 +97,7 @@ namespace Example
             var left = ChoiceButton("Left Choice", choices.transform);
             var right = ChoiceButton("Right Choice", choices.transform);
             foreach (var button in new[] { left, right })
-                button.GetButton.onClick.AddListener(() => { dialogue.ChoicesShown(false); simulated.HideMouse(); });
+                button.GetButton.onClick.AddListener(simulated.HideMouse);
             var intro = ScriptableObject.CreateInstance<BankBool>();
             intro.name = "introDone";
             var done = Event("Intro done", Log("The bus pulls away."), intro);

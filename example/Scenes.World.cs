@@ -145,8 +145,8 @@ namespace Example
         }
 
         /// <summary>The plant at (10, 1.7, 0), to the right: facing it, Interact waters it (the can tilts, water pours,
-        /// the soil darkens) while the watering can from its spot at (6, 1.7, 2) is held, unless the can is empty (key V
-        /// sets the flag); its fern's leaves can wiggle.</summary>
+        /// the soil darkens) while the watering can from its spot at (6, 1.7, 2) is held, unless the can was empty when
+        /// picked up (key V sets the flag, read on the next pick-up); its fern's leaves can wiggle.</summary>
         private static LeafWiggler Plant()
         {
             var plant = Item<Interactable>("Plant", Vector3.zero, "Water the plant", null).gameObject;

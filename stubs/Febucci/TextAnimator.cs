@@ -115,7 +115,7 @@ namespace Febucci.UI
 
         protected virtual void OnDisable() => StopTyping();
 
-        /// <summary>Waits at a &lt;waitinput&gt; action; the game's player overrides it.</summary>
+        /// <summary>Runs at a &lt;waitinput&gt; action; this base does not wait: the game's player overrides it.</summary>
         protected virtual IEnumerator WaitInput()
         {
             yield break;

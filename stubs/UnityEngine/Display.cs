@@ -48,7 +48,7 @@ namespace UnityEngine
         public static int width => PlayerPrefs.GetInt(WidthKey, desktop.width);
         public static int height => PlayerPrefs.GetInt(HeightKey, desktop.height);
 
-        public static FullScreenMode fullScreenMode
+        private static FullScreenMode fullScreenMode
         {
             get => (FullScreenMode)PlayerPrefs.GetInt(ModeKey, (int)FullScreenMode.FullScreenWindow);
             set => PlayerPrefs.SetInt(ModeKey, (int)value);
