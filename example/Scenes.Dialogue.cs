@@ -90,13 +90,19 @@ Ah, it's you. Will you stay a while?
                 button.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.2f, 0.05f);
                 options.Add(button.GetComponent<Button>());
             }
-            var events = new GameObject("Event System");
-            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
-            With(events.AddComponent<RewiredStandaloneInputModule>(), ("m_SubmitButton", "ContinueDialogue"));
+            InputEventSystem("ContinueDialogue");
             var camera = Object.FindObjectOfType<PlayerController>().GetComponentInChildren<Camera>();
             With(camera.gameObject.AddComponent<OptionSelector>(), ("cam", camera), ("options", options.ToArray()), ("sphereCastRadius", 0.1f),
                 ("continueDialogueActions", new[] { PlayerInput("ContinueDialogue") }), ("onObjectSelected", new UnityEvent<Button>()),
                 ("onObjectDeselected", new UnityEvent<Button>()));
+        }
+
+        /// <summary>The scene's Event System with Rewired's input module, which submits the selection on that action.</summary>
+        private static void InputEventSystem(string submitAction)
+        {
+            var events = new GameObject("Event System");
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            With(events.AddComponent<RewiredStandaloneInputModule>(), ("m_SubmitButton", submitAction));
         }
 
         /// <summary>A DialogueRunner whose UI is the dispatch over "Main Panel" (the default, canvas "0") and "Side Panel" (canvas

@@ -7,7 +7,6 @@ using Forgotten;
 using Forgotten.DataBankSystem;
 using Forgotten.EventSystem;
 using Melvilia.Forgotten;
-using Rewired.Integration.UnityUI;
 using TMPro;
 using UI.Yarn;
 using UnityEngine;
@@ -71,9 +70,7 @@ namespace Example
             AddStringsInEveryLocale(PrologueTable, entries);
 
             var canvas = UIObject("Prologue Canvas").AddComponent<CanvasGroup>();
-            var events = new GameObject("Event System");
-            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
-            With(events.AddComponent<RewiredStandaloneInputModule>(), ("m_SubmitButton", "Submit"));
+            InputEventSystem("Submit");
             var lines = UIObject("Dialogue Lines", canvas.transform);
             LinePrefab();
 
