@@ -156,7 +156,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EveryDragOfGrandmaHidesHerDaughtersBranchesAndFadesTheirNamesAndEveryDropRedrawsThemFromHerNewPlace()
+        public void EveryDragOfGrandmaHidesHerDaughtersBranchesAndFadesTheirNamesAndEveryDropRedrawsThemFromHerNewPlaceAndShowsTheNamesAgain()
         {
             var grandma = PickPortraits();
             EngineHost.Run(1f);
@@ -173,6 +173,7 @@ namespace Tests
                 Assert.True(branch.IsShowing);
                 Assert.Equal((Vector3)place, grandma.transform.position);
                 Assert.Equal(grandma.LinePosition, Drawer("Mother").Line.GetAllPositions()[0]);
+                Assert.Equal(1f, Find<TMP_Text>("Mother Name").alpha);
             }
             // Each erase returned the line to its pool once: the pool's next line is another.
             var drawer = Drawer("Mother");

@@ -51,6 +51,7 @@ namespace Forgotten.UI
         {
             familyMemberDefinition = selection.Member;
             isValid = true;
+            nameFader.FadeIn();
             
             // Unity null checks: a missing text or image is left as it was.
             if (nameFader.Text)
