@@ -19,8 +19,8 @@ namespace Forgotten.MailSystem
                 return false;
             }
 
-            // Compares hash codes, and this class does not override GetHashCode.
-            return GetHashCode() == other.GetHashCode();
+            // Identity: two mails are equal only when they are the same object.
+            return ReferenceEquals(this, other);
         }
         
         public int CompareTo(object obj)

@@ -79,14 +79,14 @@ namespace Melvilia.Forgotten
         }
 
         /// <summary>
-        /// With keyboard or gamepad, the left button is focused and the cursor hidden. With the
-        /// mouse, the selection is cleared so no button stays highlighted.
+        /// With a gamepad, the left button is focused and the cursor hidden. With mouse and
+        /// keyboard, the selection is cleared so no button stays highlighted.
         /// </summary>
         private void InputChanged(InputMode.Mode mode)
         {
             if (!choicesShown) return;
             
-            if (mode == InputMode.Mode.Keyboard)
+            if (mode == InputMode.Mode.Gamepad)
             {
                 hideCursorAction.Execute();
                 leftButton.GetButton.Select();
@@ -102,7 +102,7 @@ namespace Melvilia.Forgotten
         {
             if (!choicesShown) return;
             
-            if (inputMode.ActiveMode == InputMode.Mode.Keyboard)
+            if (inputMode.ActiveMode == InputMode.Mode.Gamepad)
             {
                 hideCursorAction.Execute();
                 leftButton.GetButton.Select();
@@ -176,11 +176,11 @@ namespace Melvilia.Forgotten
 
             if (currentDialogueText.ClearCanvasAfter)
             {
-                // The destroy runs when the fade completes. The wait is separate, so if
-                // waitUntilNewTextDuration is shorter than clearCanvasDuration, the new line is
-                // added before old lines go and it is destroyed with them.
+                // The destroy runs when the fade completes. The wait is separate, so a fade still
+                // running is completed here, before the new line is added.
                 canvasGroup.DOFade(0.0f, clearCanvasDuration).OnComplete(DestroyAllCurrentlyShownLines);
                 yield return new WaitForSeconds(waitUntilNewTextDuration);
+                canvasGroup.DOKill(true);
             }
             
             // A zero-length tween snaps alpha back to 1 for the new line.
@@ -215,6 +215,7 @@ namespace Melvilia.Forgotten
             {
                 canvasGroup.DOFade(0.0f, clearCanvasDuration).OnComplete(DestroyAllCurrentlyShownLines);
                 yield return new WaitForSeconds(waitUntilNewTextDuration);
+                canvasGroup.DOKill(true);
             }
             
             canvasGroup.DOFade(1.0f, 0.0f);

@@ -16,7 +16,6 @@ namespace Melvilia.Forgotten
             Gamepad,
             KeyboardMouse = MouseAndKeyboard,
             ControllerMode = Gamepad,
-            Keyboard = Gamepad,
         }
 
         public Mode ActiveMode { get; private set; }
