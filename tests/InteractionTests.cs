@@ -34,8 +34,12 @@ namespace Tests
         [Fact]
         public void FocusPicksTheNearestValidInteractableAndUnfocusesWhenLookingAway()
         {
+            var cursor = GameObject.FindGameObjectWithTag("Cursor");
+            cursor.SetActive(false);                    // enabled before the tagged cursor is there
             var radio = Add("Radio", new Vector3(0f, 1.7f, 4.6f), "Play the radio");
+            cursor.SetActive(true);
             EngineHost.Run(0.2f);
+            Assert.DoesNotContain(Logs, log => log.Contains("NullReferenceException"));
             Assert.Same(lamp, focus.CurrentFocus);
             Assert.True(lamp.IsFocussed);
             Assert.True(lamp.GetComponent<ColorHighlight>().IsHighlighting);

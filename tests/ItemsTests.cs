@@ -163,6 +163,15 @@ namespace Tests
             Assert.Equal(0f, Vector3.Distance(start, book.transform.position), 3);
             Assert.True(book.InteractableCollider.enabled);
             Assert.True(focus.InteractionOn);
+            Assert.True(canvas.PlayerZoom.CanZoom);
+
+            EngineHost.SetField(book, "dontMoveObject", true);
+            Press("Interact");
+            EngineHost.Run(1f);
+            Assert.False(canvas.PlayerZoom.CanZoom);
+            Press("Back");
+            EngineHost.Run(1f);
+            Assert.True(canvas.PlayerZoom.CanZoom);
         }
 
         [Fact]

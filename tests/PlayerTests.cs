@@ -108,6 +108,10 @@ namespace Tests
             EngineHost.Run(0.5f);
             Assert.Equal(start, player.transform.position);
             Assert.Equal(1f, move.GetAxis(owner));
+            EngineHost.Step(Frame);
+            Assert.Equal(1f, new[] { move }.GetAxis(owner));
+            EngineHost.Step(Frame);
+            Assert.Equal(1f, new[] { move }.GetAxisRaw(owner));
 
             move.Pop(owner);
             EngineHost.Run(0.5f);

@@ -71,6 +71,13 @@ namespace Tests
             Assert.InRange(brightness, 1f, 2f);
             Assert.Equal(glow * brightness, window.GetColor("_EmissionColor"));
             Assert.True(Find<Light>("Courtyard Lamp").gameObject.activeSelf);   // OnFinished turned the courtyard lights on
+
+            var ambience = Find<DaytimeAmbienceSwitcher>("Daytime Ambience");
+            var courtyard = Find<MeshRenderer>("Courtyard Buildings").material;
+            EngineHost.SetField(ambience, "streetBuildings", null);
+            courtyard.color = Color.red;
+            ambience.ChangeTimeOfDay();                 // only the courtyard's renderer: it blends from its own colour
+            Assert.Equal(Color.red, courtyard.color);
         }
 
         [Fact]

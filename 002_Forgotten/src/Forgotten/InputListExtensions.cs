@@ -8,14 +8,14 @@ namespace Forgotten
     {
         /// <summary>
         /// Returns the axis from the first input whose listener check passes for obj, or null when
-        /// none does. The winning input is read twice, and the default consume flag makes that
-        /// input consumed for the rest of the frame.
+        /// none does. The inputs are checked without consuming; the winning input is then read with
+        /// the default consume flag, which makes it consumed for the rest of the frame.
         /// </summary>
         public static float? GetAxis(this IEnumerable<InputSo> inputs, object obj) => 
-            inputs.FirstOrDefault(i => i.GetAxis(obj).HasValue)?.GetAxis(obj);
+            inputs.FirstOrDefault(i => i.GetAxis(obj, false).HasValue)?.GetAxis(obj);
         
         public static float? GetAxisRaw(this IEnumerable<InputSo> inputs, object obj) => 
-            inputs.FirstOrDefault(i => i.GetAxisRaw(obj).HasValue)?.GetAxisRaw(obj);
+            inputs.FirstOrDefault(i => i.GetAxisRaw(obj, false).HasValue)?.GetAxisRaw(obj);
 
         public static bool? GetButtonUp(this IEnumerable<InputSo> inputs, object obj)
         {

@@ -92,7 +92,7 @@ namespace Forgotten
 
         private void Start()
         {
-            playerCursor = GameObject.FindGameObjectWithTag("Cursor").GetComponent<PlayerCursorHandler>();
+            playerCursor = GameObject.FindGameObjectWithTag("Cursor")?.GetComponent<PlayerCursorHandler>();
         }
 
         private void OnEnable()
@@ -102,7 +102,7 @@ namespace Forgotten
             IsInteractive = true;
             // Looked up again on every enable because Start runs only once, and the object may be
             // enabled before the tagged cursor object exists.
-            playerCursor = GameObject.FindGameObjectWithTag("Cursor").GetComponent<PlayerCursorHandler>();
+            playerCursor = GameObject.FindGameObjectWithTag("Cursor")?.GetComponent<PlayerCursorHandler>();
         }
 
         private void OnDisable()

@@ -21,7 +21,7 @@ namespace Forgotten.EventSystem
 
         private Renderer renderer;
 
-        [SerializeField, ValidateInput(nameof(InvalidLayerSelection), "Only select one layer!")]
+        [SerializeField, ValidateInput(nameof(ValidLayerSelection), "Only select one layer!")]
         private LayerMask visibleLayer;
 
         #region IAction
@@ -44,10 +44,10 @@ namespace Forgotten.EventSystem
         /// The mask must name exactly one layer: its value must be a power of two, for example 8
         /// for layer 3.
         /// </summary>
-        bool InvalidLayerSelection()
+        bool ValidLayerSelection()
         {
             var value = visibleLayer.value;
-            return !Mathf.IsPowerOfTwo(value);
+            return Mathf.IsPowerOfTwo(value);
         }
         #endregion // IAction
     }

@@ -205,11 +205,11 @@ namespace Melvilia.Forgotten
                 startGroundColor = RenderSettings.ambientGroundColor;
             }
 
-            if (streetBuildings != null && courtyardBuildings != null)
+            if (streetBuildings != null || courtyardBuildings != null)
             {
-                // Both building groups blend from the street colour, and only when both renderers
-                // are set.
-                buildingStartColor = streetBuildings.material.color;
+                // Both building groups blend from the street colour, or the courtyard's when only
+                // that renderer is set.
+                buildingStartColor = (streetBuildings != null ? streetBuildings : courtyardBuildings).material.color;
             }
 
             StartCoroutine(Tween(endVolume, transitionDuration));

@@ -213,6 +213,7 @@ namespace Melvilia.Forgotten
 			if (dontMoveObject)
 			{
 				interactableCollider.enabled = enable;
+				if (!dontFinishInspecting) inspectableCanvas.PlayerZoom.CanZoom = true;
 				return;
 			}
 			

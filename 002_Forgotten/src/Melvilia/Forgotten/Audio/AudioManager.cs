@@ -33,6 +33,8 @@ namespace Melvilia.Forgotten.Audio
 		// universal garbage instance cleanup
 		private List<EventInstance> eventInstances = new List<EventInstance>();
 		private List<DynamicAudioSpeaker> audioSpeakers = new List<DynamicAudioSpeaker>();
+		// Made by InstantiateEvent and not yet seen playing, so not released while still stopped.
+		private HashSet<EventInstance> unstartedInstances = new HashSet<EventInstance>();
 
 		private EventInstance roomtoneInst;
 
@@ -50,19 +52,23 @@ namespace Melvilia.Forgotten.Audio
 
 		/// <summary>
 		/// The roomtone follows this object and is not a one-shot; it is also tracked, so
-		/// LateUpdate releases it once it stops.
+		/// LateUpdate releases it once it stops, as it does when this manager is disabled.
 		/// </summary>
 		private void OnEnable() =>
 			roomtoneInst = InstantiateAndPlayEvent(ambienceRef, gameObject, false);
 
+		private void OnDisable() => StopEvent(roomtoneInst);
+
 		private void LateUpdate()
 		{
-			// The loop runs backwards so RemoveAt does not skip entries; stopped instances are
-			// released here, and nowhere else during play.
+			// The loop runs backwards so RemoveAt does not skip entries; stopped instances, once
+			// started, are released here, and nowhere else during play.
 			for (var i = eventInstances.Count - 1; i >= 0; i--)
 			{
 				eventInstances[i].getPlaybackState(out PLAYBACK_STATE state);
-				if (state == PLAYBACK_STATE.STOPPED)
+				if (state != PLAYBACK_STATE.STOPPED)
+					unstartedInstances.Remove(eventInstances[i]);
+				else if (!unstartedInstances.Contains(eventInstances[i]))
 				{
 					eventInstances[i].release();
 					eventInstances.RemoveAt(i);
@@ -105,6 +111,7 @@ namespace Melvilia.Forgotten.Audio
 		{
 			EventInstance temp = RuntimeManager.CreateInstance(eventRef);
 			eventInstances.Add(temp);
+			unstartedInstances.Add(temp);
 			return temp;
 		}
 
@@ -186,6 +193,7 @@ namespace Melvilia.Forgotten.Audio
 				eventInstances[i].release();
 				eventInstances.RemoveAt(i);
 			}
+			unstartedInstances.Clear();
 		}
 
 		private void OnDestroy() => ClearInstances();
