@@ -47,9 +47,13 @@ namespace Tests
             EngineHost.LoadScene("Phase 1");
             var line = Find<TMP_Text>("Main Panel Line");
             var done = With(new IsDialogueDoneCondition(), ("dialogueInstance", Find<DialogueInstance>("Dialogue")));
+            var nodeName = new GameObject("Node Name").AddComponent<TextMeshProUGUI>();
+            EngineHost.Build(() => With(new GameObject("Dialogue Debug").AddComponent<DialogDebugGUIHandler>(),
+                ("runner", UnityEngine.Object.FindObjectOfType<DialogueRunner>()), ("currentNodeText", nodeName)));
 
             Press(KeyCode.T);
             EngineHost.Run(0.1f);
+            Assert.Equal("Start", nodeName.text);        // the debug display shows the node and the talk goes on
             Assert.Equal("Is", EngineHost.ShownText(line)[..2]);
             EngineHost.Run(1f);
             Assert.Equal("Is someone there?", EngineHost.ShownText(line));

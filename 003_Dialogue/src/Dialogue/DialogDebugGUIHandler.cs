@@ -18,11 +18,10 @@ namespace Dialogue
         }
 
         /// <summary>
-        /// Stops the dialogue whenever a node starts, then shows the node's name.
+        /// Shows the name of each node as it starts.
         /// </summary>
         private void UpdateName(string newName)
         {
-            runner.Dialogue.Stop();
             currentNodeText.text = newName;
         }
 
