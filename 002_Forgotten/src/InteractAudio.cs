@@ -10,6 +10,8 @@ public class InteractAudio : MonoBehaviour
     public string eventRef;
 
     public bool playOnStart;
+
+    private AudioSourceComponent asc;
     
     // Start is called before the first frame update
     void Start()
@@ -22,16 +24,15 @@ public class InteractAudio : MonoBehaviour
 
     public void PlayAudioEvent()
     {
-        // Each call adds a new component that stays on the object, so repeated calls accumulate
-        // emitters.
-        AudioSourceComponent asc = gameObject.AddComponent<AudioSourceComponent>();
+        // The first call adds the component; later calls reuse it, each playing a new instance.
+        if (asc == null) asc = gameObject.AddComponent<AudioSourceComponent>();
         asc.eventRef = eventRef;
         asc.InstantiatePlaySound();
     }
     
     public void PlayAudioEventAttached()
     {
-        AudioSourceComponent asc = gameObject.AddComponent<AudioSourceComponent>();
+        if (asc == null) asc = gameObject.AddComponent<AudioSourceComponent>();
         asc.eventRef = eventRef;
         asc.InstantiatePlaySound();
     }

@@ -93,7 +93,7 @@ public class CoffeeNoInteractImage : MonoBehaviour
         dotImage.transform.DOKill();
         dotImage.transform.localPosition = new Vector3(0f, -moveAmount);
 
-        dotImage.transform.DOLocalMoveY(y: moveAmount, moveDuration, false);
+        dotImage.transform.DOLocalMoveY(y: 0f, moveDuration, false);
         dotImage.DOFade(1, fadeDuration);
     }
     

@@ -48,8 +48,9 @@ namespace Forgotten {
 		}
 
 		private void Start() {
-			// Start forces the visual off so every highlight begins unlit.
-			StopHighlight();
+			// Start forces the visual off so every highlight begins unlit, unless one was
+			// requested before Start.
+			if (!IsHighlighting) StopHighlight();
 		}
         
 		#region fields

@@ -177,9 +177,9 @@ namespace Forgotten
         {
             UpdateFocus();
 
-            // The would-be focus is tracked only while a coffee lid is assigned; when it is
-            // cleared, the last WouldBeFocussed flag stays set.
-            if (coffeeInteractable != null)
+            // The would-be focus is tracked while a coffee lid is assigned; once it is cleared,
+            // one more check clears the last WouldBeFocussed flag.
+            if (coffeeInteractable != null || WouldBeCurrentFocus != null)
                 CheckWouldBeFocus();
         }
 
@@ -206,8 +206,8 @@ namespace Forgotten
 
         private void CheckWouldBeFocus()
         {
-            if (!interactionOn) return;
-            var target = rayCaster.GetNearest<IInteractable>(head.position, head.forward, rayCastSettings, ValidateInteractableCoffee);
+            // With interaction off there is no would-be focus, as there is no focus.
+            var target = interactionOn ? rayCaster.GetNearest<IInteractable>(head.position, head.forward, rayCastSettings, ValidateInteractableCoffee) : null;
             if (target == WouldBeCurrentFocus) return;
 
             // The old target's flag is cleared before the new one is set, so at most one

@@ -113,7 +113,7 @@ public class ProximityDotImage : MonoBehaviour
         dotImage.DOKill();
         dotImage.transform.localPosition = new Vector3(0f, -moveAmount);
 
-        dotImage.transform.DOLocalMoveY(y: moveAmount, moveDuration, false);
+        dotImage.transform.DOLocalMoveY(y: 0f, moveDuration, false);
         dotImage.DOFade(1, fadeDuration);
     }
 

@@ -80,8 +80,10 @@ namespace Melvilia.Forgotten
          {
             r.enabled = true;
             r.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
-            for (var i = 0; i < r.materials.Length; ++i)
-               r.materials[i] = new Material(r.materials[i]);
+            var materials = r.materials;
+            for (var i = 0; i < materials.Length; ++i)
+               materials[i] = new Material(materials[i]);
+            r.materials = materials;
          }
 
          // For example, a lifetime of 2 removes 0.5 alpha per second, fading an opaque clone to

@@ -68,8 +68,8 @@ namespace Melvilia.Forgotten
 
             float currentTime = 0f;
             // Lights are activated and faded from zero along the curve. The loop stops before
-            // reaching duration, so the final value is the last sampled point, not the curve end.
-            // lightsOn is set only when the fade finishes.
+            // reaching duration, so the captured intensities are set after it. lightsOn is set
+            // only when the fade finishes.
             while (currentTime < duration)
             {
                 for (int i = 0; i < lights.Length; i++)
@@ -81,6 +81,12 @@ namespace Melvilia.Forgotten
                 }
                 currentTime += Time.deltaTime;
                 yield return null;
+            }
+
+            for (int i = 0; i < lights.Length; i++)
+            {
+                lights[i].gameObject.SetActive(true);
+                lights[i].intensity = lightsIntensities[i];
             }
 
             lightsOn = true;

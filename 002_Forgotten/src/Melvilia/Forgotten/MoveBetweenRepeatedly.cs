@@ -22,8 +22,14 @@ namespace Melvilia.Forgotten {
                     .Join(transform.DORotateQuaternion(b.rotation, speed))
                     .Append(transform.DOMove(aPos, speed))
                     .Join(transform.DORotateQuaternion(a.rotation, speed))
-                    .SetLoops(-1);
+                    .SetLoops(-1)
+                    .SetTarget(transform);
             };
         }
+
+        /// <summary>
+        /// Kills the moves and the loop, which all target this transform.
+        /// </summary>
+        private void OnDestroy() => transform.DOKill();
     }
 }
