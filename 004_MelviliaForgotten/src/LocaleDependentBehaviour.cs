@@ -42,6 +42,9 @@ namespace Melvilia.Forgotten
 
         private void OnLocaleInitialized(AsyncOperationHandle asyncOperationHandle)
         {
+            // A load that completes after this object was destroyed sets nothing up.
+            if (this == null) return;
+
             InitializeAfterLocale();
             
             // Subscribes only after initialization so subclasses never get change events before

@@ -28,6 +28,8 @@ namespace Portals
             portal.PortalRenderer.material.mainTexture = renderTexture;
         }
 
+        private void OnDestroy() => Destroy(renderTexture);
+
         private void OnEnable()
         {
             RenderPipelineManager.beginCameraRendering += UpdateCamera;

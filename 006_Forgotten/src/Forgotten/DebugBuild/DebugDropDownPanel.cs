@@ -212,7 +212,8 @@ namespace Forgotten.DebugBuild
 
         public void ToggleExecuting()
         {
-            // Unlike the indicator update, this has no null check for the event manager.
+            // As in the indicator update, a scene without an event manager has nothing to toggle.
+            if (eventManager == null) return;
             eventManager.Executing = !eventManager.Executing;
         }
 
