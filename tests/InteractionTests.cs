@@ -57,6 +57,32 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNotesWritingShowsCloseUpGrowsWhileFocusedAndShrinksBackAndARestartFiresItsNearAgain()
+        {
+            var text = Find<TextMeshPro>("Note Text");
+            var note = Find<InWorldText>("Note");
+            var nears = 0;
+            var onNear = new UnityEngine.Events.UnityEvent();
+            onNear.AddListener(() => nears++);
+            EngineHost.SetField(note, "onNear", onNear);
+
+            player.MoveTo(new Vector3(0f, 1f, -7f), Quaternion.Euler(0f, 180f, 0f));
+            EngineHost.Run(1f);
+            Assert.Equal(1, nears);
+            Assert.Equal(1f, text.alpha, 2);
+            Assert.Equal(1.1f, text.transform.localScale.x, 2);
+
+            player.Rotate(Quaternion.Euler(0f, 90f, 0f));
+            EngineHost.Run(1f);
+            Assert.Equal(1f, text.transform.localScale.x, 2);
+
+            note.enabled = false;
+            note.enabled = true;
+            EngineHost.Step(Frame);
+            Assert.Equal(2, nears);
+        }
+
+        [Fact]
         public void AFailureFilterRejectsAndAMatchFilterLimits()
         {
             var rejectAll = new InteractableTypeFilter<Interactable>();

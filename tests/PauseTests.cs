@@ -80,6 +80,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TheFreeCamTakesThePlayersPlaceAndGoesWhenThePlayerComesBack()
+        {
+            Press("ToggleDebugPanel");
+            Assert.True(EngineHost.Click("Free Cam"));
+            Assert.False(player.gameObject.activeInHierarchy);
+            Assert.NotNull(GameObject.Find("Free Cam(Clone)"));
+
+            Assert.True(EngineHost.Click("Player Cam"));
+            EngineHost.Step(Frame);
+            Assert.True(player.gameObject.activeInHierarchy);
+            Assert.Null(GameObject.Find("Free Cam(Clone)"));
+        }
+
+        [Fact]
         public void TheScenePanelListsTheBuildsScenesButTheExcludedAndLoadsTheChosenOne()
         {
             Press("ToggleDebugPanel");
