@@ -11,7 +11,7 @@ namespace Dialogue
         /// Dispatch is found among children and the runner on a parent, both before Awake registers
         /// the handlers.
         /// </summary>
-        [SerializeField, FindComponent(SearchStrategy.Children)]
+        [SerializeField, FindComponent(SearchStrategy.InChildren)]
         private DialogueUIDispatch uiDispatch;
         
         [SerializeField, FindComponent(SearchStrategy.Parent)]

@@ -24,7 +24,7 @@ namespace Forgotten {
 		private string[] colorProperties = { "_Color", "_Color2" };
 
 		[SerializeField]
-		[FindComponent(SearchStrategy.Children)]
+		[FindComponent(SearchStrategy.InChildren)]
 		private List<Renderer> targetRenderers;
 
 		[SerializeField]

@@ -11,7 +11,7 @@ namespace Forgotten
 		[SerializeField]
 		private string commandKey = "choose";
 		[SerializeField]
-		[FindComponent (SearchStrategy.SceneWide)]
+		[FindComponent (SearchStrategy.InScene)]
 		private DialogueRunner dialogueRunner;
 
 		protected override void OnEnable ()

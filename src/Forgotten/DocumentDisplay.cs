@@ -14,7 +14,7 @@ namespace Forgotten
         [SerializeField] private InputSo[] actionsThatClose;
         [SerializeField] private InputSo[] movementInputGroup;
         
-        [SerializeField, FindComponent(SearchStrategy.OnSelf)]
+        [SerializeField, FindComponent(SearchStrategy.Self)]
         private BookPageTurner bookPageTurner;
 
         public UnityEvent onOpenDocument;

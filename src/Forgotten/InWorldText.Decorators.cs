@@ -43,7 +43,7 @@ namespace Forgotten
         public UnityEvent OnDecorationComplete { get; } = new();
         
         [SerializeField]
-        [FindComponent(SearchStrategy.Parents)]
+        [FindComponent(SearchStrategy.Parent)]
         private TextAnimator animator;
         
         [SerializeField]

@@ -85,7 +85,7 @@ namespace Forgotten
         private const string InteractableGroup = "Interactable";
 
         [SerializeField]
-        [FindComponent(SearchStrategy.Parents)]
+        [FindComponent(SearchStrategy.Parent)]
         private Interactable interactable;
 
         private const string DebugGroup = "Debug";

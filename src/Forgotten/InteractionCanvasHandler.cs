@@ -9,7 +9,7 @@ namespace Forgotten
 {
     public class InteractionCanvasHandler : ChinchilladaBehaviour
     {
-        [SerializeField] [FindComponent(SearchStrategy.ThisGameObject)]
+        [SerializeField] [FindComponent(SearchStrategy.Self)]
         private TextMeshProUGUI interactionText;
 
         public float fadeTime;

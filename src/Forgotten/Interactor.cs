@@ -14,7 +14,7 @@ namespace Forgotten
         private InputSo interactAction;
 
         [SerializeField]
-        [FindComponent(SearchStrategy.ThisGameObject)]
+        [FindComponent(SearchStrategy.Self)]
         private InteractionFocus interactionFocus;
 
         [SerializeField]

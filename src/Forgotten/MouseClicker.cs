@@ -10,7 +10,7 @@ namespace Forgotten
     public class MouseClicker : ChinchilladaBehaviour
     {
         [OdinSerialize]
-        [FindComponent(SearchStrategy.ThisGameObject)]
+        [FindComponent(SearchStrategy.Self)]
         private IHighlight highlight;
 
         [SerializeField]

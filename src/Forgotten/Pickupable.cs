@@ -163,7 +163,7 @@ namespace Forgotten
 
         protected override void InteractInternal(IInteractor interactor)
         {
-            var holder = interactor.ComponentCache.FindComponent<PickupableHolder>(SearchStrategy.Siblings);
+            var holder = interactor.ComponentCache.FindComponent<PickupableHolder>(SearchStrategy.Self);
             Pickup(holder);
         }
 
@@ -252,7 +252,7 @@ namespace Forgotten
         private class ShadowController
         {
             [SerializeField]
-            [FindComponent(SearchStrategy.Siblings)]
+            [FindComponent(SearchStrategy.Self)]
             private Renderer renderer;
 
             [SerializeField]

@@ -12,7 +12,7 @@ namespace Forgotten
         private Transform holdingLocation;
 
         [SerializeField]
-        [FindComponent(SearchStrategy.Scene)]
+        [FindComponent(SearchStrategy.InScene)]
         private PlayerController player;
 
         [SerializeField]

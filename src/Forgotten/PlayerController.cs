@@ -19,7 +19,7 @@ namespace Forgotten
         [SerializeField, FindComponent] public CharacterController controller;
         [SerializeField] InputSo horizontalInput;
         [SerializeField] InputSo verticalInput;
-        [SerializeField, FindComponent(SearchStrategy.Child)] public Camera playerCamera;
+        [SerializeField, FindComponent(SearchStrategy.InChildren)] public Camera playerCamera;
         [SerializeField] UnityEvent groundMovementEvent;
 
         private Vector3 gravityVelocity;
@@ -34,7 +34,7 @@ namespace Forgotten
 
         public Transform headPosition;
 
-        [field: SerializeField, FindComponent(SearchStrategy.Descendant)]
+        [field: SerializeField, FindComponent(SearchStrategy.InChildren)]
         public PlayerLook PlayerLook { get; private set; }
 
         public static PlayerController Instance { get; private set; }

@@ -14,7 +14,7 @@ namespace Forgotten {
 public class ProximityDotCanvas : MonoBehaviour
 {
     [SerializeField]
-    [FindComponent(SearchStrategy.Scene)]
+    [FindComponent(SearchStrategy.InScene)]
     private InteractionFocus interactionFocus;
     
     [SerializeField] private Transform dotImagesParent;

@@ -11,7 +11,7 @@ namespace Forgotten
         #region Inspector fields
 
         [SerializeField]
-        [FindComponent(SearchStrategy.Siblings)]
+        [FindComponent(SearchStrategy.Self)]
         private PutDownSpot spot;
 
         #endregion
@@ -29,7 +29,7 @@ namespace Forgotten
     {
         protected override void InteractInternal(IInteractor interactor)
         {
-            var holder = interactor.ComponentCache.FindComponent<PickupableHolder>(SearchStrategy.Siblings);
+            var holder = interactor.ComponentCache.FindComponent<PickupableHolder>(SearchStrategy.Self);
             var spot = GetSpot();
             // The holder is looked up next to the interactor and must be holding something.
             holder.PutDown(spot);

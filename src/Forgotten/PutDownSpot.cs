@@ -28,7 +28,7 @@ namespace Forgotten {
 		private float scale = 1f;
 
 		[SerializeField]
-		[FindComponent(SearchStrategy.Children)]
+		[FindComponent(SearchStrategy.InChildren)]
 		private Pickupable content;
 		
 		/// <summary>

@@ -11,7 +11,7 @@ namespace Forgotten
     /// </summary>
     public class QuantumConsoleEvents : ChinchilladaBehaviour
     {
-        [SerializeField, FindComponent(SearchStrategy.Scene)] private QuantumConsole console;
+        [SerializeField, FindComponent(SearchStrategy.InScene)] private QuantumConsole console;
 
         /// <summary>
         /// TryExecute is called, so this event may be left unassigned.

@@ -12,7 +12,7 @@ namespace Forgotten
     [Serializable]
     public class SetTimeAction : ActionBase
     {
-        [SerializeField, FindComponent(SearchStrategy.Child)] private TimeManager timeManager;
+        [SerializeField, FindComponent(SearchStrategy.InChildren)] private TimeManager timeManager;
         [OdinSerialize] private ITimeOfDay target;
 
         public override void Execute()

@@ -11,7 +11,7 @@ namespace Forgotten
     [Serializable]
     public class SetTimeScaleAction : ActionBase
     {
-        [SerializeField, FindComponent(SearchStrategy.Child)] private TimeManager timeManager;
+        [SerializeField, FindComponent(SearchStrategy.InChildren)] private TimeManager timeManager;
         [SerializeField] private float timeScale = 1f;
         
         public override void Execute()

@@ -16,7 +16,7 @@ namespace Forgotten
         [SerializeField, FindComponent(SearchStrategy.InChildren)]
         private TMP_Text textElement;
 
-        [SerializeField, FindComponent(SearchStrategy.InParent)]
+        [SerializeField, FindComponent(SearchStrategy.Parent)]
         private Image textCover;
 
         [SerializeField] private UnityEvent onSuccess;

@@ -5,48 +5,26 @@ using UnityEngine;
 namespace Chinchillada.Foundation
 {
     /// <summary>
-    /// Where a component is looked for, starting from a GameObject. The aliases share the value of
-    /// their main name, so a switch uses the main names only.
+    /// Where a component is looked for, starting from a GameObject.
     /// </summary>
     public enum SearchStrategy
     {
         /// <summary>The GameObject itself: its own (sibling) components.</summary>
         Self,
         /// <summary>The GameObject and all its descendants.</summary>
-        Children,
+        InChildren,
         /// <summary>The direct children only, not the GameObject itself.</summary>
         DirectChildren,
         /// <summary>The GameObject and all its ancestors.</summary>
-        Parents,
+        Parent,
         /// <summary>The parent of the parent, and up.</summary>
         GrandParent,
         /// <summary>Everything under the root of the hierarchy.</summary>
         Root,
         /// <summary>Every object in the loaded scenes, inactive ones included.</summary>
-        Scene,
+        InScene,
         /// <summary>The GameObject itself, else the scene.</summary>
         SelfOrScene,
-
-        InSelf = Self,
-        OnSelf = Self,
-        ThisGameObject = Self,
-        Siblings = Self,
-        Local = Self,
-
-        InChildren = Children,
-        Child = Children,
-        Descendant = Children,
-
-        Parent = Parents,
-        InParent = Parents,
-        InParents = Parents,
-
-        InScene = Scene,
-        AnyInScene = Scene,
-        SceneWide = Scene,
-        InCameraSetup = Scene,
-
-        LocalOrScene = SelfOrScene,
     }
 
     public static class SearchStrategyExtensions
@@ -61,23 +39,23 @@ namespace Chinchillada.Foundation
             {
                 case SearchStrategy.Self:
                     return origin == null ? Enumerable.Empty<Component>() : origin.GetComponents<Component>();
-                case SearchStrategy.Children:
+                case SearchStrategy.InChildren:
                     return origin == null ? Enumerable.Empty<Component>() : origin.GetComponentsInChildren<Component>(true);
                 case SearchStrategy.DirectChildren:
                     return origin == null
                         ? Enumerable.Empty<Component>()
                         : origin.transform.GetChildren().SelectMany(child => child.GetComponents<Component>());
-                case SearchStrategy.Parents:
+                case SearchStrategy.Parent:
                     return origin == null ? Enumerable.Empty<Component>() : origin.GetComponentsInParent<Component>(true);
                 case SearchStrategy.GrandParent:
                     var grandParent = origin == null || origin.transform.parent == null ? null : origin.transform.parent.parent;
                     return grandParent == null ? Enumerable.Empty<Component>() : grandParent.GetComponentsInParent<Component>(true);
                 case SearchStrategy.Root:
                     return origin == null ? Enumerable.Empty<Component>() : origin.transform.root.GetComponentsInChildren<Component>(true);
-                case SearchStrategy.Scene:
+                case SearchStrategy.InScene:
                     return Object.FindObjectsOfType<Component>(true);
                 case SearchStrategy.SelfOrScene:
-                    return SearchStrategy.Self.Search(origin).Concat(SearchStrategy.Scene.Search(origin));
+                    return SearchStrategy.Self.Search(origin).Concat(SearchStrategy.InScene.Search(origin));
                 default:
                     return Enumerable.Empty<Component>();
             }

@@ -8,7 +8,7 @@ namespace Forgotten.EventSystem
 {
 	public class AndCondition : ConditionBase
 	{
-		[OdinSerialize, FindComponent(SearchStrategy.Local)]
+		[OdinSerialize, FindComponent(SearchStrategy.Self)]
 		private List<ICondition> conditions = new List<ICondition>();
 
 		/// <summary>

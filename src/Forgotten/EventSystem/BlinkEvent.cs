@@ -10,7 +10,7 @@ namespace Forgotten.EventSystem
 	[Serializable]
 	public class BlinkEvent : IGameEvent, IUndoable
 	{
-		[SerializeField, FindComponent(SearchStrategy.Scene)] private BlinkAnimator blink;
+		[SerializeField, FindComponent(SearchStrategy.InScene)] private BlinkAnimator blink;
 		
 		[SerializeField, FindNestedComponents]
 		private GameEvent gameEvent;

@@ -7,7 +7,7 @@ namespace Forgotten.EventSystem
 	[Serializable]
 	public class EyesInStateCondition : ConditionBase
 	{
-		[SerializeField, FindComponent(SearchStrategy.Scene)] private EyeLidHandlerComponent handlerComponent;
+		[SerializeField, FindComponent(SearchStrategy.InScene)] private EyeLidHandlerComponent handlerComponent;
 		[SerializeField] private EyeState state;
 		/// <summary>
 		/// Satisfied only once the transition into state has finished, not while the eyelids are

@@ -10,7 +10,7 @@ namespace Forgotten.EventSystem
 	[Serializable]
 	public class FlagSetCondition : ConditionBase
 	{
-		[SerializeField, FindComponent(SearchStrategy.Scene)]
+		[SerializeField, FindComponent(SearchStrategy.InScene)]
 		private FlagBank flagBank;
 
 		[ValueDropdown(nameof(GetSharedBools)), Required]

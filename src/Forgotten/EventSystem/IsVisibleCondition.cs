@@ -7,7 +7,7 @@ namespace Forgotten.EventSystem
 	[Serializable]
 	public class IsVisibleCondition : ConditionBase
 	{
-		[SerializeField, FindComponent(SearchStrategy.Scene)] private Camera viewer;
+		[SerializeField, FindComponent(SearchStrategy.InScene)] private Camera viewer;
 		[SerializeField] private IsVisible target;
 		[SerializeField] private bool includeInvisible;
 	

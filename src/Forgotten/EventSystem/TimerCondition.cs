@@ -12,7 +12,7 @@ namespace Forgotten.EventSystem
 	[Serializable]
 	public class TimerCondition : ConditionBase
 	{
-		[SerializeField, FindComponent(SearchStrategy.Scene)] private TimersManager timersManager;
+		[SerializeField, FindComponent(SearchStrategy.InScene)] private TimersManager timersManager;
 		[SerializeField, ValueDropdown(nameof(GetTimers))] private string name;
 		[SerializeField] private Timer.State state;
 

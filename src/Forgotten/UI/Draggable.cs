@@ -9,7 +9,7 @@ namespace Forgotten.UI
     [RequireComponent(typeof(Image))]
     public class Draggable : RectBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        [SerializeField, FindComponent(SearchStrategy.InParents)] private CanvasGroup group = null!;
+        [SerializeField, FindComponent(SearchStrategy.Parent)] private CanvasGroup group = null!;
 
         private RectTransform? draggingPlane;
         private bool isDragging;

@@ -6,8 +6,8 @@ namespace Forgotten.UI
 
     public class RectBehaviour : ChinchilladaBehaviour
     {
-        [SerializeField, FindComponent(SearchStrategy.InParents)] private Canvas canvas = null!;
-        [SerializeField, FindComponent(SearchStrategy.InSelf)] private RectTransform rectTransform = null!;
+        [SerializeField, FindComponent(SearchStrategy.Parent)] private Canvas canvas = null!;
+        [SerializeField, FindComponent(SearchStrategy.Self)] private RectTransform rectTransform = null!;
 
         public RectTransform RectTransform => rectTransform;
 

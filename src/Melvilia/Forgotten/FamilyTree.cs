@@ -22,7 +22,7 @@ namespace Melvilia.Forgotten
 		[SerializeField] private Canvas canvas;
 		[SerializeField] private GameObject finishButton;
 		[SerializeField] private UnityEvent finished;
-		[SerializeField, FindComponent(SearchStrategy.InCameraSetup)] private PlayerZoom playerZoom;
+		[SerializeField, FindComponent(SearchStrategy.InScene)] private PlayerZoom playerZoom;
 
 		private List<FamilyMember> toSelectPhotos = new List<FamilyMember>();
 		private List<FamilyMemberComplete> toSelectPhotosComplete = new List<FamilyMemberComplete>();

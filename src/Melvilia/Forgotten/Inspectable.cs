@@ -25,9 +25,9 @@ namespace Melvilia.Forgotten
 		private bool canRotate = true;
 
 		[Header("General")]
-		[SerializeField, FindComponent(SearchStrategy.AnyInScene)]
+		[SerializeField, FindComponent(SearchStrategy.InScene)]
 		private InspectableCanvas inspectableCanvas;
-		[SerializeField, FindComponent(SearchStrategy.AnyInScene)]
+		[SerializeField, FindComponent(SearchStrategy.InScene)]
 		private InspectablePosition inspectablePosition;
 
 		[Header("Object Specific")]
@@ -35,7 +35,7 @@ namespace Melvilia.Forgotten
 		private Vector3 heldPosition; // just for tweaking positioning from the center of the screen
 		[SerializeField]
 		private Vector3 heldRotation; // default rotation of an object
-		[SerializeField, FindComponent(SearchStrategy.LocalOrScene)]
+		[SerializeField, FindComponent(SearchStrategy.SelfOrScene)]
 		private Transform returnTransform;
 		
 		[SerializeField, Tooltip("Enable = Return/Move Object and enable interactable, \nDisable = Return/Move Object and disable interactable, \nDeactivate = Remove Object")]

@@ -21,7 +21,7 @@ namespace Melvilia.Forgotten
 			ReturnToPickupSpot
 		}
 
-		[FormerlySerializedAs("photoViewer"), SerializeField, FindComponent(SearchStrategy.AnyInScene)] 
+		[FormerlySerializedAs("photoViewer"), SerializeField, FindComponent(SearchStrategy.InScene)] 
 		private ViewableViewer viewer;
 		[Tooltip("How big should this be when held?")]
 		public float viewedScale = 1f;

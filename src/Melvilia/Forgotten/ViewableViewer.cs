@@ -29,7 +29,7 @@ namespace Melvilia.Forgotten
         [SerializeField]
         private InputSo[] exitActions;
         [SerializeField]
-        [FindComponent(SearchStrategy.AnyInScene)]
+        [FindComponent(SearchStrategy.InScene)]
         private InteractionFocus interactionFocus;
         [SerializeField]
         private TweenParams tweenParams;

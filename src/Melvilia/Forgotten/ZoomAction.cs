@@ -9,7 +9,7 @@ namespace Melvilia.Forgotten
 	[System.Serializable]
 	public class ZoomAction : ActionBase
 	{
-		[SerializeField, FindComponent(SearchStrategy.AnyInScene)] 
+		[SerializeField, FindComponent(SearchStrategy.InScene)] 
 		private PlayerZoom playerZoom;
 		[SerializeField] 
 		private State executeState;
