@@ -1,6 +1,6 @@
 using Forgotten;
-using Pelvarel.PerfectCulling;
-using Pelvarel.PerfectCulling.Demos;
+using Koenigz.PerfectCulling;
+using Koenigz.PerfectCulling.Demos;
 using Portals;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using Forgotten;
-using Pelvarel.PerfectCulling;
+using Koenigz.PerfectCulling;
 using Portals;
 using UnityEngine;
 using Xunit;

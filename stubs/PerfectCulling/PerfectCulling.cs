@@ -1,8 +1,8 @@
-// Stand-in for Perfect Culling (namespace as the game names it): volume, culling cameras and bake data as plain state; a volume toggles the renderers under it.
+// Stand-in for Perfect Culling: volume, culling cameras and bake data as plain state; a volume toggles the renderers under it.
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Pelvarel.PerfectCulling
+namespace Koenigz.PerfectCulling
 {
     public class PerfectCullingBakeData : ScriptableObject
     {

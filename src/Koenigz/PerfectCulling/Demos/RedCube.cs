@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Pelvarel.PerfectCulling.Demos
+namespace Koenigz.PerfectCulling.Demos
 {
     public class RedCube : MonoBehaviour
     {

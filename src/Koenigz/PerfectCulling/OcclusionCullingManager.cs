@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Pelvarel.PerfectCulling
+namespace Koenigz.PerfectCulling
 {
     public class OcclusionCullingManager : MonoBehaviour
     {
