@@ -57,10 +57,10 @@ namespace Forgotten
 		{
 			// Scans down from the lower of maxBuildIndexToLoad and the last build index; with 10
 			// scenes and max 30 it starts at 9. Returns -1 when no file is found.
-			for (var attempt = Mathf.Min (maxBuildIndexToLoad, SceneManager.sceneCountInBuildSettings - 1); attempt >= 0; attempt--)
+			for (var sceneIndex = Mathf.Min (maxBuildIndexToLoad, SceneManager.sceneCountInBuildSettings - 1); sceneIndex >= 0; sceneIndex--)
 			{
-				if (ES3.FileExists (BuildSavePath (attempt)))
-					return attempt;
+				if (ES3.FileExists (BuildSavePath (sceneIndex)))
+					return sceneIndex;
 			}
 			return -1;
 		}
