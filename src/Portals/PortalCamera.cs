@@ -88,8 +88,8 @@ namespace Portals
             Vector4 clippingPlane = new Vector4(plane.normal.x, plane.normal.y, plane.normal.z, plane.distance);
             // Moves the plane into camera space; an oblique projection needs the plane in that
             // space.
-            Vector4 farClip = Matrix4x4.Transpose(inverse) * clippingPlane;
-            Matrix4x4 projection = mainCam.CalculateObliqueMatrix(farClip);
+            Vector4 nearClip = Matrix4x4.Transpose(inverse) * clippingPlane;
+            Matrix4x4 projection = mainCam.CalculateObliqueMatrix(nearClip);
             portalCamera.projectionMatrix = projection;
             portalCamera.targetTexture = renderTexture;
         }
