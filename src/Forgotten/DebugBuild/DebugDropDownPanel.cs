@@ -77,9 +77,9 @@ namespace Forgotten.DebugBuild
         [SerializeField]
         private float timeScaleChangeAmount;
 
-        private bool cursorLocked;
+        private bool cursorFreed;
         
-        bool ismovementGroupNull;
+        bool isMovementGroupNull;
 
         [SerializeField] 
         private global::TimerDisplay[] timerDisplays;
@@ -106,7 +106,7 @@ namespace Forgotten.DebugBuild
         void Start()
         {
             // Cached once, so assigning movementGroup later does not enable cursor toggling.
-            ismovementGroupNull = movementGroup == null;
+            isMovementGroupNull = movementGroup == null;
             // Starts hidden; debugPanelIsOpen is false, so the first toggle opens it.
             Close();
         }
@@ -268,16 +268,16 @@ namespace Forgotten.DebugBuild
             }
 
             // A null array is reported; an empty array still toggles the cursor.
-            if (ismovementGroupNull)
+            if (isMovementGroupNull)
             {
                 Debug.LogWarning("Cannot toggle cursor lock! Game Manager/Debug is missing the Movement Group field!", this);
                 return;
             }
 
-            cursorLocked = !cursorLocked;
-            // Despite the name, the true state frees and shows the cursor and pushes the movement
+            cursorFreed = !cursorFreed;
+            // The true state frees and shows the cursor and pushes the movement
             // inputs with this as owner, taking them for the panel.
-            if (cursorLocked)
+            if (cursorFreed)
             {
                 movementGroup.Push(this);
                 Cursor.lockState = CursorLockMode.None;
