@@ -24,9 +24,9 @@ namespace Forgotten
             }
         }
 
-        public void Push(ISelectionRecoverable go)
+        public void Push(ISelectionRecoverable recoverable)
         {
-            selectionRecoverables.Push(go);
+            selectionRecoverables.Push(recoverable);
         }
         
         /// <summary>

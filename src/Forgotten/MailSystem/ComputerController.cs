@@ -70,11 +70,11 @@ namespace Forgotten.MailSystem
         /// Rotation and position tween together over the same duration and ease toward the target
         /// transform's pose at call time.
         /// </summary>
-        private Sequence Lerp(Transform obj, LerpInfo info)
+        private Sequence Lerp(Transform movingTransform, LerpInfo info)
         {
             var sequence = DOTween.Sequence();
-            sequence.Append(obj.DORotate(info.target.eulerAngles, info.duration))
-                .Join(obj.DOMove(info.target.position, info.duration))
+            sequence.Append(movingTransform.DORotate(info.target.eulerAngles, info.duration))
+                .Join(movingTransform.DOMove(info.target.position, info.duration))
                 .SetEase(info.ease);
             return sequence;
         }

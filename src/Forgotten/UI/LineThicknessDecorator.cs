@@ -50,11 +50,11 @@ namespace Forgotten.UI
         /// Distance maps linearly to width. With min 0, max 10 and widths 0.1 and 0.02, distance 5
         /// gives 0.06, and distance 20 clamps to 10, giving 0.02.
         /// </summary>
-        private float GetWidthAtDistance(float height)
+        private float GetWidthAtDistance(float distance)
         {
-            height = Mathf.Clamp(height, minDistanceFromRoot, maxDistanceFromRoot);
+            distance = Mathf.Clamp(distance, minDistanceFromRoot, maxDistanceFromRoot);
 
-            var t = Mathf.InverseLerp(minDistanceFromRoot, maxDistanceFromRoot, height);
+            var t = Mathf.InverseLerp(minDistanceFromRoot, maxDistanceFromRoot, distance);
             return Mathf.Lerp(widthAtMinDistance, widthAtMaxDistance, t);
         }
     }

@@ -25,9 +25,9 @@ namespace Melvilia.Forgotten
         {
             FPSDropdown.options.Clear();
             
-            foreach(int index in fpsEntries)
+            foreach(int fps in fpsEntries)
             {
-                var item = new TMP_Dropdown.OptionData(index == -1 ? uncappedText : index.ToString());
+                var item = new TMP_Dropdown.OptionData(fps == -1 ? uncappedText : fps.ToString());
                 FPSDropdown.options.Add(item);
             }
             

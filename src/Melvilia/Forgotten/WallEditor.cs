@@ -39,10 +39,10 @@ namespace Melvilia.Forgotten
 
         private static void UpdateWallColor(GameObject[] walls, Material color)
         {
-            foreach (GameObject t in walls)
+            foreach (GameObject wall in walls)
             {
                 // Each wall needs a MeshRenderer on the same object.
-                MeshRenderer wallRenderer = t.GetComponent<MeshRenderer>();
+                MeshRenderer wallRenderer = wall.GetComponent<MeshRenderer>();
                 wallRenderer.material = color;
             }
         }
