@@ -38,34 +38,34 @@ namespace Melvilia.Forgotten
 			
 			// collect the child transforms into a list
 			
-			List<Transform> tempList = new List<Transform>();
+			List<Transform> children = new List<Transform>();
 			
 			for (int i = 0; i < puzzleCount; i++)
 			{
-				Transform col = transform.GetChild(i);
+				Transform child = transform.GetChild(i);
 				
-				tempList.Add(col);
+				children.Add(child);
 			}
 			
 			// Picking randomly while removing builds a shuffled order, so which pieces scatter
 			// differs per session but is fixed afterwards.
-			while (tempList.Count > 0)
+			while (children.Count > 0)
 			{
-				var indexRandom = Random.Range(0, tempList.Count);
+				var indexRandom = Random.Range(0, children.Count);
 				
-				var col = tempList[indexRandom];
+				var child = children[indexRandom];
 				
 				PuzzlePiece newPiece = new PuzzlePiece();
 				
-				newPiece.pieceTransform = col;
-				newPiece.startingPos = col.position;
-				newPiece.startingEulerAngles = col.localEulerAngles;
+				newPiece.pieceTransform = child;
+				newPiece.startingPos = child.position;
+				newPiece.startingEulerAngles = child.localEulerAngles;
 				
 				// Appends, so any pieces entered in the inspector stay in the list ahead of the
 				// shuffled ones.
 				pieces.Add(newPiece);
 				
-				tempList.RemoveAt(indexRandom);
+				children.RemoveAt(indexRandom);
 			}
 			
 			SetRandomPosition();
@@ -98,7 +98,7 @@ namespace Melvilia.Forgotten
 			// maxScatterIndex must not exceed pieces.Count or indexing throws.
 			for (int i = 0; i < maxScatterIndex; i++)
 			{
-				var pieceTransform = pieces[i];
+				var piece = pieces[i];
 				
 				// Scatter lies in a disc of radius 0.5 on the XZ plane, with a tiny random height
 				// to reduce overlap flicker.
@@ -106,11 +106,11 @@ namespace Melvilia.Forgotten
 				var movedPos = new Vector3(pos.x, 0 + Random.Range(0f, 0.01f), pos.y);
 				movedPos += transform.position;
 				
-				pieceTransform.pieceTransform.position = movedPos;
+				piece.pieceTransform.position = movedPos;
 				
 				var randomAngle = Random.Range(0f, 360f);
 				
-				pieceTransform.pieceTransform.localEulerAngles = new Vector3(pieceTransform.pieceTransform.localEulerAngles.x, randomAngle, pieceTransform.pieceTransform.localEulerAngles.z);
+				piece.pieceTransform.localEulerAngles = new Vector3(piece.pieceTransform.localEulerAngles.x, randomAngle, piece.pieceTransform.localEulerAngles.z);
 			}
 		}
 	}
