@@ -48,7 +48,7 @@ namespace Runtime
                     // Guards are removed, so chunk indices count characters of the displayed text.
                     result += part;
                     int end = result.Length;
-                    chunks.Add(new Chunk { startIndex = start, endindex = end, stay = stay });
+                    chunks.Add(new Chunk { startIndex = start, endIndex = end, stay = stay });
                 }
                 stay = !stay;
             }
@@ -64,7 +64,7 @@ namespace Runtime
                 // With fadeChunks off every chunk fades, including stay chunks.
                 if (!chunk.stay || !fadeChunks)
                 {
-                    for (int i = chunk.startIndex; i < chunk.endindex; i++)
+                    for (int i = chunk.startIndex; i < chunk.endIndex; i++)
                     {
                         // Each character fades from full alpha to zero.
                         animator.DOFadeChar(i, 0f, duration)
@@ -78,7 +78,7 @@ namespace Runtime
         private struct Chunk
         {
             public int startIndex;
-            public int endindex;
+            public int endIndex;
             public bool stay;
         }
     }

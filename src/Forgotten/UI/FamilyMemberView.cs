@@ -25,7 +25,7 @@ namespace Forgotten.UI
         /// </summary>
         [SerializeField] private Vector3 lineOffset = new(0, -0.005f, 0);
 
-        private FamilyMemberView parentController;
+        private FamilyMemberView parentView;
         private bool isValid;
 
         public FamilyMemberDefinition Definition => familyMemberDefinition;
@@ -34,15 +34,15 @@ namespace Forgotten.UI
 
         public FamilyMemberView ParentView
         {
-            get => parentController;
+            get => parentView;
             set
             {
-                if (parentController == value) return;
+                if (parentView == value) return;
                 
                 // The listener must come off the old parent before the field changes, or it would
                 // stay attached there.
                 UnsubscribeFromParent();
-                parentController = value;
+                parentView = value;
                 SubscribeToParent();
             }
         }
