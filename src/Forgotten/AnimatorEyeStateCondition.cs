@@ -51,13 +51,12 @@ namespace Forgotten
 
         private string GetStateName()
         {
-            string stateName = state switch
+            return state switch
             {
                 State.Open => eyesOpenState,
                 State.Closed => eyesClosedState,
                 _ => throw new ArgumentOutOfRangeException()
             };
-            return stateName;
         }
     }
 }
