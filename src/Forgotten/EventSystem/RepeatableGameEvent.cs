@@ -94,14 +94,14 @@ namespace Forgotten.EventSystem
       /// </summary>
       public void Undo()
       {
-         foreach (var action in Events)
-            action.Undo();
+         foreach (var gameEvent in Events)
+            gameEvent.Undo();
       }
 
       public void ForceExecute()
       {
-         foreach (var action in Events)
-            action.ForceExecute();
+         foreach (var gameEvent in Events)
+            gameEvent.ForceExecute();
       }
 
       public void ForgetExecution()
