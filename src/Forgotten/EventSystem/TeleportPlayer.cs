@@ -27,9 +27,7 @@ namespace Forgotten.EventSystem
 
         public override void Execute()
         {
-            Transform transform = player.transform;
-
-            oldPosition = transform.position;
+            oldPosition = player.transform.position;
             // The camera's world rotation already holds the body's yaw, so undo faces where the player looked.
             oldRotation = player.playerCamera.transform.rotation;
             
@@ -46,15 +44,15 @@ namespace Forgotten.EventSystem
         /// <summary>
         /// With avoidRotation the player keeps their facing both on execute and on undo.
         /// </summary>
-        private void Teleport(Vector3 p, Quaternion r)
+        private void Teleport(Vector3 position, Quaternion rotation)
         {
             if (avoidRotation)
             {
-                player.MoveTo(p);
+                player.MoveTo(position);
             }
             else
             {
-                player.MoveTo(p, r);
+                player.MoveTo(position, rotation);
             }
         }
     }
