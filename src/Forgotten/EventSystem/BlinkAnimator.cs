@@ -62,12 +62,12 @@ namespace Forgotten.EventSystem
 
         public void AddSpeedOverride(object context, float speed)
         {
-            var o = new SpeedOverride(context, speed);
+            var speedOverride = new SpeedOverride(context, speed);
 
             // Removing first keeps one entry per context and speed pair and moves a re-added pair
             // to the top.
-            overrideStack.Remove(o);
-            overrideStack.Add(o);
+            overrideStack.Remove(speedOverride);
+            overrideStack.Add(speedOverride);
             
             UpdateSpeedOverride();
         }
@@ -77,8 +77,8 @@ namespace Forgotten.EventSystem
         /// </summary>
         public void RemoveSpeedOverride(object context, float speed)
         {
-            var o = new SpeedOverride(context, speed);
-            overrideStack.Remove(o);
+            var speedOverride = new SpeedOverride(context, speed);
+            overrideStack.Remove(speedOverride);
             UpdateSpeedOverride();
         }
         
