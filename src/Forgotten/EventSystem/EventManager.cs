@@ -109,8 +109,8 @@ namespace Forgotten.EventSystem
 					// The log is tied to the event's object when it is a MonoBehaviour, and to the
 					// manager otherwise. The exception is rethrown, so the remaining events are
 					// not processed this frame.
-					var obj = gameEvent as MonoBehaviour ?? this as Object;
-					Debug.LogError("Exception occurred in game event " + gameEvent.Name, obj);
+					var context = gameEvent as MonoBehaviour ?? this as Object;
+					Debug.LogError("Exception occurred in game event " + gameEvent.Name, context);
 					throw;
 				}
 
