@@ -23,16 +23,16 @@ namespace Forgotten.DataBankSystem
         /// Maps a value kind to the interface its operands must implement, for example Integer
         /// gives IIntegerValue.
         /// </summary>
-        public static Type GetArithmeticType(this BankValueType grade)
+        public static Type GetArithmeticType(this BankValueType valueType)
         {
-            switch (grade)
+            switch (valueType)
             {
                 case BankValueType.Bool:    return typeof(IBoolValue);
                 case BankValueType.Integer: return typeof(IIntegerValue);
             }
 
             // Any kind added to the enum without a case here throws instead of returning null.
-            throw new ArgumentOutOfRangeException(nameof(grade), grade, null);
+            throw new ArgumentOutOfRangeException(nameof(valueType), valueType, null);
         }
     }
 
