@@ -214,6 +214,6 @@ namespace Forgotten.EventSystem
          return Executed ? "Undo" : "Try Invoke Actions";
       }
 
-      private Color GetColorFromExecutedState() => Executed ? new Color(0, 1, 0, 1) : Color.red;
+      private Color GetColorFromExecutedState() => Executed ? Color.green : Color.red;
    }
 }
