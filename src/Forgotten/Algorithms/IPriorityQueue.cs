@@ -8,8 +8,8 @@ namespace Forgotten.Algorithms
 	public interface IPriorityQueue<TValue, TScore>
 		where TScore : IComparable<TScore>
 	{
-		void Add(TValue v, TScore s);
-		bool Remove(TValue v);
+		void Add(TValue value, TScore score);
+		bool Remove(TValue value);
 		int Count { get; }
 		(TValue, TScore) this[int index] { get; }
 		TValue Top();
