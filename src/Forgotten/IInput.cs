@@ -6,12 +6,12 @@ namespace Forgotten
 	/// </summary>
 	public interface IInput
 	{
-		void Push(object obj);
-		void Pop(object obj);
-		float? GetAxis(object obj, bool consume = true);
-		float? GetAxisRaw(object obj, bool consume = true);
-		bool? GetButtonDown(object obj, bool consume = true);
-		bool? GetButtonUp(object obj, bool consume = true);
-		bool? GetButton(object obj, bool consume = true);
+		void Push(object listener);
+		void Pop(object listener);
+		float? GetAxis(object listener, bool consume = true);
+		float? GetAxisRaw(object listener, bool consume = true);
+		bool? GetButtonDown(object listener, bool consume = true);
+		bool? GetButtonUp(object listener, bool consume = true);
+		bool? GetButton(object listener, bool consume = true);
 	}
 }

@@ -7,43 +7,43 @@ namespace Forgotten
     public static class InputListExtensions
     {
         /// <summary>
-        /// Returns the axis from the first input whose listener check passes for obj, or null when
+        /// Returns the axis from the first input whose check passes for the listener, or null when
         /// none does. The inputs are checked without consuming; the winning input is then read with
         /// the default consume flag, which makes it consumed for the rest of the frame.
         /// </summary>
-        public static float? GetAxis(this IEnumerable<InputSo> inputs, object obj) => 
-            inputs.FirstOrDefault(i => i.GetAxis(obj, false).HasValue)?.GetAxis(obj);
+        public static float? GetAxis(this IEnumerable<InputSo> inputs, object listener) => 
+            inputs.FirstOrDefault(i => i.GetAxis(listener, false).HasValue)?.GetAxis(listener);
         
-        public static float? GetAxisRaw(this IEnumerable<InputSo> inputs, object obj) => 
-            inputs.FirstOrDefault(i => i.GetAxisRaw(obj, false).HasValue)?.GetAxisRaw(obj);
+        public static float? GetAxisRaw(this IEnumerable<InputSo> inputs, object listener) => 
+            inputs.FirstOrDefault(i => i.GetAxisRaw(listener, false).HasValue)?.GetAxisRaw(listener);
 
-        public static bool? GetButtonUp(this IEnumerable<InputSo> inputs, object obj)
+        public static bool? GetButtonUp(this IEnumerable<InputSo> inputs, object listener)
         {
             // Queried with consume false, so polling the whole list claims nothing; every non-null
             // answer is kept.
-            var results = inputs.Select(i => i.GetButtonUp(obj, false)).Where(i => i.HasValue).ToList();
-            // Null when no input answered for obj, otherwise true if any of them reports the
+            var results = inputs.Select(i => i.GetButtonUp(listener, false)).Where(i => i.HasValue).ToList();
+            // Null when no input answered for the listener, otherwise true if any of them reports the
             // button.
             return results.IsEmpty() ? default : results.Any(i => i.Value);
         }
 
-        public static bool? GetButtonDown(this IEnumerable<InputSo> inputs, object obj)
+        public static bool? GetButtonDown(this IEnumerable<InputSo> inputs, object listener)
         {
-            var results = inputs.Select(i => i.GetButtonDown(obj, false)).Where(i => i.HasValue).ToList();
+            var results = inputs.Select(i => i.GetButtonDown(listener, false)).Where(i => i.HasValue).ToList();
             return results.IsEmpty() ? default : results.Any(i => i.Value);
         }
         
-        public static bool? GetButton(this IEnumerable<InputSo> inputs, object obj)
+        public static bool? GetButton(this IEnumerable<InputSo> inputs, object listener)
         {
-            var results = inputs.Select(i => i.GetButton(obj, false)).Where(i => i.HasValue).ToList();
+            var results = inputs.Select(i => i.GetButton(listener, false)).Where(i => i.HasValue).ToList();
             return results.IsEmpty() ? default : results.Any(i => i.Value);
         }
 
-        public static void Push(this IEnumerable<InputSo> inputs, object obj) => inputs.ForEach(i => i.Push(obj));
-        public static void Pop(this IEnumerable<InputSo> inputs, object obj) => inputs.ForEach(i => i.Pop(obj));
+        public static void Push(this IEnumerable<InputSo> inputs, object listener) => inputs.ForEach(i => i.Push(listener));
+        public static void Pop(this IEnumerable<InputSo> inputs, object listener) => inputs.ForEach(i => i.Pop(listener));
 
         /// <summary>
-        /// Consumes every input for the current frame, whether or not obj is on top of its stack.
+        /// Consumes every input for the current frame, whichever listener is on top of its stack.
         /// </summary>
         public static void Consume(this IEnumerable<InputSo> inputs)
         {

@@ -51,60 +51,60 @@ namespace Forgotten
         /// <summary>
         /// An empty stack logs a warning and counts as not on top, so the read returns null.
         /// </summary>
-        private bool IsTopOfStack(object obj)
+        private bool IsTopOfStack(object listener)
         {
             if (inputListeners.Count == 0)
             {
-                var debug = $"{obj} Attempted to ask for input {name}, but there are no listeners," +
+                var debug = $"{listener} Attempted to ask for input {name}, but there are no listeners," +
                             $" did you forget to set an InputSo somewhere?";
 
                 Debug.LogWarning(debug, this);
                 return false;
             }
             
-            return inputListeners.Peek() == obj;
+            return inputListeners.Peek() == listener;
         }
 
         #endregion
 
         #region Lifecycle
         
-        public float? GetAxis(object obj, bool consume = true) =>
-            GetFloatAction(obj, Player.GetAxis, consume);
+        public float? GetAxis(object listener, bool consume = true) =>
+            GetFloatAction(listener, Player.GetAxis, consume);
         
-        public float? GetAxisRaw(object obj, bool consume = true) =>
-            GetFloatAction(obj, Player.GetAxisRaw, consume);
+        public float? GetAxisRaw(object listener, bool consume = true) =>
+            GetFloatAction(listener, Player.GetAxisRaw, consume);
 
         /// <summary>
         /// Skips the listener stack, the disable flag and the consume check entirely.
         /// </summary>
         public float GetAxisForced() => Player.GetAxisRaw(action);
         
-        public bool? GetButtonDown(object obj, bool consume = true) =>
-            GetBoolAction(obj, Player.GetButtonDown, consume);
+        public bool? GetButtonDown(object listener, bool consume = true) =>
+            GetBoolAction(listener, Player.GetButtonDown, consume);
 
-        public bool? GetButtonUp(object obj, bool consume = true) =>
-            GetBoolAction(obj, Player.GetButtonUp, consume);
+        public bool? GetButtonUp(object listener, bool consume = true) =>
+            GetBoolAction(listener, Player.GetButtonUp, consume);
 
-        public bool? GetButton(object obj, bool consume = true) =>
-            GetBoolAction(obj, Player.GetButton, consume);
+        public bool? GetButton(object listener, bool consume = true) =>
+            GetBoolAction(listener, Player.GetButton, consume);
 
         /// <summary>
         /// Pushing the same object twice adds it twice, and the newest push takes input.
         /// </summary>
-        public void Push(object obj)
+        public void Push(object listener)
         {
-            inputListeners.Push(obj);
+            inputListeners.Push(listener);
             MarkDirty();
         }
 
         /// <summary>
-        /// Removes obj wherever it sits in the stack. Popping an object that is not there does
+        /// Removes listener wherever it sits in the stack. Popping an object that is not there does
         /// nothing.
         /// </summary>
-        public void Pop(object obj)
+        public void Pop(object listener)
         {
-            if (inputListeners.Remove(obj))
+            if (inputListeners.Remove(listener))
                 MarkDirty();
         }
 
@@ -152,11 +152,11 @@ namespace Forgotten
 
         #region Internal
 
-        private float? GetFloatAction(object obj, Func<string, float> getter, bool consume = true)
+        private float? GetFloatAction(object listener, Func<string, float> getter, bool consume = true)
         {
             // A failed check returns null without consuming, so lower listeners cannot tell it
             // apart from an input that was never pressed.
-            if (!IsValid(obj))
+            if (!IsValid(listener))
                 return default;
 
             if (consume)
@@ -165,9 +165,9 @@ namespace Forgotten
             return getter(action);
         }
 
-        private bool? GetBoolAction(object obj, Func<string, bool> getter, bool consume)
+        private bool? GetBoolAction(object listener, Func<string, bool> getter, bool consume)
         {
-            if (!IsValid(obj))
+            if (!IsValid(listener))
                 return default;
 
             if (consume)
@@ -176,11 +176,11 @@ namespace Forgotten
             return getter(action);
         }
 
-        private bool IsValid(object obj)
+        private bool IsValid(object listener)
         {
             // The order is deliberate: the empty-stack warning only fires when the input is
             // enabled and not yet consumed.
-            return !forceDisabled && !IsConsumed && IsTopOfStack(obj);
+            return !forceDisabled && !IsConsumed && IsTopOfStack(listener);
         }
 
         #endregion
