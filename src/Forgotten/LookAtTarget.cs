@@ -34,12 +34,12 @@ namespace Forgotten {
 
         private void HandleRotation()
         {
-            var animatedCube = transform;
+            var ownTransform = transform;
             
-            Vector3 cubePos = animatedCube.position;
-            Quaternion cubeRot = animatedCube.rotation;
+            Vector3 position = ownTransform.position;
+            Quaternion currentRotation = ownTransform.rotation;
             
-            var cubeRotEulerAngles = cubeRot.eulerAngles;
+            var currentEulerAngles = currentRotation.eulerAngles;
 
             var camTransform = target.transform;
             
@@ -49,25 +49,25 @@ namespace Forgotten {
 
             // The forward points from the look point toward this object. extraRotation is applied
             // after it, in local space.
-            var turnTowardRot = Quaternion.LookRotation(cubePos - cameraViewerPosition) * Quaternion.Euler(extraRotation);
+            var turnTowardRot = Quaternion.LookRotation(position - cameraViewerPosition) * Quaternion.Euler(extraRotation);
             // turnSpeed * deltaTime is the fraction of the remaining turn covered this frame,
             // clamped to 1. Speed 2 at 60 fps closes about 3% per frame.
-            Quaternion intendedRotation = Quaternion.Slerp(cubeRot, turnTowardRot, turnSpeed * Time.deltaTime);
+            Quaternion intendedRotation = Quaternion.Slerp(currentRotation, turnTowardRot, turnSpeed * Time.deltaTime);
 
             Vector3 newRotation = intendedRotation.eulerAngles;
             // Each frozen axis keeps its previous Euler component, and the other axes take the new
             // one.
-            newRotation.x = this.Restrain(Axis.X, cubeRotEulerAngles.x, newRotation.x);
-            newRotation.y = this.Restrain(Axis.Y, cubeRotEulerAngles.y, newRotation.y);
-            newRotation.z = this.Restrain(Axis.Z, cubeRotEulerAngles.z, newRotation.z);
+            newRotation.x = this.Restrain(Axis.X, currentEulerAngles.x, newRotation.x);
+            newRotation.y = this.Restrain(Axis.Y, currentEulerAngles.y, newRotation.y);
+            newRotation.z = this.Restrain(Axis.Z, currentEulerAngles.z, newRotation.z);
 
-            animatedCube.rotation = Quaternion.Euler(newRotation);
+            ownTransform.rotation = Quaternion.Euler(newRotation);
         }
 
-        private float Restrain(Axis a, float oldRot, float newRot)
+        private float Restrain(Axis axis, float oldRot, float newRot)
         {
             // freezeAxis is tested as a bit mask, so several axes can be frozen at once.
-            if ((this.freezeAxis & a) == 0)
+            if ((this.freezeAxis & axis) == 0)
             {
                 return newRot;
             }
