@@ -31,9 +31,9 @@ namespace Forgotten
             var actionGroup = movementActions.FirstOrDefault();
             if (actionGroup == null) return false;
             
-            Controller gamepad = actionGroup.Player.controllers.GetLastActiveController();
-            if (gamepad == null) return false;
-            if (gamepad.type == ControllerType.Joystick)
+            Controller controller = actionGroup.Player.controllers.GetLastActiveController();
+            if (controller == null) return false;
+            if (controller.type == ControllerType.Joystick)
             {
                 return true;
             }
