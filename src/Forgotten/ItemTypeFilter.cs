@@ -27,8 +27,7 @@ namespace Forgotten
             if (types == null || !types.Any())
                 return voidFilter;
 
-            IFilter<IInteractable> filter = new ItemTypeFilter(types);
-            return filter;
+            return new ItemTypeFilter(types);
         }
 
         /// <summary>

@@ -116,7 +116,6 @@ namespace Forgotten
                 return;
             }
 
-            var transform1 = transform;
             // At speed 6 and multiplier 1, a 1/60 s frame moves 0.1 units.
             var delta = dt * movementSpeed * moveSpeedMultiplier;
 
@@ -129,8 +128,8 @@ namespace Forgotten
                 }
             }
 
-            var movement = transform1.right * horizontal.Value +
-                           transform1.forward * vertical.Value;
+            var movement = transform.right * horizontal.Value +
+                           transform.forward * vertical.Value;
 
             // Normalizing keeps diagonal movement the same speed as straight movement.
             movement = movement.normalized * delta;

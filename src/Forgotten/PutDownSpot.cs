@@ -54,9 +54,8 @@ namespace Forgotten {
 			content = pickupable;
 			onPutDown?.Invoke();
 
-			Sequence sequence = BuildPutDownSequence(yRotation, duration).SetEase(ease)
+			return BuildPutDownSequence(yRotation, duration).SetEase(ease)
 				.AppendCallback(() => OnPutDownComplete(onStart));
-			return sequence;
 		}
 
 		private Sequence BuildPutDownSequence(float yRotation, float duration) {
