@@ -406,12 +406,12 @@ namespace Forgotten
         /// These operate on state through ref, and they OR or clear bits without touching other
         /// flags.
         /// </summary>
-        private static void SetCondition(ref TextDecorationCondition c, TextDecorationCondition f) {
-            c |= f;
+        private static void SetCondition(ref TextDecorationCondition state, TextDecorationCondition condition) {
+            state |= condition;
         }
 
-        private static void UnsetCondition(ref TextDecorationCondition c, TextDecorationCondition f) {
-            c &= ~f;
+        private static void UnsetCondition(ref TextDecorationCondition state, TextDecorationCondition condition) {
+            state &= ~condition;
         }
     }
 }
