@@ -31,7 +31,7 @@ namespace Melvilia.Forgotten {
 			/// </summary>
 			public RenderTexture Activate(IReadOnlyList<GameObject> gameObjects) {
 				this.targets = gameObjects;
-				camera.cullingMask = (int) LayerHelper.AddLayer(Camera.main.cullingMask, Layer);
+				camera.cullingMask = LayerHelper.AddLayer(Camera.main.cullingMask, Layer);
 
 				// Old layers are recorded per renderer object before overwriting, so Cleanup can
 				// restore them.
@@ -159,8 +159,8 @@ namespace Melvilia.Forgotten {
 		private void RemoveExclusiveLayersFromMainCam() {
 			var mainCam = Camera.main;
 			var cullingMask = mainCam.cullingMask;
-			cullingMask = (int) LayerHelper.RemoveLayer(cullingMask, fadeInCamera.Layer); 
-			cullingMask = (int) LayerHelper.RemoveLayer(cullingMask, fadeOutCamera.Layer);
+			cullingMask = LayerHelper.RemoveLayer(cullingMask, fadeInCamera.Layer); 
+			cullingMask = LayerHelper.RemoveLayer(cullingMask, fadeOutCamera.Layer);
 			mainCam.cullingMask = cullingMask;
 		}
 	}
