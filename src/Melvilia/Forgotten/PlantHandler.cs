@@ -12,7 +12,7 @@ namespace Melvilia.Forgotten {
         [SerializeField] private float soilLerpDuration;
 
         private MeshRenderer soilRenderer;
-        private GameObject firstActivePot;
+        private GameObject activePot;
 
         /// <summary>
         /// Keeps the last active pot as the soil source, then destroys the inactive pot and plant
@@ -24,12 +24,12 @@ namespace Melvilia.Forgotten {
             {
                 if (pots.transform.GetChild(i).gameObject.activeSelf)
                 {
-                    firstActivePot = pots.transform.GetChild(i).gameObject;
+                    activePot = pots.transform.GetChild(i).gameObject;
                 }
             }
 
             // Throws if no pot child is active.
-            soilRenderer = firstActivePot.GetComponent <MeshRenderer>();
+            soilRenderer = activePot.GetComponent <MeshRenderer>();
 
             for (int i = 0; i < pots.transform.childCount; i++)
             {
