@@ -42,9 +42,9 @@ namespace Melvilia.Forgotten
 		/// <summary>
 		/// Scans every slot, including unfilled null ones.
 		/// </summary>
-		public bool Contains(string a)
+		public bool Contains(string message)
 		{
-			return messages.Contains(a);
+			return messages.Contains(message);
 		}
 	}
 }

@@ -337,7 +337,7 @@ namespace Melvilia.Forgotten
             }
             
             // Consume input needed for inspection
-            exitActions.ForEach((InputSo a) => { a.Consume(); });
+            exitActions.ForEach((InputSo action) => { action.Consume(); });
             rotateVerticalAction.Consume();
             rotateHorizontalAction.Consume();
             scrollAction.Consume();

@@ -81,9 +81,9 @@ namespace Melvilia.Forgotten.Audio
 		/// </summary>
 		public EventInstance DeployAudioSpeaker(string eventRef, DynamicAudioSpeaker speaker, GameObject anchor = null)
 		{
-			EventInstance temp = InstantiateAndPlayEvent(eventRef, speaker.gameObject, false);
+			EventInstance instance = InstantiateAndPlayEvent(eventRef, speaker.gameObject, false);
 			audioSpeakers.Add(speaker);
-			return temp;
+			return instance;
 		}
 
 		public void RemoveAudioSpeaker(EventInstance eventInstance, DynamicAudioSpeaker speaker)
@@ -109,10 +109,10 @@ namespace Melvilia.Forgotten.Audio
 		/// </summary>
 		public EventInstance InstantiateEvent(string eventRef)
 		{
-			EventInstance temp = RuntimeManager.CreateInstance(eventRef);
-			eventInstances.Add(temp);
-			unstartedInstances.Add(temp);
-			return temp;
+			EventInstance instance = RuntimeManager.CreateInstance(eventRef);
+			eventInstances.Add(instance);
+			unstartedInstances.Add(instance);
+			return instance;
 		}
 
 		//Instantiates a gameobject for the event, tracks it, and plays it.
@@ -125,10 +125,10 @@ namespace Melvilia.Forgotten.Audio
 				anchor = gameObject;
 			}
 
-			EventInstance tempInst = RuntimeManager.CreateInstance(eventRef);
-			eventInstances.Add(tempInst);
-			PlayEvent(tempInst, anchor, true, oneshot);
-			return tempInst;
+			EventInstance instance = RuntimeManager.CreateInstance(eventRef);
+			eventInstances.Add(instance);
+			PlayEvent(instance, anchor, true, oneshot);
+			return instance;
 		}
 
 		// Attaches and plays an EventInstance to a specific game object
