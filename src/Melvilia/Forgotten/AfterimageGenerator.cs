@@ -44,10 +44,9 @@ namespace Melvilia.Forgotten
             {
                print("fading");
                var tempColor = visibleModelMaterials[i].color;
-               var a = visibleModelMaterials[i].color.a;
                // Alpha moves by timeToFade per second. For example, 0.5 takes an opaque model to
                // invisible in 2 seconds.
-               tempColor.a = Mathf.MoveTowards(a, 0, timeToFade * Time.deltaTime);
+               tempColor.a = Mathf.MoveTowards(tempColor.a, 0, timeToFade * Time.deltaTime);
                visibleModelMaterials[i].color = tempColor;
             }
          }
@@ -57,8 +56,7 @@ namespace Melvilia.Forgotten
             {
                print("fading");
                var tempColor = visibleModelMaterials[i].color;
-               var a = visibleModelMaterials[i].color.a;
-               tempColor.a = Mathf.MoveTowards(a, 1, timeToFade * Time.deltaTime);
+               tempColor.a = Mathf.MoveTowards(tempColor.a, 1, timeToFade * Time.deltaTime);
                visibleModelMaterials[i].color = tempColor;
             }
          }

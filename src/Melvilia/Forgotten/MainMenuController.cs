@@ -87,9 +87,7 @@ namespace Melvilia.Forgotten {
         }
 
         public void QuitGame() {
-            var fadeAnalyticsAndQuit = CloseEyesThen(Application.Quit);
-
-            StartCoroutine(fadeAnalyticsAndQuit);
+            StartCoroutine(CloseEyesThen(Application.Quit));
         }
 
         public void CloseEyes()

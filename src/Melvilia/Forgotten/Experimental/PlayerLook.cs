@@ -147,8 +147,7 @@ namespace Melvilia.Forgotten.Experimental
 
 			// clamp our rotation (loop around problem)
 			float angle = Vector3.SignedAngle(forward, newForward, upDirection);
-			float new_angle = LoopClampAngle(angle, angleToPlayerTargetForward);
-			angleToPlayerTargetForward = new_angle;
+			angleToPlayerTargetForward = LoopClampAngle(angle, angleToPlayerTargetForward);
 
 			// The angle is measured from the current forward, so the target is rebuilt from it and
 			// stays within 180 degrees.
@@ -178,9 +177,8 @@ namespace Melvilia.Forgotten.Experimental
 		private Quaternion CalculateCameraRotation(float mouseY)
 		{
 			var localCameraTransform = transform;
-			var camTransform = localCameraTransform;
-			var right = camTransform.right;
-			var forward = camTransform.forward;
+			var right = localCameraTransform.right;
+			var forward = localCameraTransform.forward;
 			// pitch adjustments
 			Vector3 newForward = Quaternion.AngleAxis(-mouseY, right) * CameraTargetForward;
 			
